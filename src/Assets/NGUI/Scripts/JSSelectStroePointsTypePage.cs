@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TitlePage : MonoBehaviour
+{
+    public void ClosePage()
+    {
+        Destroy(this.gameObject);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GoldModeResource : MonoBehaviour {
+	public Texture2D bg;
+	public UIAtlas spriteAtlas;
+}

@@ -1,0 +1,82 @@
+using UnityEngine;
+
+namespace Game02
+{
+	public class needleAni : MonoBehaviour {
+		enum needleState{
+			anticlockwise,
+			clockwise
+		}
+
+		const float m_angle = 12f;
+
+		public static bool m_isShow;
+		public static float m_clockwiseSpeed = 60f;
+		public static float m_anticlockwiseSpeed = 150f;
+		public static float m_minSpeedStart = 80f;
+		public static float m_maxSpeedStart = 190f;
+		public static float m_minSpeedStop = 60f;
+		public static float m_maxSpeedStop = 150f;
+		public static float m_anglesZ;
+
+		float m_speed;
+		needleState currentNeedleState;
+
+		// Use this for initialization
+		void Start () {
+			currentNeedleState = needleState.clockwise;
+		}
+		
+		// Update is called once per frame
+		void Update () {
+			if (m_isShow) {
+				m_anglesZ = (gameObject.transform.parent.eulerAngles.z + 360f) % 360f;
+
+				SetAniSpeed();
+
+				if(m_anglesZ>m_angle && m_anglesZ <=180){
+					currentNeedleState = needleState.anticlockwise;
+					gameObject.transform.parent.eulerAngles = new Vector3(0,0,m_angle);
+				}else if(m_anglesZ>180 && m_anglesZ <358){
+					currentNeedleState = needleState.clockwise;
+					gameObject.transform.parent.eulerAngles = new Vector3(0,0,358);
+				}else if((m_anglesZ>=0 && m_anglesZ <=m_angle) || (m_anglesZ>=358 && m_anglesZ <=360)){
+					gameObject.transform.parent.Rotate(new Vector3(0,0,(m_speed/25)));
+				}
+				gameObject.transform.parent.localPosition = new Vector3(-120,132,0);
+			} else {
+				gameObject.transform.parent.eulerAngles = new Vector3 (0, 0, Mathf.Lerp (gameObject.transform.parent.eulerAngles.z, 0, (m_anticlockwiseSpeed/25)));
+			}
+		}
+
+		void OnTriggerEnter(Collider col)
+		{
+			if (col.gameObject.name.Contains ("Trigger")) {
+				if(!m_isShow){
+					m_isShow = true;
+				}
+				currentNeedleState = needleState.clockwise;
+			}
+		}
+
+		void OnTriggerExit(Collider col)
+		{
+			if (col.gameObject.name.Contains ("Trigger")) {
+				currentNeedleState = needleState.anticlockwise;
+			}
+		}
+
+		void SetAniSpeed()
+		{
+			switch (currentNeedleState) {
+				case needleState.anticlockwise:
+					m_speed = -m_anticlockwiseSpeed;
+					break;
+				
+				case needleState.clockwise:
+					m_speed = m_clockwiseSpeed;
+					break;
+			}
+		}
+	}
+}
