@@ -3,17 +3,13 @@ using System;
 using Communication;
 using System.Net.Sockets;
 using Utility;
-using Tool;
 using Public;
 using System.Collections;
 using Facebook.MiniJSON;
 using System.Collections.Generic;
 using Lobby;
-using lotterybox;
 
 using System.Net.NetworkInformation;
-using com.google.zxing;
-using com.google.zxing.common;
 using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using MissionAchieveStruct;
-using RentetiaMissionAchieveData;
 using Utility;
 namespace Game25
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Utility;
-using Umeng;
 
 namespace Game06{
 	public class Game06ViewAnim : MonoBehaviour {	

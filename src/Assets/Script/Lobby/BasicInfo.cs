@@ -1,4 +1,3 @@
-using Common.Protocol;
 using UnityEngine;
 
 namespace Lobby

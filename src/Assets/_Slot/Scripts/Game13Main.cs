@@ -1,4 +1,3 @@
-using NetLib;
 using UnityEngine;
 
 namespace Game13

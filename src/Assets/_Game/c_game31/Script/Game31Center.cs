@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using Game31;
 using Utility;
 using Public;
-using XNetwork;
 using Common;
-using ConnectNetwork;
 using Utility;
 
 namespace Game31

@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using Game20_Utility;
 using Utility;
 using Public;
-using XMiniGame;
 
 namespace Game20
 {

@@ -3,8 +3,6 @@ using System.Collections;
 using Communication;
 using System;
 using Utility;
-using Networking.ProtocolEntity.Public;
-using XEntity;
 namespace Lobby
 {
     /// <summary>
