@@ -218,9 +218,9 @@ public class ShareMessagePanel : MonoBehaviour
     {
         if( XMain.instance.lobby.basicInfo.PlayerLevel.text == "0")
         {
-            Lobby.UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(670),
+            UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(670),
                                             null, null,
-                                            Lobby.MsgBoxType.MsgBoxType_Ok, 0);
+                                            MsgBoxType.MsgBoxType_Ok, 0);
             return;
         }
         if (SharetMenu != null)

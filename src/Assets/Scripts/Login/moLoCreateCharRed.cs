@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Text;
 using Communication;
 using Utility;
+using DalleTia = Utility.RentetiaUtility;
 
 namespace Login
 {

@@ -7,7 +7,7 @@ public class CDispatcherManager
     private System.Collections.Hashtable m_colDispatcher = new System.Collections.Hashtable();
     private Transformer serverManager;
     private CDispatcherAddr currentAddr;
-    private CDispatcherAddr testServer = new CDispatcherAddr("203.0.113.1", 9580);
+    private CDispatcherAddr testServer = new CDispatcherAddr(XMain.serverHost, XMain.serverPort);
     private int index = -1;
     public CDispatcherManager()
     {
@@ -45,7 +45,7 @@ public class CDispatcherManager
         addServer("203.0.113.27", 9580);
         addServer("203.0.113.27", 9582);
     }
-    public static bool forceTestServer = false;
+    public static bool forceTestServer = true;
     private void addServer(string ip, int port)
     {
         if (serverManager == null)

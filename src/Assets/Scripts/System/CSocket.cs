@@ -158,6 +158,7 @@ public class CSocket
         catch
         {
             Socket newsock = new Socket(AddressFamily.InterNetworkV6, SocketType.Stream, ProtocolType.Tcp);
+            newsock.DualMode = true;
             newsock.ReceiveTimeout = 3000;
             newsock.ReceiveBufferSize = 65536;
             newsock.BeginConnect(cur_address._sIP, cur_address._iPort, new AsyncCallback(OnConnectV6), newsock);

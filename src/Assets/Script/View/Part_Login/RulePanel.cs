@@ -68,7 +68,7 @@ namespace Lobby
             LORLAVO.LorlavoOutFunction.UIMsgBoxShare();
 
             this.gameObject.SetActive(false);
-            Lobby.UIMsgBox.OnLobbyLoaded();
+            UIMsgBox.OnLobbyLoaded();
 
             if( PlayerPrefs.HasKey(Utility.RentetiaUtility.getRedCodeKey("")) && PlayerPrefs.GetInt(Utility.RentetiaUtility.getRedCodeKey("")) > 0 )
             {
@@ -88,7 +88,7 @@ namespace Lobby
         {
             if (BasicInfo.Level == 0)
             {
-                Lobby.UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(21135), null, null, Lobby.MsgBoxType.MsgBoxType_Ok, 0);
+                UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(21135), null, null, MsgBoxType.MsgBoxType_Ok, 0);
                 return;
             }
         }

@@ -7,7 +7,7 @@ namespace Lobby
 
     public class PictureDB : MonoBehaviour
     {
-        private Lobby.FBPictureMission ima;
+        private FBPictureMission ima;
         private static Dictionary<string, int> so;
         private ArrayList datalist = new ArrayList();
         private Hashtable nickToFBID = new Hashtable();
@@ -47,7 +47,7 @@ namespace Lobby
             }
             for (int i = 0; i < this.datalist.Count; i++)
             {
-                this.ima = (Lobby.FBPictureMission) this.datalist[i];
+                this.ima = (FBPictureMission) this.datalist[i];
                 if (this.ima.facebookID.Equals(fbid))
                 {
                     if (this.ima.succeed)
@@ -63,11 +63,11 @@ namespace Lobby
             }
             if (this.datalist.Count >= 200)
             {
-                this.ima = (Lobby.FBPictureMission) this.datalist[0];
+                this.ima = (FBPictureMission) this.datalist[0];
                 this.ima.data = null;
                 this.datalist.RemoveAt(0);
             }
-            Lobby.FBPictureMission mission = new Lobby.FBPictureMission {
+            FBPictureMission mission = new FBPictureMission {
                 facebookID = fbid
             };
             this.datalist.Add(mission);
@@ -75,7 +75,7 @@ namespace Lobby
             return null;
         }
 
-        private IEnumerator downloadPicture(Lobby.FBPictureMission mission)
+        private IEnumerator downloadPicture(FBPictureMission mission)
         {
             mission.progressing = true;
             Debug.Log("downloadPicture(" + mission.facebookID + " )");

@@ -3,6 +3,7 @@ using System.Text;
 using Communication;
 using System.Text.RegularExpressions;
 using Utility;
+using DalleTia = Utility.RentetiaUtility;
 
 namespace Login
 {

@@ -3,6 +3,7 @@ using System.Text;
 using Communication;
 using Public;
 using Utility;
+using DalleTia = Utility.RentetiaUtility;
 
 namespace Login
 {

@@ -4,6 +4,7 @@ using UnityEngine;
 using Communication;
 using Public;
 using Lobby;
+using Utility;
 
 namespace Game02
 {

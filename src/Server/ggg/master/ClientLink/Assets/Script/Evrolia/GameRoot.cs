@@ -577,7 +577,7 @@ namespace Evrolia
 			{
 				if (!OfflineMode && Lobby.BasicInfo.Money < m_GameControl.totalBetValue) 
 				{
-					Lobby.UIMsgBox.Show(RentetiaUtility.GetSystemMsg(32));
+					UIMsgBox.Show(RentetiaUtility.GetSystemMsg(32));
 					return;
 				}
 				else

@@ -1,0 +1,55 @@
+using System;
+using UnityEngine;
+
+namespace Public
+{
+    /// <summary>
+    /// 載入面板 prefab (Resources/名稱) 並交給呼叫端; 找不到時以 null 回呼
+    /// </summary>
+    public static class BundleLoader
+    {
+        /// <summary>
+        /// 載入 name: bShowLoading 載入中顯示提示, bInstantiate 回呼產生的複本 (否則回呼 prefab 本身)
+        /// </summary>
+        public static void Create(string name, Action<GameObject> onLoaded = null, bool bShowLoading = false, bool bInstantiate = true)
+        {
+            if (bShowLoading)
+            {
+                Debug.Log("BundleLoader: loading " + name);
+            }
+            GameObject prefab = Resources.Load(name) as GameObject;
+            GameObject go = null;
+            if (prefab != null)
+            {
+                if (bInstantiate)
+                {
+                    go = UnityEngine.Object.Instantiate(prefab) as GameObject;
+                    go.name = prefab.name;
+                }
+                else
+                {
+                    go = prefab;
+                }
+            }
+            else
+            {
+                Debug.LogWarning("BundleLoader: " + name + " not found");
+            }
+            if (onLoaded != null)
+            {
+                onLoaded(go);
+            }
+        }
+
+        /// <summary>
+        /// 刪除載入的面板
+        /// </summary>
+        public static void Delete(GameObject go)
+        {
+            if (go != null)
+            {
+                UnityEngine.Object.Destroy(go);
+            }
+        }
+    }
+}

@@ -1,0 +1,138 @@
+namespace Lobby
+{
+    using UnityEngine;
+
+    /// <summary>
+    /// The lobby's panels made of its own scripts (wired in the bundle, or assigned by the scripts that
+    /// load them), and what the lobby answers about players from them.
+    /// </summary>
+    public partial class Lobby
+    {
+        public BasicInfo basicInfo;
+        public LaunchBar launchBar;
+        public FollowPanel followPanel;
+        public FriendsMgr m_FriendsMgr;
+        public JSFBFriendsMgr fbFriendsMgr;
+        public ChatControler m_ChatController;
+        public Marquee marquees;
+        public Marquee marqueesLottery;
+        public RulePanel rulePanel;
+        public PanelActiveCode activeCode;
+        public Announcement panelAnnouncement;
+        public UpCardBuff upCardBuff;
+        public PlayerInfoMgr m_UIPlayerInfo;
+        public UIMission m_UIMission;
+        public Game02.Game02 m_Game02;
+
+        private string m_sPlayerInfoName = string.Empty;
+
+        /// <summary>the player whose card was asked last (OpenPlayerInfo)</summary>
+        public string playerInfoName
+        {
+            get { return m_sPlayerInfoName; }
+        }
+
+        public bool IsFriendPlayer(string playerName)
+        {
+            return m_FriendsMgr != null && m_FriendsMgr.m_FriendsList != null && m_FriendsMgr.m_FriendsList.IsExist(playerName);
+        }
+
+        public bool IsBlockPlayer(string playerName)
+        {
+            return m_FriendsMgr != null && m_FriendsMgr.m_BlackList != null && m_FriendsMgr.m_BlackList.IsExist(playerName);
+        }
+
+        /// <summary>online: in the channel's player list, or a friend not shown offline (gender "A")</summary>
+        public bool IsOnlinePlayer(string playerName)
+        {
+            if (string.IsNullOrEmpty(playerName))
+            {
+                return false;
+            }
+            if (playerName.Equals(BasicInfo.playerName))
+            {
+                return true;
+            }
+            if (m_ChatController != null && m_ChatController.m_PlayerListMgr != null
+                && m_ChatController.m_PlayerListMgr.GetPlayerGenderByName(playerName) != -1)
+            {
+                return true;
+            }
+            if (m_FriendsMgr != null && m_FriendsMgr.m_FriendsList != null)
+            {
+                foreach (FriendInfo info in m_FriendsMgr.m_FriendsList.m_FriendsListData)
+                {
+                    if (info.m_Name.Equals(playerName))
+                    {
+                        return info.m_Gender != "A";
+                    }
+                }
+            }
+            return false;
+        }
+
+        /// <summary>opens the player card (the "PanelPlayerInfo" bundle under functionPanel) for playerName</summary>
+        public void OpenPlayerInfo(string playerName, bool isSelf)
+        {
+            if (string.IsNullOrEmpty(playerName))
+            {
+                return;
+            }
+            m_sPlayerInfoName = playerName;
+            if (m_UIPlayerInfo != null)
+            {
+                showPlayerInfo();
+                return;
+            }
+            Public.BundleLoader.Create("PanelPlayerInfo", onPlayerInfoLoaded);
+        }
+
+        private void onPlayerInfoLoaded(GameObject go)
+        {
+            if (go == null)
+            {
+                return;
+            }
+            if (functionPanel != null)
+            {
+                go.transform.parent = functionPanel.transform;
+                go.transform.localScale = Vector3.one;
+            }
+            m_UIPlayerInfo = go.GetComponent<PlayerInfoMgr>();
+            showPlayerInfo();
+        }
+
+        private void showPlayerInfo()
+        {
+            if (m_UIPlayerInfo == null)
+            {
+                return;
+            }
+            NGUITools.SetActive(m_UIPlayerInfo.gameObject, true);
+            if (m_UIPlayerInfo.m_PlayerBaseInfo != null && m_UIPlayerInfo.m_PlayerBaseInfo.m_PlayerName != null)
+            {
+                m_UIPlayerInfo.m_PlayerBaseInfo.m_PlayerName.text = m_sPlayerInfoName;
+            }
+            m_UIPlayerInfo.UpdateBtnStatus(m_sPlayerInfoName);
+        }
+
+
+        /// <summary>the up-card buff icon is gone (its hide animation ended)</summary>
+        public void DeleteUpCardBuff()
+        {
+            if (upCardBuff != null)
+            {
+                Destroy(upCardBuff.gameObject);
+                upCardBuff = null;
+            }
+        }
+
+        public void PlayUpCardAnim()
+        {
+            if (upCardBuff != null)
+            {
+                upCardBuff.playUpCardAnim();
+            }
+        }
+    }
+}

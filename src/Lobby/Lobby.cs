@@ -1,0 +1,203 @@
+namespace Lobby
+{
+    using System;
+    using System.Collections.Generic;
+    using UnityEngine;
+    using Utility;
+
+    /// <summary>
+    /// The root of the lobby UI (the "LobbyPanel" bundle), kept across the game scenes while logged in:
+    /// XMain.instance.lobby and Lobby.lobby. It holds the lobby's panels (wired in the bundle, or assigned by
+    /// the scripts that load them under functionPanel) and the player lists the lobby asks about.
+    /// Lobby.Panels.cs holds the panels made of the lobby's own scripts.
+    /// </summary>
+    public partial class Lobby : MonoBehaviour
+    {
+        public static Lobby lobby;
+        public static bool redGuideTest = false;
+
+        // panels of the bundle
+        public PictureDB m_FacebookPhoto;
+        public Public.SoundsLoader sounds;
+        public UIAtlas m_LobbyGenericV2;
+        public TextAsset machineInfoFile;
+        public BoxCollider panelMask;
+        public GameObject functionPanel;
+        public GameObject cardAnimPanel;
+        public GameObject backgroundPanel;
+        public GameObject objGiftBox;
+        public GameObject panelLeaderboard;
+        public GameObject panelSilverCoinCollect;
+        public string[] positionNames = new string[0];
+
+        // panels loaded on demand (BundleLoader) and set by their loaders
+        public GameObject panelSound;
+        public GameObject panelPuzzle;
+        public GameObject panelCustomerService;
+        public GameObject panelItems;
+        public GameObject panelGuide;
+        public GameObject panelLottery;
+        public GameObject panelBulletin;
+        public GameObject upCardMsgBox;
+        public GameObject panelRedEnvelopeCode;
+        public GameObject panelReferralsShareCode;
+
+        // lobby state
+        public bool isRecvBasicInfo = false;
+        public bool isBannerDowinload = false;
+        public bool isUnderLottery = false;
+        public List<int> soonGameList = new List<int>();
+        public Dictionary<string, PuzzleData> puzzleDatas = new Dictionary<string, PuzzleData>();
+
+        private bool m_bRedEnvelopeCodePageOpen = false;
+        private List<string> m_FacebookIDAsked = new List<string>();
+
+        /// <summary>the lobby's clock</summary>
+        public DateTime dateTime
+        {
+            get { return DateTime.Now; }
+        }
+
+        /// <summary>the names whose Facebook picture was asked (RequestFacebookID) and is not known yet</summary>
+        public List<string> facebookIDAsked
+        {
+            get { return m_FacebookIDAsked; }
+        }
+
+        void Awake()
+        {
+            lobby = this;
+            if (!XMain.isDestroy)
+            {
+                XMain.instance.lobby = this;
+            }
+            DontDestroyOnLoad(gameObject);
+        }
+
+        void OnDestroy()
+        {
+            if (lobby == this)
+            {
+                lobby = null;
+            }
+            if (!XMain.isDestroy && XMain.instance.lobby == this)
+            {
+                XMain.instance.lobby = null;
+            }
+        }
+
+        //---------------------------------------------
+        // players
+        //---------------------------------------------
+
+        /// <summary>asks for the Facebook id behind a player's picture, once per name, until PictureDB knows it</summary>
+        public void RequestFacebookID(string playerName)
+        {
+            if (string.IsNullOrEmpty(playerName))
+            {
+                return;
+            }
+            if (m_FacebookPhoto != null && m_FacebookPhoto.HasPlayerFacebookID(playerName))
+            {
+                m_FacebookIDAsked.Remove(playerName);
+                return;
+            }
+            if (!m_FacebookIDAsked.Contains(playerName))
+            {
+                m_FacebookIDAsked.Add(playerName);
+            }
+        }
+
+        /// <summary>the rank of a level, as BasicInfo.setRankByLevel draws it: -1 for none, else 1..8</summary>
+        public int GetRankLv(int level)
+        {
+            if (level <= 0)
+            {
+                return -1;
+            }
+            int[] limits = { 49, 199, 999, 4999, 9999, 19999, 49999 };
+            for (int i = 0; i < limits.Length; i++)
+            {
+                if (level <= limits[i])
+                {
+                    return i + 1;
+                }
+            }
+            return limits.Length + 1;
+        }
+
+        /// <summary>the title of a position (positionNames of the bundle, system messages)</summary>
+        public string GetNameByPosition(int position)
+        {
+            if (position < 0 || position >= positionNames.Length)
+            {
+                return string.Empty;
+            }
+            return RentetiaUtility.GetSystemMsg(positionNames[position]);
+        }
+
+        //---------------------------------------------
+        // panels
+        //---------------------------------------------
+
+        public void SilverCoinCollectVisibleSw()
+        {
+            if (panelSilverCoinCollect != null)
+            {
+                panelSilverCoinCollect.SetActive(!panelSilverCoinCollect.activeSelf);
+            }
+        }
+
+        public void SilverCoinCollectClose()
+        {
+            if (panelSilverCoinCollect != null)
+            {
+                panelSilverCoinCollect.SetActive(false);
+            }
+        }
+
+        public bool CheckFromRedEnvelopeCodePageOpen()
+        {
+            return m_bRedEnvelopeCodePageOpen;
+        }
+
+        public void SetRedEnvelopeCodePageOpenState(bool open)
+        {
+            m_bRedEnvelopeCodePageOpen = open;
+        }
+
+        /// <summary>the red envelope code page (panelRedEnvelopeCode) shows the code the player came with</summary>
+        public void UpdateRedEnvelopeCode()
+        {
+            if (panelRedEnvelopeCode == null)
+            {
+                return;
+            }
+            m_bRedEnvelopeCodePageOpen = true;
+            fillCode(panelRedEnvelopeCode, RentetiaUtility.EscapeURLGetString("10ActivityCode"));
+        }
+
+        /// <summary>the referral page (panelReferralsShareCode) shows the share code the player came with</summary>
+        public void UpdateReferralsShareCode()
+        {
+            if (panelReferralsShareCode == null)
+            {
+                return;
+            }
+            fillCode(panelReferralsShareCode, RentetiaUtility.EscapeURLGetString("10ReferralsShareCode"));
+        }
+
+        private static void fillCode(GameObject panel, string code)
+        {
+            if (string.IsNullOrEmpty(code))
+            {
+                return;
+            }
+            UIInput input = panel.GetComponentInChildren<UIInput>();
+            if (input != null)
+            {
+                input.value = code;
+            }
+        }
+    }
+}

@@ -1,0 +1,152 @@
+namespace Communication
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Text;
+
+    /// <summary>
+    /// 封包位元組輔助: the byte helpers that the services and pages call.
+    /// Integers are big-endian, as the callers decode them by hand beside these calls
+    /// (CSocket's 3-byte length, CFarPlayer's s[8]*256+s[9], MainService's {0, d5, d6, d7} level);
+    /// strings are UTF-16LE, as TextTool.safeGetUTF16String and MainService read and write them.
+    /// </summary>
+    public class ServiceHardSocket
+    {
+        public static int bytetoInt(byte b0, byte b1)
+        {
+            return (b0 << 8) | b1;
+        }
+
+        public static int bytetoInt(byte b0, byte b1, byte b2)
+        {
+            return (b0 << 16) | (b1 << 8) | b2;
+        }
+
+        public static int bytetoInt(byte b0, byte b1, byte b2, byte b3)
+        {
+            return (b0 << 24) | (b1 << 16) | (b2 << 8) | b3;
+        }
+
+        /// <summary>
+        /// 4 bytes at offset, big-endian
+        /// </summary>
+        public static int bytesToInt32(byte[] data, int offset)
+        {
+            return bytetoInt(data[offset], data[offset + 1], data[offset + 2], data[offset + 3]);
+        }
+
+        /// <summary>
+        /// 2 bytes at offset, big-endian
+        /// </summary>
+        public static short bytetoShort(byte[] data, int offset)
+        {
+            return (short)bytetoInt(data[offset], data[offset + 1]);
+        }
+
+        /// <summary>
+        /// big-endian from offset, up to 8 bytes or the end of the data
+        /// (MainService reads the treasure-password time from byte 4 to the packet's end)
+        /// </summary>
+        public static long bytetoLong(byte[] data, int offset)
+        {
+            long value = 0;
+            int end = Math.Min(data.Length, offset + 8);
+            for (int i = offset; i < end; i++)
+            {
+                value = (value << 8) | data[i];
+            }
+            return value;
+        }
+
+        public static byte[] inttoUShortBytes(int value)
+        {
+            return new byte[] { (byte)((value >> 8) & 0xff), (byte)(value & 0xff) };
+        }
+
+        public static byte[] intto3Bytes(int value)
+        {
+            return new byte[] { (byte)((value >> 16) & 0xff), (byte)((value >> 8) & 0xff), (byte)(value & 0xff) };
+        }
+
+        /// <summary>
+        /// 4 bytes in reversed (little-endian) order: the R of the name against the big-endian
+        /// forms beside it. No code in the client decodes these bytes (only the server reads them:
+        /// SafeTransactionPage's trade money, PanelBulletin's leaderboard code), so the order is the name's.
+        /// </summary>
+        public static byte[] intto4BytesR(int value)
+        {
+            return new byte[] { (byte)(value & 0xff), (byte)((value >> 8) & 0xff), (byte)((value >> 16) & 0xff), (byte)((value >> 24) & 0xff) };
+        }
+
+        /// <summary>
+        /// 5 bytes, big-endian (SecurityBoxPage's money)
+        /// </summary>
+        public static byte[] longtoBytes5(long value)
+        {
+            byte[] bytes = new byte[5];
+            for (int i = 0; i < 5; i++)
+            {
+                bytes[4 - i] = (byte)((value >> (8 * i)) & 0xff);
+            }
+            return bytes;
+        }
+
+        public static byte[] mergeArray(params byte[][] arrays)
+        {
+            List<byte> merged = new List<byte>();
+            foreach (byte[] array in arrays)
+            {
+                if (array != null)
+                {
+                    merged.AddRange(array);
+                }
+            }
+            return merged.ToArray();
+        }
+
+        public static byte[] cutArray(byte[] data, int offset, int length)
+        {
+            byte[] cut = new byte[length];
+            Array.Copy(data, offset, cut, 0, length);
+            return cut;
+        }
+
+        public static byte[] stringToBytes(string value)
+        {
+            if (value == null)
+            {
+                return new byte[0];
+            }
+            return Encoding.Unicode.GetBytes(value);
+        }
+
+        public static string bytesToString(byte[] data)
+        {
+            return Encoding.Unicode.GetString(data);
+        }
+
+        /// <summary>
+        /// 安全登入字串加密: the login text that MainService sends after [0,1,pid] / [0,FA,pid].
+        /// The same form as CConnectManager.encrypt, the one that CConnectManager.decrypt reverses:
+        /// 25 random bytes (bytes 7, 12 and 20 give the keys, each %100), then for each UTF-16LE byte
+        /// i of the text: (byte + key[i%3]) % 256 followed by two random bytes.
+        /// </summary>
+        public static byte[] encryptString(string value)
+        {
+            byte[] text = Encoding.Unicode.GetBytes(value ?? string.Empty);
+            Random random = new Random();
+            byte[] head = new byte[25];
+            random.NextBytes(head);
+            int[] keys = new int[] { head[7] % 100, head[12] % 100, head[20] % 100 };
+            byte[] result = new byte[25 + text.Length * 3];
+            Array.Copy(head, result, 25);
+            for (int i = 0; i < text.Length; i++)
+            {
+                result[25 + i * 3] = (byte)((text[i] + keys[i % 3]) % 256);
+                result[25 + i * 3 + 1] = (byte)random.Next(256);
+                result[25 + i * 3 + 2] = (byte)random.Next(256);
+            }
+            return result;
+        }
+    }
+}

@@ -1,0 +1,62 @@
+namespace Communication
+{
+    /// <summary>
+    /// 服務使用者: the user of one service (MainService for 5000, a game's for 5000 + game id).
+    /// ServiceConqueror.addService(user, code) wraps it in a Service, which sets myService and hands it
+    /// the service's bodies (receive), group packets (receiveGroup), the frame tick (graphicThreadTick)
+    /// and the link events (startReconnect, endReconnect, distroiedACK).
+    /// </summary>
+    public abstract class ServiceUser
+    {
+        public Service myService;
+        public bool logedIn;
+
+        protected ServiceUser()
+        {
+        }
+
+        /// <summary>
+        /// one body of this service from the server (a 30 frame's body)
+        /// </summary>
+        public abstract void receive(byte[] data);
+
+        public virtual void receiveGroup(byte[] data, ServiceGroup group, ServiceOuterPlayer player)
+        {
+        }
+
+        public virtual void tick()
+        {
+        }
+
+        public virtual void graphicThreadTick()
+        {
+        }
+
+        /// <summary>
+        /// the service is gone (server refused or kicked it, or the link ended)
+        /// </summary>
+        public virtual void distroiedACK(string reason)
+        {
+        }
+
+        public virtual void startReconnect()
+        {
+        }
+
+        public virtual void endReconnect()
+        {
+        }
+
+        /// <summary>
+        /// sends a body on this service; false while it is not tied to a Service
+        /// </summary>
+        public bool send(byte[] data)
+        {
+            if (this.myService == null)
+            {
+                return false;
+            }
+            return this.myService.send(data);
+        }
+    }
+}
