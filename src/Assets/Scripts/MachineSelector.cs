@@ -325,7 +325,7 @@ public class MachineSelector : MonoBehaviour {
             if (Data.Length < 3 + sizeof(long))
                 return;
             DateTime dte = DateTime.FromFileTime(System.BitConverter.ToInt64(Data, 3));
-            dte = MLG.MlgOutFunction.TimeEquation(dte);
+            dte = LORLAVO.LorlavoOutFunction.TimeEquation(dte);
             m_SingleMachine.SetSeat_Reserve(seat, dte);
         }
         lastClick = 0;

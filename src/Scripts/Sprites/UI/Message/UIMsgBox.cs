@@ -264,7 +264,7 @@ public class UIMsgBox : MonoBehaviour
 		}
 	}
 
-	public static void Show(string Message, UIMsgBox.OnClickEvent Ok = null, UIMsgBox.OnClickEvent Cancel = null, MsgBoxType Type = MsgBoxType.MsgBoxType_Ok, float Duration = 0f)
+	public static void Show(string Message, UIMsgBox.OnClickEvent Ok = null, UIMsgBox.OnClickEvent Cancel = null, MsgBoxType MsgBoxType = MsgBoxType.MsgBoxType_Ok, float Duration = 0f)
 	{
 		if (UIMsgBox.Current == null)
 		{
@@ -280,7 +280,7 @@ public class UIMsgBox : MonoBehaviour
 		item.m_Message = Message;
 		item.m_OkEvent = Ok;
 		item.m_CancelEvent = Cancel;
-		item.m_Type = Type;
+		item.m_Type = MsgBoxType;
 		item.m_Duration = Duration;
 		item.m_TextAlign = UIMsgBox.m_ExtraSetting.m_TextAlign;
 		item.m_sceneName = XMain._currentLoadSceneName;

@@ -20,6 +20,8 @@ namespace Game02
             SafeTrade
         }
 
+        public enum PlayerStatus { None, Suss, Cancel }
+
         public Game02 m_Root;
         public GameObject m_TransactionPrefab;
         public GameObject m_TransPlayerListPrefab;

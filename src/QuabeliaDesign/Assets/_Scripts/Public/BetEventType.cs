@@ -1,0 +1,11 @@
+namespace Public
+{
+    /// <summary>
+    /// 押注鈕的行為: 預設 (不處理押注鈕), Game15 (押注鈕以 100 為單位加注, 上限 200)
+    /// </summary>
+    public enum BetEventType
+    {
+        BetEventType_Default,
+        BetEventType_Game15,
+    }
+}
