@@ -289,7 +289,14 @@ namespace Utility
         {
             if (string.IsNullOrEmpty(fileName) || !File.Exists(fileName))
                 return string.Empty;
-            byte[] data = File.ReadAllBytes(fileName);
+            return getCRC32(File.ReadAllBytes(fileName));
+        }
+
+        /// <summary>
+        /// 資料的 CRC32 (8 位大寫 16 進位)
+        /// </summary>
+        public static string getCRC32(byte[] data)
+        {
             uint crc = 0xFFFFFFFF;
             for (int i = 0; i < data.Length; i++)
             {

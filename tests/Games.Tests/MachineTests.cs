@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+using Communication;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Games.Tests
+{
+    // The machine selector and the game session frame (G1 jobs J14, J15): MachineSelector and GameFramework
+    // on a game's service, with XMain talking to the server stand-in run in-process on 127.0.0.1.
+    // (Moved here from StartTests.cs by helper "login"; they belong to helper "machine".)
+    public class MachineTests : IDisposable
+    {
+        private readonly Server m_Server = new Server();
+
+        public MachineTests()
+        {
+            Player.Reset();
+            m_Server.Log = null;
+            XMain.serverHost = "127.0.0.1";
+            XMain.serverPort = m_Server.Start(0);
+        }
+
+        public void Dispose()
+        {
+            Player.Reset();
+            m_Server.Stop();
+        }
+
+        // runs frames (about 30 a second) until done() or the time is up
+        private static bool RunUntil(Func<bool> done, int timeoutMs)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (clock.ElapsedMilliseconds < timeoutMs)
+            {
+                Player.Frame(1f / 30f);
+                if (done())
+                {
+                    return true;
+                }
+                Thread.Sleep(5);
+            }
+            return false;
+        }
+
+        private static XMain StartXMain()
+        {
+            XMain main = new GameObject("XMain").AddComponent<XMain>();
+            Assert.True(RunUntil(delegate { return main.isConnected(); }, 5000), "XMain did not join the main service");
+            return main;
+        }
+
+        private static GameObject Child(GameObject parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = parent.transform;
+            return go;
+        }
+
+        // a game's machine selector as its scene holds it: the scroll bar, the grid, the seat prefab
+        // (a MachineUnit whose button calls pressed) and the random-seat button
+        private static MachineSelector Selector(GameObject parent)
+        {
+            GameObject go = Child(parent, "MachineSelector");
+            go.SetActive(false);
+            MachineSelector selector = go.AddComponent<MachineSelector>();
+            GameObject bar = Child(go, "ScrollBar");
+            selector.myScrollBar = bar.AddComponent<SpeUIScrollBar>();
+            selector.myScrollBar.foregroundWidget = Child(bar, "Foreground").AddComponent<UISprite>();
+            selector.myScrollBar.backgroundWidget = Child(bar, "Background").AddComponent<UISprite>();
+            selector.myScrollView = Child(go, "ScrollView").AddComponent<UIPanel>();
+            selector.myuiGrid = Child(selector.myScrollView.gameObject, "Grid");
+            selector.myuiGrid.AddComponent<UIWidget>();
+            selector.m_goOldMachine = Child(go, "OldMachine");
+            selector.m_goOldMachine.SetActive(false);
+            selector.gameName = Child(go, "GameName").AddComponent<UILabel>();
+            GameObject random = Child(go, "Random");
+            random.AddComponent<UISprite>();
+            selector.randomButton = random.AddComponent<UIButton>();
+
+            GameObject seat = Child(go, "Seat");
+            seat.SetActive(false);
+            MachineUnit unit = seat.AddComponent<MachineUnit>();
+            unit.icon = Child(seat, "Icon").AddComponent<UISprite>();
+            unit.number = Child(seat, "Number").AddComponent<UILabel>();
+            seat.AddComponent<UIButton>().onClick.Add(new EventDelegate(unit, "pressed"));
+            selector.subUnitPrefab = seat;
+            return selector;
+        }
+
+        private static MachineUnit Seat(MachineSelector selector, int number)
+        {
+            foreach (MachineUnit unit in selector.myuiGrid.GetComponentsInChildren<MachineUnit>())
+            {
+                if (unit.gameObject.activeSelf && unit.number.text == number.ToString())
+                {
+                    return unit;
+                }
+            }
+            return null;
+        }
+
+        [Fact]
+        public void J14_MachineSelector_SeatListPacket_EnterSendsItsPacket()
+        {
+            StartXMain();
+            MachineSelector selector = Selector(new GameObject("Game03"));
+            selector.gameObject.SetActive(true);
+            selector.setupMachineFormate(3, "Game 03", 30, 0, new GameObject("Atlas").AddComponent<UIAtlas>(), GameFramework.enuMachineType.OldMachine);
+            selector.setupCommunication();
+            GameNetworkMgr.InitData(3);
+            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5003); }, 3000));
+
+            // seat list [01][seat 2B]*: seat 5 is taken
+            m_Server.Send(5003, new byte[] { 1, 0, 5 });
+            Assert.True(RunUntil(delegate { return Seat(selector, 5) != null && Seat(selector, 5).icon.spriteName == "r1"; }, 3000));
+            Assert.Equal("r0", Seat(selector, 4).icon.spriteName);
+
+            // a click on seat 5 (a second after the last) enters it: [0B][00 05]
+            RunUntil(delegate { return Time.time > 1.2f; }, 3000);
+            UICamera.Notify(Seat(selector, 5).gameObject, "OnClick", null);
+            Assert.True(m_Server.Expect(5003, new byte[] { 0x0B, 0, 5 }, 3000));
+        }
+
+        // a game as the session frame drives it: it records what GameFramework hands it
+        public class RecordingGame : GameInstance
+        {
+            public readonly List<byte[]> initialData = new List<byte[]>();
+            public int backs;
+
+            public override void gameInitialData(byte[] data)
+            {
+                initialData.Add(data);
+            }
+
+            public override void backToSelector()
+            {
+                backs++;
+            }
+
+            public override void NetworkHandle(ref byte[] data)
+            {
+            }
+        }
+
+        [Fact]
+        public void J15_GameSession_0BEntersTheGame_0CLeavesIt()
+        {
+            StartXMain();
+            GameObject root = new GameObject("Game03");
+            root.SetActive(false);
+            GameFramework frame = root.AddComponent<GameFramework>();
+            frame.gameID = 3;
+            frame.seatTexture = new GameObject("Atlas").AddComponent<UIAtlas>();
+            frame.MachineType = GameFramework.enuMachineType.OldMachine;
+            frame.machineSelector = Selector(root);
+            frame.gameInstance = Child(root, "Game").AddComponent<RecordingGame>();
+            RecordingGame game = (RecordingGame)frame.gameInstance;
+            root.SetActive(true);
+            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5003); }, 3000));
+            Assert.True(frame.machineSelector.gameObject.activeSelf);
+            Assert.False(game.gameObject.activeSelf);
+
+            // 0x0B: the login to the game; the whole packet goes to the game, which is shown
+            m_Server.Send(5003, new byte[] { 0x0B, 7, 8 });
+            Assert.True(RunUntil(delegate { return game.gameObject.activeSelf; }, 3000));
+            Assert.Equal(new byte[] { 0x0B, 7, 8 }, game.initialData[0]);
+            Assert.False(frame.machineSelector.gameObject.activeSelf);
+
+            // 0x0C: the game is left, back to the selector
+            m_Server.Send(5003, new byte[] { 0x0C });
+            Assert.True(RunUntil(delegate { return frame.machineSelector.gameObject.activeSelf; }, 3000));
+            Assert.Equal(1, game.backs);
+            Assert.False(game.gameObject.activeSelf);
+        }
+    }
+}
