@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Games.Tests.Scene;
 
 namespace Games.Tests
 {
@@ -17,20 +18,6 @@ namespace Games.Tests
             {
                 Sender.GetComponent<UILabel>().text = "row " + Index;
             }
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent.transform;
-            return go;
-        }
-
-        private static UIButton Button(GameObject parent, string name)
-        {
-            GameObject go = Child(parent, name);
-            Child(go, "Caption").AddComponent<UILabel>();
-            return go.AddComponent<UIButton>();
         }
 
         // XMain as the first scene holds it, with its loading screen (_loading) that keeps the shared boxes;
@@ -70,19 +57,8 @@ namespace Games.Tests
             UnityEngine.Player.Reset();
             GameObject loading = LoadingScreen();
             // the box as the scene holds it: its fields are set before it wakes, then it is hidden
-            GameObject boxGo = Child(loading, "UIMsgBox");
-            boxGo.SetActive(false);
-            GameObject bg = Child(boxGo, "BG");
-            UIMsgBox box = boxGo.AddComponent<UIMsgBox>();
-            box.m_Title = Child(bg, "Title").AddComponent<UILabel>();
-            box.m_Message = Child(bg, "Message").AddComponent<UILabel>();
-            box.m_MessageWidget = box.m_Message;
-            box.m_BGWidget = bg.AddComponent<UIWidget>();
-            box.m_OkBtn = Button(bg, "OkBtn");
-            box.m_OnlyOkBtn = Button(bg, "OnlyOkBtn");
-            box.m_CancelBtn = Button(bg, "CancelBtn");
-            box.m_OkBtnCaption = box.m_OkBtn.transform.Find("Caption").GetComponent<UILabel>();
-            box.m_OnlyOkBtnCaption = box.m_OnlyOkBtn.transform.Find("Caption").GetComponent<UILabel>();
+            UIMsgBox box = MessageBox(loading);
+            GameObject boxGo = box.gameObject;
             boxGo.SetActive(true);
             UnityEngine.Player.Frame(0.02f);
             boxGo.SetActive(false);

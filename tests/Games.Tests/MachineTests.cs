@@ -6,60 +6,14 @@ using Communication;
 using GameServer;
 using UnityEngine;
 using Xunit;
+using static Games.Tests.Scene;
 
 namespace Games.Tests
 {
     // The machine selector and the game session frame (G1 jobs J14, J15): MachineSelector and GameFramework
     // on a game's service, with XMain talking to the server stand-in run in-process on 127.0.0.1.
-    // (Moved here from StartTests.cs by helper "login"; they belong to helper "machine".)
-    public class MachineTests : IDisposable
+    public class MachineTests : ServerTests
     {
-        private readonly Server m_Server = new Server();
-
-        public MachineTests()
-        {
-            Player.Reset();
-            m_Server.Log = null;
-            XMain.serverHost = "127.0.0.1";
-            XMain.serverPort = m_Server.Start(0);
-        }
-
-        public void Dispose()
-        {
-            Player.Reset();
-            m_Server.Stop();
-        }
-
-        // runs frames (about 30 a second) until done() or the time is up
-        private static bool RunUntil(Func<bool> done, int timeoutMs)
-        {
-            Stopwatch clock = Stopwatch.StartNew();
-            while (clock.ElapsedMilliseconds < timeoutMs)
-            {
-                Player.Frame(1f / 30f);
-                if (done())
-                {
-                    return true;
-                }
-                Thread.Sleep(5);
-            }
-            return false;
-        }
-
-        private static XMain StartXMain()
-        {
-            XMain main = new GameObject("XMain").AddComponent<XMain>();
-            Assert.True(RunUntil(delegate { return main.isConnected(); }, 5000), "XMain did not join the main service");
-            return main;
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent.transform;
-            return go;
-        }
-
         // a game's machine selector as its scene holds it: the scroll bar, the grid, the seat prefab
         // (a MachineUnit whose button calls pressed) and the random-seat button
         private static MachineSelector Selector(GameObject parent)

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Games.Tests.Scene;
 
 namespace Games.Tests
 {
@@ -10,13 +11,6 @@ namespace Games.Tests
     /// </summary>
     public class NguiTests
     {
-        private static GameObject Child(GameObject parent, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent.transform;
-            return go;
-        }
-
         // an atlas holding the named sprites, each w x h
         private static UIAtlas Atlas(int w, int h, params string[] names)
         {

@@ -7,52 +7,14 @@ using Communication;
 using GameServer;
 using UnityEngine;
 using Xunit;
+using static Games.Tests.Scene;
 
 namespace Games.Tests
 {
     // The start (G1 jobs J1, J4, J5): XMain with its ServiceConqueror, CConnectManager and CSocket,
     // talking to the server stand-in run in-process on 127.0.0.1.
-    public class StartTests : IDisposable
+    public class StartTests : ServerTests
     {
-        private readonly Server m_Server = new Server();
-
-        public StartTests()
-        {
-            Player.Reset();
-            m_Server.Log = null;
-            XMain.serverHost = "127.0.0.1";
-            XMain.serverPort = m_Server.Start(0);
-        }
-
-        public void Dispose()
-        {
-            Player.Reset();
-            m_Server.Stop();
-        }
-
-        // runs frames (about 30 a second) until done() or the time is up
-        private static bool RunUntil(Func<bool> done, int timeoutMs)
-        {
-            Stopwatch clock = Stopwatch.StartNew();
-            while (clock.ElapsedMilliseconds < timeoutMs)
-            {
-                Player.Frame(1f / 30f);
-                if (done())
-                {
-                    return true;
-                }
-                Thread.Sleep(5);
-            }
-            return false;
-        }
-
-        private static XMain StartXMain()
-        {
-            XMain main = new GameObject("XMain").AddComponent<XMain>();
-            Assert.True(RunUntil(delegate { return main.isConnected(); }, 5000), "XMain did not join the main service");
-            return main;
-        }
-
         // a ServiceUser that keeps the bodies of its service
         private class BodyRecorder : ServiceUser
         {
@@ -98,34 +60,7 @@ namespace Games.Tests
             screen.enabled = false;
             screen.panel = Child(loading, "LoadingPanel");
             main._loading = screen;
-            GameObject boxGo = Child(loading, "UIMsgBox");
-            boxGo.SetActive(false);
-            GameObject bg = Child(boxGo, "BG");
-            UIMsgBox box = boxGo.AddComponent<UIMsgBox>();
-            box.m_Title = Child(bg, "Title").AddComponent<UILabel>();
-            box.m_Message = Child(bg, "Message").AddComponent<UILabel>();
-            box.m_MessageWidget = box.m_Message;
-            box.m_BGWidget = bg.AddComponent<UIWidget>();
-            box.m_OkBtn = Button(bg, "OkBtn");
-            box.m_OnlyOkBtn = Button(bg, "OnlyOkBtn");
-            box.m_CancelBtn = Button(bg, "CancelBtn");
-            box.m_OkBtnCaption = box.m_OkBtn.transform.Find("Caption").GetComponent<UILabel>();
-            box.m_OnlyOkBtnCaption = box.m_OnlyOkBtn.transform.Find("Caption").GetComponent<UILabel>();
-            return box;
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent.transform;
-            return go;
-        }
-
-        private static UIButton Button(GameObject parent, string name)
-        {
-            GameObject go = Child(parent, name);
-            Child(go, "Caption").AddComponent<UILabel>();
-            return go.AddComponent<UIButton>();
+            return Scene.MessageBox(loading);
         }
 
         // the login screen as XMain.instance.login (inactive: its own Start lays out a full scene)
