@@ -98,42 +98,12 @@ public class FBResult
 }
 
 // The SDK's object in the scene: holds the sign-in state and delivers the answers a frame later.
-internal sealed class FacebookCallbacks : MonoBehaviour
+internal sealed class FacebookCallbacks : SdkSceneObject<FacebookCallbacks>
 {
-    static FacebookCallbacks s_Live;
-
     internal bool m_Initialized;
     internal bool m_LoggedIn;
     internal string m_UserId;
     internal string m_AccessToken;
     internal string m_NextUserId;
     internal string m_NextAccessToken;
-    readonly Queue<Action> m_Answers = new Queue<Action>();
-
-    internal static FacebookCallbacks Live
-    {
-        get { return s_Live == null ? null : s_Live; }
-    }
-
-    internal static FacebookCallbacks Get()
-    {
-        if (s_Live == null)
-        {
-            GameObject go = new GameObject("FacebookCallbacks");
-            DontDestroyOnLoad(go);
-            s_Live = go.AddComponent<FacebookCallbacks>();
-        }
-        return s_Live;
-    }
-
-    internal void Later(Action answer)
-    {
-        m_Answers.Enqueue(answer);
-    }
-
-    void Update()
-    {
-        for (int n = m_Answers.Count; n > 0; n--)
-            m_Answers.Dequeue()();
-    }
 }

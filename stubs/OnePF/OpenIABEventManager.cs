@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace OnePF
 {
-    public sealed class OpenIABEventManager : MonoBehaviour
+    public sealed class OpenIABEventManager : SdkSceneObject<OpenIABEventManager>
     {
         public static event Action billingSupportedEvent;
         public static event Action<string> billingNotSupportedEvent;
@@ -18,39 +18,9 @@ namespace OnePF
         public static event Action<Purchase> consumePurchaseSucceededEvent;
         public static event Action<string> consumePurchaseFailedEvent;
 
-        static OpenIABEventManager s_Live;
-
         internal bool m_Bound;
         internal readonly Inventory m_Store = new Inventory();
         internal Purchase m_NextPurchase;
-        readonly Queue<Action> m_Answers = new Queue<Action>();
-
-        internal static OpenIABEventManager Live
-        {
-            get { return s_Live == null ? null : s_Live; }
-        }
-
-        internal static OpenIABEventManager Get()
-        {
-            if (s_Live == null)
-            {
-                GameObject go = new GameObject("OpenIABEventManager");
-                DontDestroyOnLoad(go);
-                s_Live = go.AddComponent<OpenIABEventManager>();
-            }
-            return s_Live;
-        }
-
-        internal void Later(Action answer)
-        {
-            m_Answers.Enqueue(answer);
-        }
-
-        void Update()
-        {
-            for (int n = m_Answers.Count; n > 0; n--)
-                m_Answers.Dequeue()();
-        }
 
         internal static void RaiseBillingSupported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
         internal static void RaiseQueryInventorySucceeded(Inventory inventory) { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(inventory); }

@@ -7,43 +7,13 @@ using UnityEngine;
 
 namespace Soomla.Profile
 {
-    public sealed class ProfileEvents : MonoBehaviour
+    public sealed class ProfileEvents : SdkSceneObject<ProfileEvents>
     {
         public static Action<UserProfile, bool, string> OnLoginFinished = delegate { };
         public static Action<Provider, string, bool, string> OnLoginFailed = delegate { };
         public static Action<Provider, bool, string> OnLoginCancelled = delegate { };
 
-        static ProfileEvents s_Live;
-
         internal readonly Dictionary<Provider, UserProfile> m_LoggedIn = new Dictionary<Provider, UserProfile>();
         internal readonly Dictionary<Provider, UserProfile> m_NextLogins = new Dictionary<Provider, UserProfile>();
-        readonly Queue<Action> m_Answers = new Queue<Action>();
-
-        internal static ProfileEvents Live
-        {
-            get { return s_Live == null ? null : s_Live; }
-        }
-
-        internal static ProfileEvents Get()
-        {
-            if (s_Live == null)
-            {
-                GameObject go = new GameObject("ProfileEvents");
-                DontDestroyOnLoad(go);
-                s_Live = go.AddComponent<ProfileEvents>();
-            }
-            return s_Live;
-        }
-
-        internal void Later(Action answer)
-        {
-            m_Answers.Enqueue(answer);
-        }
-
-        void Update()
-        {
-            for (int n = m_Answers.Count; n > 0; n--)
-                m_Answers.Dequeue()();
-        }
     }
 }
