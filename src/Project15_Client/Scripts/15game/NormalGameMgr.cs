@@ -199,7 +199,7 @@ namespace Game15
 			m_listBallLog.Clear ();
 		}
 
-        public AudioSource playSound(int index, bool loop)
+        public AudioSource playSound(int index, bool loop = false)
         {
            return SoundPlayer.PlaySound(sounds[index], loop, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, false);
         }
