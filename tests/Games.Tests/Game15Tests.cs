@@ -1,0 +1,274 @@
+using System.Collections.Generic;
+using Game15;
+using UnityEngine;
+using Xunit;
+using static Games.Tests.Scene;
+using static Games.Tests.G7Scene;
+
+namespace Games.Tests
+{
+    // G7 Game15 pin ball (jobs J1-J5): NormalGameMgr with its MainMachine, OrthWorld, hole lamps and bar
+    // reels as the scene holds them; bytes go to the server stand-in on the game's service 5015.
+    public class Game15Tests : ServerTests
+    {
+        // the board's pins as the scene lays them out: 8 staggered rows (GetPathForce is calibrated on it)
+        private static UISprite[] Pins(GameObject parent)
+        {
+            List<UISprite> pins = new List<UISprite>();
+            for (int r = 0; r < 8; r++)
+            {
+                for (float x = -190 + (r % 2) * 15; x < 280; x += 31)
+                {
+                    UISprite pin = Child(parent, "pin").AddComponent<UISprite>();
+                    pin.transform.localPosition = new Vector3(x, 170 - 45 * r, 0);
+                    pins.Add(pin);
+                }
+            }
+            return pins.ToArray();
+        }
+
+        private static LightEffect Lamp(GameObject parent, string name)
+        {
+            GameObject go = Child(parent, name);
+            go.AddComponent<UISprite>();
+            return go.AddComponent<LightEffect>();
+        }
+
+        // the game's root: NormalGameMgr, plunger, control bar, history, MainMachine with board, lamps and bar reels
+        private static NormalGameMgr Game()
+        {
+            GameObject root = new GameObject("Game15");
+            root.SetActive(false);
+            NormalGameMgr game = root.AddComponent<NormalGameMgr>();
+            game.sounds = Sounds(15);
+            game.hitler = Child(root, "Hitler").AddComponent<Hitler>();
+            game.controler = Control(root);
+            game.history = Child(root, "History").AddComponent<Public.CHistoricalInfo>();
+
+            GameObject machineGo = Child(root, "MainMachine");
+            MainMachine machine = machineGo.AddComponent<MainMachine>();
+            game.mainMachine = machine;
+            machine.mother = game;
+            machine.balls = new UISprite[16];
+            for (int i = 0; i < 16; i++)
+            {
+                machine.balls[i] = Child(machineGo, "ball" + i).AddComponent<UISprite>();
+            }
+            GameObject worldGo = Child(machineGo, "World");
+            machine.world = worldGo.AddComponent<OrthWorld>();
+            machine.world.pins = Pins(worldGo);
+
+            GameObject lightsGo = Child(machineGo, "Lights");
+            HoleLightMachinaControler lights = lightsGo.AddComponent<HoleLightMachinaControler>();
+            machine.lightMachina = lights;
+            lights.mother = machine;
+            lights.holeLights = new HoleLightMachina[16];
+            lights.numberLights = new LightEffect[16];
+            for (int i = 0; i < 16; i++)
+            {
+                GameObject hole = Child(lightsGo, "hole" + i);
+                HoleLightMachina holeLight = hole.AddComponent<HoleLightMachina>();
+                holeLight.back = Child(hole, "back").AddComponent<UISprite>();
+                holeLight.front = Child(hole, "front").AddComponent<UISprite>();
+                holeLight.plight = Lamp(hole, "light");
+                lights.holeLights[i] = holeLight;
+                lights.numberLights[i] = Lamp(lightsGo, "number" + i);
+            }
+            lights.returnLight = Lamp(lightsGo, "return");
+            lights.barLight = Lamp(lightsGo, "bar");
+            GameObject lineGo = Child(lightsGo, "LineWin");
+            lineGo.AddComponent<Animation>();
+            lights.lineAnimate = lineGo.AddComponent<LineWinMachina>();
+            lights.lineAnimate.messagePic = Child(lineGo, "message").AddComponent<UISprite>();
+            lineGo.SetActive(false);
+
+            GameObject barGo = Child(machineGo, "Bar");
+            BarMachina bar = barGo.AddComponent<BarMachina>();
+            machine.barMachina = bar;
+            bar.mother = machine;
+            bar.bars = new BarFrame[3];
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject frame = Child(barGo, "frame" + i);
+                bar.bars[i] = frame.AddComponent<BarFrame>();
+                bar.bars[i].frame0 = Child(frame, "frame0").AddComponent<UISprite>();
+                bar.bars[i].frame1 = Child(frame, "frame1").AddComponent<UISprite>();
+                bar.bars[i].backLight = Lamp(frame, "back");
+            }
+            GameObject animGo = Child(barGo, "BarAnimate");
+            animGo.AddComponent<Animation>();
+            bar.barAnimateMachina = animGo.AddComponent<BarAnimateMachina>();
+            bar.barAnimateMachina.bar0 = Child(animGo, "bar0").AddComponent<UISprite>();
+            bar.barAnimateMachina.bar1 = Child(animGo, "bar1").AddComponent<UISprite>();
+            bar.barAnimateMachina.bar2 = Child(animGo, "bar2").AddComponent<UISprite>();
+            animGo.SetActive(false);
+
+            root.SetActive(true);
+            Player.Frame(0.03f);
+            return game;
+        }
+
+        private UIMsgBox m_Box;
+
+        // XMain on the server stand-in, the lobby's money, the message box and the game's service 5015
+        private NormalGameMgr JoinedGame(int money)
+        {
+            StartXMain();
+            m_Box = G7Scene.MessageBox();
+            G7Scene.Lobby(money);
+            GameNetworkMgr.InitData(15);
+            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5015); }, 3000));
+            NormalGameMgr game = Game();
+            game.setupCommunication();
+            return game;
+        }
+
+        private static byte[] Enter(int bet)
+        {
+            // [1-2] machine 7, [3-4] running bet, [5-20] balls per hole, [21] return hole 1, [22] bar hole 2
+            byte[] data = new byte[23];
+            data[2] = 7;
+            data[3] = (byte)(bet >> 8);
+            data[4] = (byte)bet;
+            data[21] = 1;
+            data[22] = 2;
+            return data;
+        }
+
+        [Fact]
+        public void J1_RoundControl_TooLittleMoneyRefused_StartSendsBet_GameStartAnswersAndSetsLamps()
+        {
+            NormalGameMgr game = JoinedGame(50);
+            game.gameInitialData(Enter(0));
+            Assert.Equal(7, game.controler.machineNo);
+
+            // a bet of 100 with 50 in the purse: message box (system message 32), no start
+            game.controler.totalBetValue = 100;
+            game.buttonAct();
+            Player.Frame(0.03f);
+            Assert.True(UIMsgBox.IsShow());
+            Assert.Equal(0, game.currentGameStatus);
+            Assert.Equal(50, global::Lobby.BasicInfo.Money);
+
+            global::Lobby.BasicInfo.Money = 1000;
+            game.buttonAct();
+            Assert.True(m_Server.Expect(5015, new byte[] { 20, 0, 100 }, 3000));
+            Assert.Equal(900, global::Lobby.BasicInfo.Money);
+
+            // game start: [3] no bonus hole, [8] return hole 3, [9] bar hole 4 -> ball 1 is asked for
+            m_Server.Send(5015, new byte[] { 20, 0, 0, 0, 0, 0, 0, 0, 3, 4 });
+            Assert.True(RunUntil(delegate { return game.currentGameStatus == 3; }, 3000));
+            Assert.True(m_Server.Expect(5015, new byte[] { 21, 1, 6 }, 3000));
+            Assert.Equal(3, game.mainMachine.lightMachina.barAt);
+        }
+
+        [Fact]
+        public void J2_LaunchBall_PlungerForceReachesServersHole_SecondShotWhileFlyingIgnored()
+        {
+            NormalGameMgr game = JoinedGame(1000);
+            // re-entering a running round (bet 100, no ball yet): ball 1 is asked for at once
+            game.gameInitialData(Enter(100));
+            Assert.True(m_Server.Expect(5015, new byte[] { 21, 1, 6 }, 3000));
+            // the server's destination for ball 1: hole 10
+            m_Server.Send(5015, new byte[] { 21, 1, 0, 0, 0, 0, 10 });
+            RunUntil(delegate { return false; }, 300);
+
+            game.buttonAct();
+            for (int i = 0; i < 10; i++)
+            {
+                Player.Frame(0.03f);
+            }
+            game.hitler.release();
+            Player.Frame(0.03f);
+            game.hitlerCurrentForce(0.5f);
+            Assert.Equal(356f, game.mainMachine.balls[1].transform.localPosition.x);
+
+            Assert.True(RunUntil(delegate { return game.mainMachine.lightMachina.holeHited[9]; }, 8000));
+            Assert.Equal(-276f, game.mainMachine.balls[0].transform.localPosition.y);
+            Assert.Equal(93f, game.mainMachine.balls[0].transform.localPosition.x);
+            // the next ball was asked for while the first one left the lane
+            Assert.True(m_Server.Expect(5015, new byte[] { 21, 2 }, 1000));
+            Assert.Single(NormalGameMgr.m_listBallLog);
+        }
+
+        [Fact]
+        public void J3_HoleLamps_TwoLines_Suggestion_ShowsTwoLineAndPaysTwiceTheBet()
+        {
+            NormalGameMgr game = Game();
+            game.controler.totalBetValue = 10;
+            MainMachine machine = game.mainMachine;
+            machine.lightMachina.gameInitial(null, 14, 15);
+            for (int i = 0; i < 7; i++)
+            {
+                machine.ballInHole(i, i);
+            }
+            // holes 0..6 in: hole 7 completes the second row and flashes as a suggestion
+            Assert.True(machine.lightMachina.suggestHole[7]);
+            Assert.False(machine.lightMachina.suggestHole[8]);
+            for (int i = 7; i < 16; i++)
+            {
+                machine.ballInHole(i, i % 8);
+            }
+            for (int f = 0; f < 30; f++)
+            {
+                Player.Frame(0.03f);
+            }
+            Assert.True(machine.lightMachina.lineAnimate.gameObject.activeSelf);
+            Assert.Equal("2line", machine.lightMachina.lineAnimate.messagePic.spriteName);
+            for (int f = 0; f < 30; f++)
+            {
+                Player.Frame(0.03f);
+            }
+            Assert.Equal(20, game.m_iFinalScore);
+        }
+
+        [Fact]
+        public void J4_BarReels_ThreeEqualIcons_ReelsSettleAnimationPlays_PaysRateTimesBet()
+        {
+            NormalGameMgr game = Game();
+            game.controler.totalBetValue = 10;
+            BarMachina bar = game.mainMachine.barMachina;
+            bar.preSetupResult(2, 2, 2);
+            bar.startSpin();
+            bar.setupResult();
+            for (int f = 0; f < 52; f++)
+            {
+                Player.Frame(0.03f);
+            }
+            Assert.True(bar.barAnimateMachina.gameObject.activeSelf);
+            Assert.Equal("bar02", bar.barAnimateMachina.bar0.spriteName);
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.Equal(2, bar.bars[i].finalIcon);
+                Assert.Equal("bar02", bar.bars[i].frame1.spriteName);
+            }
+            for (int f = 0; f < 30; f++)
+            {
+                Player.Frame(0.03f);
+            }
+            Assert.Equal(200, game.m_iFinalScore);
+        }
+
+        [Fact]
+        public void J5_ForceCalibration_CountsHolesUpToTheLimit_ThenEnds()
+        {
+            GameObject go = new GameObject("PureCounter");
+            go.SetActive(false);
+            PureCounter counter = go.AddComponent<PureCounter>();
+            counter.pins = Pins(go);
+            counter.currentStatus = Child(go, "Status").AddComponent<UILabel>();
+            counter.force0Status = Child(go, "Force0").AddComponent<UILabel>();
+            counter.from = 1224000;
+            counter.to = 1224004;
+            counter.setLimit = 1;
+            go.SetActive(true);
+            for (int f = 0; f < 3; f++)
+            {
+                Player.Frame(0.03f);
+            }
+            Assert.Equal("1224004,運算結束", counter.currentStatus.text);
+            // five forces into hole 10, counted up to the limit of one
+            Assert.Equal("0,0,0,0,0,0,0,0,0,1,0,0,0,0,0,0", counter.force0Status.text);
+        }
+    }
+}
