@@ -1,0 +1,202 @@
+using System.Text;
+using Communication;
+using Game02;
+using UnityEngine;
+using Xunit;
+using static Games.Tests.Scene;
+
+namespace Games.Tests
+{
+    // The bank and store screen (G3 jobs 1-15): Game02 and its managers as the bank scene holds them,
+    // with XMain logged in on the server stand-in; the replies come through MainService and RentetiaIOStream.
+    public class Game02Tests : ServerTests
+    {
+        private static readonly int Main5000 = CConnectManager.SERVICE_MAIN;
+        protected UIMsgBox m_Box;
+        protected GameObject m_Prefabs;
+
+        // XMain logged in, the lobby's basic info and the message box of the first scene
+        protected XMain LoggedIn()
+        {
+            XMain main = StartXMain();
+            GameObject loading = new GameObject("_loading");
+            Public.Loading screen = loading.AddComponent<Public.Loading>();
+            screen.enabled = false;
+            screen.panel = Child(loading, "LoadingPanel");
+            main._loading = screen;
+            m_Box = MessageBox(loading);
+
+            GameObject lobbyGo = new GameObject("LobbyPanel");
+            Lobby.Lobby lobby = lobbyGo.AddComponent<Lobby.Lobby>();
+            GameObject info = Child(lobbyGo, "BasicInfo");
+            Lobby.BasicInfo basic = info.AddComponent<Lobby.BasicInfo>();
+            basic.enabled = false;
+            basic.PlayerName = Child(info, "Name").AddComponent<UILabel>();
+            basic.PlayerLevel = Child(info, "Level").AddComponent<UILabel>();
+            basic.PlayerMoney = Child(info, "Money").AddComponent<UILabel>();
+            basic.PlayerSilver = Child(info, "Silver").AddComponent<UILabel>();
+            basic.btnBack = Child(info, "BtnBack");
+            lobby.basicInfo = basic;
+            basic.PlayerLevel.text = "10";
+            basic.PlayerMoney.text = "10000";
+
+            MainService.loginType = MainService.LoginType.LoginByOldAccount;
+            Assert.True(main.Login("alice", "secret", string.Empty));
+            Assert.True(RunUntil(delegate { return m_Server.ReceivedBodies(Main5000).Exists(b => b.Length > 1 && b[0] == 0 && b[1] == 1); }, 3000));
+            m_Prefabs = new GameObject("Prefabs");
+            m_Prefabs.SetActive(false);
+            return main;
+        }
+
+        // a prefab: active itself, kept under an inactive holder as an asset is kept out of the scene
+        protected GameObject Prefab(string name)
+        {
+            return Child(m_Prefabs, name);
+        }
+
+        protected static T Mgr<T>(GameObject root, Game02.Game02 bank) where T : MonoBehaviour
+        {
+            T mgr = Child(root, typeof(T).Name).AddComponent<T>();
+            typeof(T).GetField("m_Root").SetValue(mgr, bank);
+            return mgr;
+        }
+
+        // the bank screen: Game02 with its stream (first byte 2), the bank panel and its managers
+        protected Game02.Game02 Bank()
+        {
+            GameObject root = new GameObject("Game02");
+            root.SetActive(false);
+            root.AddComponent<Public.RentetiaIOStream>().firstByte = 2;
+            Game02.Game02 bank = root.AddComponent<Game02.Game02>();
+            bank.panelBank = Child(root, "panelBank");
+            bank.m_MaskCollider = root.AddComponent<BoxCollider>();
+            bank.m_SetPswPage = Child(root, "SetPswPage");
+            bank.m_SetPswPage.SetActive(false);
+            Child(bank.m_SetPswPage, "PswInput").AddComponent<UIInput>();
+            bank.m_AppIAPMgr = Mgr<AppIAPMgr>(root, bank);
+            bank.m_AppIAPMgr.gameObject.AddComponent<UISprite>();
+            GameObject btn = Child(bank.m_AppIAPMgr.gameObject, "Btn");
+            btn.AddComponent<BoxCollider>();
+            btn.AddComponent<UISprite>();
+            bank.m_StorePointMgr = Mgr<StorePointMgr>(root, bank);
+            bank.m_ExchangePointMgr = Mgr<ExchangePointMgr>(root, bank);
+            bank.m_SecurityBoxMgr = Mgr<SecurityBoxMgr>(root, bank);
+            bank.m_RewardMoneyMgr = Mgr<RewardMoneyMgr>(root, bank);
+            bank.m_MonthlyPaymentMgr = Mgr<MonthlyPaymentMgr>(root, bank);
+            bank.m_BankMgr = Mgr<BankMgr>(root, bank);
+            bank.m_TransactionMgr = Mgr<TransactionMgr>(root, bank);
+            return bank;
+        }
+
+        protected bool Sent(byte[] prefix)
+        {
+            return RunUntil(delegate { return m_Server.Expect(Main5000, prefix, 0); }, 3000);
+        }
+
+        protected void Reply(params byte[][] parts)
+        {
+            m_Server.Send(Main5000, ServiceHardSocket.mergeArray(parts));
+        }
+
+        protected bool Shows(int msg)
+        {
+            return RunUntil(delegate { return UIMsgBox.IsShow() && m_Box.m_Message.text.StartsWith(Utility.RentetiaUtility.GetSystemMsg(msg)); }, 3000);
+        }
+
+        protected static byte[] U16(string s)
+        {
+            return Encoding.Unicode.GetBytes(s);
+        }
+
+        [Fact]
+        public void J1_EnterBank_BankInfoShowsPanel_LoginOkAddsBack_BackLeaves()
+        {
+            XMain main = LoggedIn();
+            Game02.Game02 bank = Bank();
+            bank.gameObject.SetActive(true);
+            Assert.Same(bank, main.lobby.m_Game02);
+            Assert.True(Sent(new byte[] { 0, 101, 2 }));
+            Assert.True(Sent(new byte[] { 2, 5 }));
+            Assert.False(bank.panelBank.activeSelf);
+
+            // a bank info that is not a list is a mistake: the bank is left
+            Reply(new byte[] { 2, 1 }, U16("x"));
+            Assert.True(Sent(new byte[] { 0, 100, 2 }));
+
+            // [2,1] + UTF-16 ",point,reward,box money,deadline"
+            Reply(new byte[] { 2, 1 }, U16(",1200,50,30000,2026/12/31"));
+            Assert.True(RunUntil(delegate { return bank.panelBank.activeSelf; }, 3000));
+            Assert.Equal(1200, bank.m_ExchangePointMgr.GetPlayerPoint());
+            Assert.Equal(30000, bank.m_SecurityBoxMgr.m_SecurityBoxMoney);
+
+            // [2,101,1]: in the bank, the back button leads out of it
+            Reply(new byte[] { 2, 101, 1 });
+            Assert.True(RunUntil(delegate { return !bank.m_MaskCollider.enabled; }, 3000));
+            Assert.True(main.lobby.basicInfo.btnBack.activeSelf);
+        }
+
+        [Fact]
+        public void J2_TradePassword_MustBeSetShowsPage_SendsIt_SetHidesPage()
+        {
+            LoggedIn();
+            Game02.Game02 bank = Bank();
+            bank.gameObject.SetActive(true);
+            byte[] state = { 2, 0, 0 };
+            bank.RcvTransactionPswState(ref state);
+            Assert.True(bank.m_SetPswPage.activeSelf);
+            Assert.True(bank.必須設定交易密碼);
+
+            bank.m_SetPswPage.transform.Find("PswInput").GetComponent<UIInput>().value = "ab";
+            bank.OnSendTransactionPsw();
+            Assert.True(Sent(new byte[] { 0, 70, (byte)'a', 0, (byte)'b', 0 }));
+
+            // set already (1): only a message
+            state = new byte[] { 2, 0, 1 };
+            bank.RcvTransactionPswState(ref state);
+            Assert.True(Shows(250006));
+            state = new byte[] { 2, 0, 2 };
+            bank.RcvTransactionPswState(ref state);
+            Assert.False(bank.m_SetPswPage.activeSelf);
+            Assert.False(bank.必須設定交易密碼);
+        }
+
+        private GameObject ExchangePrefab()
+        {
+            GameObject page = Prefab("ExchangePointPage");
+            page.AddComponent<ExchangePointPage>();
+            Child(page, "ExchangeEditBox").AddComponent<UIInput>();
+            Child(page, "CurrentPoint").AddComponent<UILabel>();
+            return page;
+        }
+
+        [Fact]
+        public void J3_ExchangePoints_OverThePointsRefused_SendsCount_ReplySetsMoneyAndPoints()
+        {
+            LoggedIn();
+            Game02.Game02 bank = Bank();
+            bank.m_ExchangePointMgr.m_ExchangePointPrefab = ExchangePrefab();
+            bank.gameObject.SetActive(true);
+            bank.m_ExchangePointMgr.UpdatePlayerPoint(500, false);
+
+            // 600 is more than the 500 points: refused, the page closes
+            bank.m_ExchangePointMgr.onClickExchangePoint();
+            ExchangePointPage page = Object.FindObjectOfType<ExchangePointPage>();
+            Assert.Equal("500", page.transform.Find("CurrentPoint").GetComponent<UILabel>().text);
+            page.transform.Find("ExchangeEditBox").GetComponent<UIInput>().value = "600";
+            page.OnExchangePointClick();
+            Assert.True(Shows(102004));
+            Player.Frame(0.03f);
+
+            bank.m_ExchangePointMgr.onClickExchangePoint();
+            page = Object.FindObjectOfType<ExchangePointPage>();
+            page.transform.Find("ExchangeEditBox").GetComponent<UIInput>().value = "200";
+            page.OnExchangePointClick();
+            Assert.True(Sent(new byte[] { 2, 40, 0, 0, 200 }));
+
+            // [2,40,3 bytes,money 4 bytes,point 3 bytes]
+            Reply(new byte[] { 2, 40, 0, 0, 200, 0, 0, 0x30, 0x39, 0, 1, 44 });
+            Assert.True(RunUntil(delegate { return bank.m_ExchangePointMgr.GetPlayerPoint() == 300; }, 3000));
+            Assert.Equal(12345, Lobby.BasicInfo.Money);
+        }
+    }
+}
