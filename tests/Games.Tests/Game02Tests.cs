@@ -198,5 +198,128 @@ namespace Games.Tests
             Assert.True(RunUntil(delegate { return bank.m_ExchangePointMgr.GetPlayerPoint() == 300; }, 3000));
             Assert.Equal(12345, Lobby.BasicInfo.Money);
         }
-    }
+    
+        private GameObject SafeBoxPrefab()
+        {
+            GameObject page = Prefab("SecurityBoxPage");
+            SecurityBoxPage box = page.AddComponent<SecurityBoxPage>();
+            box.m_CoinLb = Child(page, "CoinLb").AddComponent<UILabel>();
+            box.m_PswInput = Child(page, "PswInput").AddComponent<UIInput>();
+            box.m_DepositInput = Child(page, "DepositInput").AddComponent<UIInput>();
+            box.m_WithdrawInput = Child(page, "WithdrawInput").AddComponent<UIInput>();
+            return page;
+        }
+
+        [Fact]
+        public void J7_SafeBox_LevelTooLowRefused_DepositAndWithdrawUpdateTheBox()
+        {
+            XMain main = LoggedIn();
+            Game02.Game02 bank = Bank();
+            bank.m_SecurityBoxMgr.m_SecurityBoxPrefab = SafeBoxPrefab();
+            bank.gameObject.SetActive(true);
+            bank.m_SecurityBoxMgr.UpdateSecurityBoxMoney(1000, false);
+
+            // level 0: the safe box stays shut
+            main.lobby.basicInfo.PlayerLevel.text = "0";
+            bank.m_SecurityBoxMgr.OnOpenSecurityBoxPage(null);
+            Assert.True(Shows(670));
+            Assert.Null(Object.FindObjectOfType<SecurityBoxPage>());
+
+            // deposit 100 (of 10000): [2,31] + 5-byte amount + "㍿"; the reply [2,31,box 4,money 4]
+            main.lobby.basicInfo.PlayerLevel.text = "10";
+            bank.m_SecurityBoxMgr.OnOpenSecurityBoxPage(null);
+            SecurityBoxPage page = Object.FindObjectOfType<SecurityBoxPage>();
+            Assert.Equal("1000", page.m_CoinLb.text);
+            page.m_DepositInput.value = "100";
+            page.OnDepositValueChange();
+            page.OnDepositClick();
+            Assert.True(Sent(ServiceHardSocket.mergeArray(new byte[] { 2, 31 }, ServiceHardSocket.longtoBytes5(100), U16("㍿"))));
+            Reply(new byte[] { 2, 31, 0, 0, 0x04, 0x4C, 0, 0, 0x26, 0xAC });
+            Assert.True(RunUntil(delegate { return bank.m_SecurityBoxMgr.m_SecurityBoxMoney == 1100; }, 3000));
+            Assert.Equal(9900, Lobby.BasicInfo.Money);
+
+            // withdraw 5000 is clamped to the 1100 in the box: [2,30] + 5 bytes; the reply [2,30,amount 4]
+            Player.Frame(0.03f);
+            bank.m_SecurityBoxMgr.OnOpenSecurityBoxPage(null);
+            page = Object.FindObjectOfType<SecurityBoxPage>();
+            page.m_WithdrawInput.value = "5000";
+            page.OnWithdrawValueChange();
+            page.OpenPW();
+            Assert.True(Sent(ServiceHardSocket.mergeArray(new byte[] { 2, 30 }, ServiceHardSocket.longtoBytes5(1100))));
+            Reply(new byte[] { 2, 30, 0, 0, 0x04, 0x4C });
+            Assert.True(RunUntil(delegate { return bank.m_SecurityBoxMgr.m_SecurityBoxMoney == 0; }, 3000));
+            Assert.Equal("0", page.m_CoinLb.text);
+        }
+
+        [Fact]
+        public void J8_RewardMoney_WithdrawSendsAndEmpties_NoneLeftRefused()
+        {
+            LoggedIn();
+            Game02.Game02 bank = Bank();
+            GameObject prefab = Prefab("RewardMoneyPage");
+            prefab.AddComponent<RewardMoneyPage>().m_RewardMoneyLb = Child(prefab, "Money").AddComponent<UILabel>();
+            bank.m_RewardMoneyMgr.m_RewardMoneyPrefab = prefab;
+            bank.gameObject.SetActive(true);
+            Reply(new byte[] { 2, 1 }, U16(",0,80,0,-"));
+            Assert.True(RunUntil(delegate { return bank.panelBank.activeSelf; }, 3000));
+
+            bank.m_RewardMoneyMgr.OnRewardMoneyBtnClick();
+            RewardMoneyPage page = Object.FindObjectOfType<RewardMoneyPage>();
+            Assert.Equal("80", page.m_RewardMoneyLb.text);
+            page.OnWithdrawRewardMoneyClick();
+            Assert.True(Sent(new byte[] { 2, 32 }));
+            Assert.True(Shows(102024));
+            Player.Frame(0.03f);
+            Assert.Null(Object.FindObjectOfType<RewardMoneyPage>());
+
+            // nothing left: a message, no send
+            bank.m_RewardMoneyMgr.OnRewardMoneyBtnClick();
+            Object.FindObjectOfType<RewardMoneyPage>().OnWithdrawRewardMoneyClick();
+            Assert.True(Shows(102023));
+            Assert.False(m_Server.Expect(Main5000, new byte[] { 2, 32 }, 0));
+        }
+
+        [Fact]
+        public void J9_MonthlyPayment_TooFewPointsRefused_PaySendsAndReplySetsMoney()
+        {
+            LoggedIn();
+            Game02.Game02 bank = Bank();
+            GameObject prefab = Prefab("MonthlyPaymentPage");
+            prefab.AddComponent<MonthlyPaymentPage>().m_DeadiineLb = Child(prefab, "Deadline").AddComponent<UILabel>();
+            Scene.Button(prefab, "WithdrawBtn");
+            bank.m_MonthlyPaymentMgr.m_MonthlyPaymentPrefab = prefab;
+            bank.gameObject.SetActive(true);
+            Reply(new byte[] { 2, 1 }, U16(",400,0,0,2026/12/31"));
+            Assert.True(RunUntil(delegate { return bank.panelBank.activeSelf; }, 3000));
+
+            // the notice, then OK opens the page with the deadline
+            bank.m_MonthlyPaymentMgr.OnOpenMonthlyPaymentPageClick();
+            Assert.True(Shows(25401));
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            Player.Frame(0.03f);
+            MonthlyPaymentPage page = Object.FindObjectOfType<MonthlyPaymentPage>();
+            Assert.Equal("2026/12/31", page.m_DeadiineLb.text);
+
+            // 400 points are less than 500
+            page.OnMonthlymentPaymentClick();
+            Assert.True(Shows(102113));
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            Player.Frame(0.03f);
+
+            bank.m_ExchangePointMgr.UpdatePlayerPoint(600, false);
+            bank.m_MonthlyPaymentMgr.OnOpenMonthlyPaymentPageClick();
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            Player.Frame(0.03f);
+            Object.FindObjectOfType<MonthlyPaymentPage>().OnMonthlymentPaymentClick();
+            Assert.True(Shows(102020));
+            UICamera.Notify(m_Box.m_OkBtn.gameObject, "OnClick", null);
+            Assert.True(Sent(new byte[] { 2, 43 }));
+
+            // [2,43,1] + UTF-16 "deadline,money,point"
+            Reply(new byte[] { 2, 43, 1 }, U16("2027/01/31,9000,100"));
+            Assert.True(RunUntil(delegate { return bank.m_ExchangePointMgr.GetPlayerPoint() == 100; }, 3000));
+            Assert.Equal(9000, Lobby.BasicInfo.Money);
+            Assert.True(Shows(102018));
+        }
+}
 }

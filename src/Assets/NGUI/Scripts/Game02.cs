@@ -252,7 +252,7 @@ namespace Game02
                 case 40:
                     m_ExchangePointMgr.RcvExchangePointData(ref data);
                     break;
-                case 3:
+                case 30:
                     m_SecurityBoxMgr.RcvWithdrawResult(ref data);
                     break;
                 case 31:
