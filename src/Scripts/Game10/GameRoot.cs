@@ -656,7 +656,7 @@ namespace Game10
         //for historical
         private bool setHistoricalData(ref byte[] data)
         {
-            m_HistoricalInfo.setNoBonusRounds(ref data, 2);
+            m_HistoricalInfo.setNoBonusRounds(ref data, 2, 1);
             m_HistoricalInfo.setHistoricalData(ref data, 15);
             return true;
         }
