@@ -1,0 +1,337 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Communication;
+using Lobby;
+using UnityEngine;
+using Xunit;
+using static Games.Tests.Scene;
+
+namespace Games.Tests
+{
+    // The lobby (G2): after a login OK from the server stand-in, the "Lobby" scene's root holds Lobby.Lobby
+    // with the panels each job reads; clicks and main-service bodies go in, widgets and sent bytes come out.
+    public class LobbyTests : ServerTests
+    {
+        protected static readonly int Main5000 = CConnectManager.SERVICE_MAIN;
+        protected XMain m_Main;
+        protected UIMsgBox m_Box;
+
+        // logs in (the server answers [0,1]+8 bytes: XMain loads "Lobby"), then builds the lobby root
+        protected Lobby.Lobby EnterLobby()
+        {
+            m_Main = StartXMain();
+            GameObject loading = new GameObject("_loading");
+            Public.Loading screen = loading.AddComponent<Public.Loading>();
+            screen.enabled = false;
+            screen.panel = Child(loading, "LoadingPanel");
+            m_Main._loading = screen;
+            m_Box = MessageBox(loading);
+            loading.transform.parent = m_Main.transform;
+
+            Assert.True(m_Main.Login("alice", "secret", string.Empty));
+            MainService.loginType = MainService.LoginType.LoginByOldAccount;
+            Assert.True(RunUntil(delegate { return m_Server.ReceivedBodies(Main5000).Exists(b => b.Length > 1 && b[0] == 0 && b[1] == 1); }, 3000));
+            m_Server.Send(Main5000, new byte[] { 0, 1, 1, 2, 3, 4, 5, 6, 7, 8 });
+            Assert.True(RunUntil(delegate { return Application.loadedLevelName == "Lobby"; }, 3000));
+            Player.Frame(1f / 30f);
+
+            GameObject root = new GameObject("LobbyPanel");
+            Lobby.Lobby lobby = root.AddComponent<Lobby.Lobby>();
+            lobby.functionPanel = Child(root, "FunctionPanel");
+            lobby.cardAnimPanel = Child(root, "CardAnimPanel");
+            lobby.panelMask = Child(root, "Mask").AddComponent<BoxCollider>();
+            lobby.sounds = Child(root, "Sounds").AddComponent<Public.SoundsLoader>();
+            lobby.basicInfo = OwnInfo(root);
+            Player.Frame(1f / 30f);
+            // the lobby is shown: message boxes are no longer queued (GameSelect.HideLoading)
+            UIMsgBox.loadingLobby = false;
+            BasicInfo.playerName = "alice";
+            return lobby;
+        }
+
+        // the own info bar (name, level, money, rank, ping, gender, back and money buttons)
+        private static BasicInfo OwnInfo(GameObject root)
+        {
+            GameObject go = Child(root, "BasicInfo");
+            BasicInfo info = go.AddComponent<BasicInfo>();
+            info.btnBack = Child(go, "Back");
+            info.btnBack.AddComponent<BoxCollider>();
+            info.btnMoney = Child(go, "Money");
+            info.sex = Sprite(go, "Sex");
+            info.ping = Sprite(go, "Ping");
+            info.rank = Sprite(go, "Rank");
+            info.rankProgress = Sprite(go, "RankProgress");
+            info.PlayerName = Label(go, "LabelName");
+            info.PlayerLevel = Label(go, "LabelLevel");
+            info.PlayerMoney = Label(go, "LabelMoney");
+            info.SystemTime = Label(go, "SystemTime");
+            return info;
+        }
+
+        protected static byte[] Body(byte[] head, string text)
+        {
+            return ServiceHardSocket.mergeArray(head, Encoding.Unicode.GetBytes(text));
+        }
+
+        protected bool Sent(byte[] body)
+        {
+            return m_Server.Expect(Main5000, body, 3000);
+        }
+
+        protected static void Frames(int n)
+        {
+            for (int i = 0; i < n; i++)
+            {
+                Player.Frame(1f / 30f);
+            }
+        }
+
+        protected static void Seconds(float s)
+        {
+            for (float t = 0f; t < s; t += 0.1f)
+            {
+                Player.Frame(0.1f);
+            }
+        }
+
+        protected static UILabel Label(GameObject parent, string name)
+        {
+            return Child(parent, name).AddComponent<UILabel>();
+        }
+
+        protected static UISprite Sprite(GameObject parent, string name)
+        {
+            return Child(parent, name).AddComponent<UISprite>();
+        }
+
+        protected static void Click(GameObject go)
+        {
+            UICamera.Notify(go, "OnClick", null);
+        }
+
+        protected void PressOk()
+        {
+            Click(m_Box.m_OkBtn.gameObject.activeSelf ? m_Box.m_OkBtn.gameObject : m_Box.m_OnlyOkBtn.gameObject);
+        }
+    }
+
+    // J16, J18, J21, J22, J24, J25, J26: the lobby's small panels
+    public class LobbyPanelTests : LobbyTests
+    {
+        [Fact]
+        public void J16_Marquee_AddShowsTheLineAfterTwoSeconds_OffSettingDropsIt()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            GameObject go = Child(lobby.gameObject, "Marquee");
+            go.AddComponent<UILabel>();
+            Marquee marquee = go.AddComponent<Marquee>();
+            Player.Frame(0.1f);
+
+            m_Main.localSetting.marquee2 = false;
+            marquee.Add("dropped");
+            m_Main.localSetting.marquee2 = true;
+            marquee.Add("hello");
+            Seconds(1.5f);
+            Assert.Equal(string.Empty, go.GetComponent<UILabel>().text);
+            Seconds(1f);
+            Assert.Equal("hello", go.GetComponent<UILabel>().text);
+            Seconds(2f);
+            Assert.Equal(string.Empty, go.GetComponent<UILabel>().text);
+        }
+
+        // the settings panel as the lobby holds it: toggle sprites, popups, sliders, logout and verify-ID
+        private static SoundPanel Settings(Lobby.Lobby lobby)
+        {
+            GameObject go = Child(lobby.gameObject, "PanelSound");
+            go.SetActive(false);
+            SoundPanel panel = go.AddComponent<SoundPanel>();
+            panel.musicSlider = Child(go, "Music").AddComponent<UISlider>();
+            panel.soundSlider = Child(go, "Sound").AddComponent<UISlider>();
+            panel.gameShake = Sprite(go, "GameShake");
+            panel.handShake = Sprite(go, "HandShake");
+            panel.marquee = Sprite(go, "Marquee");
+            panel.marqueeType1 = Sprite(go, "Type1");
+            panel.marqueeType2 = Sprite(go, "Type2");
+            panel.marqueeType3 = Sprite(go, "Type3");
+            panel.nodeChatDuration = Child(go, "ChatDuration");
+            panel.nodeMarqueeTypes = Child(go, "MarqueeTypes");
+            panel.chatList = Child(go, "ChatList").AddComponent<UIPopupList>();
+            Label(panel.chatList.gameObject, "Label");
+            panel.musicList = Child(go, "MusicList").AddComponent<UIPopupList>();
+            Label(panel.musicList.gameObject, "Label");
+            panel.btnLogout = Child(go, "Logout");
+            panel.btnVerifyID = Child(go, "VerifyID");
+            Child(panel.btnVerifyID, "Caption");
+            Child(panel.btnVerifyID, "Input").AddComponent<UIInput>();
+            lobby.panelSound = go;
+            return panel;
+        }
+
+        [Fact]
+        public void J18_Settings_TogglesAreKept_MarqueeHidden_VerifyIdNeedsInput()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            lobby.marquees = Child(lobby.gameObject, "Marquees").AddComponent<Marquee>();
+            lobby.marqueesLottery = Child(lobby.gameObject, "MarqueesLottery").AddComponent<Marquee>();
+            SoundPanel panel = Settings(lobby);
+            panel.gameObject.SetActive(true);
+            Assert.Equal("bt_on", panel.gameShake.spriteName);
+
+            Click(panel.gameShake.gameObject);
+            Assert.Equal("bt_off", panel.gameShake.spriteName);
+            Assert.False(m_Main.localSetting.gameShake);
+            Click(panel.marquee.gameObject);
+            Assert.Equal("bt_off", panel.marquee.spriteName);
+            Assert.False(lobby.marquees.gameObject.activeSelf);
+            panel.close();
+            Assert.False(LocalSetting.Load().gameShake);
+            Assert.False(LocalSetting.Load().marquee);
+
+            // verify ID: an empty field is refused (2000); else [00 EB] + device id \t id
+            panel.gameObject.SetActive(true);
+            panel.btnVerifyID.SetActive(true);
+            Click(panel.btnVerifyID);
+            Assert.True(UIMsgBox.IsShow());
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(2000), m_Box.m_Message.text);
+            panel.btnVerifyID.transform.GetChild(1).GetComponent<UIInput>().value = "A123";
+            Click(panel.btnVerifyID);
+            Assert.True(Sent(Body(new byte[] { 0, 0xEB }, Utility.RentetiaUtility.GetDeviceID() + "\tA123")));
+        }
+
+        [Fact]
+        public void J21_SecurityCode_FieldsGetNewAndOldCodes_ShortListRefused()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            lobby.launchBar = Child(lobby.gameObject, "LaunchBar").AddComponent<LaunchBar>();
+            lobby.launchBar.enabled = false;
+            GameObject aCode = Child(lobby.gameObject, "ACode");
+            aCode.AddComponent<UIButton>();
+            lobby.launchBar.btnACode = aCode;
+            GameObject go = Child(lobby.gameObject, "ActiveCode");
+            PanelActiveCode panel = go.AddComponent<PanelActiveCode>();
+            panel.activeCodeField = new ActiveCodeField[2];
+            for (int i = 0; i < 2; i++)
+            {
+                panel.activeCodeField[i] = Child(go, "Field" + i).AddComponent<ActiveCodeField>();
+                panel.activeCodeField[i].m_NewCode = Label(panel.activeCodeField[i].gameObject, "New");
+                panel.activeCodeField[i].m_OldCode = Label(panel.activeCodeField[i].gameObject, "Old");
+            }
+            lobby.activeCode = panel;
+
+            byte[] shortList = Body(new byte[] { 0, 0 }, "A,");
+            Assert.False(panel.onRecvData(ref shortList));
+            Assert.False(lobby.launchBar.btnACode.GetComponent<UIButton>().isEnabled);
+
+            byte[] data = Body(new byte[] { 0, 0 }, "A,,B,C");
+            Assert.True(panel.onRecvData(ref data));
+            Assert.Equal("A", panel.activeCodeField[0].m_NewCode.text);
+            Assert.False(panel.activeCodeField[0].m_OldCode.gameObject.activeSelf);
+            Assert.Equal("B", panel.activeCodeField[1].m_NewCode.text);
+            Assert.Equal("C", panel.activeCodeField[1].m_OldCode.text);
+            Assert.True(lobby.launchBar.btnACode.GetComponent<UIButton>().isEnabled);
+        }
+
+        [Fact]
+        public void J22_Guide_TabShowsItsPage_TabSixHidden()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            GameObject go = Child(lobby.functionPanel, "PanelGuide");
+            go.SetActive(false);
+            PanelGuide guide = go.AddComponent<PanelGuide>();
+            guide.tabRoot = Child(go, "Tabs");
+            guide.tabRoot.AddComponent<UIGrid>();
+            foreach (string name in new string[] { "1", "2", "6" })
+            {
+                Sprite(guide.tabRoot, name);
+                Label(guide.tabRoot.transform.Find(name).gameObject, "Label");
+            }
+            GameObject clip = Child(go, "Clip");
+            clip.AddComponent<UIPanel>();
+            guide.pageRoot = Child(clip, "Pages");
+            Child(guide.pageRoot, "1");
+            GameObject page2 = Child(guide.pageRoot, "2");
+            Label(page2, "Chat");
+            Label(page2, "Channel");
+            guide.pageScrollbar = Child(go, "Scrollbar").AddComponent<UIScrollBar>();
+            guide.btnClose = Child(go, "Close");
+            go.SetActive(true);
+            Frames(1);
+
+            Assert.True(guide.pageRoot.transform.Find("1").gameObject.activeSelf);
+            Assert.False(guide.tabRoot.transform.Find("6").gameObject.activeSelf);
+            Click(guide.tabRoot.transform.Find("2").gameObject);
+            Assert.True(page2.activeSelf);
+            Assert.False(guide.pageRoot.transform.Find("1").gameObject.activeSelf);
+            Assert.Equal("tab_1", guide.tabRoot.transform.Find("2").GetComponent<UISprite>().spriteName);
+            Assert.Equal("tab_2", guide.tabRoot.transform.Find("1").GetComponent<UISprite>().spriteName);
+        }
+
+        [Fact]
+        public void J24_CardAnimation_ShowsTheText_ThenDestroysItselfAndCallsBack()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            GameObject go = Child(lobby.cardAnimPanel, "CardAni");
+            go.AddComponent<UITexture>();
+            CardAni ani = go.AddComponent<CardAni>();
+            ani.AllTextures = new Texture2D[] { new Texture2D(2, 2), new Texture2D(2, 2) };
+            ani.text = Label(go, "Text");
+            Frames(1);
+            bool done = false;
+            ani.Play("Card!", delegate { done = true; });
+            Assert.Equal("Card!", ani.text.text);
+            Assert.False(ani.text.gameObject.activeSelf);
+            Seconds(1f);
+            Assert.True(ani.text.gameObject.activeSelf);
+            Assert.False(done);
+            Seconds(3.5f);
+            Assert.True(done);
+            Assert.Null(lobby.cardAnimPanel.transform.Find("CardAni"));
+        }
+
+        [Fact]
+        public void J25_Terms_SkinnedAsMessageBox_AgreeAtLevelZeroShowsTheHint()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            BasicInfo.Level = 0;
+            GameObject go = Child(lobby.gameObject, "RulePanel");
+            RulePanel rule = go.AddComponent<RulePanel>();
+            rule.frame = Sprite(go, "Frame");
+            rule.btnOK = Child(go, "OK");
+            rule.btnOK.AddComponent<UISprite>();
+            rule.btnCancel = Child(go, "Cancel");
+            Frames(1);
+            Assert.Equal("sys_bg", rule.frame.spriteName);
+            Assert.Equal("btn_blue", rule.btnOK.GetComponent<UISprite>().spriteName);
+
+            Assert.False(UIMsgBox.IsShow());
+            rule.onClickAgree();
+            Assert.False(go.activeSelf);
+            Assert.True(UIMsgBox.IsShow());
+        }
+
+        [Fact]
+        public void J26_WebLinks_NoBrowserShowsTheMessage_ToggleShowsTheObjects()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            GameObject links = Child(lobby.gameObject, "WebSite");
+            links.AddComponent<WebSite>();
+            GameObject link = Child(links, "no-such-program-games-test");
+            GameObject toggle = Child(lobby.gameObject, "Toggle");
+            UIButton button = toggle.AddComponent<UIButton>();
+            button.normalSprite = "btn_n";
+            button.pressedSprite = "btn_p";
+            StatusController status = toggle.AddComponent<StatusController>();
+            status.toogleButton = button;
+            status.ControlledObject = new GameObject[] { Child(lobby.gameObject, "A"), Child(lobby.gameObject, "B") };
+            Frames(1);
+
+            Click(link);
+            Assert.True(UIMsgBox.IsShow());
+            Assert.False(status.ControlledObject[0].activeSelf);
+            Click(toggle);
+            Assert.True(status.ControlledObject[0].activeSelf && status.ControlledObject[1].activeSelf);
+            Assert.Equal("btn_p", button.normalSprite);
+        }
+    }
+}
