@@ -47,6 +47,8 @@ namespace Games.Tests
             // the lobby is shown: message boxes are no longer queued (GameSelect.HideLoading)
             UIMsgBox.loadingLobby = false;
             BasicInfo.playerName = "alice";
+            m_Main.genders = new Texture2D[] { new Texture2D(1, 1), new Texture2D(1, 1), null, new Texture2D(1, 1), new Texture2D(1, 1) };
+            m_Main.genderOffline = new Texture2D(1, 1);
             return lobby;
         }
 
@@ -67,6 +69,80 @@ namespace Games.Tests
             info.PlayerMoney = Label(go, "LabelMoney");
             info.SystemTime = Label(go, "SystemTime");
             return info;
+        }
+
+        // a SliderPanel list (panel, scroll view, slider, container) whose rows are copies of row
+        protected static SliderPanel SliderList(GameObject parent, string name, GameObject row)
+        {
+            GameObject list = Child(parent, name);
+            GameObject panelGo = Child(list, "Panel");
+            UIPanel panel = panelGo.AddComponent<UIPanel>();
+            panel.SetRect(0f, 0f, 300f, 300f);
+            UIScrollView view = panelGo.AddComponent<UIScrollView>();
+            GameObject sliderGo = Child(list, "Slider");
+            UISlider slider = sliderGo.AddComponent<UISlider>();
+            slider.backgroundWidget = Child(sliderGo, "Background").AddComponent<UIWidget>();
+            slider.thumb = Child(sliderGo, "Thumb").transform;
+            SliderPanel sliderPanel = list.AddComponent<SliderPanel>();
+            sliderPanel.m_Panel = panel;
+            sliderPanel.m_ScrollView = view;
+            sliderPanel.m_SliderBar = slider;
+            sliderPanel.m_Container = Child(panelGo, "Container").AddComponent<UIWidget>();
+            row.transform.parent = list.transform;
+            row.SetActive(false);
+            sliderPanel.m_ItemPrefab = row;
+            sliderPanel.m_ItemPerPage = 5;
+            return sliderPanel;
+        }
+
+        // the rows a SliderPanel shows
+        protected static List<GameObject> Rows(SliderPanel list)
+        {
+            List<GameObject> rows = new List<GameObject>();
+            foreach (Transform row in list.m_Container.transform)
+            {
+                if (row.gameObject.activeSelf)
+                {
+                    rows.Add(row.gameObject);
+                }
+            }
+            return rows;
+        }
+
+        // the friends panel: friend and black lists (rows: Name, PhotoFB, Photo) and the add box
+        protected static FriendsMgr Friends(Lobby.Lobby lobby)
+        {
+            GameObject go = Child(lobby.gameObject, "Friends");
+            go.SetActive(false);
+            FriendsMgr mgr = go.AddComponent<FriendsMgr>();
+            foreach (string name in new string[] { "FriendList", "BlackList" })
+            {
+                GameObject row = new GameObject("FriendItem");
+                Label(row, "Name");
+                Child(row, "PhotoFB").AddComponent<UITexture>();
+                Sprite(row, "Photo");
+                GameObject listGo = Child(go, name);
+                FriendsListMgr list = listGo.AddComponent<FriendsListMgr>();
+                list.m_List = SliderList(listGo, "List", row);
+                if (name == "FriendList")
+                {
+                    mgr.m_FriendsList = list;
+                }
+                else
+                {
+                    mgr.m_BlackList = list;
+                }
+            }
+            GameObject add = Child(go, "AddInput");
+            add.SetActive(false);
+            mgr.m_AddInputMgr = add.AddComponent<AddInputMgr>();
+            mgr.m_AddInputMgr.m_Title = Label(add, "Title");
+            mgr.m_AddInputMgr.m_Description = Label(add, "Description");
+            mgr.m_AddInputMgr.m_InputBox = Child(add, "Input").AddComponent<UIInput>();
+            lobby.m_FriendsMgr = mgr;
+            go.SetActive(true);
+            Frames(1);
+            return mgr;
         }
 
         protected static byte[] Body(byte[] head, string text)
@@ -332,6 +408,127 @@ namespace Games.Tests
             Click(toggle);
             Assert.True(status.ControlledObject[0].activeSelf && status.ControlledObject[1].activeSelf);
             Assert.Equal("btn_p", button.normalSprite);
+        }
+    }
+
+    // J8, J9: friends, blacklist and the follow panel
+    public class LobbyFriendsTests : LobbyTests
+    {
+        private static GameObject Row(SliderPanel list, string name)
+        {
+            return Rows(list).Find(r => r.transform.Find("Name").GetComponent<UILabel>().text == name);
+        }
+
+        [Fact]
+        public void J8_Friends_ListLoginLogout_OfflineClickRemoves_AddSendsTheName()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            FriendsMgr friends = Friends(lobby);
+            SliderPanel list = friends.m_FriendsList.m_List;
+
+            byte[] data = Body(new byte[] { 0, 0x33 }, "0amy,1bob");
+            friends.RcvFriendData(ref data);
+            Assert.Equal(2, Rows(list).Count);
+            Assert.Equal("boy", Row(list, "amy").transform.Find("Photo").GetComponent<UISprite>().spriteName);
+            Assert.True(lobby.IsFriendPlayer("bob"));
+            Assert.True(lobby.IsOnlinePlayer("bob"));
+
+            data = Body(new byte[] { 0, 0x35 }, "bob");
+            friends.RcvFriendLogout(ref data);
+            Assert.Equal("nobody", Row(list, "bob").transform.Find("Photo").GetComponent<UISprite>().spriteName);
+            Assert.Equal(Color.gray, Row(list, "bob").transform.Find("Name").GetComponent<UILabel>().color);
+            Assert.False(lobby.IsOnlinePlayer("bob"));
+
+            // an offline friend: the click asks, OK removes him [00 34]+name
+            Click(Row(list, "bob"));
+            Assert.True(UIMsgBox.IsShow());
+            PressOk();
+            Assert.True(Sent(Body(new byte[] { 0, 0x34 }, "bob")));
+            data = Body(new byte[] { 0, 0x36 }, "bob");
+            friends.RcvRemoveFriend(ref data);
+            Assert.Single(Rows(list));
+
+            // add: one's own name is refused (30026); another name goes as [00 33]+name, black as [00 3D]
+            friends.OnAddFriendBtnClick();
+            friends.m_AddInputMgr.m_InputBox.value = "alice";
+            friends.m_AddInputMgr.OnAddBtnClick();
+            Assert.False(friends.m_AddInputMgr.gameObject.activeSelf);
+            friends.OnAddFriendBtnClick();
+            friends.m_AddInputMgr.m_InputBox.value = "carol";
+            friends.m_AddInputMgr.OnAddBtnClick();
+            friends.OnAddBalckBtnClick();
+            friends.m_AddInputMgr.m_InputBox.value = "dan";
+            friends.m_AddInputMgr.OnAddBtnClick();
+            Assert.True(Sent(Body(new byte[] { 0, 0x33 }, "carol")));
+            Assert.True(Sent(Body(new byte[] { 0, 0x3D }, "dan")));
+            Assert.False(m_Server.ReceivedBodies(Main5000).Exists(b => b.Length > 2 && b[1] == 0x33 && Encoding.Unicode.GetString(b, 2, b.Length - 2) == "alice"));
+        }
+
+        // the follow panel: six units made from the unit prefab (labels, sprites, four particle systems)
+        private static FollowPanel Follow(Lobby.Lobby lobby)
+        {
+            GameObject prefabs = Child(lobby.gameObject, "Prefabs");
+            prefabs.SetActive(false);
+            GameObject unitGo = Child(prefabs, "FollowUnit");
+            FollowUnit unit = unitGo.AddComponent<FollowUnit>();
+            unit.gender = Sprite(unitGo, "Gender");
+            unit.flashBackground = Sprite(unitGo, "Flash");
+            unit.fb = Child(unitGo, "FB").AddComponent<UITexture>();
+            unit.rank = Sprite(unitGo, "Rank");
+            unit.friend = Label(unitGo, "Friend");
+            unit.unitName = Label(unitGo, "Name");
+            unit.money = Label(unitGo, "Money");
+            unit.game = Label(unitGo, "Game");
+            unit.dialog = Label(unitGo, "Dialog");
+            unit.coinsGold = Child(unitGo, "CoinsGold").AddComponent<ParticleSystem>();
+            unit.coinsSilver = Child(unitGo, "CoinsSilver").AddComponent<ParticleSystem>();
+            unit.coinsSilverWin = Child(unitGo, "CoinsSilverWin").AddComponent<ParticleSystem>();
+            unit.coinsSilverLose = Child(unitGo, "CoinsSilverLose").AddComponent<ParticleSystem>();
+
+            GameObject go = Child(lobby.gameObject, "FollowPanel");
+            go.SetActive(false);
+            FollowPanel panel = go.AddComponent<FollowPanel>();
+            panel.wideget = go.AddComponent<UIWidget>();
+            panel.followPanel = Child(go, "Units");
+            panel.unit = unitGo;
+            lobby.followPanel = panel;
+            go.SetActive(true);
+            Frames(2);
+            return panel;
+        }
+
+        [Fact]
+        public void J9_Follow_AddedPlayerShown_FollowAndStopSendTheirPackets()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            Friends(lobby);
+            FollowPanel panel = Follow(lobby);
+            FollowUnit[] units = panel.followPanel.GetComponentsInChildren<FollowUnit>();
+            Assert.Equal(6, units.Length);
+
+            // [79][01 add][01 free][room 3][level 120][money 1000] + name: a free unit shows him
+            byte[] data = Body(new byte[] { 0, 0x79, 1, 1, 3, 0, 0, 120, 0, 0, 0x03, 0xE8 }, "bob");
+            panel.recvFollowData(ref data);
+            Assert.Equal("bob", units[0].unitName.text);
+            Assert.Equal("1000", units[0].money.text);
+            Assert.Equal("rank_2", units[0].rank.spriteName);
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(403), units[0].game.text);
+            // not a friend: his gender is asked [00 0F 00]+name
+            Assert.True(Sent(Body(new byte[] { 0, 0x0F, 0 }, "bob")));
+
+            // following is refused until the first listen has ended (21158)
+            panel.isSendRequest = false;
+            panel.addFollowPlayer("amy");
+            Assert.True(UIMsgBox.IsShow());
+            panel.isFristListenEnd = true;
+            panel.addFollowPlayer("amy");
+            Assert.True(Sent(Body(new byte[] { 0, 0x79, 1 }, "amy")));
+
+            // [79][0A remove] + name: the unit stops following [00 79 00]+name and is cleared
+            data = Body(new byte[] { 0, 0x79, 10 }, "bob");
+            panel.recvFollowData(ref data);
+            Assert.True(Sent(Body(new byte[] { 0, 0x79, 0 }, "bob")));
+            Assert.Equal(string.Empty, units[0].unitName.text);
         }
     }
 }
