@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Game06
 {
-    public class Game06CheckCard : MonoBehaviour
+    public partial class Game06CheckCard : MonoBehaviour
     {
         List<int> CardList = new List<int>();
         List<int> CardSave = new List<int>();
