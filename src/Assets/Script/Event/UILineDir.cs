@@ -26,6 +26,12 @@ namespace Public
                 float y = e_fHeight / 3f * (1 - int.Parse(rows[i]));
                 m_Points.Add(new Vector3(x, y, 0));
             }
+            // the marker enters at the left edge and leaves at the right one
+            if (m_Points.Count > 0)
+            {
+                m_Points.Insert(0, new Vector3(-e_fWidth / 2f, m_Points[0].y, 0));
+                m_Points.Add(new Vector3(e_fWidth / 2f, m_Points[m_Points.Count - 1].y, 0));
+            }
             if (m_bReverse)
             {
                 m_Points.Reverse();
