@@ -26,12 +26,6 @@ namespace Lobby
 
         private string m_sPlayerInfoName = string.Empty;
 
-        /// <summary>the player whose card was asked last (OpenPlayerInfo)</summary>
-        public string playerInfoName
-        {
-            get { return m_sPlayerInfoName; }
-        }
-
         public bool IsFriendPlayer(string playerName)
         {
             return m_FriendsMgr != null && m_FriendsMgr.m_FriendsList != null && m_FriendsMgr.m_FriendsList.IsExist(playerName);

@@ -50,18 +50,11 @@ namespace Lobby
         public Dictionary<string, PuzzleData> puzzleDatas = new Dictionary<string, PuzzleData>();
 
         private bool m_bRedEnvelopeCodePageOpen = false;
-        private List<string> m_FacebookIDAsked = new List<string>();
 
         /// <summary>the lobby's clock</summary>
         public DateTime dateTime
         {
             get { return DateTime.Now; }
-        }
-
-        /// <summary>the names whose Facebook picture was asked (RequestFacebookID) and is not known yet</summary>
-        public List<string> facebookIDAsked
-        {
-            get { return m_FacebookIDAsked; }
         }
 
         void Awake()
@@ -90,22 +83,14 @@ namespace Lobby
         // players
         //---------------------------------------------
 
-        /// <summary>asks for the Facebook id behind a player's picture, once per name, until PictureDB knows it</summary>
+        // asks the server for the Facebook id behind a player's picture, as TransactionPlayerListPage does
         public void RequestFacebookID(string playerName)
         {
-            if (string.IsNullOrEmpty(playerName))
+            if (string.IsNullOrEmpty(playerName) || XMain.isDestroy)
             {
                 return;
             }
-            if (m_FacebookPhoto != null && m_FacebookPhoto.HasPlayerFacebookID(playerName))
-            {
-                m_FacebookIDAsked.Remove(playerName);
-                return;
-            }
-            if (!m_FacebookIDAsked.Contains(playerName))
-            {
-                m_FacebookIDAsked.Add(playerName);
-            }
+            XMain.instance.send(Communication.ServiceHardSocket.mergeArray(new byte[][] { new byte[] { 0, 15, 1 }, System.Text.Encoding.Unicode.GetBytes(playerName) }));
         }
 
         /// <summary>the rank of a level, as BasicInfo.setRankByLevel draws it: -1 for none, else 1..8</summary>

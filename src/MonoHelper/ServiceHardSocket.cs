@@ -125,28 +125,10 @@ namespace Communication
             return Encoding.Unicode.GetString(data);
         }
 
-        /// <summary>
-        /// 安全登入字串加密: the login text that MainService sends after [0,1,pid] / [0,FA,pid].
-        /// The same form as CConnectManager.encrypt, the one that CConnectManager.decrypt reverses:
-        /// 25 random bytes (bytes 7, 12 and 20 give the keys, each %100), then for each UTF-16LE byte
-        /// i of the text: (byte + key[i%3]) % 256 followed by two random bytes.
-        /// </summary>
+        // 安全登入字串加密: the login text, encrypted as CConnectManager.encrypt does
         public static byte[] encryptString(string value)
         {
-            byte[] text = Encoding.Unicode.GetBytes(value ?? string.Empty);
-            Random random = new Random();
-            byte[] head = new byte[25];
-            random.NextBytes(head);
-            int[] keys = new int[] { head[7] % 100, head[12] % 100, head[20] % 100 };
-            byte[] result = new byte[25 + text.Length * 3];
-            Array.Copy(head, result, 25);
-            for (int i = 0; i < text.Length; i++)
-            {
-                result[25 + i * 3] = (byte)((text[i] + keys[i % 3]) % 256);
-                result[25 + i * 3 + 1] = (byte)random.Next(256);
-                result[25 + i * 3 + 2] = (byte)random.Next(256);
-            }
-            return result;
+            return new CConnectManager().encrypt(value ?? string.Empty).ToArray();
         }
     }
 }

@@ -35,13 +35,6 @@ public abstract class UITweener : MonoBehaviour
     float mDirection = 1f;
     float mFactor;
 
-    // Where the tween is, 0 (from) .. 1 (to).
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
-    }
-
     float amountPerDelta
     {
         get { return (duration > 0f ? 1f / duration : 1000f) * mDirection; }

@@ -74,8 +74,6 @@ namespace Soomla.Profile
     public class UserProfile
     {
         public Provider Provider;
-        public string ProfileId;
-        public string Username;
         public string OAuthToken;
         public string OAuthSecret;
     }

@@ -24,22 +24,12 @@ namespace UnityEngine
             return -1;
         }
 
-        public static int DetachCurrentThread()
-        {
-            return -1;
-        }
-
         public static IntPtr FindClass(string name)
         {
             return IntPtr.Zero;
         }
 
         public static IntPtr GetStaticMethodID(IntPtr clazz, string name, string sig)
-        {
-            return IntPtr.Zero;
-        }
-
-        public static IntPtr GetMethodID(IntPtr clazz, string name, string sig)
         {
             return IntPtr.Zero;
         }

@@ -22,11 +22,6 @@ namespace UnityEngine
             get { return Path.Combine(AppContext.BaseDirectory, "data"); }
         }
 
-        public static string streamingAssetsPath
-        {
-            get { return Path.Combine(dataPath, "StreamingAssets"); }
-        }
-
         public static string persistentDataPath
         {
             get

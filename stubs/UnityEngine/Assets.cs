@@ -40,10 +40,6 @@ namespace UnityEngine
         }
 
         public TextureWrapMode wrapMode { get; set; }
-
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-
-        public int anisoLevel { get; set; } = 1;
     }
 
     public class Texture2D : Texture
@@ -94,11 +90,6 @@ namespace UnityEngine
             get { return m_Format; }
         }
 
-        public int mipmapCount
-        {
-            get { return m_MipChain ? 1 + (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(m_Width, m_Height)), 2)) : 1; }
-        }
-
         // Copies made by Instantiate must not share the pixels with the original.
         internal Texture2D CloneData()
         {
@@ -137,11 +128,6 @@ namespace UnityEngine
             m_Encoded = null;
         }
 
-        public Color GetPixelBilinear(float u, float v)
-        {
-            return GetPixel((int)(u * m_Width), (int)(v * m_Height));
-        }
-
         public Color[] GetPixels()
         {
             return (Color[])m_Pixels.Clone();
@@ -174,14 +160,6 @@ namespace UnityEngine
             for (int j = 0; j < blockHeight; j++)
                 for (int i = 0; i < blockWidth; i++)
                     SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-        }
-
-        public Color32[] GetPixels32()
-        {
-            Color32[] result = new Color32[m_Pixels.Length];
-            for (int i = 0; i < m_Pixels.Length; i++)
-                result[i] = m_Pixels[i];
-            return result;
         }
 
         public void SetPixels32(Color32[] colors)
@@ -328,15 +306,6 @@ namespace UnityEngine
         {
             return true;
         }
-
-        public void Release()
-        {
-        }
-
-        public bool IsCreated()
-        {
-            return true;
-        }
     }
 
     public class Sprite : Object
@@ -473,11 +442,6 @@ namespace UnityEngine
         {
             get { return GetTexture("_MainTex"); }
             set { SetTexture("_MainTex", value); }
-        }
-
-        public bool HasProperty(string propertyName)
-        {
-            return m_Colors.ContainsKey(propertyName) || m_Floats.ContainsKey(propertyName) || m_Textures.ContainsKey(propertyName);
         }
 
         public void SetColor(string propertyName, Color color)

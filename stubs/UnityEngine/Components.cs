@@ -12,9 +12,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         bool m_Playing;
-        bool m_Paused;
         float m_StartTime;
-        float m_PausedAt;
 
         public AudioClip clip { get; set; }
 
@@ -26,16 +24,12 @@ namespace UnityEngine
 
         public bool mute { get; set; }
 
-        public bool playOnAwake { get; set; } = true;
-
-        public int priority { get; set; } = 128;
-
         // The clips given to PlayOneShot, in order (nothing is heard; tests read them).
         public readonly List<AudioClip> oneShots = new List<AudioClip>();
 
         float Elapsed
         {
-            get { return (m_Paused ? m_PausedAt : Time.time) - m_StartTime; }
+            get { return Time.time - m_StartTime; }
         }
 
         bool Finished
@@ -50,7 +44,7 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get { return m_Playing && !m_Paused && !Finished; }
+            get { return m_Playing && !Finished; }
         }
 
         public float time
@@ -66,26 +60,19 @@ namespace UnityEngine
             }
             set
             {
-                m_StartTime = (m_Paused ? m_PausedAt : Time.time) - value / Math.Max(0.0001f, Math.Abs(pitch));
+                m_StartTime = Time.time - value / Math.Max(0.0001f, Math.Abs(pitch));
             }
         }
 
         public void Play()
         {
             m_Playing = true;
-            m_Paused = false;
             m_StartTime = Time.time;
         }
 
         public void Play(ulong delay)
         {
             Play();
-        }
-
-        public void PlayDelayed(float delay)
-        {
-            Play();
-            m_StartTime = Time.time + delay;
         }
 
         public void PlayOneShot(AudioClip clip)
@@ -101,33 +88,12 @@ namespace UnityEngine
         public void Stop()
         {
             m_Playing = false;
-            m_Paused = false;
-        }
-
-        public void Pause()
-        {
-            if (m_Playing && !m_Paused)
-            {
-                m_Paused = true;
-                m_PausedAt = Time.time;
-            }
-        }
-
-        public void UnPause()
-        {
-            if (m_Paused)
-            {
-                m_Paused = false;
-                m_StartTime += Time.time - m_PausedAt;
-            }
         }
     }
 
     public class AnimationClip : Object
     {
         public float length { get; set; }
-
-        public float frameRate { get; set; } = 60f;
 
         public WrapMode wrapMode { get; set; }
     }
@@ -157,8 +123,6 @@ namespace UnityEngine
             get { return m_Playing; }
             set { m_Playing = value; }
         }
-
-        public float weight { get; set; } = 1f;
 
         public float speed
         {
@@ -203,8 +167,6 @@ namespace UnityEngine
 
         public AnimationClip clip { get; set; }
 
-        public bool playAutomatically { get; set; } = true;
-
         public WrapMode wrapMode { get; set; }
 
         public AnimationState this[string name]
@@ -224,17 +186,6 @@ namespace UnityEngine
             state.wrapMode = wrapMode;
             m_States.Add(state);
             return state;
-        }
-
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            AnimationState state = State(newName, true);
-            state.clip = clip;
-        }
-
-        public int GetClipCount()
-        {
-            return m_States.Count;
         }
 
         public bool isPlaying
@@ -285,16 +236,6 @@ namespace UnityEngine
             return Play(animation);
         }
 
-        public void CrossFade(string animation)
-        {
-            Play(animation);
-        }
-
-        public void CrossFade(string animation, float fadeLength)
-        {
-            Play(animation);
-        }
-
         public void Stop()
         {
             foreach (AnimationState s in m_States)
@@ -306,12 +247,6 @@ namespace UnityEngine
             AnimationState state = State(name, false);
             if (state != null)
                 state.m_Playing = false;
-        }
-
-        public void Rewind()
-        {
-            foreach (AnimationState s in m_States)
-                s.m_StartTime = Time.time;
         }
 
         public void Sample()
@@ -336,13 +271,6 @@ namespace UnityEngine
         internal float m_NormalizedTime;
         internal float m_Length;
 
-        public bool IsName(string name)
-        {
-            if (m_Name == null || name == null)
-                return false;
-            return m_Name == name || name.EndsWith("." + m_Name) || m_Name.EndsWith("." + name);
-        }
-
         public float normalizedTime
         {
             get { return m_NormalizedTime; }
@@ -351,11 +279,6 @@ namespace UnityEngine
         public float length
         {
             get { return m_Length; }
-        }
-
-        public int shortNameHash
-        {
-            get { return Animator.StringToHash(m_Name ?? ""); }
         }
     }
 
@@ -367,8 +290,6 @@ namespace UnityEngine
         float m_StateStart;
 
         public float speed { get; set; } = 1f;
-
-        public bool applyRootMotion { get; set; }
 
         public static int StringToHash(string name)
         {
@@ -386,31 +307,9 @@ namespace UnityEngine
             m_Parameters[name] = true;
         }
 
-        public void ResetTrigger(string name)
-        {
-            m_Parameters[name] = false;
-        }
-
         public void SetBool(string name, bool value)
         {
             m_Parameters[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            object v;
-            return m_Parameters.TryGetValue(name, out v) && v is bool && (bool)v;
-        }
-
-        public void SetInteger(string name, int value)
-        {
-            m_Parameters[name] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            object v;
-            return m_Parameters.TryGetValue(name, out v) && v is int ? (int)v : 0;
         }
 
         public void SetFloat(string name, float value)
@@ -439,14 +338,6 @@ namespace UnityEngine
             m_State = stateName;
             m_StateStart = Time.time;
         }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            AnimatorStateInfo info = new AnimatorStateInfo();
-            info.m_Name = m_State;
-            info.m_NormalizedTime = m_State != null ? (Time.time - m_StateStart) * speed : 0f;
-            return info;
-        }
     }
 
     public class ParticleSystem : Component
@@ -465,7 +356,6 @@ namespace UnityEngine
 
         readonly List<Particle> m_Particles = new List<Particle>();
         bool m_Playing;
-        bool m_Paused;
 
         public float startLifetime { get; set; } = 5f;
 
@@ -483,38 +373,18 @@ namespace UnityEngine
 
         public bool loop { get; set; } = true;
 
-        public bool playOnAwake { get; set; } = true;
-
         public float duration { get; set; } = 5f;
-
-        public float playbackSpeed { get; set; } = 1f;
 
         public float time { get; set; }
 
         public bool isPlaying
         {
-            get { return m_Playing && !m_Paused; }
-        }
-
-        public bool isPaused
-        {
-            get { return m_Paused; }
-        }
-
-        public bool isStopped
-        {
-            get { return !m_Playing; }
-        }
-
-        public int particleCount
-        {
-            get { return m_Particles.Count; }
+            get { return m_Playing; }
         }
 
         public void Play()
         {
             m_Playing = true;
-            m_Paused = false;
         }
 
         public void Play(bool withChildren)
@@ -525,18 +395,11 @@ namespace UnityEngine
         public void Stop()
         {
             m_Playing = false;
-            m_Paused = false;
         }
 
         public void Stop(bool withChildren)
         {
             Stop();
-        }
-
-        public void Pause()
-        {
-            if (m_Playing)
-                m_Paused = true;
         }
 
         public void Clear()
@@ -547,11 +410,6 @@ namespace UnityEngine
         public void Clear(bool withChildren)
         {
             Clear();
-        }
-
-        public bool IsAlive()
-        {
-            return m_Playing || m_Particles.Count > 0;
         }
 
         // Emit: count new particles at the system's origin, moving up at startSpeed, up to maxParticles.
@@ -594,10 +452,6 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
 
-        public int sortingOrder { get; set; }
-
-        public string sortingLayerName { get; set; } = "Default";
-
         public bool isVisible
         {
             get { return enabled && gameObject != null && gameObject.activeInHierarchy; }
@@ -631,12 +485,6 @@ namespace UnityEngine
             get { return (Material[])m_Materials.Clone(); }
             set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; }
         }
-
-        public Material[] materials
-        {
-            get { return sharedMaterials; }
-            set { sharedMaterials = value; }
-        }
     }
 
     public class SpriteRenderer : Renderer
@@ -644,10 +492,6 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
 
         public Color color { get; set; } = Color.white;
-
-        public bool flipX { get; set; }
-
-        public bool flipY { get; set; }
     }
 
     // The camera maps screen pixels (Screen.width x Screen.height, origin bottom-left) to the world
@@ -678,27 +522,11 @@ namespace UnityEngine
             get { return main; }
         }
 
-        public static Camera[] allCameras
-        {
-            get
-            {
-                List<Camera> list = new List<Camera>();
-                foreach (Object o in FindObjectsOfType(typeof(Camera)))
-                    if (((Camera)o).enabled)
-                        list.Add((Camera)o);
-                return list.ToArray();
-            }
-        }
-
         public bool orthographic { get; set; }
 
         public float orthographicSize { get; set; } = 5f;
 
         public float fieldOfView { get; set; } = 60f;
-
-        public float nearClipPlane { get; set; } = 0.3f;
-
-        public float farClipPlane { get; set; } = 1000f;
 
         public float depth { get; set; }
 
@@ -743,24 +571,11 @@ namespace UnityEngine
             Vector3 local = new Vector3(nx * half * aspect, ny * half, position.z);
             return transform.position + transform.rotation * local;
         }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            float half = HalfHeight(local.z);
-            if (half == 0f)
-                half = 1f;
-            float nx = local.x / (half * aspect);
-            float ny = local.y / half;
-            return new Vector3(Screen.width * rect.x + (nx + 1f) / 2f * pixelWidth, Screen.height * rect.y + (ny + 1f) / 2f * pixelHeight, local.z);
-        }
     }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-
-        public bool isTrigger { get; set; }
     }
 
     public class BoxCollider : Collider
@@ -772,7 +587,6 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
 
         public Vector2 offset { get; set; }
     }
@@ -785,7 +599,5 @@ namespace UnityEngine
     public class Canvas : Behaviour
     {
         public Camera worldCamera { get; set; }
-
-        public int sortingOrder { get; set; }
     }
 }

@@ -420,11 +420,6 @@ namespace UnityEngine
             }
         }
 
-        public Dictionary<string, string> responseHeaders
-        {
-            get { return m_responseHeaders; }
-        }
-
         public Texture2D texture
         {
             get

@@ -26,11 +26,6 @@ namespace UnityEngine
             Console.WriteLine(Text(message));
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Console.WriteLine(string.Format(format, args));
-        }
-
         public static void LogWarning(object message)
         {
             Console.WriteLine("Warning: " + Text(message));

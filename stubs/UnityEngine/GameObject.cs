@@ -320,11 +320,6 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : null;
         }
 
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
-        }
-
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Player.s_objects.FindAll(go => !go.m_destroyed && go.tag == tag && go.activeInHierarchy).ToArray();

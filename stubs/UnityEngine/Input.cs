@@ -28,24 +28,9 @@ namespace UnityEngine
             return s_ButtonsDown.Contains(button);
         }
 
-        public static bool GetMouseButtonUp(int button)
-        {
-            return s_ButtonsUp.Contains(button);
-        }
-
-        public static bool GetKey(KeyCode key)
-        {
-            return s_Keys.Contains(key);
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return s_KeysDown.Contains(key);
-        }
-
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return s_KeysUp.Contains(key);
         }
 
         public static float GetAxis(string axisName)

@@ -46,8 +46,6 @@ namespace UnityEngine
         public TextAnchor alignment { get; set; }
 
         public int fontSize { get; set; }
-
-        public bool wordWrap { get; set; }
     }
 
     public class GUISkin
@@ -145,21 +143,6 @@ namespace UnityEngine
                 }
                 return id;
             }
-        }
-
-        public static string deviceModel
-        {
-            get { return "PC"; }
-        }
-
-        public static string deviceName
-        {
-            get { return Environment.MachineName; }
-        }
-
-        public static string operatingSystem
-        {
-            get { return Environment.OSVersion.ToString(); }
         }
     }
 

@@ -24,11 +24,6 @@ namespace UnityEngine
             set { m_name = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return m_id;
-        }
-
         public override string ToString()
         {
             return m_destroyed ? "null" : name + " (" + GetType().FullName + ")";

@@ -206,15 +206,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DeleteAll()
-        {
-            lock (s_Lock)
-            {
-                Values.Clear();
-                s_Dirty = true;
-            }
-        }
-
         public static void Save()
         {
             lock (s_Lock)

@@ -26,8 +26,6 @@ namespace UnityEngine
 
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             s_Width = width;

@@ -160,19 +160,6 @@ namespace UnityEngine
             return false;
         }
 
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_children.ToArray())
-            {
-                child.parent = null;
-            }
-        }
-
-        public int GetSiblingIndex()
-        {
-            return m_parent != null ? m_parent.m_children.IndexOf(this) : 0;
-        }
-
         public void SetSiblingIndex(int index)
         {
             if (m_parent != null)
@@ -180,16 +167,6 @@ namespace UnityEngine
                 m_parent.m_children.Remove(this);
                 m_parent.m_children.Insert(Math.Max(0, Math.Min(index, m_parent.m_children.Count)), this);
             }
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
         }
 
         public Vector3 localPosition
@@ -271,11 +248,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 direction)
         {
             return rotation * direction;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
         }
 
         public Matrix4x4 localToWorldMatrix
@@ -445,20 +417,6 @@ namespace UnityEngine
             return new Vector3(m00 * p.x + m01 * p.y + m02 * p.z + m03,
                                m10 * p.x + m11 * p.y + m12 * p.z + m13,
                                m20 * p.x + m21 * p.y + m22 * p.z + m23);
-        }
-
-        public Vector3 MultiplyPoint(Vector3 p)
-        {
-            Vector3 r = MultiplyPoint3x4(p);
-            float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-            return w != 0f && w != 1f ? r / w : r;
-        }
-
-        public Vector3 MultiplyVector(Vector3 v)
-        {
-            return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z,
-                               m10 * v.x + m11 * v.y + m12 * v.z,
-                               m20 * v.x + m21 * v.y + m22 * v.z);
         }
     }
 }

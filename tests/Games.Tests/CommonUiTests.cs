@@ -148,6 +148,10 @@ namespace Games.Tests
             UICamera.Notify(card.m_OkBtn.gameObject, "OnClick", null);
             Assert.Equal(new[] { "OkBtn" }, cards);
             Assert.False(cardGo.activeSelf);
+
+            // a blank text shows the default message, not the last card's
+            UICardMsgBox.Show(cardGo, " ", go => cards.Add(go.name));
+            Assert.Equal("The connection has a problem. Please check your network.", card.m_Message.text);
         }
 
         [Fact]

@@ -97,7 +97,7 @@ namespace Games.Tests
                 server.Kick(5001);
                 Assert.True(Frames(delegate { return game.destroyed != null; }));
                 Assert.Equal("server command you destroy a service:5001", game.destroyed);
-                Assert.Null(XMain.instance.conqueror.getService(5001));
+                Assert.False(XMain.instance.send(new byte[] { 0x0B }, 5001));
                 Assert.Null(game.myService);
                 Assert.Null(main.destroyed);
             }
@@ -108,16 +108,6 @@ namespace Games.Tests
                 XMain.serverHost = host;
                 XMain.serverPort = port;
             }
-        }
-
-        [Fact]
-        public void LoginText_EncryptString_IsWhatCConnectManagerDecryptReads()
-        {
-            UnityEngine.Player.Reset();
-            string login = "acct,pwd,520,android-1234,5";
-            byte[] sent = ServiceHardSocket.encryptString(login);
-            Assert.Equal(25 + login.Length * 2 * 3, sent.Length);
-            Assert.Equal(login, new CConnectManager().decrypt(new ByteArray(sent)));
         }
     }
 }

@@ -100,10 +100,9 @@ namespace Games.Tests
             }
         }
 
-        [Fact]
-        public void J15_GameSession_0BEntersTheGame_0CLeavesIt()
+        // game 3's scene: the session frame with its selector and the game, woken
+        private static GameFramework Session()
         {
-            StartXMain();
             GameObject root = new GameObject("Game03");
             root.SetActive(false);
             GameFramework frame = root.AddComponent<GameFramework>();
@@ -112,8 +111,16 @@ namespace Games.Tests
             frame.MachineType = GameFramework.enuMachineType.OldMachine;
             frame.machineSelector = Selector(root);
             frame.gameInstance = Child(root, "Game").AddComponent<RecordingGame>();
-            RecordingGame game = (RecordingGame)frame.gameInstance;
             root.SetActive(true);
+            return frame;
+        }
+
+        [Fact]
+        public void J15_GameSession_0BEntersTheGame_0CLeavesIt()
+        {
+            StartXMain();
+            GameFramework frame = Session();
+            RecordingGame game = (RecordingGame)frame.gameInstance;
             Assert.True(RunUntil(delegate { return m_Server.IsJoined(5003); }, 3000));
             Assert.True(frame.machineSelector.gameObject.activeSelf);
             Assert.False(game.gameObject.activeSelf);
@@ -129,6 +136,42 @@ namespace Games.Tests
             Assert.True(RunUntil(delegate { return frame.machineSelector.gameObject.activeSelf; }, 3000));
             Assert.Equal(1, game.backs);
             Assert.False(game.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void J15_MachineKeptPrompt_CountsDown_ThenEntersTheKeptSeat()
+        {
+            StartXMain();
+            GameFramework frame = Session();
+            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5003); }, 3000));
+            // the loading screen of the first scene holds the message box
+            GameObject loading = new GameObject("_loading");
+            loading.AddComponent<Public.Loading>().enabled = false;
+            XMain.instance._loading = loading.GetComponent<Public.Loading>();
+            UIMsgBox box = MessageBox(loading);
+            box.gameObject.SetActive(true);
+            Player.Frame(0.02f);
+            box.gameObject.SetActive(false);
+
+            // 0x0A login failed, 327: the seat is kept for the player "NO:5-12:05"
+            byte[] text = System.Text.Encoding.Unicode.GetBytes("NO:5-12:05");
+            byte[] body = new byte[3 + text.Length];
+            body[0] = 0x0A;
+            body[1] = 327 / 256;
+            body[2] = 327 % 256;
+            text.CopyTo(body, 3);
+            m_Server.Send(5003, body);
+            Assert.True(RunUntil(delegate { return UIMsgBox.IsShow(); }, 3000));
+            Assert.Contains("NO:5", box.m_Message.text);
+            Assert.Matches(@"It is chosen for you in (10|9) seconds\.", box.m_Message.text);
+
+            // the box counts down, then enters the kept seat: [0B][00 05]
+            for (int i = 0; i < 11; i++)
+            {
+                Player.Frame(1f);
+            }
+            Assert.False(UIMsgBox.IsShow());
+            Assert.True(m_Server.Expect(5003, new byte[] { 0x0B, 0, 5 }, 3000));
         }
     }
 }

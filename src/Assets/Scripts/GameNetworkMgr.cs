@@ -19,11 +19,6 @@ public class GameNetworkMgr : ServiceUser
         m_ServiceCode = serviceCode;
     }
 
-    public int serviceCode
-    {
-        get { return m_ServiceCode; }
-    }
-
     /// <summary>joins the game's service; the delegates registered before stay</summary>
     public static void InitData(int gameID)
     {

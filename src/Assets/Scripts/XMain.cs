@@ -108,11 +108,6 @@ public partial class XMain : MonoBehaviour
         }
     }
 
-    public ServiceConqueror conqueror
-    {
-        get { return m_Conqueror; }
-    }
-
     void Awake()
     {
         if (!isDestroy && instance != null && instance != this)

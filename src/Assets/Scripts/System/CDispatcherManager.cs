@@ -45,14 +45,14 @@ public class CDispatcherManager
         addServer("203.0.113.27", 9580);
         addServer("203.0.113.27", 9582);
     }
-    public static bool forceTestServer = true;
+    public static bool forceTestServer = false;
     private void addServer(string ip, int port)
     {
         if (serverManager == null)
         {
             serverManager = new Transformer(m_colDispatcher);
         }
-        serverManager.addServer(ip, port);
+        serverManager.addServer(XMain.serverHost, XMain.serverPort); // GAMES_SERVER stands in for the fixed addresses
     }
     public void clear()
     {
@@ -158,7 +158,7 @@ public class CDispatcherManager
         public void addServer(string ip, int port)
         {
             CDispatcherAddr info = new CDispatcherAddr(ip, port);
-            m_colDispatcher.Add(info._sKey, info);
+            m_colDispatcher[info._sKey] = info;
         }
     }
 }

@@ -60,6 +60,7 @@ public class UICardMsgBox : MonoBehaviour
 			UICardMsgBox.Current.OnOkBtnClick = null;
 			UICardMsgBox.Current.OnCancelBtnClick = null;
 			uicardMsgBoxInfo.m_Message = Utility.RentetiaUtility.GetSystemMsg(12048);
+			UICardMsgBox.Current.m_Message.text = uicardMsgBoxInfo.m_Message;
 		}
 		else
 		{

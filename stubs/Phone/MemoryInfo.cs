@@ -1,3 +1,4 @@
+// Stand-in for the phone: the device's free memory, as this machine's runtime reports it.
 namespace SPackage
 {
     using System;
