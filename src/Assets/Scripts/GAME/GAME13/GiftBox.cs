@@ -109,7 +109,7 @@ namespace Game13
             if(m_bIsShow)
             {
                 m_nShowCount++;
-                if (Game13Main.GetInstance.m_eBingoType == Game13Main.BINGO_TYPE.BINGO)
+                if (Game13Main.GetInstance.m_eBingoType == Game13Main.eBingoType.eNoWin)
                 {
                     if (PokeBox.GetInstance.m_PokeBoxUnits.Length > 8)
                     {
