@@ -53,15 +53,15 @@ namespace Game06
             CardFrame.FrameOpen(new List<int>(ResultList));
         }
 
-        // five points in a row (jokers fill the gaps): the highest run that the cards reach
+        // five points in a row (jokers fill the gaps, point 1 also follows 13): the highest run that the cards reach
         void ChooceStraight(List<int> Cards)
         {
-            for (CardPoint = 13; CardPoint >= 5; CardPoint--)
+            for (CardPoint = 14; CardPoint >= 5; CardPoint--)
             {
                 List<int> run = new List<int>();
                 for (int point = CardPoint - 4; point <= CardPoint; point++)
                 {
-                    int found = Cards.Find(p => CardList[p - 1] / 10 == point);
+                    int found = Cards.Find(p => CardList[p - 1] / 10 == (point - 1) % 13 + 1);
                     if (found > 0)
                         run.Add(found);
                 }
