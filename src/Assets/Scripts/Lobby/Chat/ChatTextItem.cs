@@ -57,11 +57,11 @@ public class ChatTextItem : MonoBehaviour
         int CharacterIndex = m_Label.GetCharacterIndexAtPosition(WorldPosition,false);
         if(CharacterIndex != -1 && CharacterIndex < this.m_Label.text.Length)
         {
-            int StartIndex = this.m_Label.text.LastIndexOf(System.Convert.ToChar(26).ToString(), CharacterIndex);
+            int StartIndex = this.m_Label.text.LastIndexOf(System.Convert.ToChar(26), CharacterIndex);
             if (StartIndex != -1)
             {
                 StartIndex++;
-                int EndIndex = this.m_Label.text.IndexOf(System.Convert.ToChar(26).ToString(), StartIndex);
+                int EndIndex = this.m_Label.text.IndexOf(System.Convert.ToChar(26), StartIndex);
                 if (EndIndex != -1)
                 {
                     return this.m_Label.text.Substring(StartIndex, EndIndex - StartIndex);

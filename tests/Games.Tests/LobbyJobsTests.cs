@@ -1,0 +1,296 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using static Games.Tests.Scene;
+
+namespace Games.Tests
+{
+    /// <summary>
+    /// G1 lobby jobs (J20-J24 and the GASH store J17): each panel built as the lobby scene holds it,
+    /// with XMain and the lobby root (its object inactive: no link to a game server is made).
+    /// </summary>
+    public class LobbyJobsTests
+    {
+        // XMain as the first scene holds it (awake), and the lobby root under it
+        private static Lobby.Lobby LobbyRoot()
+        {
+            UnityEngine.Player.Reset();
+            GameObject main = new GameObject("XMain");
+            main.SetActive(false);
+            XMain.instance = main.AddComponent<XMain>();
+            XMain.isDestroy = false;
+            XMain._currentLoadSceneName = "Lobby";
+            GameObject loading = new GameObject("_loading");
+            Public.Loading screen = loading.AddComponent<Public.Loading>();
+            screen.enabled = false;
+            screen.panel = Child(loading, "LoadingPanel");
+            XMain.instance._loading = screen;
+            Lobby.Lobby lobby = new GameObject("LobbyPanel").AddComponent<Lobby.Lobby>();
+            GameObject bar = Child(lobby.gameObject, "LaunchBar");
+            bar.SetActive(false);
+            lobby.launchBar = bar.AddComponent<Lobby.LaunchBar>();
+            lobby.launchBar.root = lobby;
+            return lobby;
+        }
+
+        // a SliderPanel list as the scene holds it, with its row prefab
+        private static SliderPanel List(GameObject parent, string name, GameObject prefab, int perPage)
+        {
+            GameObject list = Child(parent, name);
+            GameObject panelGo = Child(list, "Panel");
+            UIPanel panel = panelGo.AddComponent<UIPanel>();
+            panel.SetRect(0f, 0f, 300f, 180f);
+            prefab.transform.parent = list.transform;
+            prefab.SetActive(false);
+            GameObject sliderGo = Child(list, "Slider");
+            UISlider slider = sliderGo.AddComponent<UISlider>();
+            slider.backgroundWidget = Child(sliderGo, "Background").AddComponent<UIWidget>();
+            slider.thumb = Child(sliderGo, "Thumb").transform;
+            SliderPanel sliderPanel = list.AddComponent<SliderPanel>();
+            sliderPanel.m_Panel = panel;
+            sliderPanel.m_ScrollView = panelGo.AddComponent<UIScrollView>();
+            sliderPanel.m_SliderBar = slider;
+            sliderPanel.m_Container = Child(panelGo, "Container").AddComponent<UIWidget>();
+            sliderPanel.m_ItemPrefab = prefab;
+            sliderPanel.m_ItemPerPage = perPage;
+            return sliderPanel;
+        }
+
+        [Fact]
+        public void J24_GiftBox_TabShowsDemoGifts_CloseHidesTheBox()
+        {
+            Lobby.Lobby lobby = LobbyRoot();
+            GameObject boxGo = Child(lobby.gameObject, "GiftBox");
+            lobby.objGiftBox = boxGo;
+            XUGiftBox box = boxGo.AddComponent<XUGiftBox>();
+            box.btnReject = Child(boxGo, "Reject");
+            box.btnSend = Child(boxGo, "Send");
+            box.btnCollect = Child(boxGo, "Collect");
+            box.btnTitleSend = Child(boxGo, "TitleSend");
+            box.btnTitleSend.AddComponent<UISprite>();
+            box.btnTitleCollect = Child(boxGo, "TitleCollect");
+            box.btnTitleCollect.AddComponent<UISprite>();
+
+            // a gift row: name, days left, reject button, the button with its caption
+            GameObject row = new GameObject("GiftItem");
+            Child(row, "Name").AddComponent<UILabel>();
+            Child(row, "RemainDay").AddComponent<UILabel>();
+            Child(row, "ButtonReject");
+            Child(Child(row, "Button"), "Label").AddComponent<UILabel>();
+            GameObject close = Child(boxGo, "Close");
+            SliderPanel list = List(boxGo, "GiftList", row, 3);
+            GiftMgr gifts = list.gameObject.AddComponent<GiftMgr>();
+            gifts.m_List = list;
+            gifts.btnClose = close;
+            UnityEngine.Player.Frame(0.02f);
+            Assert.Equal(20, gifts.m_ListData.Count);
+
+            // the collect tab: its sprite on, the collect button only; the rows show the first gifts (collected)
+            UICamera.Notify(box.btnTitleCollect, "OnClick", null);
+            Assert.Equal("tab_2", box.btnTitleSend.GetComponent<UISprite>().spriteName);
+            Assert.Equal("tab_1", box.btnTitleCollect.GetComponent<UISprite>().spriteName);
+            Assert.True(box.btnCollect.activeSelf);
+            Assert.False(box.btnSend.activeSelf);
+            List<string> names = new List<string>();
+            Transform container = list.m_Container.transform;
+            for (int i = 0; i < container.childCount; i++)
+            {
+                Transform item = container.GetChild(i);
+                if (!item.gameObject.activeSelf)
+                {
+                    continue;
+                }
+                names.Add(item.Find("Name").GetComponent<UILabel>().text);
+                Assert.Matches("^Remain[1-6]$", item.Find("RemainDay").GetComponent<UILabel>().text);
+                Assert.Equal("Collected", item.Find("Button/Label").GetComponent<UILabel>().text);
+                Assert.False(item.Find("ButtonReject").gameObject.activeSelf);
+            }
+            Assert.Equal(new[] { "Player0", "Player1", "Player2", "Player3", "Player4" }, names);
+
+            // close: the launch bar toggles the gift box off
+            UICamera.Notify(close, "OnClick", null);
+            Assert.False(boxGo.activeSelf);
+        }
+    
+
+        [Fact]
+        public void J20_NewsTicker_MessageRisesToItsLine_ClearAllEmptiesIt_OptionZeroHidesTheTicker()
+        {
+            Lobby.Lobby lobby = LobbyRoot();
+            XMain.instance.localSetting = new LocalSetting();
+            XMain.instance.localSetting.chatIndex = 1;
+            // the chat's emoticon page, whose sprites make the emoticon table
+            GameObject chat = Child(lobby.gameObject, "Chat");
+            chat.SetActive(false);
+            lobby.m_ChatController = chat.AddComponent<Lobby.ChatControler>();
+            lobby.m_ChatController.m_ChatTextMgr = chat.AddComponent<Lobby.ChatTextMgr>();
+            lobby.m_ChatController.m_ChatTextMgr.m_EmoticonPage = chat.AddComponent<Utility.MainEmoticon>();
+            GameObject faces = Child(chat, "Faces");
+            Child(faces, "smile").AddComponent<UISprite>();
+            lobby.m_ChatController.m_ChatTextMgr.m_EmoticonPage.m_EmotcionRootTrans = faces.transform;
+
+            GameObject news = Child(lobby.gameObject, "News");
+            JSNewsShowFast ticker = news.AddComponent<JSNewsShowFast>();
+            ticker.NEWSRoot = Child(news, "Root");
+            ticker.panelRef = Child(ticker.NEWSRoot, "Panel");
+            ticker.theLabelObj = Child(news, "Measure").AddComponent<UILabel>();
+            ticker.theLabelObj.width = 400;
+            GameObject prefab = new GameObject("NewsItem");
+            Child(prefab, "NEWSLabel").AddComponent<UILabel>();
+            Child(prefab, "back").AddComponent<UITexture>();
+            ticker.PrefabShow = prefab;
+            ticker.Position = new Vector2(-400f, 0f);
+            ticker.LabelBeginPos = new Vector3(0f, -300f, 0f);
+            UnityEngine.Player.Frame(0.1f);
+
+            // a line waits for the first round (2 s), then rises from the start in steps of 20 to y -230
+            ticker.AddMessage("a");
+            for (int i = 0; i < 30; i++)
+            {
+                UnityEngine.Player.Frame(0.1f);
+            }
+            Assert.Single(ticker.LabelList);
+            Assert.Equal("a", ticker.LabelList[0].theLabel.text);
+            Assert.True(ticker.LabelList[0].theRoot.activeSelf);
+            Assert.Equal(-230f, ticker.LabelList[0].theRoot.transform.localPosition.y);
+
+            // clear all: the line goes to the top and is emptied on the next frame
+            ticker.ClearAll();
+            UnityEngine.Player.Frame(0.1f);
+            Assert.Equal(string.Empty, ticker.LabelList[0].theLabel.text);
+
+            // option 0: the ticker moves out of sight and takes no message
+            ticker.SetOpen(0);
+            Assert.Equal(1250f, ticker.NEWSRoot.transform.localPosition.x);
+            ticker.AddMessage("b");
+            for (int i = 0; i < 10; i++)
+            {
+                UnityEngine.Player.Frame(0.1f);
+            }
+            Assert.Single(ticker.LabelList);
+            Assert.Equal(string.Empty, ticker.LabelList[0].theLabel.text);
+        }
+
+        [Fact]
+        public void J21_ChatLine_ClickOnAName_OpensThatPlayersInfo_ClickBesideNamesOpensNothing()
+        {
+            Lobby.Lobby lobby = LobbyRoot();
+            GameObject line = Child(lobby.gameObject, "ChatLine");
+            UILabel label = line.AddComponent<UILabel>();
+            label.width = 700;
+            ChatTextItem item = line.AddComponent<ChatTextItem>();
+
+            // the click lands at the label's middle: the name between the two chr(26) marks there
+            item.SetText("x\u001aBob\u001ay", "Bob");
+            UICamera.Notify(line, "OnClick", null);
+            Assert.Equal("Bob", lobby.playerInfoName);
+
+            // a line whose middle is plain text: no player card
+            item.SetText("hello all\u001aAnn\u001a", "Ann");
+            UICamera.Notify(line, "OnClick", null);
+            Assert.Equal("Bob", lobby.playerInfoName);
+        }
+
+        [Fact]
+        public void J22_SharePanel_QueuesInfos_LevelZeroCannotShare_LineSharesTheFormattedMessage()
+        {
+            Lobby.Lobby lobby = LobbyRoot();
+            UIMsgBox box = MessageBox(XMain.instance._loading.gameObject);
+            GameObject infoGo = Child(lobby.gameObject, "BasicInfo");
+            infoGo.SetActive(false);
+            lobby.basicInfo = infoGo.AddComponent<Lobby.BasicInfo>();
+            lobby.basicInfo.PlayerLevel = Child(infoGo, "Level").AddComponent<UILabel>();
+            lobby.basicInfo.PlayerLevel.text = "0";
+
+            GameObject panelGo = Child(lobby.gameObject, "SharePanel");
+            panelGo.SetActive(false);
+            ShareMessagePanel panel = panelGo.AddComponent<ShareMessagePanel>();
+            panel.frame = panelGo.AddComponent<UISprite>();
+            panel.btnOK = Button(panelGo, "OK").gameObject;
+            panel.btnCancel = Button(panelGo, "Cancel").gameObject;
+            panel.UI_Title = Child(panelGo, "Title").AddComponent<UILabel>();
+            panel.UI_Content = Child(panelGo, "Content").AddComponent<UILabel>();
+            panel.SharetMenu = Child(panelGo, "Menu");
+            Child(panel.SharetMenu, "Line");
+            Child(panel.SharetMenu, "Twitter");
+
+            // two infos (and one again): the first is shown; close shows the next
+            panel.ShowMessage(true, "T1", "C1", "win {0}", "p.png", "http://x/?a={0}");
+            panel.ShowMessage(true, "T2", "C2", "jackpot {0}", "q.png", "http://y/?b={0}");
+            panel.ShowMessage(true, "T1", "C1", "win {0}", "p.png", "http://x/?a={0}");
+            UnityEngine.Player.Frame(0.02f);
+            Assert.Equal("T1", panel.UI_Title.text);
+            UICamera.Notify(panel.btnCancel, "OnClick", null);
+            Assert.Equal("T2", panel.UI_Title.text);
+            Assert.Equal("C2", panel.UI_Content.text);
+            Assert.True(panelGo.activeSelf);
+
+            // level 0 may not share (system message 670); the menu stays shut
+            UICamera.Notify(panel.btnOK, "OnClick", null);
+            Assert.True(UIMsgBox.IsShow());
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(670), box.m_Message.text);
+            Assert.False(panel.SharetMenu.activeSelf);
+
+            // level 5: OK opens the menu; Line shares the message and link made for Line, then the panel closes
+            lobby.basicInfo.PlayerLevel.text = "5";
+            UICamera.Notify(panel.btnOK, "OnClick", null);
+            Assert.True(panel.SharetMenu.activeSelf);
+            Assert.False(panel.btnOK.activeSelf);
+            Application.openedURLs.Clear();
+            UICamera.Notify(panel.SharetMenu.transform.Find("Line").gameObject, "OnClick", null);
+            Assert.Single(Application.openedURLs);
+            Assert.StartsWith("http://line.me/R/msg/text/?", Application.openedURLs[0]);
+            Assert.Equal("jackpot Line http://y/?b=Line", System.Uri.UnescapeDataString(Application.openedURLs[0].Substring(27)));
+            Assert.False(panelGo.activeSelf);
+        }
+
+        [Fact]
+        public void J23_Leaderboard_HeaderRowsAndOwnRow_BadEntrySkipped()
+        {
+            Lobby.Lobby lobby = LobbyRoot();
+            GameObject infoGo = Child(lobby.gameObject, "BasicInfo");
+            infoGo.SetActive(false);
+            lobby.basicInfo = infoGo.AddComponent<Lobby.BasicInfo>();
+            lobby.basicInfo.PlayerName = Child(infoGo, "Name").AddComponent<UILabel>();
+            lobby.basicInfo.PlayerName.text = "me";
+            GameObject boardGo = Child(lobby.gameObject, "Leaderboard");
+            boardGo.SetActive(false);
+            Leaderboard board = boardGo.AddComponent<Leaderboard>();
+            board.TitleLabel = Child(boardGo, "Title").AddComponent<UILabel>();
+            board.CloseObject = Button(boardGo, "Close").gameObject;
+            board.LeaderboardGrid = Child(boardGo, "Grid").AddComponent<UIBetterGrid>();
+            GameObject prefab = Child(boardGo, "Row");
+            Child(prefab, "Places").AddComponent<UILabel>();
+            Child(prefab, "Players").AddComponent<UILabel>();
+            Child(prefab, "Achievement").AddComponent<UILabel>();
+            prefab.SetActive(false);
+            board.LeaderboardPrefab = prefab;
+
+            // two entries and one without its value; the player's own result at the end, in yellow
+            board.ShowLeaderboard("Top", "ann,10\tbad\tbob,7", "3");
+            UnityEngine.Player.Frame(0.02f);
+            Assert.True(boardGo.activeSelf);
+            Assert.Equal("Top", board.TitleLabel.text);
+            Transform grid = board.LeaderboardGrid.transform;
+            Assert.Equal(3, grid.childCount);
+            string[] places = { "1", "3", "" };
+            string[] players = { "ann", "bob", "me" };
+            for (int i = 0; i < 3; i++)
+            {
+                Transform row = grid.GetChild(i);
+                Assert.Equal(places[i], row.Find("Places").GetComponent<UILabel>().text);
+                Assert.Equal(players[i], row.Find("Players").GetComponent<UILabel>().text);
+                Assert.Equal(-45f * (i + 1), row.localPosition.y);
+            }
+            Assert.Equal(Color.yellow, grid.GetChild(2).Find("Players").GetComponent<UILabel>().color);
+            // the green header row on the board itself
+            Transform header = boardGo.transform.GetChild(boardGo.transform.childCount - 1);
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(25246), header.Find("Places").GetComponent<UILabel>().text);
+            Assert.Equal(Color.green, header.Find("Places").GetComponent<UILabel>().color);
+
+            // close hides it
+            UICamera.Notify(board.CloseObject, "OnClick", null);
+            Assert.False(boardGo.activeSelf);
+        }
+    }
+}
