@@ -1,0 +1,282 @@
+using System.Collections.Generic;
+using System.Text;
+using Communication;
+using Login;
+using UnityEngine;
+using Xunit;
+using static Games.Tests.Scene;
+
+namespace Games.Tests
+{
+    /// <summary>
+    /// G1 login jobs (J6-J12): the login screen (Login.LoginMainProcess) as XMain brings it up, its buttons
+    /// clicked, its requests reaching the server stand-in and its answers coming back as main-service bodies.
+    /// </summary>
+    public class LoginJobsTests : ServerTests
+    {
+        private static readonly int MAIN = CConnectManager.SERVICE_MAIN;
+
+        // the login scene's objects, as the scene holds them
+        private class LoginScene
+        {
+            public LoginMainProcess login;
+            public UIMsgBox box;
+            public GameObject root;
+        }
+
+        private static GameObject Panel(GameObject parent, string name)
+        {
+            GameObject go = Child(parent, name);
+            go.SetActive(false);
+            return go;
+        }
+
+        // a character row of the moLo / instant-play lists: sex, name, level, login button, online mark
+        private static GameObject CharRow()
+        {
+            GameObject row = new GameObject("CharRow");
+            Child(row, "01Sex").AddComponent<UISprite>();
+            Child(row, "02Name").AddComponent<UILabel>();
+            Child(row, "03Level").AddComponent<UILabel>();
+            Child(row, "04btnLogin");
+            Child(row, "05Online");
+            row.AddComponent<UIDragScrollView>();
+            row.SetActive(false);
+            return row;
+        }
+
+        private static UIWrapContent Grid(GameObject panel)
+        {
+            GameObject clip = Child(panel, "Panel");
+            clip.AddComponent<UIPanel>();
+            return Child(clip, "Grid").AddComponent<UIWrapContent>();
+        }
+
+        private static LoginScene BuildLogin(XMain main)
+        {
+            LoginScene scene = new LoginScene();
+            GameObject loading = new GameObject("_loading");
+            Public.Loading screen = loading.AddComponent<Public.Loading>();
+            screen.enabled = false;
+            screen.panel = Child(loading, "LoadingPanel");
+            main._loading = screen;
+            scene.box = MessageBox(loading);
+
+            GameObject root = new GameObject("Login");
+            root.SetActive(false);
+            scene.root = root;
+            LoginMainProcess login = root.AddComponent<LoginMainProcess>();
+            scene.login = login;
+            login.m_FBLoginMgr = root.AddComponent<FBLoginMgr>();
+            login.m_FBLoginMgr.m_Root = login;
+            login.loginPanel = Child(root, "01LoginPanel");
+            Child(login.loginPanel, "00Logo").AddComponent<UISprite>();
+            GameObject login02 = Child(root, "02Login");
+            login.selectLoginPanel = Child(login02, "SelectLogin");
+            Child(login.selectLoginPanel, "NewMobileLogin");
+            Child(login.selectLoginPanel, "TwitterLoginBtn");
+            login.btnMoLoLogin = Child(login.selectLoginPanel, "MoLoLogin");
+            Child(login.btnMoLoLogin, "Texture");
+            Child(login.btnMoLoLogin, "Join");
+            login.btnPhoneLogin = Child(login.selectLoginPanel, "PhoneLogin");
+            login.btnFBLogin = Child(login.selectLoginPanel, "FBLogin");
+            login.btnInstantLogin = Child(login.selectLoginPanel, "InstantLogin");
+            Child(login.btnInstantLogin, "Texture").AddComponent<UISprite>();
+            login.btnGuestLogin = Child(login.selectLoginPanel, "GuestLogin");
+            login.btnGameCenterLogin = Child(login.selectLoginPanel, "GameCenterLogin");
+            login.btnNormalLogin = Child(login.selectLoginPanel, "NormalLogin");
+            login.btnProblemReturns = Child(login.selectLoginPanel, "ProblemReturns");
+            login.btnQuestion = Child(login.selectLoginPanel, "Question").AddComponent<UISprite>();
+            login.bg12 = Child(login.selectLoginPanel, "bg12");
+            login.forgetPwd = Child(login.selectLoginPanel, "ForgetPwd");
+            login.serverPopList = Child(login.selectLoginPanel, "ServerPopList");
+            login.btnWebClose = Child(root, "WebClose");
+            login.objBackground = Child(root, "Background");
+            login.normalLoginPanel = Panel(login.loginPanel, "NormalLoginPanel");
+            login.inputAccount = Child(login.normalLoginPanel, "Account").AddComponent<UIInput>();
+            login.inputPassword = Child(login.normalLoginPanel, "Password").AddComponent<UIInput>();
+            login.notificationPanel = Panel(root, "04Notification");
+            login.passwordPanel = Panel(root, "05Password");
+            login.problemReturnsPanel = Panel(root, "06ProblemReturns");
+
+            // the moLo character list
+            GameObject select = Panel(root, "03moLoSelectChar");
+            GameObject title = Child(select, "01Title");
+            Child(title, "line").AddComponent<UISprite>();
+            Child(title, "Label").AddComponent<UILabel>();
+            Child(Child(select, "03btnCreateChar"), "Label").AddComponent<UILabel>();
+            Child(select, "06btnBinNewMobile").AddComponent<UIButton>();
+            login.selectCharPanel = select.AddComponent<moLoSelectChar>();
+            login.selectCharPanel.grid = Grid(select);
+            login.selectCharPanel.prefabChar = CharRow();
+
+            GameObject create = Panel(root, "07moLoCreateChar");
+            login.createCharPanel = create.AddComponent<moLoCreateChar>();
+            login.createCharPanel.createContainer = Child(create, "Create");
+            login.createCharPanel.connectContainer = Child(create, "Connect");
+            login.createCharPanel.inputNickName = Child(create, "NickName").AddComponent<UIInput>();
+            login.createCharPanel.inputActiveCode = Child(create, "ActiveCode").AddComponent<UIInput>();
+            login.createCharPanel.inputActiveCode.gameObject.AddComponent<BoxCollider>();
+            login.createCharPanel.checkBoy = Child(create, "CheckBoy");
+            login.createCharPanel.checkGirl = Child(create, "CheckGirl");
+            login.createCharPanel.iconBoy = Child(create, "IconBoy");
+            login.createCharPanel.iconGirl = Child(create, "IconGirl");
+            login.createCharPanel.inputOldAccount = Child(create, "OldAccount").AddComponent<UIInput>();
+            login.createCharPanel.inputOldPassword = Child(create, "OldPassword").AddComponent<UIInput>();
+
+            GameObject id = Panel(root, "08moLoID");
+            login.moloIDPanel = id.AddComponent<moLoID>();
+            login.moloIDPanel.inputID = Child(id, "ID").AddComponent<UIInput>();
+
+            GameObject iSelect = Panel(root, "10InstantSelect");
+            login.iSelectPanel = iSelect.AddComponent<instantPlaySelect>();
+            login.iSelectPanel.grid = Grid(iSelect);
+            login.iSelectPanel.prefabChar = CharRow();
+            GameObject iCreate = Panel(root, "11InstantCreate");
+            login.iCreatePanel = iCreate.AddComponent<instantPlayCreate>();
+            login.iCreatePanel.inputNickName = Child(iCreate, "NickName").AddComponent<UIInput>();
+            login.iCreatePanel.checkBoy = Child(iCreate, "CheckBoy");
+            login.iCreatePanel.checkGirl = Child(iCreate, "CheckGirl");
+            login.iCreatePanel.iconBoy = Child(iCreate, "IconBoy");
+            login.iCreatePanel.iconGirl = Child(iCreate, "IconGirl");
+            login.iCreatePanel.check = Child(Child(iCreate, "Agree"), "Check");
+
+            // the new-mobile login panel
+            GameObject mobile = Child(root, "12NewMobileLogin");
+            Child(Child(mobile, "InputBox_Phone"), "Label").AddComponent<UILabel>();
+            foreach (string b in new[] { "butGetCode", "butLogin", "butCanel" })
+            {
+                GameObject button = Child(mobile, b);
+                button.AddComponent<UIButton>();
+                Child(button, "Label").AddComponent<UILabel>();
+            }
+            Child(mobile, "Content").AddComponent<UILabel>();
+            Child(Child(mobile, "InputBox_CountryNode"), "InputBox_Country").AddComponent<UIPopupList>();
+            return scene;
+        }
+
+        // XMain joined to the server stand-in, and the login scene up (its Start run)
+        private LoginScene StartLogin()
+        {
+            XMain main = StartXMain();
+            LoginScene scene = BuildLogin(main);
+            scene.root.SetActive(true);
+            Player.Frame(1f / 30f);
+            Assert.Same(scene.login, XMain.instance.login);
+            return scene;
+        }
+
+        private bool WaitBody(params byte[] head)
+        {
+            return RunUntil(delegate { return FindBody(head) != null; }, 5000);
+        }
+
+        private byte[] FindBody(params byte[] head)
+        {
+            return m_Server.ReceivedBodies(MAIN).Find(b =>
+            {
+                if (b.Length < head.Length)
+                {
+                    return false;
+                }
+                for (int i = 0; i < head.Length; i++)
+                {
+                    if (b[i] != head[i])
+                    {
+                        return false;
+                    }
+                }
+                return true;
+            });
+        }
+
+        private static string Text(byte[] body, int from)
+        {
+            return Encoding.Unicode.GetString(body, from, body.Length - from);
+        }
+
+        [Fact]
+        public void J6_LoginScreen_NormalAccountNeedsBothInputs_InstantPlaySendsDeviceLogin()
+        {
+            LoginScene scene = StartLogin();
+            LoginMainProcess login = scene.login;
+            // the start: the select panel with instant play on, the other methods off
+            Assert.True(login.selectLoginPanel.activeSelf);
+            Assert.True(login.btnInstantLogin.activeSelf);
+            Assert.False(login.btnMoLoLogin.activeSelf);
+            Assert.Equal(MainService.LoginType.LoginTypeCount, MainService.loginType);
+
+            // normal account: the panel opens; a missing password sends nothing
+            login.onClickNormalLogin();
+            Assert.True(login.normalLoginPanel.activeSelf);
+            Assert.False(login.selectLoginPanel.activeSelf);
+            login.inputAccount.value = "alice";
+            login.onClickNormalLoginOK();
+            Player.Frame(1f / 30f);
+            Assert.Null(FindBody(0, 1));
+
+            // with both: the account login [0,1,3]+encrypted "alice,secret,...", the account kept as "alice,secret"
+            login.inputPassword.value = "secret";
+            login.onClickNormalLoginOK();
+            Assert.True(WaitBody(0, 1));
+            byte[] body = FindBody(0, 1);
+            string[] fields = new CConnectManager().decrypt(new ByteArray(ServiceHardSocket.cutArray(body, 3, body.Length - 3))).Split(',');
+            Assert.Equal("alice", fields[0]);
+            Assert.Equal("secret", fields[1]);
+            Assert.Equal("alice,secret", XMain.instance.localSetting.userName);
+            Assert.Equal(string.Empty, login.inputPassword.value);
+
+            // cancel: back to the methods; quit asks first (system message 12008)
+            login.onClickNormalLoginCancel();
+            Assert.True(login.selectLoginPanel.activeSelf);
+            Assert.False(login.normalLoginPanel.activeSelf);
+            login.onClickQuit();
+            Assert.True(UIMsgBox.IsShow());
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(12008), scene.box.m_Message.text);
+            UICamera.Notify(scene.box.m_CancelBtn.gameObject, "OnClick", null);
+
+            // forget password (its button's handler) opens the member site's page
+            Application.openedURLs.Clear();
+            login.onClickForgetPwd(login.forgetPwd);
+            Assert.Equal(new[] { "http://www.studio.example/Mem_ForgetPw.aspx" }, Application.openedURLs);
+
+            // instant play: a new session's device login [0,F9,3]+"4\t520\t...\t<device id>"
+            login.onClickInstantPlay();
+            Assert.Equal(MainService.LoginType.LoginByInstantPlay, MainService.loginType);
+            Assert.True(WaitBody(0, 0xF9, 3));
+            Assert.StartsWith("4\t520\t", Text(FindBody(0, 0xF9, 3), 3));
+        }
+    
+
+        [Fact]
+        public void J13_SmsVerifyCode_ReadWhenTheMessageArrives_OtherMessagesIgnored()
+        {
+            Phone.SmsInbox.Clear();
+            Obravo.Sms.VerifiCode.VerifiCodeReceiver receiver = new GameObject("Sms").AddComponent<Obravo.Sms.VerifiCode.VerifiCodeReceiver>();
+            List<string> codes = new List<string>();
+            Assert.True(receiver.StartReceive(code => codes.Add(code), "code:", ".", 0.5f));
+
+            // no message, then one without the code: nothing yet
+            for (int i = 0; i < 20; i++)
+            {
+                Player.Frame(0.1f);
+            }
+            Phone.SmsInbox.Receive("Welcome to the game.");
+            for (int i = 0; i < 10; i++)
+            {
+                Player.Frame(0.1f);
+            }
+            Assert.Empty(codes);
+            Assert.Null(receiver.GetVerifiCode());
+
+            // the verification message: its code, once
+            Phone.SmsInbox.Receive("Your code:4821. Valid 5 min.");
+            for (int i = 0; i < 20; i++)
+            {
+                Player.Frame(0.1f);
+            }
+            Assert.Equal(new[] { "4821" }, codes);
+            Assert.Equal("4821", receiver.GetVerifiCode());
+        }
+    }
+}
