@@ -27,11 +27,6 @@ namespace UnityEngine
             return -1;
         }
 
-        public static int DetachCurrentThread()
-        {
-            return -1;
-        }
-
         // the Java classes the device stand-ins provide: class path -> static String method -> body
         static readonly Dictionary<string, Dictionary<string, Func<string[], string>>> s_classes = new Dictionary<string, Dictionary<string, Func<string[], string>>>
         {
@@ -69,11 +64,6 @@ namespace UnityEngine
             Dictionary<string, Func<string[], string>> methods = GetRef(clazz) as Dictionary<string, Func<string[], string>>;
             Func<string[], string> method;
             return methods != null && methods.TryGetValue(name, out method) ? NewRef(method) : IntPtr.Zero;
-        }
-
-        public static IntPtr GetMethodID(IntPtr clazz, string name, string sig)
-        {
-            return IntPtr.Zero;
         }
 
         public static string CallStaticStringMethod(IntPtr clazz, IntPtr methodID, jvalue[] args)
