@@ -43,6 +43,7 @@ namespace Games.Tests
             lobby.panelMask = Child(root, "Mask").AddComponent<BoxCollider>();
             lobby.sounds = Child(root, "Sounds").AddComponent<Public.SoundsLoader>();
             lobby.basicInfo = OwnInfo(root);
+            lobby.launchBar = Bar(lobby);
             Player.Frame(1f / 30f);
             // the lobby is shown: message boxes are no longer queued (GameSelect.HideLoading)
             UIMsgBox.loadingLobby = false;
@@ -69,6 +70,30 @@ namespace Games.Tests
             info.PlayerMoney = Label(go, "LabelMoney");
             info.SystemTime = Label(go, "SystemTime");
             return info;
+        }
+
+        // the launch bar: its buttons and badges (each badge label under its own badge object)
+        private static LaunchBar Bar(Lobby.Lobby lobby)
+        {
+            GameObject go = Child(lobby.gameObject, "LaunchBar");
+            LaunchBar bar = go.AddComponent<LaunchBar>();
+            bar.root = lobby;
+            bar.btnOptions = Child(go, "Options");
+            bar.btnCustomerService = Child(go, "CustomerService");
+            bar.btnCustomerService.AddComponent<UISprite>();
+            bar.btnEventLog = Child(go, "EventLog");
+            bar.btnLottery = Child(go, "Lottery");
+            bar.btnGuide = Child(go, "Guide");
+            bar.m_MissionBtn = Child(go, "Mission");
+            bar.numLotteryTicket = Label(Child(go, "TicketBadge"), "Num");
+            bar.numCustomerService = Label(Child(go, "ServiceBadge"), "Num");
+            bar.m_MissionTipBG = Child(go, "MissionBadge");
+            bar.m_MissionTip = Label(bar.m_MissionTipBG, "Num");
+            bar.m_WhisperTip = Child(go, "WhisperBadge");
+            bar.m_WhisperTipCount = Label(bar.m_WhisperTip, "Num");
+            bar.m_WhisperTipCount.text = "0";
+            bar.m_WhisperTip.SetActive(false);
+            return bar;
         }
 
         // a SliderPanel list (panel, scroll view, slider, container) whose rows are copies of row
@@ -529,6 +554,198 @@ namespace Games.Tests
             panel.recvFollowData(ref data);
             Assert.True(Sent(Body(new byte[] { 0, 0x79, 0 }, "bob")));
             Assert.Equal(string.Empty, units[0].unitName.text);
+        }
+    }
+
+    // J10, J11: the lobby chat: lines, whispers, channels and their members
+    public class LobbyChatTests : LobbyTests
+    {
+        private static UIButton ChatButton(GameObject parent, string name)
+        {
+            UIButton button = Child(parent, name).AddComponent<UIButton>();
+            button.gameObject.AddComponent<UISprite>();
+            button.gameObject.AddComponent<BoxCollider>();
+            return button;
+        }
+
+        private static UIInput Input(GameObject parent, string name)
+        {
+            UIInput input = Child(parent, name).AddComponent<UIInput>();
+            input.label = Label(input.gameObject, "Label");
+            return input;
+        }
+
+        // the chat room (hidden) as the lobby holds it, and the bubbles over the lobby (JSNewsShowFast)
+        private static ChatControler Chat(Lobby.Lobby lobby)
+        {
+            GameObject news = Child(lobby.gameObject, "News");
+            JSNewsShowFast bubbles = news.AddComponent<JSNewsShowFast>();
+            bubbles.NEWSRoot = Child(news, "Root");
+            bubbles.panelRef = bubbles.NEWSRoot;
+            bubbles.theLabelObj = Label(news, "Measure");
+
+            GameObject go = Child(lobby.gameObject, "Chat");
+            go.SetActive(false);
+            ChatControler chat = go.AddComponent<ChatControler>();
+            chat.m_SpecialLb = Label(go, "Special");
+            chat.m_SpecialLb.width = 640;
+
+            GameObject textGo = Child(go, "ChatText");
+            ChatTextMgr text = textGo.AddComponent<ChatTextMgr>();
+            text.m_BG = textGo.AddComponent<UIWidget>();
+            text.m_ChannelName = Label(textGo, "ChannelName");
+            text.m_ChatInput = Input(textGo, "ChatInput");
+            text.m_NameInput = Input(textGo, "NameInput");
+            text.m_SettingBtn = ChatButton(textGo, "Setting");
+            text.m_ChatTypeBtn = ChatButton(textGo, "ChatType");
+            text.m_EmoticonBtn = ChatButton(textGo, "Emoticon");
+            text.m_ColorPlateBtn = ChatButton(textGo, "ColorPlate");
+            text.m_WhisperNameBtn = ChatButton(textGo, "WhisperName");
+            text.m_ColorPlatePage = Child(textGo, "Colors").AddComponent<Utility.ChatColor>();
+            text.m_EmoticonPage = Child(textGo, "Emoticons").AddComponent<Utility.MainEmoticon>();
+            text.m_EmoticonPage.m_EmotcionRootTrans = text.m_EmoticonPage.transform;
+            GameObject line = new GameObject("Line");
+            line.AddComponent<UILabel>();
+            line.AddComponent<ChatTextItem>();
+            text.m_List = SliderList(textGo, "Lines", line);
+            GameObject namesGo = Child(textGo, "Names");
+            text.m_ChatNameMgr = namesGo.AddComponent<ChatNameMgr>();
+            GameObject nameRow = new GameObject("Name");
+            nameRow.AddComponent<UILabel>();
+            text.m_ChatNameMgr.m_List = SliderList(namesGo, "List", nameRow);
+            GameObject settingGo = Child(textGo, "Settings");
+            text.m_ChatSettingMgr = settingGo.AddComponent<ChatSettingMgr>();
+            text.m_ChatSettingMgr.m_ClearBtn = ChatButton(settingGo, "Clear");
+            text.m_ChatSettingMgr.m_ChannelBtn = ChatButton(settingGo, "Channel");
+            text.m_ChatSettingMgr.m_WhisperBtn = ChatButton(settingGo, "Whisper");
+            chat.m_ChatTextMgr = text;
+
+            GameObject playersGo = Child(go, "Players");
+            chat.m_PlayerListMgr = playersGo.AddComponent<PlayerListMgr>();
+            chat.m_PlayerListMgr.m_DirBtn = Sprite(playersGo, "Dir");
+            chat.m_PlayerListMgr.m_PlayerListPage = Child(playersGo, "Page");
+            GameObject playerRow = new GameObject("Player");
+            Label(playerRow, "Name");
+            Child(playerRow, "GenderFB").AddComponent<UITexture>();
+            Sprite(playerRow, "Gender");
+            chat.m_PlayerListMgr.m_List = SliderList(chat.m_PlayerListMgr.m_PlayerListPage, "List", playerRow);
+
+            GameObject channelsGo = Child(go, "Channels");
+            chat.m_ChannelListMgr = channelsGo.AddComponent<Utility.ChannelListMgr>();
+            chat.m_ChannelListMgr.m_DirBtn = Sprite(channelsGo, "Dir");
+            chat.m_ChannelListMgr.m_ChannelListPage = Child(channelsGo, "Page");
+            chat.m_ChannelListMgr.m_StayChannelName = Label(channelsGo, "Stay");
+            GameObject channelRow = new GameObject("Channel");
+            Label(channelRow, "Name");
+            Label(channelRow, "Num");
+            Child(channelRow, "Hot");
+            chat.m_ChannelListMgr.m_List = SliderList(chat.m_ChannelListMgr.m_ChannelListPage, "List", channelRow);
+
+            lobby.m_ChatController = chat;
+            go.SetActive(true);
+            Frames(1);
+            go.SetActive(false);
+            return chat;
+        }
+
+        private static List<string> Texts(SliderPanel list, string child)
+        {
+            return Rows(list).ConvertAll(r => (child == null ? r.transform : r.transform.Find(child)).GetComponent<UILabel>().text);
+        }
+
+        [Fact]
+        public void J10_Chat_LineSentAndShown_BlockedSpeakerDropped_WhisperRemembered()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            FriendsMgr friends = Friends(lobby);
+            ChatControler chat = Chat(lobby);
+            ChatTextMgr text = chat.m_ChatTextMgr;
+
+            // no colour chosen: [00 11] + "1" + text
+            text.m_ChatInput.value = "hello";
+            text.OnChatSubmit();
+            Assert.True(Sent(Body(new byte[] { 0, 0x11 }, "1hello")));
+            Assert.Equal(string.Empty, text.m_ChatInput.value);
+
+            // a channel line: colour code, "speaker：text"; a blocked speaker's line is dropped
+            byte[] data = Body(new byte[] { 0, 20 }, "1amy：hi");
+            chat.RcvChatRoomMessage(ref data);
+            data = Body(new byte[] { 0, 0x3D }, "0bob");
+            friends.RcvBlackData(ref data);
+            data = Body(new byte[] { 0, 20 }, "1bob：spam");
+            chat.RcvChatRoomMessage(ref data);
+            List<string> lines = Texts(text.m_List, null);
+            Assert.Single(lines);
+            Assert.EndsWith("amy：hi", lines[0]);
+
+            // a whisper while the chat is closed: the badge counts it, the partner is remembered
+            data = Body(new byte[] { 0, 0 }, "amy,psst");
+            chat.RcvMsgFromOther(ref data);
+            Assert.True(lobby.launchBar.m_WhisperTip.activeSelf);
+            Assert.Equal("1", lobby.launchBar.m_WhisperTipCount.text);
+            Assert.Contains("amy", PanelBilkReport.m_nameChated);
+            Assert.Equal(2, Rows(text.m_List).Count);
+
+            // whispering a blocked player is refused (30008); else [00 37] + "name,text"
+            chat.OpenWhisperPage("bob");
+            text.m_ChatInput.value = "x";
+            text.OnChatSubmit();
+            Assert.True(UIMsgBox.IsShow());
+            chat.OpenWhisperPage("amy");
+            text.m_ChatInput.value = "yo";
+            text.OnChatSubmit();
+            Assert.True(Sent(Body(new byte[] { 0, 0x37 }, "amy,yo")));
+            Assert.False(m_Server.ReceivedBodies(Main5000).Exists(b => b.Length > 2 && b[1] == 0x37 && Encoding.Unicode.GetString(b, 2, b.Length - 2).StartsWith("bob")));
+        }
+
+        [Fact]
+        public void J11_Channels_ListAndMembers_CreateNeedsALevel()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            ChatControler chat = Chat(lobby);
+            chat.gameObject.SetActive(true);
+            Utility.ChannelListMgr channels = chat.m_ChannelListMgr;
+            PlayerListMgr players = chat.m_PlayerListMgr;
+            channels.SetVisibile(true);
+            players.SetVisibile(true);
+
+            // "fName,count,...": f 1 marks a recommended channel
+            byte[] data = Body(new byte[] { 0, 20 }, "1Main,12,0Room,3");
+            chat.RcvChannelList(ref data);
+            Assert.Equal(new[] { "Main", "Room" }, Texts(channels.m_List, "Name"));
+            Assert.Equal(new[] { "12", "3" }, Texts(channels.m_List, "Num"));
+            Assert.True(Rows(channels.m_List)[0].transform.Find("Hot").gameObject.activeSelf);
+            Assert.False(Rows(channels.m_List)[1].transform.Find("Hot").gameObject.activeSelf);
+
+            // the room: its name, then its members [sex, icon, length, name]
+            data = Body(new byte[] { 0, 0, 1 }, "Room");
+            chat.RcvChatRoomInfo(ref data);
+            Assert.Equal("Room", channels.m_StayChannelName.text);
+            players.SetVisibile(true);
+            data = Body(new byte[] { 0, 21, 1, 1, 6 }, "amy");
+            chat.RcvAddChannelPlayer(ref data);
+            data = Body(new byte[] { 0, 21, 0, 1, 6 }, "bob");
+            chat.RcvAddChannelPlayer(ref data);
+            Assert.Equal(new[] { "amy", "bob" }, Texts(players.m_List, "Name"));
+            Assert.Equal("girl", Rows(players.m_List)[0].transform.Find("Gender").GetComponent<UISprite>().spriteName);
+            Assert.True(lobby.IsOnlinePlayer("bob"));
+            data = Body(new byte[] { 0, 22 }, "amy");
+            chat.RcvRemoveChannelPlayer(ref data);
+            Assert.Equal(new[] { "bob" }, Texts(players.m_List, "Name"));
+
+            // creating a channel needs a level above 0 (21103)
+            GameObject createGo = Child(chat.gameObject, "Create");
+            CreateChannelMgr create = createGo.AddComponent<CreateChannelMgr>();
+            create.m_CreateChannelPage = Child(createGo, "Page");
+            create.m_CreateChannelPage.SetActive(false);
+            create.m_ChannelName = Input(createGo, "Name");
+            create.m_ChannelPsw = Input(createGo, "Password");
+            create.OnCreateChannelBtnClick();
+            Assert.False(create.m_CreateChannelPage.activeSelf);
+            Assert.True(UIMsgBox.IsShow());
+            BasicInfo.Level = 5;
+            create.OnCreateChannelBtnClick();
+            Assert.True(create.m_CreateChannelPage.activeSelf);
         }
     }
 }
