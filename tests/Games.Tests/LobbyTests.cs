@@ -20,6 +20,7 @@ namespace Games.Tests
         // logs in (the server answers [0,1]+8 bytes: XMain loads "Lobby"), then builds the lobby root
         protected Lobby.Lobby EnterLobby()
         {
+            Public.BundleLoader.bundles.Clear();
             m_Main = StartXMain();
             GameObject loading = new GameObject("_loading");
             Public.Loading screen = loading.AddComponent<Public.Loading>();
@@ -168,6 +169,26 @@ namespace Games.Tests
             go.SetActive(true);
             Frames(1);
             return mgr;
+        }
+
+        // a downloaded bundle panel (an inactive prefab that BundleLoader copies)
+        protected static GameObject Bundle(string name)
+        {
+            GameObject holder = GameObject.Find("Bundles");
+            if (holder == null)
+            {
+                holder = new GameObject("Bundles");
+                holder.SetActive(false);
+            }
+            GameObject prefab = Child(holder, name);
+            Public.BundleLoader.bundles[name] = prefab;
+            return prefab;
+        }
+
+        // a field the scene sets ([SerializeField] private)
+        protected static void SetField(object target, string name, object value)
+        {
+            target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
         }
 
         protected static byte[] Body(byte[] head, string text)
@@ -477,6 +498,7 @@ namespace Games.Tests
             friends.OnAddFriendBtnClick();
             friends.m_AddInputMgr.m_InputBox.value = "alice";
             friends.m_AddInputMgr.OnAddBtnClick();
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(30026), m_Box.m_Message.text);
             Assert.False(friends.m_AddInputMgr.gameObject.activeSelf);
             friends.OnAddFriendBtnClick();
             friends.m_AddInputMgr.m_InputBox.value = "carol";
@@ -544,7 +566,7 @@ namespace Games.Tests
             // following is refused until the first listen has ended (21158)
             panel.isSendRequest = false;
             panel.addFollowPlayer("amy");
-            Assert.True(UIMsgBox.IsShow());
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(21158), m_Box.m_Message.text);
             panel.isFristListenEnd = true;
             panel.addFollowPlayer("amy");
             Assert.True(Sent(Body(new byte[] { 0, 0x79, 1 }, "amy")));
@@ -690,7 +712,7 @@ namespace Games.Tests
             chat.OpenWhisperPage("bob");
             text.m_ChatInput.value = "x";
             text.OnChatSubmit();
-            Assert.True(UIMsgBox.IsShow());
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(30008), m_Box.m_Message.text);
             chat.OpenWhisperPage("amy");
             text.m_ChatInput.value = "yo";
             text.OnChatSubmit();
@@ -746,6 +768,199 @@ namespace Games.Tests
             BasicInfo.Level = 5;
             create.OnCreateChannelBtnClick();
             Assert.True(create.m_CreateChannelPage.activeSelf);
+        }
+    }
+
+    // J1, J13, J17, J19: the launch bar and the panels it opens
+    public class LobbyLaunchBarTests : LobbyTests
+    {
+        [Fact]
+        public void J1_LaunchBar_TogglesPanels_LoadsBundles_ClosesTheOthers_Refusals()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            LaunchBar bar = lobby.launchBar;
+            lobby.panelSound = Child(lobby.gameObject, "PanelSound");
+            lobby.panelSound.SetActive(false);
+            GameObject guide = Bundle("PanelGuide");
+
+            Click(bar.btnOptions);
+            Assert.True(lobby.panelSound.activeSelf);
+            Assert.True(lobby.panelMask.enabled);
+            Click(bar.btnOptions);
+            Assert.False(lobby.panelSound.activeSelf);
+            Assert.False(lobby.panelMask.enabled);
+
+            // a bundle panel is loaded under functionPanel; opening it closes the settings
+            Click(bar.btnOptions);
+            Click(bar.btnGuide);
+            Assert.NotNull(lobby.panelGuide);
+            Assert.True(lobby.panelGuide.activeSelf);
+            Assert.Equal(lobby.functionPanel.transform, lobby.panelGuide.transform.parent);
+            Assert.False(lobby.panelSound.activeSelf);
+            Click(bar.btnGuide);
+            Assert.Null(lobby.panelGuide);
+            Assert.False(lobby.panelMask.enabled);
+
+            // the lottery is closed (12003); missions need a level (25144)
+            Click(bar.btnLottery);
+            Assert.True(UIMsgBox.IsShow());
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(12003), m_Box.m_Message.text);
+            PressOk();
+            BasicInfo.Level = 0;
+            Click(bar.m_MissionBtn);
+            Assert.True(UIMsgBox.IsShow());
+            Assert.Null(lobby.m_UIMission);
+
+            bar.setLotteryTickets(3);
+            Assert.Equal("3", bar.numLotteryTicket.text);
+            Assert.True(bar.numLotteryTicket.transform.parent.gameObject.activeSelf);
+            bar.setLotteryTickets(0);
+            Assert.False(bar.numLotteryTicket.transform.parent.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void J13_CustomerService_ClosedCountsOnTheBadge_OpenShowsColouredRows_QuestionSent()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            GameObject prefab = Bundle("PanelCustomerService");
+            PanelCustomerService service = prefab.AddComponent<PanelCustomerService>();
+            Label(prefab, "PhoneAndFax");
+            UITable table = Child(prefab, "Table").AddComponent<UITable>();
+            GameObject row = Child(prefab, "Row");
+            row.AddComponent<UILabel>();
+            row.SetActive(false);
+            SetField(service, "table", table);
+            SetField(service, "prefabTextService", row);
+            SetField(service, "input", Child(prefab, "Input").AddComponent<UIInput>());
+            SetField(service, "scrollBar", Child(prefab, "ScrollBar").AddComponent<UIScrollBar>());
+            PanelCustomerService.Clear();
+
+            // closed: [R G B] + text is kept and counted on the launch bar
+            byte[] data = Body(new byte[] { 0, 29, 255, 0, 0 }, "hi");
+            Assert.True(PanelCustomerService.rcvMsgFromServer(ref data));
+            Assert.Equal("1", lobby.launchBar.numCustomerService.text);
+
+            // open: the kept lines are shown (two greetings, then "hi" in red) and the badge goes
+            Click(lobby.launchBar.btnCustomerService);
+            Frames(1);
+            Transform rows = lobby.panelCustomerService.transform.Find("Table");
+            Assert.Equal(3, rows.childCount);
+            UILabel last = rows.GetChild(2).GetComponent<UILabel>();
+            Assert.Equal("hi", last.text);
+            Assert.Equal(new Color(1f, 0f, 0f), last.color);
+            Assert.False(lobby.launchBar.numCustomerService.transform.parent.gameObject.activeSelf);
+            data = Body(new byte[] { 0, 29, 0, 255, 0 }, "welcome");
+            PanelCustomerService.rcvMsgFromServer(ref data);
+            Assert.Equal(4, rows.childCount);
+
+            // an empty question is not sent; a question goes as [00 1D] + text
+            PanelCustomerService open = lobby.panelCustomerService.GetComponent<PanelCustomerService>();
+            open.SendQuestion();
+            lobby.panelCustomerService.transform.Find("Input").GetComponent<UIInput>().value = "help";
+            open.SendQuestion();
+            Assert.True(Sent(Body(new byte[] { 0, 0x1D }, "help")));
+            Assert.Single(m_Server.ReceivedBodies(Main5000).FindAll(b => b.Length >= 2 && b[1] == 0x1D));
+        }
+
+        // the server time (UTC+8) whose local view (LorlavoOutFunction.TimeEquation) is local
+        private static DateTime ServerTime(DateTime local)
+        {
+            return local + (local - LORLAVO.LorlavoOutFunction.TimeEquation(local));
+        }
+
+        [Fact]
+        public void J17_Lottery_TicketsSortedIntoDraws_BadgeCounts_DeletedTicketGoes()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            lobby.launchBar.openLottery = true;
+            GameObject prefab = Bundle("PanelLottery");
+            PanelLottery panel = prefab.AddComponent<PanelLottery>();
+            panel.lblAward = Label(prefab, "Award");
+            panel.lblDate = Label(prefab, "Date");
+            panel.listLog = Label(prefab, "Log").gameObject.AddComponent<UITextList>();
+            panel.listLottery = Label(prefab, "Tickets").gameObject.AddComponent<UITextList>();
+            panel.speLotteryLine = new UISprite[] { Sprite(prefab, "Line0"), Sprite(prefab, "Line1") };
+            PanelLottery.clear();
+
+            // the draw on 15 Apr (server time): tickets of the 14th, and of the 15th before minute 20, are in it
+            PanelLottery.setDate(ServerTime(new DateTime(2026, 4, 15, 20, 0, 0)).ToFileTime());
+            PanelLottery.add(1510000001);
+            PanelLottery.add(1420000002);
+            PanelLottery.add(1625000003);
+            Assert.Equal("3", lobby.launchBar.numLotteryTicket.text);
+
+            Click(lobby.launchBar.btnLottery);
+            Assert.True(lobby.panelLottery.activeSelf);
+            UILabel tickets = lobby.panelLottery.transform.Find("Tickets").GetComponent<UILabel>();
+            Assert.Equal("1420000002\n1510000001", tickets.text);
+
+            PanelLottery.del(1510000001);
+            Assert.Equal("1420000002", tickets.text);
+            Assert.Equal("2", lobby.launchBar.numLotteryTicket.text);
+        }
+
+        // the mission list as its bundle holds it: rows with a logo, captions and a button wired to OnBtnClick
+        private static void MissionBundle()
+        {
+            GameObject prefab = Bundle("UIMission");
+            UIMission mission = prefab.AddComponent<UIMission>();
+            mission.m_Dir = Child(prefab, "Dir");
+            GameObject row = new GameObject("MissionItem");
+            UIMissionItem item = row.AddComponent<UIMissionItem>();
+            item.m_Logo = Sprite(row, "Logo");
+            item.m_Logo.atlas = Child(row, "Atlas").AddComponent<UIAtlas>();
+            item.m_Logo.atlas.spriteList.Add(new UISpriteData { name = "logo_game03" });
+            item.m_Caption = Label(row, "Caption");
+            item.m_Content = Label(row, "Content");
+            item.m_Btn = Child(row, "Btn").AddComponent<UIButton>();
+            item.m_Btn.onClick.Add(new EventDelegate(item, "OnBtnClick"));
+            item.m_BtnCaption = Label(item.m_Btn.gameObject, "Caption");
+            mission.m_List = SliderList(prefab, "List", row);
+        }
+
+        private static byte[] MissionBody(int id, string caption, string content, int game)
+        {
+            byte[] cap = Encoding.Unicode.GetBytes(caption);
+            byte[] con = Encoding.Unicode.GetBytes(content);
+            return ServiceHardSocket.mergeArray(new byte[] { 0, 11, 1 }, ServiceHardSocket.inttoUShortBytes(id), ServiceHardSocket.inttoUShortBytes(cap.Length), cap,
+                ServiceHardSocket.inttoUShortBytes(con.Length), con, new byte[] { (byte)game });
+        }
+
+        [Fact]
+        public void J19_Missions_AcceptThenAbort_FinishedListClosesThePanel()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            MissionAchieveNetwork.m_AllMission.Clear();
+            MissionBundle();
+            byte[] data = MissionBody(7, "Spin", "Play 10 rounds", 3);
+            MissionAchieveNetwork.RcvMissionAchieveData(ref data);
+            Assert.Equal("1", lobby.launchBar.m_MissionTip.text);
+
+            BasicInfo.Level = 5;
+            Click(lobby.launchBar.m_MissionBtn);
+            Assert.NotNull(lobby.m_UIMission);
+            Frames(1);
+            UIMissionItem item = lobby.m_UIMission.GetComponentsInChildren<UIMissionItem>()[0];
+            Assert.Equal("logo_game03", item.m_Logo.spriteName);
+            Assert.Equal("Spin", item.m_Caption.text);
+            Assert.Equal("btn_green", item.m_Btn.normalSprite);
+
+            // accept [00 0B 04 id]; the server's [0B 04 id] makes it running: abort asks, then [00 0B 05 id]
+            Click(item.m_Btn.gameObject);
+            Assert.True(Sent(new byte[] { 0, 0x0B, 4, 0, 7 }));
+            data = new byte[] { 0, 11, 4, 0, 7 };
+            MissionAchieveNetwork.RcvMissionAchieveData(ref data);
+            Assert.Equal("btn_red", item.m_Btn.normalSprite);
+            Click(item.m_Btn.gameObject);
+            Assert.True(UIMsgBox.IsShow());
+            PressOk();
+            Assert.True(Sent(new byte[] { 0, 0x0B, 5, 0, 7 }));
+
+            // [0B 06 id]: done and removed; the empty list closes the panel
+            data = new byte[] { 0, 11, 6, 0, 7 };
+            MissionAchieveNetwork.RcvMissionAchieveData(ref data);
+            Assert.Null(lobby.m_UIMission);
+            Assert.False(lobby.launchBar.m_MissionTipBG.activeSelf);
         }
     }
 }

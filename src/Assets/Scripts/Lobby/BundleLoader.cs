@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Public
@@ -9,6 +10,11 @@ namespace Public
     public static class BundleLoader
     {
         /// <summary>
+        /// 已下載的 bundle 面板 (名稱 → prefab); 此處不建 bundle, 由執行端 (測試) 放入
+        /// </summary>
+        public static readonly Dictionary<string, GameObject> bundles = new Dictionary<string, GameObject>();
+
+        /// <summary>
         /// 載入 name: bShowLoading 載入中顯示提示, bInstantiate 回呼產生的複本 (否則回呼 prefab 本身)
         /// </summary>
         public static void Create(string name, Action<GameObject> onLoaded = null, bool bShowLoading = false, bool bInstantiate = true)
@@ -17,7 +23,11 @@ namespace Public
             {
                 Debug.Log("BundleLoader: loading " + name);
             }
-            GameObject prefab = Resources.Load(name) as GameObject;
+            GameObject prefab;
+            if (!bundles.TryGetValue(name, out prefab) || prefab == null)
+            {
+                prefab = Resources.Load(name) as GameObject;
+            }
             GameObject go = null;
             if (prefab != null)
             {

@@ -101,6 +101,9 @@ namespace Lobby
                 return;
 
             LotteryList.Remove(number);
+            currentNumbers.Remove(number);
+            nextNumbers.Remove(number);
+            updateTicketNumbers();
             refreshUI();
         }
 
