@@ -1,0 +1,496 @@
+using System.Collections.Generic;
+using Solvovia;
+using UnityEngine;
+using Xunit;
+using static Games.Tests.Scene;
+
+namespace Games.Tests
+{
+    // The Solvovia baccarat (G6 jobs 1-10): GameCenter with its hall (TablePanel) and table (GamePanel)
+    // as the scene holds them, the table packets on service 5043 from the server stand-in.
+    public class SolvoviaTests : ServerTests
+    {
+        private const int Service = 5043;
+
+        private static readonly string[] SoundNames = { "chipBet", "betBt", "results", "results1", "card_a", "card_b", "card_c_1", "card_d", "card_e", "card_f", "backgroung", "collect", "btnOpenInfo", "btnCloseInfo" };
+
+        private static UISprite Spr(GameObject parent, string name)
+        {
+            return Child(parent, name).AddComponent<UISprite>();
+        }
+
+        private static UILabel Lbl(GameObject parent, string name)
+        {
+            return Child(parent, name).AddComponent<UILabel>();
+        }
+
+        // a stack of bet chips: two columns of four chip sprites and its label
+        private static BetChips Stack(GameObject parent, string name)
+        {
+            GameObject go = Child(parent, name);
+            BetChips chips = go.AddComponent<BetChips>();
+            chips.Chips = new GameObject[2];
+            for (int i = 0; i < 2; i++)
+            {
+                chips.Chips[i] = Child(go, "col" + i);
+                for (int j = 0; j < 4; j++)
+                {
+                    Spr(chips.Chips[i], "c" + j);
+                }
+            }
+            chips.label = Lbl(go, "label");
+            return chips;
+        }
+
+        private static CardsInfo Hand(GameObject parent, string name)
+        {
+            GameObject go = Child(parent, name);
+            CardsInfo hand = go.AddComponent<CardsInfo>();
+            hand.Cards = new Card[3];
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject c = Child(go, "card" + i);
+                hand.Cards[i] = c.AddComponent<Card>();
+                hand.Cards[i].display = c.AddComponent<UISprite>();
+                hand.Cards[i].display.spriteName = "logo";
+            }
+            return hand;
+        }
+
+        private static UISpriteAnimation Anim(GameObject parent, string name, string prefix)
+        {
+            GameObject go = Child(parent, name);
+            go.AddComponent<UISprite>();
+            UISpriteAnimation anim = go.AddComponent<UISpriteAnimation>();
+            anim.namePrefix = prefix;
+            return anim;
+        }
+
+        private static T Animator<T>(GameObject parent, string name, string prefix) where T : UISpriteAnimatorExtend
+        {
+            GameObject go = Child(parent, name);
+            T animator = go.AddComponent<T>();
+            animator.animations = new UISpriteAnimation[] { Anim(go, "a", prefix) };
+            animator.eventAnimationIndex = new int[0];
+            animator.eventSpriteName = new string[0];
+            animator.events = new EventDelegate[0];
+            return animator;
+        }
+
+        private static PeepCard Peep(GameObject parent, string name)
+        {
+            GameObject go = Child(parent, name);
+            PeepCard card = go.AddComponent<PeepCard>();
+            card.main = go.AddComponent<UISprite>();
+            card.publicCard = Spr(go, "public");
+            return card;
+        }
+
+        // a road's cell prefab with its sprite
+        private static GameObject Unit<T>(GameObject parent) where T : MonoBehaviour
+        {
+            GameObject go = Child(parent, typeof(T).Name);
+            T unit = go.AddComponent<T>();
+            UISprite spr = go.AddComponent<UISprite>();
+            typeof(T).GetField("sprResult").SetValue(unit, spr);
+            return go;
+        }
+
+        // the whole game scene: "Game" with GameCenter, the hall, the table panel and its parts
+        internal class Baccarat
+        {
+            public GameCenter center;
+            public TablePanel hall;
+            public GamePanel panel;
+            public GameObject tablePrefab;
+            public UIMsgBox box;
+            public Dictionary<string, GameObject> buttons = new Dictionary<string, GameObject>();
+        }
+
+        internal static Baccarat Build(bool withMsgBox)
+        {
+            Baccarat b = new Baccarat();
+            if (withMsgBox)
+            {
+                GameObject loading = new GameObject("_loading");
+                Public.Loading screen = loading.AddComponent<Public.Loading>();
+                screen.enabled = false;
+                XMain.instance._loading = screen;
+                b.box = MessageBox(loading);
+            }
+
+            GameObject game = new GameObject("Game");
+            GameObject sounds = Child(game, "Sounds");
+            Public.SoundsLoader loader = sounds.AddComponent<Public.SoundsLoader>();
+            loader.AllSounds = new AudioClip[SoundNames.Length];
+            for (int i = 0; i < SoundNames.Length; i++)
+            {
+                loader.AllSounds[i] = new AudioClip();
+                loader.AllSounds[i].name = SoundNames[i];
+            }
+
+            // the hall: the grid of tables and the table prefab
+            GameObject hallGo = Child(game, "TablePanel");
+            b.hall = hallGo.AddComponent<TablePanel>();
+            b.hall.grid = Child(hallGo, "Grid").AddComponent<UIGrid>();
+            b.hall.m_txtTitleName = Lbl(hallGo, "Title");
+            b.tablePrefab = Child(hallGo, "TablePrefab");
+            b.tablePrefab.AddComponent<UISprite>();
+            Table table = b.tablePrefab.AddComponent<Table>();
+            table.labelNumber = Lbl(b.tablePrefab, "Number");
+            table.digitsInOne = Spr(b.tablePrefab, "One");
+            table.digitsInTen0 = Spr(b.tablePrefab, "Ten0");
+            table.digitsInTen1 = Spr(b.tablePrefab, "Ten1");
+            table.m_btnEnter = Button(b.tablePrefab, "Enter");
+            for (int i = 0; i < table.m_sprPerson.Length; i++)
+            {
+                table.m_sprPerson[i] = Spr(b.tablePrefab, "p" + i);
+            }
+            b.hall.tablePrefab = b.tablePrefab;
+
+            // the table
+            GameObject panelGo = Child(game, "GamePanel");
+            GamePanel p = b.panel = panelGo.AddComponent<GamePanel>();
+            p.wordFlow = Spr(panelGo, "wordFlow");
+            p.wordShuffling = Child(panelGo, "wordShuffling");
+            p.wordWaitOthers = Child(panelGo, "wordWaitOthers");
+            p.flowHints = new GameObject[] { Child(panelGo, "hint1"), Child(panelGo, "hint2") };
+            p.m_txtTableNo = Lbl(panelGo, "TableNo");
+            p.m_txtTotalBet = Lbl(panelGo, "TotalBet");
+            p.m_txtTotalWin = Lbl(panelGo, "TotalWin");
+            p.m_txtMoney = Lbl(panelGo, "Money");
+
+            // dealer and cards; the third-card rule banner finds "Game/GameControl/word1"
+            Spr(Child(game, "GameControl"), "word1");
+            GameObject dealerGo = Child(panelGo, "Dealer");
+            Dealer dealer = p.dealer = dealerGo.AddComponent<Dealer>();
+            dealer.banker = Hand(dealerGo, "Banker");
+            dealer.player = Hand(dealerGo, "Player");
+            GameObject info = Child(dealerGo, "AddCardInfo");
+            dealer.addCardInfo = info.AddComponent<AddCardInfo>();
+            dealer.addCardInfo.info = Spr(info, "info");
+            GameObject bg = Child(info, "bg");
+            bg.AddComponent<UISprite>();
+            dealer.addCardInfo.background = bg.AddComponent<TweenHeight>();
+            dealer.addCardInfo.alpha = info.AddComponent<TweenAlpha>();
+            string[] prefixes = { "dealer_a_", "dealer_b_", "dealer_c_", "dealer_d_", "dealer_e_", "dealer_f_", "dealer_g_", "dealer_h_", "dealer_a_" };
+            dealer.animators = new UISpriteAnimatorExtend[prefixes.Length];
+            for (int i = 0; i < prefixes.Length; i++)
+            {
+                dealer.animators[i] = Animator<UISpriteAnimatorExtend>(dealerGo, "anim" + i, prefixes[i]);
+            }
+            dealer.m_goInitDealer = Child(dealerGo, "InitDealer");
+
+            // bet area: areas "0".."4", chip buttons, stacks, lights, chip fly pool
+            GameObject areaGo = Child(panelGo, "BetArea");
+            BetArea area = p.betArea = areaGo.AddComponent<BetArea>();
+            area.betAreas = new GameObject[5];
+            area.betChipsSelf = new BetChips[5];
+            area.betChipsOthers = new BetChips[5];
+            area.m_transBetAreas = new Transform[5];
+            area.lblBetMoney = new UILabel[5];
+            for (int i = 0; i < 5; i++)
+            {
+                area.betAreas[i] = Child(areaGo, i.ToString());
+                area.betAreas[i].AddComponent<BoxCollider>();
+                area.m_transBetAreas[i] = area.betAreas[i].transform;
+                area.betAreas[i].transform.position = new Vector3(i, 1, 0);
+                area.betChipsSelf[i] = Stack(areaGo, "self" + i);
+                area.betChipsOthers[i] = Stack(areaGo, "others" + i);
+                area.lblBetMoney[i] = Lbl(Child(areaGo, "money" + i), "label");
+                GameObject light = Child(areaGo, "light" + i);
+                area.m_BetAreaLights[i] = light.AddComponent<BetAreaLight>();
+                area.m_BetAreaLights[i].m_sprBg = light.AddComponent<UISprite>();
+            }
+            string[] chipNames = { "btnChip500", "btnChip1000", "btnChip5000", "btnChip10000" };
+            area.chipButtons = new BoxCollider[4];
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject chip = Child(areaGo, chipNames[i]);
+                area.chipButtons[i] = chip.AddComponent<BoxCollider>();
+                ChipButtonAni ani = area.m_ChipButtonAnis[i] = chip.AddComponent<ChipButtonAni>();
+                ani.m_goEffect = Child(chip, "effect");
+                ani.m_aniEffect = ani.m_goEffect.AddComponent<Animation>();
+                ani.m_sprChipInit = chip.AddComponent<UISprite>();
+                b.buttons[chipNames[i]] = chip;
+            }
+            GameObject mag = Child(areaGo, "ChipAnimationMag");
+            area.m_ChipAnimationMag = mag.AddComponent<ChipAnimationMag>();
+            GameObject flyChip = Child(mag, "flyChip");
+            flyChip.AddComponent<UISprite>();
+            flyChip.AddComponent<ChipAnimation>();
+            area.m_ChipAnimationMag.m_prefabChipAni = flyChip;
+            area.m_tpBg = Child(areaGo, "bg").AddComponent<TweenPosition>();
+            area.m_tpChipBoard = Child(areaGo, "chipBoard").AddComponent<TweenPosition>();
+
+            // controller: countdown digits and the bet buttons (their clicks go to BetArea.onButtonClick)
+            GameObject ctlGo = Child(panelGo, "Controller");
+            Controller ctl = p.controller = ctlGo.AddComponent<Controller>();
+            ctl.m_goWatch = Child(ctlGo, "Watch");
+            ctl.digitsInOne = Spr(ctlGo, "One");
+            ctl.digitsInTen0 = Spr(ctlGo, "Ten0");
+            ctl.digitsInTen1 = Spr(ctlGo, "Ten1");
+            ctl.btnBet = Button(ctlGo, "btnBet");
+            ctl.btnBetAgain = Button(ctlGo, "btnAgain");
+            ctl.btnBetCancel = Button(ctlGo, "btnCancel");
+            ctl.btnBetAuto = Button(ctlGo, "btnAuto");
+            ctl.m_sprBtnBetAuto = ctl.btnBetAuto.gameObject.AddComponent<UISprite>();
+            foreach (UIButton btn in new UIButton[] { ctl.btnBet, ctl.btnBetAgain, ctl.btnBetCancel })
+            {
+                UIEventListener.Get(btn.gameObject).onClick = area.onButtonClick;
+                b.buttons[btn.name] = btn.gameObject;
+            }
+
+            GameObject earnGo = Child(panelGo, "EarnPanel");
+            p.earnPanel = earnGo.AddComponent<EarnPanel>();
+            p.earnPanel.Labels = new UILabel[7];
+            for (int i = 0; i < 7; i++)
+            {
+                p.earnPanel.Labels[i] = Lbl(earnGo, "l" + i);
+            }
+
+            // result banner: Upshot finds "Game/UpShotPanel/upshot" and its points
+            GameObject upPanel = Child(game, "UpShotPanel");
+            GameObject up = Child(upPanel, "upshot");
+            up.AddComponent<UISprite>();
+            Spr(up, "playerPoint");
+            Spr(up, "bankerPoint");
+            p.upshot = upPanel.AddComponent<Upshot>();
+            p.upshot.panel = Child(upPanel, "panel");
+            p.upshot.tie = Child(upPanel, "tie");
+            p.upshot.playerWin = Child(upPanel, "playerWin");
+            p.upshot.bankerWin = Child(upPanel, "bankerWin");
+
+            GameObject sumGo = Child(panelGo, "SumPanel");
+            p.sumPanel = sumGo.AddComponent<SumPanel>();
+            p.sumPanel.results = new UILabel[18];
+            for (int i = 0; i < 18; i++)
+            {
+                p.sumPanel.results[i] = Lbl(sumGo, "r" + i);
+            }
+            p.sumPanel.crowns = new GameObject[5];
+            for (int i = 0; i < 5; i++)
+            {
+                p.sumPanel.crowns[i] = Child(sumGo, "crown" + i);
+            }
+
+            // roads
+            GameObject roadGo = Child(panelGo, "RoadPanel");
+            RoadPanel road = p.roadPanel = roadGo.AddComponent<RoadPanel>();
+            for (int i = 0; i < 5; i++)
+            {
+                road.m_txtCounts[i] = Lbl(roadGo, "count" + i);
+            }
+            for (int i = 0; i < 6; i++)
+            {
+                road.m_sprAskRoads[i] = Spr(roadGo, "ask" + i);
+            }
+            road.remainCardNumber = Lbl(roadGo, "remain");
+            road.m_Panel = Child(roadGo, "Panel");
+            GameObject units = Child(roadGo, "Units");
+            road.m_uiBeadRoad = Child(roadGo, "Bead").AddComponent<UIBeadRoad>();
+            road.m_uiBeadRoad.m_BeadRoadUnitPrefeb = Unit<BeadRoadUnit>(units);
+            road.m_uiBigRoad = Child(roadGo, "Big").AddComponent<UIBigRoad>();
+            road.m_uiBigRoad.m_BigRoadUnitPrefeb = Unit<BigRoadUnit>(units);
+            road.m_uiBigEyeRoad = Child(roadGo, "BigEye").AddComponent<UIBigEyeRoad>();
+            road.m_uiBigEyeRoad.m_BigEyeRoadUnitPrefeb = Unit<BigEyeRoadUnit>(units);
+            road.m_uiSmallRoad = Child(roadGo, "Small").AddComponent<UISmallRoad>();
+            road.m_uiSmallRoad.m_SmallRoadUnitPrefeb = Unit<SmallRoadUnit>(units);
+            road.m_uiCockroachRoad = Child(roadGo, "Cockroach").AddComponent<UICockroachRoad>();
+            road.m_uiCockroachRoad.m_CockroachRoadUnitPrefeb = Unit<CockroachRoadUnit>(units);
+
+            p.betPanel = BetList(panelGo);
+            p.otherPlayerChipMag = OtherChips(panelGo);
+
+            // the flow, the squeeze and the open-card anims
+            GameObject centerGo = Child(game, "GameCenter");
+            GameCenter center = b.center = centerGo.AddComponent<GameCenter>();
+            center.Sounds = loader;
+            center.tablePanel = b.hall;
+            center.gamePanel = p;
+            center.voices = Child(centerGo, "Voices").AddComponent<Voices>();
+            center.flowControl = Child(centerGo, "FlowControl").AddComponent<FlowControl>();
+            center.animPeepCard = Animator<AnimPeepCard>(centerGo, "AnimPeepCard", "peep_");
+            center.animPeepCard.peepCards = new PeepCard[] { Peep(centerGo, "peep0"), Peep(centerGo, "peep1") };
+            center.animPeepCard.rotateCard = Spr(centerGo, "rotate");
+            center.animPeepThirdCard = Animator<AnimPeepThirdCard>(centerGo, "AnimPeepThirdCard", "peep3_");
+            center.animPeepThirdCard.peepCard = Peep(centerGo, "peep3");
+            center.animPeepThirdCard.rotateCard = Spr(centerGo, "rotate3");
+            center.animOpenPlayerCard = OpenCard(centerGo, "OpenPlayer", dealer.player, true);
+            center.animOpenBankerCard = OpenCard(centerGo, "OpenBanker", dealer.banker, false);
+            return b;
+        }
+
+        private static AnimOpenCard OpenCard(GameObject parent, string name, CardsInfo hand, bool isPlayer)
+        {
+            AnimOpenCard open = Animator<AnimOpenCard>(parent, name, "open_");
+            open.card1 = hand.Cards[0];
+            open.card2 = hand.Cards[1];
+            open.alpha1 = hand.Cards[0].gameObject.AddComponent<TweenAlpha>();
+            open.alpha2 = hand.Cards[1].gameObject.AddComponent<TweenAlpha>();
+            open.isPlayer = isPlayer;
+            return open;
+        }
+
+        // the per-player bet list: the row prefab (a BetInfo with six labels), the grid, the own row
+        private static BetPanel BetList(GameObject parent)
+        {
+            GameObject go = Child(parent, "BetPanel");
+            BetPanel panel = go.AddComponent<BetPanel>();
+            panel.betInfo = Row(go, "BetInfo");
+            panel.grid = Child(go, "Grid").AddComponent<UIGrid>();
+            panel.self = Row(go, "Self").GetComponent<BetInfo>();
+            panel.m_Panel = go.AddComponent<UIPanel>();
+            panel.m_ScrollView = go.AddComponent<UIScrollView>();
+            GameObject bar = Child(go, "Bar");
+            panel.m_ScrollBar = bar.AddComponent<UIScrollBar>();
+            return panel;
+        }
+
+        private static GameObject Row(GameObject parent, string name)
+        {
+            GameObject go = Child(parent, name);
+            BetInfo info = go.AddComponent<BetInfo>();
+            info.Labels = new UILabel[6];
+            for (int i = 0; i < 6; i++)
+            {
+                info.Labels[i] = Lbl(go, "l" + i);
+            }
+            return go;
+        }
+
+        // the others' chips: start and target points per area, the flying stack+name prefab
+        private static OtherPlayerChipMag OtherChips(GameObject parent)
+        {
+            GameObject go = Child(parent, "OtherPlayerChipMag");
+            OtherPlayerChipMag mag = go.AddComponent<OtherPlayerChipMag>();
+            mag.initPos = new Transform[5];
+            mag.targetPos = new Transform[5];
+            for (int i = 0; i < 5; i++)
+            {
+                mag.initPos[i] = Child(go, "init" + i).transform;
+                mag.targetPos[i] = Child(go, "target" + i).transform;
+                mag.targetPos[i].position = new Vector3(i, 2, 0);
+            }
+            GameObject prefab = Child(go, "OtherChip");
+            OtherPlayerChipAnim anim = prefab.AddComponent<OtherPlayerChipAnim>();
+            anim.trans = prefab.transform;
+            GameObject chips = Child(prefab, "Chips");
+            anim.chips = chips.AddComponent<ChipsDisplayer>();
+            anim.chips.widget = chips.AddComponent<UIWidget>();
+            GameObject chip = Child(chips, "ChipSprite");
+            chip.AddComponent<UISprite>();
+            anim.chips.prefabChipSprite = chip;
+            GameObject name = Child(prefab, "Name");
+            anim.playerName = name.AddComponent<LabelDisplayer>();
+            anim.playerName.widget = name.AddComponent<UIWidget>();
+            anim.playerName.txtLabel = Lbl(name, "Text");
+            anim.playerName.bg = Spr(name, "Bg");
+            mag.m_prefabOtherPlayerChip = prefab;
+            return mag;
+        }
+
+        // the lobby's money label that Lobby.BasicInfo.Money reads and writes
+        internal static void Money(int money)
+        {
+            GameObject go = new GameObject("Lobby");
+            go.SetActive(false);
+            XMain.instance.lobby = go.AddComponent<Lobby.Lobby>();
+            XMain.instance.lobby.basicInfo = go.AddComponent<Lobby.BasicInfo>();
+            XMain.instance.lobby.basicInfo.PlayerMoney = Lbl(go, "Money");
+            XMain.instance.lobby.basicInfo.PlayerSilver = Lbl(go, "Silver");
+            Lobby.BasicInfo.Money = money;
+        }
+
+        // XMain on the server, the game scene, the game's service joined, at table 2 (player code 7, limit flag 1)
+        private Baccarat AtTable(int money)
+        {
+            StartXMain();
+            Money(money);
+            Baccarat b = Build(true);
+            Assert.True(RunUntil(delegate { return m_Server.IsJoined(Service); }, 3000));
+            m_Server.Send(Service, new byte[] { 11, 2, 7, 1, 1, 0, 0, 0 });
+            Assert.True(RunUntil(delegate { return b.panel.gameObject.activeSelf; }, 3000));
+            return b;
+        }
+
+        private static Table TableAt(Baccarat b, string name)
+        {
+            Transform t = b.hall.grid.transform.Find(name);
+            return t == null ? null : t.GetComponent<Table>();
+        }
+
+        [Fact]
+        public void J1_Hall_TableListAndCounts_EnterSends11_BackInsideAsksThenSends12()
+        {
+            StartXMain();
+            Baccarat b = Build(true);
+            Assert.True(RunUntil(delegate { return m_Server.IsJoined(Service); }, 3000));
+
+            // [01] a byte a table: table 1 kept (bit 7) with 5 players, table 2 with 3
+            m_Server.Send(Service, new byte[] { 1, 0x85, 3 });
+            Assert.True(RunUntil(delegate { return TableAt(b, "1") != null; }, 3000));
+            Table first = TableAt(b, "0");
+            Assert.Equal("hall_table1", first.GetComponent<UISprite>().spriteName);
+            Assert.Equal("hall_table2", TableAt(b, "1").GetComponent<UISprite>().spriteName);
+            Assert.Equal("5", first.labelNumber.text);
+            Assert.Equal("hn_02", first.digitsInOne.spriteName);
+
+            // [13][00 01]: one more player at table 1
+            m_Server.Send(Service, new byte[] { 13, 0, 1 });
+            Assert.True(RunUntil(delegate { return first.labelNumber.text == "6"; }, 3000));
+            Assert.Equal("3", TableAt(b, "1").labelNumber.text);
+
+            // Enter on table 2: [11][02]; the hall hides
+            UICamera.Notify(TableAt(b, "1").m_btnEnter.gameObject, "OnClick", null);
+            Assert.True(m_Server.Expect(Service, new byte[] { 11, 2 }, 3000));
+            Assert.False(b.hall.gameObject.activeSelf);
+
+            // joined: the table panel shows its number
+            m_Server.Send(Service, new byte[] { 11, 2, 7, 1, 1, 0, 0, 0 });
+            Assert.True(RunUntil(delegate { return b.panel.gameObject.activeSelf; }, 3000));
+            Assert.Equal("2", b.panel.m_txtTableNo.text);
+
+            // Back inside the table asks first; OK leaves with the player code: [12][07]
+            b.center.onClickBack();
+            Assert.True(UIMsgBox.IsShow());
+            Assert.False(m_Server.Expect(Service, new byte[] { 12 }, 200));
+            UICamera.Notify(b.box.m_OkBtn.gameObject, "OnClick", null);
+            Assert.True(m_Server.Expect(Service, new byte[] { 12, 7 }, 3000));
+            m_Server.Send(Service, new byte[] { 12 });
+            Assert.True(RunUntil(delegate { return b.hall.gameObject.activeSelf && !b.panel.gameObject.activeSelf; }, 3000));
+        }
+
+        [Fact]
+        public void J2_Bets_ChipOnAreas_TieOverLimitRefused_BetSends21()
+        {
+            Baccarat b = AtTable(100000);
+            BetArea area = b.panel.betArea;
+
+            // [81][20]: bets open for 20 s
+            m_Server.Send(Service, new byte[] { 81, 20 });
+            Assert.True(RunUntil(delegate { return b.panel.m_bCanBet; }, 3000));
+            Assert.Equal("cn03", b.panel.controller.digitsInTen1.spriteName);
+
+            // chip 500 on banker twice, on tie twice: the tie's limit is 1 chip, the second is refused (678)
+            UICamera.Notify(b.buttons["btnChip500"], "OnClick", null);
+            UICamera.Notify(area.betAreas[0], "OnClick", null);
+            UICamera.Notify(area.betAreas[0], "OnClick", null);
+            UICamera.Notify(area.betAreas[2], "OnClick", null);
+            Assert.False(UIMsgBox.IsShow());
+            UICamera.Notify(area.betAreas[2], "OnClick", null);
+            Assert.True(UIMsgBox.IsShow());
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(678), b.box.m_Message.text);
+            Assert.Equal("1500", b.panel.m_txtTotalBet.text);
+
+            // the chips fly onto the areas, then the stacks show the bets
+            Assert.True(RunUntil(delegate { return area.betChipsSelf[0].label.text == "1000" && area.betChipsSelf[2].label.text == "500"; }, 3000));
+
+            // Bet sends the five areas in chips of 500 and locks betting
+            UICamera.Notify(b.buttons["btnBet"], "OnClick", null);
+            Assert.True(m_Server.Expect(Service, new byte[] { 21, 2, 0, 1, 0, 0 }, 3000));
+            Assert.False(b.panel.m_bCanBet);
+            Assert.False(b.panel.controller.btnBet.isEnabled);
+        }
+    }
+}
