@@ -175,20 +175,44 @@ namespace Games.Tests
         public void J21_ChatLine_ClickOnAName_OpensThatPlayersInfo_ClickBesideNamesOpensNothing()
         {
             Lobby.Lobby lobby = LobbyRoot();
+            GameObject infoGo = Child(lobby.gameObject, "BasicInfo");
+            infoGo.SetActive(false);
+            lobby.basicInfo = infoGo.AddComponent<Lobby.BasicInfo>();
+            lobby.basicInfo.PlayerName = Child(infoGo, "Name").AddComponent<UILabel>();
+            lobby.basicInfo.PlayerName.text = "Bob";
+            // the player card (hidden): name, cool-down image and its buttons
+            GameObject card = Child(lobby.gameObject, "PanelPlayerInfo");
+            card.SetActive(false);
+            Lobby.PlayerInfoMgr info = card.AddComponent<Lobby.PlayerInfoMgr>();
+            info.m_PlayerBaseInfo = Child(card, "BaseInfo").AddComponent<Lobby.UIPlayerBaseInfo>();
+            info.m_PlayerBaseInfo.m_PlayerName = Child(card, "Name").AddComponent<UILabel>();
+            info.m_CDImg = Child(card, "CD").AddComponent<UITexture>();
+            info.m_CDImg.gameObject.AddComponent<BoxCollider>();
+            foreach (System.Reflection.FieldInfo field in typeof(Lobby.PlayerInfoMgr).GetFields())
+            {
+                if (field.FieldType == typeof(UIButton))
+                {
+                    field.SetValue(info, Button(card, field.Name));
+                }
+            }
+            lobby.m_UIPlayerInfo = info;
+
             GameObject line = Child(lobby.gameObject, "ChatLine");
             UILabel label = line.AddComponent<UILabel>();
             label.width = 700;
             ChatTextItem item = line.AddComponent<ChatTextItem>();
 
-            // the click lands at the label's middle: the name between the two chr(26) marks there
-            item.SetText("x\u001aBob\u001ay", "Bob");
-            UICamera.Notify(line, "OnClick", null);
-            Assert.Equal("Bob", lobby.playerInfoName);
-
             // a line whose middle is plain text: no player card
             item.SetText("hello all\u001aAnn\u001a", "Ann");
             UICamera.Notify(line, "OnClick", null);
-            Assert.Equal("Bob", lobby.playerInfoName);
+            Assert.False(card.activeSelf);
+
+            // the click lands at the label's middle: the name between the two chr(26) marks there (the player's own)
+            item.SetText("x\u001aBob\u001ay", "Bob");
+            UICamera.Notify(line, "OnClick", null);
+            Assert.True(card.activeSelf);
+            Assert.Equal("Bob", info.m_PlayerBaseInfo.m_PlayerName.text);
+            Assert.False(info.m_AddFriendBtn.isEnabled);
         }
 
         [Fact]
