@@ -11,7 +11,7 @@ namespace Game29
 
         public void initFreeGameWordAni()
         {
-            m_NumNor.initNumberDisplayer(m_NumWidgetNor.gameObject, "normalBet", string.Empty, 2, 100, 50);
+            m_NumNor.initNumberDisplayer(m_NumWidgetNor.gameObject, "normalBet", string.Empty, 2, 100, 50, 1);
             m_NumNor.SetNumber(0);
         }
 

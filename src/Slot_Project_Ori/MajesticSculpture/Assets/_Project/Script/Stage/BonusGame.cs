@@ -259,11 +259,11 @@ namespace Evrolia
             {
                 if (m_iCountingStep == 0)
                 {
-                    if ((m_Slot.m_BarList[0].m_enuStatus != SlotMgr.enuStatus.NO_ACTION) ||
-                        (m_Slot.m_BarList[1].m_enuStatus != SlotMgr.enuStatus.NO_ACTION) ||
-                        (m_Slot.m_BarList[2].m_enuStatus != SlotMgr.enuStatus.NO_ACTION) ||
-                        (m_Slot.m_BarList[3].m_enuStatus != SlotMgr.enuStatus.NO_ACTION) ||
-                        (m_Slot.m_BarList[4].m_enuStatus != SlotMgr.enuStatus.NO_ACTION))
+                    if ((m_Slot.m_BarList[0].m_enuStatus != Bar.enuStatus.NO_ACTION) ||
+                        (m_Slot.m_BarList[1].m_enuStatus != Bar.enuStatus.NO_ACTION) ||
+                        (m_Slot.m_BarList[2].m_enuStatus != Bar.enuStatus.NO_ACTION) ||
+                        (m_Slot.m_BarList[3].m_enuStatus != Bar.enuStatus.NO_ACTION) ||
+                        (m_Slot.m_BarList[4].m_enuStatus != Bar.enuStatus.NO_ACTION))
                     {
                         return;
                     }

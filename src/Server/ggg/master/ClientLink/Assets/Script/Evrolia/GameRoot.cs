@@ -150,7 +150,7 @@ namespace Evrolia
 						{
 							for(i=0; i<m_iStopColumn; i++)
 							{
-								if(m_Slot.m_BarList[i].m_enuStatus == SlotBar.enuStatus.STOP)
+								if(m_Slot.m_BarList[i].m_enuStatus == Bar.enuStatus.STOP)
 								{
 									for(j=0; j<3; j++)
 									{
@@ -197,7 +197,7 @@ namespace Evrolia
 						{
 							for(i=0; i<m_iStopColumn; i++)
 							{
-								if(m_Slot.m_BarList[i].m_enuStatus == SlotBar.enuStatus.STOP)
+								if(m_Slot.m_BarList[i].m_enuStatus == Bar.enuStatus.STOP)
 								{
 									for(j=0; j<3; j++)
 									{
@@ -254,11 +254,11 @@ namespace Evrolia
 			{
 				if(m_iCheckingStep == 0)
 				{
-					if(	m_Slot.m_BarList[0].m_enuStatus != SlotBar.enuStatus.STOP ||
-						m_Slot.m_BarList[1].m_enuStatus != SlotBar.enuStatus.STOP ||
-						m_Slot.m_BarList[2].m_enuStatus != SlotBar.enuStatus.STOP ||
-						m_Slot.m_BarList[3].m_enuStatus != SlotBar.enuStatus.STOP ||
-						m_Slot.m_BarList[4].m_enuStatus != SlotBar.enuStatus.STOP )
+					if(	m_Slot.m_BarList[0].m_enuStatus != Bar.enuStatus.NO_ACTION ||
+						m_Slot.m_BarList[1].m_enuStatus != Bar.enuStatus.NO_ACTION ||
+						m_Slot.m_BarList[2].m_enuStatus != Bar.enuStatus.NO_ACTION ||
+						m_Slot.m_BarList[3].m_enuStatus != Bar.enuStatus.NO_ACTION ||
+						m_Slot.m_BarList[4].m_enuStatus != Bar.enuStatus.NO_ACTION )
 					{
 						return;
 					}
