@@ -20,6 +20,7 @@ namespace Games.Tests
         // logs in (the server answers [0,1]+8 bytes: XMain loads "Lobby"), then builds the lobby root
         protected Lobby.Lobby EnterLobby()
         {
+            Public.BundleLoader.bundles.Clear();
             m_Main = StartXMain();
             GameObject loading = new GameObject("_loading");
             Public.Loading screen = loading.AddComponent<Public.Loading>();
@@ -43,6 +44,7 @@ namespace Games.Tests
             lobby.panelMask = Child(root, "Mask").AddComponent<BoxCollider>();
             lobby.sounds = Child(root, "Sounds").AddComponent<Public.SoundsLoader>();
             lobby.basicInfo = OwnInfo(root);
+            lobby.launchBar = Bar(lobby);
             Player.Frame(1f / 30f);
             // the lobby is shown: message boxes are no longer queued (GameSelect.HideLoading)
             UIMsgBox.loadingLobby = false;
@@ -69,6 +71,30 @@ namespace Games.Tests
             info.PlayerMoney = Label(go, "LabelMoney");
             info.SystemTime = Label(go, "SystemTime");
             return info;
+        }
+
+        // the launch bar: its buttons and badges (each badge label under its own badge object)
+        private static LaunchBar Bar(Lobby.Lobby lobby)
+        {
+            GameObject go = Child(lobby.gameObject, "LaunchBar");
+            LaunchBar bar = go.AddComponent<LaunchBar>();
+            bar.root = lobby;
+            bar.btnOptions = Child(go, "Options");
+            bar.btnCustomerService = Child(go, "CustomerService");
+            bar.btnCustomerService.AddComponent<UISprite>();
+            bar.btnEventLog = Child(go, "EventLog");
+            bar.btnLottery = Child(go, "Lottery");
+            bar.btnGuide = Child(go, "Guide");
+            bar.m_MissionBtn = Child(go, "Mission");
+            bar.numLotteryTicket = Label(Child(go, "TicketBadge"), "Num");
+            bar.numCustomerService = Label(Child(go, "ServiceBadge"), "Num");
+            bar.m_MissionTipBG = Child(go, "MissionBadge");
+            bar.m_MissionTip = Label(bar.m_MissionTipBG, "Num");
+            bar.m_WhisperTip = Child(go, "WhisperBadge");
+            bar.m_WhisperTipCount = Label(bar.m_WhisperTip, "Num");
+            bar.m_WhisperTipCount.text = "0";
+            bar.m_WhisperTip.SetActive(false);
+            return bar;
         }
 
         // a SliderPanel list (panel, scroll view, slider, container) whose rows are copies of row
@@ -143,6 +169,26 @@ namespace Games.Tests
             go.SetActive(true);
             Frames(1);
             return mgr;
+        }
+
+        // a downloaded bundle panel (an inactive prefab that BundleLoader copies)
+        protected static GameObject Bundle(string name)
+        {
+            GameObject holder = GameObject.Find("Bundles");
+            if (holder == null)
+            {
+                holder = new GameObject("Bundles");
+                holder.SetActive(false);
+            }
+            GameObject prefab = Child(holder, name);
+            Public.BundleLoader.bundles[name] = prefab;
+            return prefab;
+        }
+
+        // a field the scene sets ([SerializeField] private)
+        protected static void SetField(object target, string name, object value)
+        {
+            target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
         }
 
         protected static byte[] Body(byte[] head, string text)
@@ -452,6 +498,7 @@ namespace Games.Tests
             friends.OnAddFriendBtnClick();
             friends.m_AddInputMgr.m_InputBox.value = "alice";
             friends.m_AddInputMgr.OnAddBtnClick();
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(30026), m_Box.m_Message.text);
             Assert.False(friends.m_AddInputMgr.gameObject.activeSelf);
             friends.OnAddFriendBtnClick();
             friends.m_AddInputMgr.m_InputBox.value = "carol";
@@ -519,7 +566,7 @@ namespace Games.Tests
             // following is refused until the first listen has ended (21158)
             panel.isSendRequest = false;
             panel.addFollowPlayer("amy");
-            Assert.True(UIMsgBox.IsShow());
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(21158), m_Box.m_Message.text);
             panel.isFristListenEnd = true;
             panel.addFollowPlayer("amy");
             Assert.True(Sent(Body(new byte[] { 0, 0x79, 1 }, "amy")));
@@ -529,6 +576,391 @@ namespace Games.Tests
             panel.recvFollowData(ref data);
             Assert.True(Sent(Body(new byte[] { 0, 0x79, 0 }, "bob")));
             Assert.Equal(string.Empty, units[0].unitName.text);
+        }
+    }
+
+    // J10, J11: the lobby chat: lines, whispers, channels and their members
+    public class LobbyChatTests : LobbyTests
+    {
+        private static UIButton ChatButton(GameObject parent, string name)
+        {
+            UIButton button = Child(parent, name).AddComponent<UIButton>();
+            button.gameObject.AddComponent<UISprite>();
+            button.gameObject.AddComponent<BoxCollider>();
+            return button;
+        }
+
+        private static UIInput Input(GameObject parent, string name)
+        {
+            UIInput input = Child(parent, name).AddComponent<UIInput>();
+            input.label = Label(input.gameObject, "Label");
+            return input;
+        }
+
+        // the chat room (hidden) as the lobby holds it, and the bubbles over the lobby (JSNewsShowFast)
+        private static ChatControler Chat(Lobby.Lobby lobby)
+        {
+            GameObject news = Child(lobby.gameObject, "News");
+            JSNewsShowFast bubbles = news.AddComponent<JSNewsShowFast>();
+            bubbles.NEWSRoot = Child(news, "Root");
+            bubbles.panelRef = bubbles.NEWSRoot;
+            bubbles.theLabelObj = Label(news, "Measure");
+
+            GameObject go = Child(lobby.gameObject, "Chat");
+            go.SetActive(false);
+            ChatControler chat = go.AddComponent<ChatControler>();
+            chat.m_SpecialLb = Label(go, "Special");
+            chat.m_SpecialLb.width = 640;
+
+            GameObject textGo = Child(go, "ChatText");
+            ChatTextMgr text = textGo.AddComponent<ChatTextMgr>();
+            text.m_BG = textGo.AddComponent<UIWidget>();
+            text.m_ChannelName = Label(textGo, "ChannelName");
+            text.m_ChatInput = Input(textGo, "ChatInput");
+            text.m_NameInput = Input(textGo, "NameInput");
+            text.m_SettingBtn = ChatButton(textGo, "Setting");
+            text.m_ChatTypeBtn = ChatButton(textGo, "ChatType");
+            text.m_EmoticonBtn = ChatButton(textGo, "Emoticon");
+            text.m_ColorPlateBtn = ChatButton(textGo, "ColorPlate");
+            text.m_WhisperNameBtn = ChatButton(textGo, "WhisperName");
+            text.m_ColorPlatePage = Child(textGo, "Colors").AddComponent<Utility.ChatColor>();
+            text.m_EmoticonPage = Child(textGo, "Emoticons").AddComponent<Utility.MainEmoticon>();
+            text.m_EmoticonPage.m_EmotcionRootTrans = text.m_EmoticonPage.transform;
+            GameObject line = new GameObject("Line");
+            line.AddComponent<UILabel>();
+            line.AddComponent<ChatTextItem>();
+            text.m_List = SliderList(textGo, "Lines", line);
+            GameObject namesGo = Child(textGo, "Names");
+            text.m_ChatNameMgr = namesGo.AddComponent<ChatNameMgr>();
+            GameObject nameRow = new GameObject("Name");
+            nameRow.AddComponent<UILabel>();
+            text.m_ChatNameMgr.m_List = SliderList(namesGo, "List", nameRow);
+            GameObject settingGo = Child(textGo, "Settings");
+            text.m_ChatSettingMgr = settingGo.AddComponent<ChatSettingMgr>();
+            text.m_ChatSettingMgr.m_ClearBtn = ChatButton(settingGo, "Clear");
+            text.m_ChatSettingMgr.m_ChannelBtn = ChatButton(settingGo, "Channel");
+            text.m_ChatSettingMgr.m_WhisperBtn = ChatButton(settingGo, "Whisper");
+            chat.m_ChatTextMgr = text;
+
+            GameObject playersGo = Child(go, "Players");
+            chat.m_PlayerListMgr = playersGo.AddComponent<PlayerListMgr>();
+            chat.m_PlayerListMgr.m_DirBtn = Sprite(playersGo, "Dir");
+            chat.m_PlayerListMgr.m_PlayerListPage = Child(playersGo, "Page");
+            GameObject playerRow = new GameObject("Player");
+            Label(playerRow, "Name");
+            Child(playerRow, "GenderFB").AddComponent<UITexture>();
+            Sprite(playerRow, "Gender");
+            chat.m_PlayerListMgr.m_List = SliderList(chat.m_PlayerListMgr.m_PlayerListPage, "List", playerRow);
+
+            GameObject channelsGo = Child(go, "Channels");
+            chat.m_ChannelListMgr = channelsGo.AddComponent<Utility.ChannelListMgr>();
+            chat.m_ChannelListMgr.m_DirBtn = Sprite(channelsGo, "Dir");
+            chat.m_ChannelListMgr.m_ChannelListPage = Child(channelsGo, "Page");
+            chat.m_ChannelListMgr.m_StayChannelName = Label(channelsGo, "Stay");
+            GameObject channelRow = new GameObject("Channel");
+            Label(channelRow, "Name");
+            Label(channelRow, "Num");
+            Child(channelRow, "Hot");
+            chat.m_ChannelListMgr.m_List = SliderList(chat.m_ChannelListMgr.m_ChannelListPage, "List", channelRow);
+
+            lobby.m_ChatController = chat;
+            go.SetActive(true);
+            Frames(1);
+            go.SetActive(false);
+            return chat;
+        }
+
+        private static List<string> Texts(SliderPanel list, string child)
+        {
+            return Rows(list).ConvertAll(r => (child == null ? r.transform : r.transform.Find(child)).GetComponent<UILabel>().text);
+        }
+
+        [Fact]
+        public void J10_Chat_LineSentAndShown_BlockedSpeakerDropped_WhisperRemembered()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            FriendsMgr friends = Friends(lobby);
+            ChatControler chat = Chat(lobby);
+            ChatTextMgr text = chat.m_ChatTextMgr;
+
+            // no colour chosen: [00 11] + "1" + text
+            text.m_ChatInput.value = "hello";
+            text.OnChatSubmit();
+            Assert.True(Sent(Body(new byte[] { 0, 0x11 }, "1hello")));
+            Assert.Equal(string.Empty, text.m_ChatInput.value);
+
+            // a channel line: colour code, "speaker：text"; a blocked speaker's line is dropped
+            byte[] data = Body(new byte[] { 0, 20 }, "1amy：hi");
+            chat.RcvChatRoomMessage(ref data);
+            data = Body(new byte[] { 0, 0x3D }, "0bob");
+            friends.RcvBlackData(ref data);
+            data = Body(new byte[] { 0, 20 }, "1bob：spam");
+            chat.RcvChatRoomMessage(ref data);
+            List<string> lines = Texts(text.m_List, null);
+            Assert.Single(lines);
+            Assert.EndsWith("amy：hi", lines[0]);
+
+            // a whisper while the chat is closed: the badge counts it, the partner is remembered
+            data = Body(new byte[] { 0, 0 }, "amy,psst");
+            chat.RcvMsgFromOther(ref data);
+            Assert.True(lobby.launchBar.m_WhisperTip.activeSelf);
+            Assert.Equal("1", lobby.launchBar.m_WhisperTipCount.text);
+            Assert.Contains("amy", PanelBilkReport.m_nameChated);
+            Assert.Equal(2, Rows(text.m_List).Count);
+
+            // whispering a blocked player is refused (30008); else [00 37] + "name,text"
+            chat.OpenWhisperPage("bob");
+            text.m_ChatInput.value = "x";
+            text.OnChatSubmit();
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(30008), m_Box.m_Message.text);
+            chat.OpenWhisperPage("amy");
+            text.m_ChatInput.value = "yo";
+            text.OnChatSubmit();
+            Assert.True(Sent(Body(new byte[] { 0, 0x37 }, "amy,yo")));
+            Assert.False(m_Server.ReceivedBodies(Main5000).Exists(b => b.Length > 2 && b[1] == 0x37 && Encoding.Unicode.GetString(b, 2, b.Length - 2).StartsWith("bob")));
+        }
+
+        [Fact]
+        public void J11_Channels_ListAndMembers_CreateNeedsALevel()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            ChatControler chat = Chat(lobby);
+            chat.gameObject.SetActive(true);
+            Utility.ChannelListMgr channels = chat.m_ChannelListMgr;
+            PlayerListMgr players = chat.m_PlayerListMgr;
+            channels.SetVisibile(true);
+            players.SetVisibile(true);
+
+            // "fName,count,...": f 1 marks a recommended channel
+            byte[] data = Body(new byte[] { 0, 20 }, "1Main,12,0Room,3");
+            chat.RcvChannelList(ref data);
+            Assert.Equal(new[] { "Main", "Room" }, Texts(channels.m_List, "Name"));
+            Assert.Equal(new[] { "12", "3" }, Texts(channels.m_List, "Num"));
+            Assert.True(Rows(channels.m_List)[0].transform.Find("Hot").gameObject.activeSelf);
+            Assert.False(Rows(channels.m_List)[1].transform.Find("Hot").gameObject.activeSelf);
+
+            // the room: its name, then its members [sex, icon, length, name]
+            data = Body(new byte[] { 0, 0, 1 }, "Room");
+            chat.RcvChatRoomInfo(ref data);
+            Assert.Equal("Room", channels.m_StayChannelName.text);
+            players.SetVisibile(true);
+            data = Body(new byte[] { 0, 21, 1, 1, 6 }, "amy");
+            chat.RcvAddChannelPlayer(ref data);
+            data = Body(new byte[] { 0, 21, 0, 1, 6 }, "bob");
+            chat.RcvAddChannelPlayer(ref data);
+            Assert.Equal(new[] { "amy", "bob" }, Texts(players.m_List, "Name"));
+            Assert.Equal("girl", Rows(players.m_List)[0].transform.Find("Gender").GetComponent<UISprite>().spriteName);
+            Assert.True(lobby.IsOnlinePlayer("bob"));
+            data = Body(new byte[] { 0, 22 }, "amy");
+            chat.RcvRemoveChannelPlayer(ref data);
+            Assert.Equal(new[] { "bob" }, Texts(players.m_List, "Name"));
+
+            // creating a channel needs a level above 0 (21103)
+            GameObject createGo = Child(chat.gameObject, "Create");
+            CreateChannelMgr create = createGo.AddComponent<CreateChannelMgr>();
+            create.m_CreateChannelPage = Child(createGo, "Page");
+            create.m_CreateChannelPage.SetActive(false);
+            create.m_ChannelName = Input(createGo, "Name");
+            create.m_ChannelPsw = Input(createGo, "Password");
+            create.OnCreateChannelBtnClick();
+            Assert.False(create.m_CreateChannelPage.activeSelf);
+            Assert.True(UIMsgBox.IsShow());
+            BasicInfo.Level = 5;
+            create.OnCreateChannelBtnClick();
+            Assert.True(create.m_CreateChannelPage.activeSelf);
+        }
+    }
+
+    // J1, J13, J17, J19: the launch bar and the panels it opens
+    public class LobbyLaunchBarTests : LobbyTests
+    {
+        [Fact]
+        public void J1_LaunchBar_TogglesPanels_LoadsBundles_ClosesTheOthers_Refusals()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            LaunchBar bar = lobby.launchBar;
+            lobby.panelSound = Child(lobby.gameObject, "PanelSound");
+            lobby.panelSound.SetActive(false);
+            GameObject guide = Bundle("PanelGuide");
+
+            Click(bar.btnOptions);
+            Assert.True(lobby.panelSound.activeSelf);
+            Assert.True(lobby.panelMask.enabled);
+            Click(bar.btnOptions);
+            Assert.False(lobby.panelSound.activeSelf);
+            Assert.False(lobby.panelMask.enabled);
+
+            // a bundle panel is loaded under functionPanel; opening it closes the settings
+            Click(bar.btnOptions);
+            Click(bar.btnGuide);
+            Assert.NotNull(lobby.panelGuide);
+            Assert.True(lobby.panelGuide.activeSelf);
+            Assert.Equal(lobby.functionPanel.transform, lobby.panelGuide.transform.parent);
+            Assert.False(lobby.panelSound.activeSelf);
+            Click(bar.btnGuide);
+            Assert.Null(lobby.panelGuide);
+            Assert.False(lobby.panelMask.enabled);
+
+            // the lottery is closed (12003); missions need a level (25144)
+            Click(bar.btnLottery);
+            Assert.True(UIMsgBox.IsShow());
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(12003), m_Box.m_Message.text);
+            PressOk();
+            BasicInfo.Level = 0;
+            Click(bar.m_MissionBtn);
+            Assert.True(UIMsgBox.IsShow());
+            Assert.Null(lobby.m_UIMission);
+
+            bar.setLotteryTickets(3);
+            Assert.Equal("3", bar.numLotteryTicket.text);
+            Assert.True(bar.numLotteryTicket.transform.parent.gameObject.activeSelf);
+            bar.setLotteryTickets(0);
+            Assert.False(bar.numLotteryTicket.transform.parent.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void J13_CustomerService_ClosedCountsOnTheBadge_OpenShowsColouredRows_QuestionSent()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            GameObject prefab = Bundle("PanelCustomerService");
+            PanelCustomerService service = prefab.AddComponent<PanelCustomerService>();
+            Label(prefab, "PhoneAndFax");
+            UITable table = Child(prefab, "Table").AddComponent<UITable>();
+            GameObject row = Child(prefab, "Row");
+            row.AddComponent<UILabel>();
+            row.SetActive(false);
+            SetField(service, "table", table);
+            SetField(service, "prefabTextService", row);
+            SetField(service, "input", Child(prefab, "Input").AddComponent<UIInput>());
+            SetField(service, "scrollBar", Child(prefab, "ScrollBar").AddComponent<UIScrollBar>());
+            PanelCustomerService.Clear();
+
+            // closed: [R G B] + text is kept and counted on the launch bar
+            byte[] data = Body(new byte[] { 0, 29, 255, 0, 0 }, "hi");
+            Assert.True(PanelCustomerService.rcvMsgFromServer(ref data));
+            Assert.Equal("1", lobby.launchBar.numCustomerService.text);
+
+            // open: the kept lines are shown (two greetings, then "hi" in red) and the badge goes
+            Click(lobby.launchBar.btnCustomerService);
+            Frames(1);
+            Transform rows = lobby.panelCustomerService.transform.Find("Table");
+            Assert.Equal(3, rows.childCount);
+            UILabel last = rows.GetChild(2).GetComponent<UILabel>();
+            Assert.Equal("hi", last.text);
+            Assert.Equal(new Color(1f, 0f, 0f), last.color);
+            Assert.False(lobby.launchBar.numCustomerService.transform.parent.gameObject.activeSelf);
+            data = Body(new byte[] { 0, 29, 0, 255, 0 }, "welcome");
+            PanelCustomerService.rcvMsgFromServer(ref data);
+            Assert.Equal(4, rows.childCount);
+
+            // an empty question is not sent; a question goes as [00 1D] + text
+            PanelCustomerService open = lobby.panelCustomerService.GetComponent<PanelCustomerService>();
+            open.SendQuestion();
+            lobby.panelCustomerService.transform.Find("Input").GetComponent<UIInput>().value = "help";
+            open.SendQuestion();
+            Assert.True(Sent(Body(new byte[] { 0, 0x1D }, "help")));
+            Assert.Single(m_Server.ReceivedBodies(Main5000).FindAll(b => b.Length >= 2 && b[1] == 0x1D));
+        }
+
+        // the server time (UTC+8) whose local view (LorlavoOutFunction.TimeEquation) is local
+        private static DateTime ServerTime(DateTime local)
+        {
+            return local + (local - LORLAVO.LorlavoOutFunction.TimeEquation(local));
+        }
+
+        [Fact]
+        public void J17_Lottery_TicketsSortedIntoDraws_BadgeCounts_DeletedTicketGoes()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            lobby.launchBar.openLottery = true;
+            GameObject prefab = Bundle("PanelLottery");
+            PanelLottery panel = prefab.AddComponent<PanelLottery>();
+            panel.lblAward = Label(prefab, "Award");
+            panel.lblDate = Label(prefab, "Date");
+            panel.listLog = Label(prefab, "Log").gameObject.AddComponent<UITextList>();
+            panel.listLottery = Label(prefab, "Tickets").gameObject.AddComponent<UITextList>();
+            panel.speLotteryLine = new UISprite[] { Sprite(prefab, "Line0"), Sprite(prefab, "Line1") };
+            PanelLottery.clear();
+
+            // the draw on 15 Apr (server time): tickets of the 14th, and of the 15th before minute 20, are in it
+            PanelLottery.setDate(ServerTime(new DateTime(2026, 4, 15, 20, 0, 0)).ToFileTime());
+            PanelLottery.add(1510000001);
+            PanelLottery.add(1420000002);
+            PanelLottery.add(1625000003);
+            Assert.Equal("3", lobby.launchBar.numLotteryTicket.text);
+
+            Click(lobby.launchBar.btnLottery);
+            Assert.True(lobby.panelLottery.activeSelf);
+            UILabel tickets = lobby.panelLottery.transform.Find("Tickets").GetComponent<UILabel>();
+            Assert.Equal("1420000002\n1510000001", tickets.text);
+
+            PanelLottery.del(1510000001);
+            Assert.Equal("1420000002", tickets.text);
+            Assert.Equal("2", lobby.launchBar.numLotteryTicket.text);
+        }
+
+        // the mission list as its bundle holds it: rows with a logo, captions and a button wired to OnBtnClick
+        private static void MissionBundle()
+        {
+            GameObject prefab = Bundle("UIMission");
+            UIMission mission = prefab.AddComponent<UIMission>();
+            mission.m_Dir = Child(prefab, "Dir");
+            GameObject row = new GameObject("MissionItem");
+            UIMissionItem item = row.AddComponent<UIMissionItem>();
+            item.m_Logo = Sprite(row, "Logo");
+            item.m_Logo.atlas = Child(row, "Atlas").AddComponent<UIAtlas>();
+            item.m_Logo.atlas.spriteList.Add(new UISpriteData { name = "logo_game03" });
+            item.m_Caption = Label(row, "Caption");
+            item.m_Content = Label(row, "Content");
+            item.m_Btn = Child(row, "Btn").AddComponent<UIButton>();
+            item.m_Btn.onClick.Add(new EventDelegate(item, "OnBtnClick"));
+            item.m_BtnCaption = Label(item.m_Btn.gameObject, "Caption");
+            mission.m_List = SliderList(prefab, "List", row);
+        }
+
+        private static byte[] MissionBody(int id, string caption, string content, int game)
+        {
+            byte[] cap = Encoding.Unicode.GetBytes(caption);
+            byte[] con = Encoding.Unicode.GetBytes(content);
+            return ServiceHardSocket.mergeArray(new byte[] { 0, 11, 1 }, ServiceHardSocket.inttoUShortBytes(id), ServiceHardSocket.inttoUShortBytes(cap.Length), cap,
+                ServiceHardSocket.inttoUShortBytes(con.Length), con, new byte[] { (byte)game });
+        }
+
+        [Fact]
+        public void J19_Missions_AcceptThenAbort_FinishedListClosesThePanel()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            MissionAchieveNetwork.m_AllMission.Clear();
+            MissionBundle();
+            byte[] data = MissionBody(7, "Spin", "Play 10 rounds", 3);
+            MissionAchieveNetwork.RcvMissionAchieveData(ref data);
+            Assert.Equal("1", lobby.launchBar.m_MissionTip.text);
+
+            BasicInfo.Level = 5;
+            Click(lobby.launchBar.m_MissionBtn);
+            Assert.NotNull(lobby.m_UIMission);
+            Frames(1);
+            UIMissionItem item = lobby.m_UIMission.GetComponentsInChildren<UIMissionItem>()[0];
+            Assert.Equal("logo_game03", item.m_Logo.spriteName);
+            Assert.Equal("Spin", item.m_Caption.text);
+            Assert.Equal("btn_green", item.m_Btn.normalSprite);
+
+            // accept [00 0B 04 id]; the server's [0B 04 id] makes it running: abort asks, then [00 0B 05 id]
+            Click(item.m_Btn.gameObject);
+            Assert.True(Sent(new byte[] { 0, 0x0B, 4, 0, 7 }));
+            data = new byte[] { 0, 11, 4, 0, 7 };
+            MissionAchieveNetwork.RcvMissionAchieveData(ref data);
+            Assert.Equal("btn_red", item.m_Btn.normalSprite);
+            Click(item.m_Btn.gameObject);
+            Assert.True(UIMsgBox.IsShow());
+            PressOk();
+            Assert.True(Sent(new byte[] { 0, 0x0B, 5, 0, 7 }));
+
+            // [0B 06 id]: done and removed; the empty list closes the panel
+            data = new byte[] { 0, 11, 6, 0, 7 };
+            MissionAchieveNetwork.RcvMissionAchieveData(ref data);
+            Assert.Null(lobby.m_UIMission);
+            Assert.False(lobby.launchBar.m_MissionTipBG.activeSelf);
         }
     }
 }
