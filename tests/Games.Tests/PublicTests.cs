@@ -189,5 +189,146 @@ namespace Games.Tests
             Assert.Single(playing);
             Assert.Same(win, playing[0].clip);
         }
-    }
+    
+        // a frame machine that counts its finished() calls (Game20 subclasses it so)
+        public class CountingMachina : FrameMachina
+        {
+            public int finishedCount;
+
+            public override void finished()
+            {
+                finishedCount++;
+            }
+        }
+
+        [Fact]
+        public void J20_FrameReels_StartAllStopOnTheirDestination_FinishedOnce()
+        {
+            GameObject prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            GameObject cell = Child(prefabs, "Frame");
+            cell.AddComponent<UIPanel>();
+            FrameUnit unit = cell.AddComponent<FrameUnit>();
+            unit.upPic = Child(cell, "Up").AddComponent<UISprite>();
+            unit.downPic = Child(cell, "Down").AddComponent<UISprite>();
+            unit.autoStopTick = 30;
+            GameObject go = new GameObject("Machina");
+            go.SetActive(false);
+            CountingMachina machina = go.AddComponent<CountingMachina>();
+            machina.framePrefeb = cell;
+            machina.textureNames = new[] { "a", "b", "c", "d" };
+            machina.w = 3;
+            machina.h = 2;
+            go.SetActive(true);
+            Assert.Equal(6, go.GetComponentsInChildren<FrameUnit>().Length);
+
+            // type 0 starts one cell every 2 frames; column 1 is stopped early
+            machina.start(0, new[] { 1, 2, 3, 0, 1, 2 });
+            Frames(12);
+            machina.stopLine(1);
+            Frames(200);
+            Assert.Equal(1, machina.finishedCount);
+            FrameUnit[] cells = go.GetComponentsInChildren<FrameUnit>();
+            string[] shown = new string[6];
+            for (int i = 0; i < 6; i++)
+            {
+                shown[i] = cells[i].upPic.spriteName;
+            }
+            Assert.Equal(new[] { "b", "c", "d", "a", "b", "c" }, shown);
+        }
+
+        private static GameObject AutoBetScene(out AutoBet auto)
+        {
+            GameObject go = new GameObject("AutoBet");
+            go.SetActive(false);
+            auto = go.AddComponent<AutoBet>();
+            auto.panelAutoBet = Child(go, "Panel");
+            auto.panelAutoBet.AddComponent<UISprite>().spriteName = "auto_bg";
+            auto.btnAdd = Button(auto.panelAutoBet, "Add").gameObject;
+            auto.btnAdd.AddComponent<UISprite>();
+            auto.btnMinus = Button(auto.panelAutoBet, "Minus").gameObject;
+            auto.btnMinus.AddComponent<UISprite>();
+            auto.btnAutoBet = Button(go, "BtnAuto");
+            auto.autoNumber = Child(auto.panelAutoBet, "Number").AddComponent<UIInput>();
+            auto.autoNumber.gameObject.AddComponent<BoxCollider>();
+            auto.autoBetLabel = Child(go, "Label").AddComponent<UILabel>();
+            auto.m_btnTurbo = Button(go, "Turbo");
+            return go;
+        }
+
+        [Fact]
+        public void J22_AutoSpin_CountsAndCountsDown_HoldingAddsFaster_Turbo()
+        {
+            AutoBet auto;
+            GameObject go = AutoBetScene(out auto);
+            go.SetActive(true);
+            Frames(1);
+
+            // minus at 0 stays 0; three adds, closed: the button shows the count
+            auto.onClickAutoBet();
+            auto.onClickMinus(null);
+            Assert.Equal("0", auto.autoNumber.value);
+            auto.onClickAdd(null);
+            auto.onClickAdd(null);
+            auto.onClickAdd(null);
+            auto.onClickAutoBet();
+            Assert.Equal("3", auto.autoBetLabel.text);
+            Assert.Equal("btn_auto1", auto.btnAutoBet.normalSprite);
+            Assert.Equal(new[] { true, true, true, false }, new[] { auto.IsAutoBet(true), auto.IsAutoBet(true), auto.IsAutoBet(true), auto.IsAutoBet(true) });
+            Assert.Equal(string.Empty, auto.autoBetLabel.text);
+
+            // holding + for a second climbs by growing steps
+            auto.onClickAutoBet();
+            UICamera.Notify(auto.btnAdd, "OnPress", true);
+            Frames(30);
+            UICamera.Notify(auto.btnAdd, "OnPress", false);
+            Frames(10);
+            Assert.True(auto.GetBetValue() > 20, auto.autoNumber.value);
+
+            auto.OnTurboBtnClick();
+            Assert.True(auto.IsTurbo());
+            Assert.Equal("turbo_on1", auto.m_btnTurbo.normalSprite);
+            Assert.Equal("btn_turbo", auto.btnAutoBet.normalSprite);
+        }
+
+        [Fact]
+        public void J24_ScoreHistory_PacketFillsTheTable_HeldWhilePlaying_RoundAddsToRow0()
+        {
+            GameObject go = new GameObject("History");
+            go.SetActive(false);
+            foreach (string col in new[] { "Bonus", "TotalBet", "Score" })
+            {
+                GameObject c = Child(go, col);
+                for (int i = 0; i < 6; i++)
+                {
+                    Child(c, "txt" + col + i).AddComponent<UILabel>();
+                }
+            }
+            CHistoricalInfo history = go.AddComponent<CHistoricalInfo>();
+            go.SetActive(true);
+            UILabel bet0 = go.transform.Find("TotalBet/txtTotalBet0").GetComponent<UILabel>();
+            UILabel score5 = go.transform.Find("Score/txtScore5").GetComponent<UILabel>();
+
+            // [type] 6 x u16 bonus, 6 x i32 bet, 6 x i32 score (big-endian)
+            List<byte> packet = new List<byte> { 0x21 };
+            for (int i = 0; i < 6; i++) { packet.AddRange(new byte[] { 0, (byte)i }); }
+            for (int i = 0; i < 6; i++) { packet.AddRange(new byte[] { 0, 0, 1, (byte)i }); }
+            for (int i = 0; i < 6; i++) { packet.AddRange(new byte[] { 0, 0, 0, (byte)(10 + i) }); }
+            byte[] data = packet.ToArray();
+            history.recvHistoricalData(ref data);
+            Assert.Equal("256", bet0.text);
+            Assert.Equal("15", score5.text);
+
+            // while a round plays the new table waits for the round's end
+            history._bPlaying = true;
+            data[data.Length - 1] = 99;
+            history.recvHistoricalData(ref data);
+            Assert.Equal("15", score5.text);
+            history.updateHistoricalData(false, 100, 50);
+            Assert.Equal("99", score5.text);
+
+            history.updateHistoricalData(false, 100, 50);
+            Assert.Equal("356", bet0.text);
+        }
+}
 }
