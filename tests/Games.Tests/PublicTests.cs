@@ -330,5 +330,159 @@ namespace Games.Tests
             history.updateHistoricalData(false, 100, 50);
             Assert.Equal("356", bet0.text);
         }
+
+        [Fact]
+        public void J23_ScoreRoll_RunsDownToZeroThenEnds_AddScoreRollsUp()
+        {
+            GameObject go = new GameObject("Score");
+            go.SetActive(false);
+            CScoreMgr score = go.AddComponent<CScoreMgr>();
+            typeof(CScoreMgr).GetField("m_txtScore", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(score, Child(go, "Text").AddComponent<UILabel>());
+            go.SetActive(true);
+            List<string> ends = new List<string>();
+            score.Init(true, new List<EventDelegate> { new EventDelegate(delegate { ends.Add("run"); }) },
+                new List<EventDelegate>(), new List<EventDelegate> { new EventDelegate(delegate { ends.Add("add"); }) });
+
+            score.value = 500;
+            score.RunScore(false);
+            // a second RunScore while it runs is ignored
+            score.RunScore(true);
+            Frames(3);
+            Assert.True(score.value < 500 && score.value > 0, score.value.ToString());
+            Frames(60);
+            Assert.Equal(0, score.value);
+            Assert.Equal(new[] { "run" }, ends);
+
+            score.AddScore(300);
+            Frames(60);
+            Assert.Equal(300, score.value);
+            Assert.Equal(new[] { "run", "add" }, ends);
+        }
+
+        // a row of the list: its name on the row's label
+        private class NameRow : RentetiaScrollBarObject
+        {
+            public override void SetToGameObject(GameObject go)
+            {
+                _gameObject = go;
+                go.GetComponent<UILabel>().text = name;
+            }
+
+            public override void ModifyByObject(RentetiaScrollBarObject a_obj)
+            {
+            }
+        }
+
+        [Fact]
+        public void J34_PagedList_ButtonsAndBarMoveTheShownRows()
+        {
+            GameObject go = new GameObject("List");
+            go.SetActive(false);
+            RentetiaScrollBarHandler list = go.AddComponent<RentetiaScrollBarHandler>();
+            UIScrollBar bar = go.AddComponent<UIScrollBar>();
+            list.grid = Child(go, "Grid").AddComponent<UIGrid>();
+            for (int i = 0; i < 3; i++)
+            {
+                Child(list.grid.gameObject, "Row" + i).AddComponent<UILabel>();
+            }
+            GameObject down = Child(go, "ButtonDown");
+            down.AddComponent<UIImageButton>();
+            GameObject up = Child(go, "ButtonUp");
+            up.AddComponent<UIImageButton>();
+            go.SetActive(true);
+            Frames(1);
+            for (int i = 0; i < 5; i++)
+            {
+                Assert.True(list.AddObject(new NameRow { name = "p" + i }));
+            }
+            // the same name again changes the row, it adds none
+            Assert.False(list.AddObject(new NameRow { name = "p1" }));
+            list.Refresh(0);
+            System.Func<string> shown = delegate
+            {
+                return list.grid.transform.Find("Row0").GetComponent<UILabel>().text + list.grid.transform.Find("Row2").GetComponent<UILabel>().text;
+            };
+            Assert.Equal("p0p2", shown());
+
+            UICamera.Notify(down, "OnClick", null);
+            Assert.Equal("p1p3", shown());
+            Assert.Equal(0.5f, bar.value, 2);
+            UICamera.Notify(down, "OnClick", null);
+            UICamera.Notify(down, "OnClick", null);
+            Assert.Equal("p2p4", shown());
+            UICamera.Notify(up, "OnClick", null);
+            Assert.Equal("p1p3", shown());
+
+            bar.value = 0f;
+            Assert.Equal("p0p2", shown());
+        }
+
+        private static UIAtlas Atlas(params string[] names)
+        {
+            UIAtlas atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+            foreach (string n in names)
+            {
+                atlas.spriteList.Add(new UISpriteData { name = n, width = 20, height = 40 });
+            }
+            return atlas;
+        }
+
+        [Fact]
+        public void J35_DigitCounter_RollsToTheNumber_DigitsShownInOrder()
+        {
+            GameObject go = new GameObject("Number");
+            go.SetActive(false);
+            UIWidget widget = go.AddComponent<UIWidget>();
+            widget.height = 40;
+            widget.pivot = UIWidget.Pivot.Center;
+            Z_NUMBER_OBJ number = go.AddComponent<Z_NUMBER_OBJ>();
+            number.ATLAS_p = Atlas("num_0", "num_1", "num_2", "num_3", "num_4", "num_5", "num_6", "num_7", "num_8", "num_9");
+            go.SetActive(true);
+            Frames(1);
+
+            number.SET_NUMBER2(123, 0.5f);
+            Frames(5, 0.05f);
+            Assert.True(number.NUMBER > 0 && number.NUMBER < 123, number.NUMBER.ToString());
+            Frames(6, 0.05f);
+            Assert.Equal(123, number.NUMBER);
+            List<string> digits = new List<string>();
+            foreach (UISprite sp in go.GetComponentsInChildren<UISprite>())
+            {
+                if (sp.color.a == 1f)
+                {
+                    digits.Add(sp.spriteName);
+                }
+            }
+            Assert.Equal(new[] { "num_1", "num_2", "num_3" }, digits);
+        }
+
+        [Fact]
+        public void J36_Carousel_RotatesToTheOption_FinishAndOnlyItBright()
+        {
+            GameObject go = new GameObject("Menu");
+            go.SetActive(false);
+            UIWidget widget = go.AddComponent<UIWidget>();
+            widget.width = 400;
+            widget.height = 100;
+            Z_ROUND_MENU menu = go.AddComponent<Z_ROUND_MENU>();
+            menu.Menu = new[] { "a", "b", "c", "d" };
+            menu.ATLAS_p = Atlas("a", "b", "c", "d");
+            go.SetActive(true);
+            Frames(1);
+            List<int> finished = new List<int>();
+            menu.Finish += delegate (int i) { finished.Add(i); };
+
+            // an option that is not there is ignored
+            menu.ROT_TO_OPTIONS(9, 0.5f, 0);
+            menu.ROT_TO_OPTIONS(2, 0.5f, 0);
+            Frames(10, 0.05f);
+            Assert.Empty(finished);
+            Frames(12, 0.05f);
+            Assert.Equal(new[] { 2 }, finished);
+            foreach (UISprite sp in go.GetComponentsInChildren<UISprite>())
+            {
+                Assert.Equal(sp.spriteName == "c" ? 1f : 0.3f, sp.alpha, 2);
+            }
+        }
 }
 }
