@@ -189,5 +189,300 @@ namespace Games.Tests
             Assert.Single(playing);
             Assert.Same(win, playing[0].clip);
         }
-    }
+    
+        // a frame machine that counts its finished() calls (Game20 subclasses it so)
+        public class CountingMachina : FrameMachina
+        {
+            public int finishedCount;
+
+            public override void finished()
+            {
+                finishedCount++;
+            }
+        }
+
+        [Fact]
+        public void J20_FrameReels_StartAllStopOnTheirDestination_FinishedOnce()
+        {
+            GameObject prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            GameObject cell = Child(prefabs, "Frame");
+            cell.AddComponent<UIPanel>();
+            FrameUnit unit = cell.AddComponent<FrameUnit>();
+            unit.upPic = Child(cell, "Up").AddComponent<UISprite>();
+            unit.downPic = Child(cell, "Down").AddComponent<UISprite>();
+            unit.autoStopTick = 30;
+            GameObject go = new GameObject("Machina");
+            go.SetActive(false);
+            CountingMachina machina = go.AddComponent<CountingMachina>();
+            machina.framePrefeb = cell;
+            machina.textureNames = new[] { "a", "b", "c", "d" };
+            machina.w = 3;
+            machina.h = 2;
+            go.SetActive(true);
+            Assert.Equal(6, go.GetComponentsInChildren<FrameUnit>().Length);
+
+            // type 0 starts one cell every 2 frames; column 1 is stopped early
+            machina.start(0, new[] { 1, 2, 3, 0, 1, 2 });
+            Frames(12);
+            machina.stopLine(1);
+            Frames(200);
+            Assert.Equal(1, machina.finishedCount);
+            FrameUnit[] cells = go.GetComponentsInChildren<FrameUnit>();
+            string[] shown = new string[6];
+            for (int i = 0; i < 6; i++)
+            {
+                shown[i] = cells[i].upPic.spriteName;
+            }
+            Assert.Equal(new[] { "b", "c", "d", "a", "b", "c" }, shown);
+        }
+
+        private static GameObject AutoBetScene(out AutoBet auto)
+        {
+            GameObject go = new GameObject("AutoBet");
+            go.SetActive(false);
+            auto = go.AddComponent<AutoBet>();
+            auto.panelAutoBet = Child(go, "Panel");
+            auto.panelAutoBet.AddComponent<UISprite>().spriteName = "auto_bg";
+            auto.btnAdd = Button(auto.panelAutoBet, "Add").gameObject;
+            auto.btnAdd.AddComponent<UISprite>();
+            auto.btnMinus = Button(auto.panelAutoBet, "Minus").gameObject;
+            auto.btnMinus.AddComponent<UISprite>();
+            auto.btnAutoBet = Button(go, "BtnAuto");
+            auto.autoNumber = Child(auto.panelAutoBet, "Number").AddComponent<UIInput>();
+            auto.autoNumber.gameObject.AddComponent<BoxCollider>();
+            auto.autoBetLabel = Child(go, "Label").AddComponent<UILabel>();
+            auto.m_btnTurbo = Button(go, "Turbo");
+            return go;
+        }
+
+        [Fact]
+        public void J22_AutoSpin_CountsAndCountsDown_HoldingAddsFaster_Turbo()
+        {
+            AutoBet auto;
+            GameObject go = AutoBetScene(out auto);
+            go.SetActive(true);
+            Frames(1);
+
+            // minus at 0 stays 0; three adds, closed: the button shows the count
+            auto.onClickAutoBet();
+            auto.onClickMinus(null);
+            Assert.Equal("0", auto.autoNumber.value);
+            auto.onClickAdd(null);
+            auto.onClickAdd(null);
+            auto.onClickAdd(null);
+            auto.onClickAutoBet();
+            Assert.Equal("3", auto.autoBetLabel.text);
+            Assert.Equal("btn_auto1", auto.btnAutoBet.normalSprite);
+            Assert.Equal(new[] { true, true, true, false }, new[] { auto.IsAutoBet(true), auto.IsAutoBet(true), auto.IsAutoBet(true), auto.IsAutoBet(true) });
+            Assert.Equal(string.Empty, auto.autoBetLabel.text);
+
+            // holding + for a second climbs by growing steps
+            auto.onClickAutoBet();
+            UICamera.Notify(auto.btnAdd, "OnPress", true);
+            Frames(30);
+            UICamera.Notify(auto.btnAdd, "OnPress", false);
+            Frames(10);
+            Assert.True(auto.GetBetValue() > 20, auto.autoNumber.value);
+
+            auto.OnTurboBtnClick();
+            Assert.True(auto.IsTurbo());
+            Assert.Equal("turbo_on1", auto.m_btnTurbo.normalSprite);
+            Assert.Equal("btn_turbo", auto.btnAutoBet.normalSprite);
+        }
+
+        [Fact]
+        public void J24_ScoreHistory_PacketFillsTheTable_HeldWhilePlaying_RoundAddsToRow0()
+        {
+            GameObject go = new GameObject("History");
+            go.SetActive(false);
+            foreach (string col in new[] { "Bonus", "TotalBet", "Score" })
+            {
+                GameObject c = Child(go, col);
+                for (int i = 0; i < 6; i++)
+                {
+                    Child(c, "txt" + col + i).AddComponent<UILabel>();
+                }
+            }
+            CHistoricalInfo history = go.AddComponent<CHistoricalInfo>();
+            go.SetActive(true);
+            UILabel bet0 = go.transform.Find("TotalBet/txtTotalBet0").GetComponent<UILabel>();
+            UILabel score5 = go.transform.Find("Score/txtScore5").GetComponent<UILabel>();
+
+            // [type] 6 x u16 bonus, 6 x i32 bet, 6 x i32 score (big-endian)
+            List<byte> packet = new List<byte> { 0x21 };
+            for (int i = 0; i < 6; i++) { packet.AddRange(new byte[] { 0, (byte)i }); }
+            for (int i = 0; i < 6; i++) { packet.AddRange(new byte[] { 0, 0, 1, (byte)i }); }
+            for (int i = 0; i < 6; i++) { packet.AddRange(new byte[] { 0, 0, 0, (byte)(10 + i) }); }
+            byte[] data = packet.ToArray();
+            history.recvHistoricalData(ref data);
+            Assert.Equal("256", bet0.text);
+            Assert.Equal("15", score5.text);
+
+            // while a round plays the new table waits for the round's end
+            history._bPlaying = true;
+            data[data.Length - 1] = 99;
+            history.recvHistoricalData(ref data);
+            Assert.Equal("15", score5.text);
+            history.updateHistoricalData(false, 100, 50);
+            Assert.Equal("99", score5.text);
+
+            history.updateHistoricalData(false, 100, 50);
+            Assert.Equal("356", bet0.text);
+        }
+
+        [Fact]
+        public void J23_ScoreRoll_RunsDownToZeroThenEnds_AddScoreRollsUp()
+        {
+            GameObject go = new GameObject("Score");
+            go.SetActive(false);
+            CScoreMgr score = go.AddComponent<CScoreMgr>();
+            typeof(CScoreMgr).GetField("m_txtScore", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(score, Child(go, "Text").AddComponent<UILabel>());
+            go.SetActive(true);
+            List<string> ends = new List<string>();
+            score.Init(true, new List<EventDelegate> { new EventDelegate(delegate { ends.Add("run"); }) },
+                new List<EventDelegate>(), new List<EventDelegate> { new EventDelegate(delegate { ends.Add("add"); }) });
+
+            score.value = 500;
+            score.RunScore(false);
+            // a second RunScore while it runs is ignored
+            score.RunScore(true);
+            Frames(3);
+            Assert.True(score.value < 500 && score.value > 0, score.value.ToString());
+            Frames(60);
+            Assert.Equal(0, score.value);
+            Assert.Equal(new[] { "run" }, ends);
+
+            score.AddScore(300);
+            Frames(60);
+            Assert.Equal(300, score.value);
+            Assert.Equal(new[] { "run", "add" }, ends);
+        }
+
+        // a row of the list: its name on the row's label
+        private class NameRow : RentetiaScrollBarObject
+        {
+            public override void SetToGameObject(GameObject go)
+            {
+                _gameObject = go;
+                go.GetComponent<UILabel>().text = name;
+            }
+
+            public override void ModifyByObject(RentetiaScrollBarObject a_obj)
+            {
+            }
+        }
+
+        [Fact]
+        public void J34_PagedList_ButtonsAndBarMoveTheShownRows()
+        {
+            GameObject go = new GameObject("List");
+            go.SetActive(false);
+            RentetiaScrollBarHandler list = go.AddComponent<RentetiaScrollBarHandler>();
+            UIScrollBar bar = go.AddComponent<UIScrollBar>();
+            list.grid = Child(go, "Grid").AddComponent<UIGrid>();
+            for (int i = 0; i < 3; i++)
+            {
+                Child(list.grid.gameObject, "Row" + i).AddComponent<UILabel>();
+            }
+            GameObject down = Child(go, "ButtonDown");
+            down.AddComponent<UIImageButton>();
+            GameObject up = Child(go, "ButtonUp");
+            up.AddComponent<UIImageButton>();
+            go.SetActive(true);
+            Frames(1);
+            for (int i = 0; i < 5; i++)
+            {
+                Assert.True(list.AddObject(new NameRow { name = "p" + i }));
+            }
+            // the same name again changes the row, it adds none
+            Assert.False(list.AddObject(new NameRow { name = "p1" }));
+            list.Refresh(0);
+            System.Func<string> shown = delegate
+            {
+                return list.grid.transform.Find("Row0").GetComponent<UILabel>().text + list.grid.transform.Find("Row2").GetComponent<UILabel>().text;
+            };
+            Assert.Equal("p0p2", shown());
+
+            UICamera.Notify(down, "OnClick", null);
+            Assert.Equal("p1p3", shown());
+            Assert.Equal(0.5f, bar.value, 2);
+            UICamera.Notify(down, "OnClick", null);
+            UICamera.Notify(down, "OnClick", null);
+            Assert.Equal("p2p4", shown());
+            UICamera.Notify(up, "OnClick", null);
+            Assert.Equal("p1p3", shown());
+
+            bar.value = 0f;
+            Assert.Equal("p0p2", shown());
+        }
+
+        private static UIAtlas Atlas(params string[] names)
+        {
+            UIAtlas atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+            foreach (string n in names)
+            {
+                atlas.spriteList.Add(new UISpriteData { name = n, width = 20, height = 40 });
+            }
+            return atlas;
+        }
+
+        [Fact]
+        public void J35_DigitCounter_RollsToTheNumber_DigitsShownInOrder()
+        {
+            GameObject go = new GameObject("Number");
+            go.SetActive(false);
+            UIWidget widget = go.AddComponent<UIWidget>();
+            widget.height = 40;
+            widget.pivot = UIWidget.Pivot.Center;
+            Z_NUMBER_OBJ number = go.AddComponent<Z_NUMBER_OBJ>();
+            number.ATLAS_p = Atlas("num_0", "num_1", "num_2", "num_3", "num_4", "num_5", "num_6", "num_7", "num_8", "num_9");
+            go.SetActive(true);
+            Frames(1);
+
+            number.SET_NUMBER2(123, 0.5f);
+            Frames(5, 0.05f);
+            Assert.True(number.NUMBER > 0 && number.NUMBER < 123, number.NUMBER.ToString());
+            Frames(6, 0.05f);
+            Assert.Equal(123, number.NUMBER);
+            List<string> digits = new List<string>();
+            foreach (UISprite sp in go.GetComponentsInChildren<UISprite>())
+            {
+                if (sp.color.a == 1f)
+                {
+                    digits.Add(sp.spriteName);
+                }
+            }
+            Assert.Equal(new[] { "num_1", "num_2", "num_3" }, digits);
+        }
+
+        [Fact]
+        public void J36_Carousel_RotatesToTheOption_FinishAndOnlyItBright()
+        {
+            GameObject go = new GameObject("Menu");
+            go.SetActive(false);
+            UIWidget widget = go.AddComponent<UIWidget>();
+            widget.width = 400;
+            widget.height = 100;
+            Z_ROUND_MENU menu = go.AddComponent<Z_ROUND_MENU>();
+            menu.Menu = new[] { "a", "b", "c", "d" };
+            menu.ATLAS_p = Atlas("a", "b", "c", "d");
+            go.SetActive(true);
+            Frames(1);
+            List<int> finished = new List<int>();
+            menu.Finish += delegate (int i) { finished.Add(i); };
+
+            // an option that is not there is ignored
+            menu.ROT_TO_OPTIONS(9, 0.5f, 0);
+            menu.ROT_TO_OPTIONS(2, 0.5f, 0);
+            Frames(10, 0.05f);
+            Assert.Empty(finished);
+            Frames(12, 0.05f);
+            Assert.Equal(new[] { 2 }, finished);
+            foreach (UISprite sp in go.GetComponentsInChildren<UISprite>())
+            {
+                Assert.Equal(sp.spriteName == "c" ? 1f : 0.3f, sp.alpha, 2);
+            }
+        }
+}
 }
