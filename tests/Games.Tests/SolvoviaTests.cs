@@ -121,6 +121,7 @@ namespace Games.Tests
 
             GameObject game = new GameObject("Game");
             GameObject sounds = Child(game, "Sounds");
+            sounds.SetActive(false);
             Public.SoundsLoader loader = sounds.AddComponent<Public.SoundsLoader>();
             loader.AllSounds = new AudioClip[SoundNames.Length];
             for (int i = 0; i < SoundNames.Length; i++)
@@ -128,6 +129,7 @@ namespace Games.Tests
                 loader.AllSounds[i] = new AudioClip();
                 loader.AllSounds[i].name = SoundNames[i];
             }
+            sounds.SetActive(true);
 
             // the hall: the grid of tables and the table prefab
             GameObject hallGo = Child(game, "TablePanel");
@@ -276,6 +278,7 @@ namespace Games.Tests
 
             // roads
             GameObject roadGo = Child(panelGo, "RoadPanel");
+            roadGo.SetActive(false);
             RoadPanel road = p.roadPanel = roadGo.AddComponent<RoadPanel>();
             for (int i = 0; i < 5; i++)
             {
@@ -298,6 +301,7 @@ namespace Games.Tests
             road.m_uiSmallRoad.m_SmallRoadUnitPrefeb = Unit<SmallRoadUnit>(units);
             road.m_uiCockroachRoad = Child(roadGo, "Cockroach").AddComponent<UICockroachRoad>();
             road.m_uiCockroachRoad.m_CockroachRoadUnitPrefeb = Unit<CockroachRoadUnit>(units);
+            roadGo.SetActive(true);
 
             p.betPanel = BetList(panelGo);
             p.otherPlayerChipMag = OtherChips(panelGo);
@@ -399,6 +403,8 @@ namespace Games.Tests
             XMain.instance.lobby.basicInfo = go.AddComponent<Lobby.BasicInfo>();
             XMain.instance.lobby.basicInfo.PlayerMoney = Lbl(go, "Money");
             XMain.instance.lobby.basicInfo.PlayerSilver = Lbl(go, "Silver");
+            XMain.instance.lobby.basicInfo.btnBack = Child(go, "Back");
+            XMain.instance.lobby.basicInfo.btnBack.AddComponent<BoxCollider>();
             Lobby.BasicInfo.Money = money;
         }
 
@@ -491,6 +497,103 @@ namespace Games.Tests
             Assert.True(m_Server.Expect(Service, new byte[] { 21, 2, 0, 1, 0, 0 }, 3000));
             Assert.False(b.panel.m_bCanBet);
             Assert.False(b.panel.controller.btnBet.isEnabled);
+        }
+
+        // runs frames (no waiting) until done() or max frames
+        private static bool Frames(System.Func<bool> done, int max)
+        {
+            for (int i = 0; i < max; i++)
+            {
+                Player.Frame(1f / 30f);
+                if (done())
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        // card code: rank 1..13, suit 1..4
+        private static byte Code(int rank, int suit)
+        {
+            return (byte)((rank - 1) * 4 + suit);
+        }
+
+        [Fact]
+        public void J3_J4_Hand_Packet150_DealsHidden_SqueezeThenOpensPlayerThenBanker()
+        {
+            Baccarat b = AtTable(100000);
+            Dealer dealer = b.panel.dealer;
+
+            // [150][step][banker 3, K, -][player 8, A, -]: player 9, banker 3, no third cards
+            m_Server.Send(Service, new byte[] { 150, 4, Code(3, 2), Code(13, 1), 0, Code(8, 3), Code(1, 4), 0 });
+            Assert.True(RunUntil(delegate { return b.panel.isTotallyDelay; }, 3000));
+            Assert.Equal((int)StepFlag.firstFlip, b.panel.stepFlag);
+            Assert.Equal("logo", dealer.player.Cards[0].display.spriteName);
+            Assert.Equal(-1, dealer.player.Cards[0].score);
+
+            // the player's two cards are squeezed, then opened
+            Assert.True(Frames(delegate { return b.center.animPeepCard.playing; }, 200));
+            Assert.Equal(1, b.center.animPeepCard.flag1);
+            Assert.True(Frames(delegate { return dealer.player.Cards[0].open && dealer.player.Cards[1].open; }, 2000));
+            Assert.Equal("84", dealer.player.Cards[0].display.spriteName);
+            Assert.Equal(9, dealer.player.point);
+            Assert.False(dealer.player.isPair());
+
+            // then the banker's
+            Assert.True(Frames(delegate { return b.center.animPeepCard.flag1 == 2; }, 1000));
+            Assert.True(Frames(delegate { return dealer.banker.Cards[0].open && dealer.banker.Cards[1].open; }, 2000));
+            Assert.Equal("D1", dealer.banker.Cards[1].display.spriteName);
+            Assert.Equal(3, dealer.banker.point);
+        }
+
+        private static void Deal(CardsInfo hand, params int[] codes)
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                hand.Cards[i].open = i < codes.Length;
+                hand.Cards[i].result = i < codes.Length ? codes[i] : 0;
+            }
+            hand.stepToThirdCard = codes.Length > 2;
+        }
+
+        [Fact]
+        public void J5_Result_PlayerDrewBankerStood_RuleBanner_TieReturnsStakes_SumPanel()
+        {
+            Baccarat b = AtTable(100000);
+            GamePanel p = b.panel;
+
+            // own bet accepted: 2 chips on player
+            m_Server.Send(Service, new byte[] { 22, 0, 2, 0, 0, 0 });
+            Assert.True(RunUntil(delegate { return p.betMoney[6] == 2; }, 3000));
+            Assert.Equal("99000", p.m_txtMoney.text);
+
+            // player 4, A then 8 = 3; banker 3, K = 3 and stands on the player's 8: a tie
+            Deal(p.dealer.player, Code(4, 1), Code(1, 2), Code(8, 3));
+            Deal(p.dealer.banker, Code(3, 1), Code(13, 2));
+            p.betMoneyTemp[1] = 2;
+            p.betMoneyTemp[6] = 2;
+            p.earnPanel.updateEarn(0, 0, 0, 0, 0);
+            b.center.flowControl.Play(4);
+
+            // the banker's draw rule: banker 3 stands on the player's third card 8
+            Player.Frame(1f / 30f);
+            p.dealer.addCardInfo.onSwitchTo();
+            Assert.Equal("w12_07", p.dealer.addCardInfo.info.spriteName);
+
+            // the result: tie, points 3 and 3; the player stake comes back (label 1000)
+            Assert.True(Frames(delegate { return p.upshot.panel.activeSelf; }, 100));
+            Assert.True(p.upshot.tie.activeSelf);
+            Assert.False(p.upshot.playerWin.activeSelf);
+            Assert.Equal("no_04", p.upshot.playerPoint.spriteName);
+            Assert.True(Frames(delegate { return p.betArea.betChipsSelf[1].label.text == "1000"; }, 10));
+            Assert.Equal(string.Empty, p.betArea.betChipsSelf[0].label.text);
+
+            // the summary: own bets 1000 on player, the tie crown
+            Assert.True(Frames(delegate { return p.sumPanel.results[1].text == "1000"; }, 400));
+            Assert.Equal("1000", p.sumPanel.results[5].text);
+            Assert.True(p.sumPanel.crowns[2].activeSelf);
+            Assert.False(p.sumPanel.crowns[1].activeSelf);
         }
     }
 }
