@@ -321,5 +321,77 @@ namespace Games.Tests
             Assert.Equal(9000, Lobby.BasicInfo.Money);
             Assert.True(Shows(102018));
         }
+
+        [Fact]
+        public void J4_TopUpChannels_MolOpensItsStore_ClosedChannelAndRepeatRefused()
+        {
+            XMain main = LoggedIn();
+            main.lobby.basicInfo.PlayerName.text = "alice";
+            Game02.Game02 bank = Bank();
+            GameObject page = Prefab("SelectStroePointsTypePage");
+            page.AddComponent<TitlePage>();
+            foreach (string name in new[] { "CodaPay", "GV", "UniPin", "MOL" })
+            {
+                Scene.Button(page, name);
+            }
+            Child(page, "GooglePlayy");
+            Child(page, "Explain");
+            bank.m_StorePointMgr.m_SelectStoreTypePrefab = page;
+            bank.gameObject.SetActive(true);
+            Player.Frame(0.03f);
+            main.threeHoursOpen = new[] { false, true, false, false };
+
+            bank.m_StorePointMgr.OnOpenSelectStroeTypeClick();
+            JSSelectStroePointsTypePage types = Object.FindObjectOfType<JSSelectStroePointsTypePage>();
+            Assert.True(types.MOL.isEnabled);
+            Assert.False(types.GV.isEnabled);
+            Application.openedURLs.Clear();
+            // GV is closed: its click does nothing
+            UICamera.Notify(types.GV.gameObject, "OnClick", null);
+            Assert.Empty(Application.openedURLs);
+
+            UICamera.Notify(types.MOL.gameObject, "OnClick", null);
+            Assert.Single(Application.openedURLs);
+            Assert.Matches("^http://store.example/mol/1/alice/[0-9]+$", Application.openedURLs[0]);
+            // the bank is left: [0,100,2]
+            Assert.True(Sent(new byte[] { 0, 100, 2 }));
+
+            // again within a minute: a message to wait
+            UICamera.Notify(types.MOL.gameObject, "OnClick", null);
+            Assert.Single(Application.openedURLs);
+            Assert.True(Shows(102031));
+        }
+
+        [Fact]
+        public void J5_StoreResult_PointsUpdated_YesExchangesThePoints()
+        {
+            LoggedIn();
+            Game02.Game02 bank = Bank();
+            GameObject yn = Prefab("ExchangePointYNBox");
+            yn.AddComponent<ExchangePointYNBox>();
+            Child(yn, "Content").AddComponent<UILabel>();
+            Scene.Button(yn, "YesBtn");
+            Scene.Button(yn, "NoBtn");
+            Child(yn, "Mask").AddComponent<UISprite>();
+            bank.m_StorePointMgr.m_ExchangePointYNBoxPrefab = yn;
+            bank.gameObject.SetActive(true);
+
+            // a result 2 changes nothing
+            Reply(new byte[] { 2, 41, 2, 0, 0, 0, 0, 0, 0 });
+            // [2,41,1, exchange point 3 bytes, bank point 3 bytes]
+            Reply(new byte[] { 2, 41, 1, 0, 0, 100, 0, 1, 44 });
+            Assert.True(RunUntil(delegate { return bank.m_ExchangePointMgr.GetPlayerPoint() == 300; }, 3000));
+            Assert.True(Shows(102111));
+
+            // OK: the Y/N box asks to exchange the 100 points; Yes confirms, OK sends [2,40,100]
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            ExchangePointYNBox box = Object.FindObjectOfType<ExchangePointYNBox>();
+            Assert.Equal("Exchange 100 points into money?", box.transform.Find("Content").GetComponent<UILabel>().text);
+            UICamera.Notify(box.transform.Find("YesBtn").gameObject, "OnClick", null);
+            Assert.True(bank.isExchangePointSuccess);
+            Assert.True(RunUntil(delegate { return UIMsgBox.IsShow() && m_Box.m_Message.text == "100 points will be exchanged for 100."; }, 3000));
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            Assert.True(Sent(new byte[] { 2, 40, 0, 0, 100 }));
+        }
 }
 }
