@@ -393,5 +393,53 @@ namespace Games.Tests
             UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
             Assert.True(Sent(new byte[] { 2, 40, 0, 0, 100 }));
         }
+
+        [Fact]
+        public void J6_GooglePlay_RequestOpensThePage_UnpaidFails_PaidPurchaseAsksForPoints()
+        {
+            XMain main = LoggedIn();
+            main.lobby.basicInfo.PlayerName.text = "alice";
+            Game02.Game02 bank = Bank();
+            GameObject page = Prefab("GooglePlayPage");
+            GooglePlayPage google = page.AddComponent<GooglePlayPage>();
+            page.AddComponent<TitlePage>();
+            google.m_grid = Child(page, "Grid").AddComponent<UIGrid>();
+            GameObject item = Prefab("GoogleIAPItem");
+            Scene.Button(item, "Buy");
+            Child(item, "ItemDescript").AddComponent<UILabel>();
+            google.m_GoogleIAPItemPrefab = item;
+            bank.m_AppIAPMgr.m_GoogleIAPPrefab = page;
+            bank.gameObject.SetActive(true);
+            Player.Frame(0.03f);
+            typeof(Game02.Game02).GetField("m_GoogleAccount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(bank, "alice@example.com");
+            OnePF.OpenIAB.ListProductForTest(new OnePF.SkuDetails { Sku = "pt_100", Title = "100 points", Price = "$1", Description = "100 points" });
+
+            // asked first; OK sends [2,54] + the account (UTF-8)
+            bank.m_AppIAPMgr.onIAPBtnClick();
+            Assert.True(Shows(900008));
+            UICamera.Notify(m_Box.m_OkBtn.gameObject, "OnClick", null);
+            Assert.True(Sent(ServiceHardSocket.mergeArray(new byte[] { 2, 54 }, Encoding.UTF8.GetBytes("alice@example.com"))));
+
+            // [2,54,1]: the page opens, binds the store and lists the product that the store has
+            Reply(new byte[] { 2, 54, 1 });
+            Assert.True(RunUntil(delegate { return google.m_grid != null && Object.FindObjectOfType<GooglePlayPage>() != null && Object.FindObjectOfType<GooglePlayPage>().m_grid.transform.childCount == 1; }, 3000));
+            GooglePlayPage shown = Object.FindObjectOfType<GooglePlayPage>();
+            GameObject buy = shown.m_grid.GetComponentInChildren<UIButton>().gameObject;
+            Assert.Equal("pt_100", buy.name);
+
+            // not paid: the purchase fails
+            UICamera.Notify(buy, "OnClick", null);
+            Assert.True(Shows(900001));
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+
+            // paid by this test: [2,52, u16 len, JSON, u16 len, signature]
+            OnePF.OpenIAB.PayNextPurchaseForTest(new OnePF.Purchase { OrderId = "o1", OriginalJson = "{}", Signature = "AQI=" });
+            UICamera.Notify(buy, "OnClick", null);
+            Assert.True(Sent(new byte[] { 2, 52, 0, 2, (byte)'{', (byte)'}', 0, 2, 1, 2 }));
+
+            // [2,52,1]: consumed, the page closes
+            Reply(new byte[] { 2, 52, 1 });
+            Assert.True(RunUntil(delegate { return Object.FindObjectOfType<GooglePlayPage>() == null; }, 3000));
+        }
 }
 }
