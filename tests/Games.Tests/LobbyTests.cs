@@ -43,6 +43,7 @@ namespace Games.Tests
             lobby.cardAnimPanel = Child(root, "CardAnimPanel");
             lobby.panelMask = Child(root, "Mask").AddComponent<BoxCollider>();
             lobby.sounds = Child(root, "Sounds").AddComponent<Public.SoundsLoader>();
+            lobby.m_FacebookPhoto = root.AddComponent<PictureDB>();
             lobby.basicInfo = OwnInfo(root);
             lobby.launchBar = Bar(lobby);
             Player.Frame(1f / 30f);
@@ -174,15 +175,21 @@ namespace Games.Tests
         // a downloaded bundle panel (an inactive prefab that BundleLoader copies)
         protected static GameObject Bundle(string name)
         {
+            GameObject prefab = Prefab(name);
+            Public.BundleLoader.bundles[name] = prefab;
+            return prefab;
+        }
+
+        // a prefab (kept under an inactive holder, as assets do not run)
+        protected static GameObject Prefab(string name)
+        {
             GameObject holder = GameObject.Find("Bundles");
             if (holder == null)
             {
                 holder = new GameObject("Bundles");
                 holder.SetActive(false);
             }
-            GameObject prefab = Child(holder, name);
-            Public.BundleLoader.bundles[name] = prefab;
-            return prefab;
+            return Child(holder, name);
         }
 
         // a field the scene sets ([SerializeField] private)
@@ -961,6 +968,183 @@ namespace Games.Tests
             MissionAchieveNetwork.RcvMissionAchieveData(ref data);
             Assert.Null(lobby.m_UIMission);
             Assert.False(lobby.launchBar.m_MissionTipBG.activeSelf);
+        }
+    }
+
+    // J6, J15, J20, J23: the own info bar, the event log, the puzzle cards and the photo cache
+    public class LobbyInfoTests : LobbyTests
+    {
+        [Fact]
+        public void J6_OwnInfo_RankPingGender_BackStack_MoneyWithoutBankRefused()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            BasicInfo info = lobby.basicInfo;
+            BasicInfo.Level = 120;
+            Assert.Equal("rank_2", info.rank.spriteName);
+            Assert.Equal(58, info.rankProgress.width);
+            BasicInfo.Level = 0;
+            Assert.Equal("rank_n", info.rank.spriteName);
+            info.setConnectSpeed(700);
+            Assert.Equal("signal_2", info.ping.spriteName);
+            info.setConnectSpeed(300);
+            Assert.Equal("signal_3", info.ping.spriteName);
+            info.setConnectSpeed(20000);
+            Assert.Equal("signal_1", info.ping.spriteName);
+            info.Gender = 1;
+            Assert.Equal("girl", info.sex.spriteName);
+            BasicInfo.Money = 1500;
+            Assert.Equal("1500", info.PlayerMoney.text);
+
+            // two screens on the back stack: back runs the top one's delegate, hides it, shows the one below
+            GameObject page1 = Child(lobby.gameObject, "Page1");
+            GameObject page2 = Child(lobby.gameObject, "Page2");
+            page2.SetActive(false);
+            int backs = 0;
+            info.addBackEvent(page1, null);
+            info.addBackEvent(page2, delegate { backs++; });
+            Assert.True(page2.activeSelf);
+            Assert.True(info.btnBack.activeSelf);
+            Click(info.btnBack);
+            Assert.Equal(1, backs);
+            Assert.False(page2.activeSelf);
+            Assert.True(page1.activeSelf);
+            Click(info.btnBack);
+            Assert.False(page1.activeSelf);
+            Assert.False(info.btnBack.activeSelf);
+
+            // the money button without a bank page (no store-point URL) only tells the player (21165)
+            Click(info.btnMoney);
+            Assert.True(UIMsgBox.IsShow());
+            Assert.NotEqual("Game02", Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void J15_EventLog_BonusLinesFlushedEachSecond_TabsSwitchTheLists()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            GameObject go = Child(lobby.gameObject, "Announcement");
+            go.SetActive(false);
+            Announcement log = go.AddComponent<Announcement>();
+            log.LotteryTextlist = Label(go, "Lottery").gameObject.AddComponent<UITextList>();
+            log.BonusTextlist = Label(go, "Bonus").gameObject.AddComponent<UITextList>();
+            log.LotteryTextlist.textLabel = log.LotteryTextlist.GetComponent<UILabel>();
+            log.BonusTextlist.textLabel = log.BonusTextlist.GetComponent<UILabel>();
+            log.LotteryBtn = Child(go, "btnLotteryList");
+            log.LotteryBtn.AddComponent<UISprite>();
+            Label(log.LotteryBtn, "Label");
+            log.BonusBtn = Child(go, "btnBonusList");
+            log.BonusBtn.AddComponent<UISprite>();
+            Label(log.BonusBtn, "Label");
+            log.LotteryBtnLight = Child(go, "LotteryLight");
+            log.BonusBtnLight = Child(go, "BonusLight");
+            lobby.panelAnnouncement = log;
+
+            Click(lobby.launchBar.btnEventLog);
+            Assert.True(go.activeSelf);
+            Assert.True(lobby.panelMask.enabled);
+            Frames(1);
+            Assert.Equal("label_green", log.LotteryBtn.GetComponent<UISprite>().spriteName);
+
+            log.AddBonusData("12:00", "hi");
+            Seconds(0.5f);
+            Assert.Equal(string.Empty, log.BonusTextlist.textLabel.text);
+            Seconds(0.6f);
+            Assert.Equal("12:00 hi", log.BonusTextlist.textLabel.text);
+            Click(log.BonusBtn);
+            Assert.True(log.BonusTextlist.gameObject.activeSelf);
+            Assert.False(log.LotteryTextlist.gameObject.activeSelf);
+            Assert.Equal("label_green", log.BonusBtn.GetComponent<UISprite>().spriteName);
+
+            // past 13 lines the list reads like a chat (newest at the bottom)
+            for (int i = 0; i < 13; i++)
+            {
+                log.AddBonusData("12:0" + i, "line " + i);
+            }
+            Seconds(1.1f);
+            Assert.Equal(UITextList.Style.Chat, log.BonusTextlist.style);
+
+            log.OnClickClose();
+            Assert.False(go.activeSelf);
+        }
+
+        [Fact]
+        public void J20_Puzzle_CardsBuilt_CollectedPiecesUnmasked_ClickShowsTheCount()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            PuzzleData data = new PuzzleData();
+            data.SetStatus(0x1C0);
+            lobby.puzzleDatas["z5"] = data;
+            GameObject prefab = Bundle("PanelPuzzle");
+            PuzzlePanel panel = prefab.AddComponent<PuzzlePanel>();
+            panel.itemGrid = Child(prefab, "Grid").AddComponent<UIGrid>();
+            GameObject item = Prefab("Item");
+            Sprite(item, "Card");
+            panel.prefabItem = item;
+            GameObject maskGo = Prefab("Mask");
+            PuzzleMask mask = maskGo.AddComponent<PuzzleMask>();
+            mask.Mask = new UISprite[9];
+            for (int i = 0; i < 9; i++)
+            {
+                mask.Mask[i] = Sprite(maskGo, "m" + i);
+            }
+            panel.ItemMaskPrefab = maskGo;
+            panel.useDialog = Child(prefab, "Dialog");
+            panel.useDialogBigIcon = Sprite(panel.useDialog, "Icon");
+            panel.useDialogName = Label(panel.useDialog, "Name");
+            panel.useDialogDesc = Label(panel.useDialog, "Desc");
+            panel.useDialogNumber = Label(panel.useDialog, "Number");
+
+            Click(lobby.launchBar.btnPuzzle = Child(lobby.gameObject, "Puzzle"));
+            Assert.NotNull(lobby.panelPuzzle);
+            Frames(3);
+            Transform grid = lobby.panelPuzzle.transform.Find("Grid");
+            List<string> cards = new List<string>();
+            foreach (Transform card in grid)
+            {
+                cards.Add(card.GetChild(0).GetComponent<UISprite>().spriteName);
+            }
+            Assert.Equal(new[] { "z5", "z6", "z14", "z12", "z16" }, cards);
+
+            Transform z5 = grid.GetChild(0);
+            PuzzleMask pieces = z5.GetComponentInChildren<PuzzleMask>(true);
+            Assert.False(pieces.Mask[0].gameObject.activeSelf || pieces.Mask[1].gameObject.activeSelf || pieces.Mask[2].gameObject.activeSelf);
+            Assert.True(pieces.Mask[3].gameObject.activeSelf);
+            Click(z5.GetChild(0).gameObject);
+            UILabel number = lobby.panelPuzzle.transform.Find("Dialog/Number").GetComponent<UILabel>();
+            Assert.EndsWith("3/9", number.text);
+            Assert.Equal("z5", lobby.panelPuzzle.transform.Find("Dialog/Icon").GetComponent<UISprite>().spriteName);
+            Click(grid.GetChild(1).GetChild(0).gameObject);
+            Assert.EndsWith("0/9", number.text);
+        }
+
+        [Fact]
+        public void J23_PhotoCache_FirstAskRequestsTheFacebookPicture_TwitterKindToo()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            PictureDB photos = lobby.m_FacebookPhoto;
+            System.IO.TextWriter console = Console.Out;
+            System.IO.StringWriter log = new System.IO.StringWriter();
+            Console.SetOut(log);
+            try
+            {
+                photos.buildNickToFBID("bob", "2-123");
+                photos.buildNickToFBID("ann", "5-ann_t");
+                Assert.True(photos.HasPlayerFacebookID("bob"));
+                Assert.Null(photos.getFBPictureByNick("bob"));
+                Assert.Null(photos.getFBPictureByNick("ann"));
+                Assert.Null(photos.getFBPictureByNick("nobody"));
+                Frames(3);
+                // no network here: the picture never comes, and a later ask requests it again
+                Assert.Null(photos.getFBPictureByNick("bob"));
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            string text = log.ToString();
+            Assert.Contains("http://graph.facebook.com/123/picture?width=128", text);
+            Assert.Contains("http://twitter.com/ann_t/profile_image?size=bigger", text);
+            Assert.Equal(2, text.Split("graph.facebook.com/123/picture").Length - 1);
         }
     }
 }
