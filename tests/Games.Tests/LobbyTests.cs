@@ -1147,4 +1147,160 @@ namespace Games.Tests
             Assert.Equal(2, text.Split("graph.facebook.com/123/picture").Length - 1);
         }
     }
+
+    // J2, J3: the up-card prize wheel and the item bag
+    public class LobbyItemTests : LobbyTests
+    {
+        // the up-card wheel's bundle: the wheel with its 20 lights, the card ring, the needle and the card box
+        private static void UpCardBundle()
+        {
+            GameObject prefab = Bundle("UpCardMsgBox");
+            UpCardPage page = prefab.AddComponent<UpCardPage>();
+            page.Roultte = Child(prefab, "Roultte");
+            GameObject lights = Child(page.Roultte, "RoulettePanel");
+            for (int i = 0; i < 20; i++)
+            {
+                Child(lights, i.ToString()).SetActive(false);
+            }
+            page.ItemList = Child(prefab, "ItemList");
+            page.BoxItemPrefab = Prefab("BoxItem");
+            page.BoxItemPrefab.AddComponent<UISprite>();
+            Child(Child(Child(prefab, "Main"), "BG"), "needle");
+            GameObject box = Child(prefab, "MsgBox");
+            UICardMsgBox card = box.AddComponent<UICardMsgBox>();
+            card.m_Message = Label(box, "Message");
+            card.m_Card = Sprite(box, "Card");
+            card.m_OkBtn = Button(box, "OkBtn");
+            card.m_CancelBtn = Button(box, "CancelBtn");
+            box.SetActive(false);
+            page.MsgBox = box;
+        }
+
+        [Fact]
+        public void J2_UpCard_WheelStopsOnThePrize_OkPutsTheCardInTheBag()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            ItemPanel.Destroy();
+            LaunchBar.clearUpCardData();
+            UpCardBundle();
+
+            // [0B][100][kind 2][number 3]: MissionAchieveNetwork queues the card, the launch bar loads the wheel
+            byte[] data = new byte[] { 0, 11, 100, 0xC3, 0x59, 0, 0, 1 };
+            MissionAchieveNetwork.RcvMissionAchieveData(ref data);
+            Frames(2);
+            Assert.NotNull(lobby.upCardMsgBox);
+            Assert.False(BasicInfo.BackEnabled);
+            Transform ring = lobby.upCardMsgBox.transform.Find("ItemList");
+            Frames(45);
+            Assert.Equal(20, ring.childCount);
+            List<string> cards = new List<string>();
+            foreach (Transform c in ring)
+            {
+                cards.Add(c.GetComponent<UISprite>().spriteName);
+            }
+            Assert.Contains("50009", cards);
+            Assert.DoesNotContain("z27", cards);
+            Assert.DoesNotContain("z28", cards);
+
+            // the wheel spins down and stops on a slot holding the prize, which lights up; then the card box
+            UICardMsgBox box = lobby.upCardMsgBox.transform.Find("MsgBox").GetComponent<UICardMsgBox>();
+            for (int i = 0; i < 900 && !box.gameObject.activeSelf; i++)
+            {
+                Player.Frame(1f / 30f);
+            }
+            Assert.True(box.gameObject.activeSelf);
+            Assert.Equal("50009", box.m_Card.spriteName);
+            Transform lights = lobby.upCardMsgBox.transform.Find("Roultte/RoulettePanel");
+            int lit = -1;
+            for (int i = 0; i < 20; i++)
+            {
+                if (lights.Find(i.ToString()).gameObject.activeSelf)
+                {
+                    lit = i;
+                }
+            }
+            Assert.Equal("50009", ring.Find(lit.ToString()).GetComponent<UISprite>().spriteName);
+
+            Click(box.m_OkBtn.gameObject);
+            Frames(1);
+            Assert.Equal(1, ItemPanel.getItemNumber(50009));
+            Assert.Null(lobby.upCardMsgBox);
+            Assert.True(BasicInfo.BackEnabled);
+        }
+
+        // the item bag's bundle: the card grid, a row prefab (a card sprite with its count), the card page
+        private static void ItemsBundle()
+        {
+            GameObject prefab = Bundle("PanelItems");
+            ItemPanel panel = prefab.AddComponent<ItemPanel>();
+            panel.itemGrid = Child(prefab, "Grid").AddComponent<UIGrid>();
+            GameObject row = Prefab("ItemRow");
+            Label(Sprite(row, "Card").gameObject, "Count");
+            panel.prefabItem = row;
+            panel.panelEnd = Child(prefab, "End");
+            panel.itemSelect = Child(prefab, "Select");
+            GameObject showGo = Child(prefab, "ShowCard");
+            PanelShowCard show = showGo.AddComponent<PanelShowCard>();
+            show.desc = Label(showGo, "Desc");
+            show.card = Sprite(showGo, "Card");
+            show.title = Label(showGo, "Title");
+            show.number = Label(showGo, "Number");
+            show.cardNode = Child(showGo, "CardNode");
+            show.inputNode = Child(showGo, "InputNode");
+            show.target = Child(show.inputNode, "Target").AddComponent<UIInput>();
+            show.btnUse = Child(showGo, "Use");
+            show.btnUse.AddComponent<UIButton>();
+            panel.showCard = show;
+        }
+
+        [Fact]
+        public void J3_ItemBag_RowsShowTheCards_TargetCardSentWithTheName_DockCardJoinsTheGamePacket()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            ItemPanel.Destroy();
+            ItemsBundle();
+            ItemPanel.addItem(50001, 2);
+            ItemPanel.addItem(60005, 1);
+            Assert.Equal(2, ItemPanel.getItemNumber(50001));
+
+            lobby.launchBar.switchItem(null);
+            ItemPanel panel = lobby.panelItems.GetComponent<ItemPanel>();
+            Frames(1);
+            List<string> rows = new List<string>();
+            foreach (Transform row in panel.itemGrid.transform)
+            {
+                UISprite card = row.GetChild(0).GetComponent<UISprite>();
+                rows.Add(card.spriteName + ":" + card.GetComponentInChildren<UILabel>().text);
+            }
+            Assert.Equal(new[] { "c:2", "z5:1" }, rows);
+
+            // a card that needs a target (c): Use asks for the name; no valid name, nothing sent; else [00 1B][index][name]
+            panel.showCard.show("Clone card\nUse it on a player", "c", true);
+            Assert.Equal("Clone card", panel.showCard.title.text);
+            Assert.True(panel.showCard.btnUse.GetComponent<UIButton>().isEnabled);
+            panel.onClickUse();
+            Assert.True(panel.showCard.inputNode.activeSelf);
+            panel.onInputTargetOK(string.Empty);
+            panel.onInputTargetOK("bob");
+            Assert.True(Sent(Body(new byte[] { 0, 0x1B, 0xC3, 0x51 }, "bob")));
+            Assert.Single(m_Server.ReceivedBodies(Main5000).FindAll(b => b.Length >= 2 && b[1] == 0x1B));
+            Assert.False(panel.showCard.gameObject.activeSelf);
+
+            // a game card (z5, game 03): used in the bag, it rides on the next packet of game 03 only
+            panel.showCard.show("Game card\nFor game 03", "z5", false);
+            panel.onClickUse();
+            Assert.True(panel.panelEnd.activeSelf);
+            Seconds(2.1f);
+            Assert.False(panel.panelEnd.activeSelf);
+            byte[] packet = new byte[] { 0x0B, 1 };
+            ItemPanel.UseDockCard(ref packet);
+            Assert.Equal(new byte[] { 0x0B, 1 }, packet);
+            m_Main.LoadSceneWithLoading("Game03");
+            Frames(1);
+            ItemPanel.UseDockCard(ref packet);
+            Assert.Equal(new byte[] { 0x0B, 1, 0xEA, 0x65 }, packet);
+            ItemPanel.UseDockCard(ref packet);
+            Assert.Equal(4, packet.Length);
+        }
+    }
 }
