@@ -311,7 +311,7 @@ namespace Game30
             }
             if (m_iBet == 2000)
             {
-                UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(999), null, null, MsgBoxType.MsgBoxType_Ok, 0f, false);
+                UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(999), null, null, MsgBoxType.MsgBoxType_Ok, 0f);
                 return;
             }
             if (Lobby.BasicInfo.Level < 10)
@@ -329,7 +329,7 @@ namespace Game30
 
             if ((m_iBet + 200) > m_iBetUpLimit)
             {
-                UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(82) + " " + m_iBetUpLimit, null, null, MsgBoxType.MsgBoxType_Ok, 0f, false);
+                UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(82) + " " + m_iBetUpLimit, null, null, MsgBoxType.MsgBoxType_Ok, 0f);
                 return;
             }
             if ((Lobby.BasicInfo.Money - (m_iBet + 200)) >= 0)
@@ -343,7 +343,7 @@ namespace Game30
                 }
             }
             else {
-                UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(32), null, null, MsgBoxType.MsgBoxType_Ok, 0f, false);
+                UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(32), null, null, MsgBoxType.MsgBoxType_Ok, 0f);
                 if ((Lobby.BasicInfo.Money - m_iBet) < 0 || m_iBet == 0) {
                     m_GameControl.setBtnPlayEnabled(false);
                 }
@@ -390,7 +390,7 @@ namespace Game30
             }
 
             if ((Lobby.BasicInfo.Money - m_iBet) < 0){
-                UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(32), null, null, MsgBoxType.MsgBoxType_Ok, 0f, false);
+                UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(32), null, null, MsgBoxType.MsgBoxType_Ok, 0f);
                 m_GameControl.setBtnPlayEnabled(false);
                 Lobby.BasicInfo.BackEnabled = true;
                 if (Lobby.BasicInfo.Money < 200)
