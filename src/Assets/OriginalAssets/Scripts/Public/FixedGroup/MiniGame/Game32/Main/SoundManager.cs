@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Game32
 {
-	public class SoundManager : MonoBehaviour
+	public partial class SoundManager : MonoBehaviour
 	{
 		private static SoundManager _instance = null;
 
