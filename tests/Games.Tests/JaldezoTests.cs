@@ -1,0 +1,215 @@
+using System.Collections.Generic;
+using Jaldezo;
+using UnityEngine;
+using Xunit;
+using static Games.Tests.Scene;
+using static Games.Tests.G7Scene;
+using static Games.Tests.SlotsAScene;
+
+namespace Games.Tests
+{
+    // G4 Jaldezo, the Robin Hood cascade slot (jobs J1-J6, J25): GameControler with its reel grid, bonus plate,
+    // ratio cells and message shower as the scene holds them; bytes go to the server stand-in on service 5045.
+    public class JaldezoTests : ServerTests
+    {
+        private static UISprite Sprite(GameObject parent, string name)
+        {
+            return Child(parent, name).AddComponent<UISprite>();
+        }
+
+        // the 19 reel cells (frame0, frame1, hokaMovie) and their light frames
+        private static NormalGameMgr Normal(GameObject parent)
+        {
+            GameObject go = Child(parent, "NormalGame");
+            NormalGameMgr normal = go.AddComponent<NormalGameMgr>();
+            normal.lightFrames = new UISprite[19];
+            for (int i = 0; i < 19; i++)
+            {
+                GameObject cell = Child(go, "grid" + i);
+                SlotGridMgr grid = cell.AddComponent<SlotGridMgr>();
+                grid.frame0 = Sprite(cell, "frame0");
+                grid.frame1 = Sprite(cell, "frame1");
+                grid.hokaMovie = Sprite(cell, "hokaMovie");
+                normal.m_AllSlotMgr.Add(grid);
+                normal.lightFrames[i] = Sprite(go, "light" + i);
+            }
+            return normal;
+        }
+
+        private static RotatePin Pin(GameObject parent, string name)
+        {
+            GameObject go = Child(parent, name);
+            RotatePin pin = go.AddComponent<RotatePin>();
+            pin.pin = Child(go, "Pin");
+            return pin;
+        }
+
+        // the bonus plate: outer pin over a ring of 10 frames, inner pin, level label
+        private static BonusPlate Plate(GameObject parent)
+        {
+            GameObject go = Child(parent, "BonusGame");
+            BonusPlate plate = go.AddComponent<BonusPlate>();
+            plate.outerPin = Pin(go, "OuterPin");
+            plate.innerPin = Pin(go, "InnerPin");
+            plate.outerPin.mother = plate;
+            plate.innerPin.mother = plate;
+            plate.levelLabel = Child(go, "Level").AddComponent<UILabel>();
+            GameObject ring = Child(go, "OutFrame");
+            OutFrame outer = ring.AddComponent<OutFrame>();
+            outer.frames = new SingleFrame[10];
+            for (int i = 0; i < 10; i++)
+            {
+                GameObject frameGo = Child(ring, "frame" + i);
+                outer.frames[i] = frameGo.AddComponent<SingleFrame>();
+                outer.frames[i].slight = Sprite(frameGo, "slight");
+                outer.frames[i].icon = Sprite(frameGo, "icon");
+            }
+            plate.outerPin.outerFrame = outer;
+            return plate;
+        }
+
+        private static MessageShower Shower(GameObject parent)
+        {
+            GameObject go = Child(parent, "Shower");
+            MessageShower shower = go.AddComponent<MessageShower>();
+            shower.bonusGgameMessage = Sprite(go, "BonusMessage");
+            shower.gameOverMessage = Sprite(go, "GameOverMessage");
+            GameObject changeGo = Child(go, "SceneChange");
+            SceneChange change = changeGo.AddComponent<SceneChange>();
+            change.q0 = Sprite(changeGo, "q0");
+            change.q1 = Sprite(changeGo, "q1");
+            change.q2 = Sprite(changeGo, "q2");
+            change.q3 = Sprite(changeGo, "q3");
+            change.left = Sprite(changeGo, "left");
+            change.right = Sprite(changeGo, "right");
+            change.topp = Sprite(changeGo, "topp");
+            change.downn = Sprite(changeGo, "downn");
+            shower.shader = change;
+            GameObject scoreGo = Child(go, "Score");
+            shower.score = scoreGo.AddComponent<ShowScoreMgr>();
+            shower.score.m_Label = Child(scoreGo, "Label").AddComponent<UILabel>();
+            GameObject arrowGo = Child(go, "Arrows");
+            shower.m_ArrowEffect = arrowGo.AddComponent<CArrowEffectMgr>();
+            GameObject effectGo = Child(arrowGo, "ArrowEffect");
+            shower.m_ArrowEffect.m_arrowEffectMgr = effectGo.AddComponent<CEffectMgr>();
+            shower.m_ArrowEffect.m_arrowEffectMgr.m_Effects = new GameObject[19];
+            GameObject boomGo = Child(arrowGo, "Boom");
+            shower.m_ArrowEffect.m_boomEffectMgr = boomGo.AddComponent<BoomReduce>();
+            shower.m_ArrowEffect.m_boomEffectMgr.movies = new BoomMovie[19];
+            for (int i = 0; i < 19; i++)
+            {
+                shower.m_ArrowEffect.m_arrowEffectMgr.m_Effects[i] = Child(effectGo, "arrow" + i);
+                GameObject movieGo = Child(boomGo, "boom" + i);
+                BoomMovie movie = movieGo.AddComponent<BoomMovie>();
+                movie.mainFrame = movieGo.AddComponent<UISprite>();
+                shower.m_ArrowEffect.m_boomEffectMgr.movies[i] = movie;
+            }
+            shower.renderTarget = Child(go, "RenderTarget").AddComponent<UITexture>();
+            shower.frame = Sprite(go, "Frame");
+            shower.recorder = History(go);
+            return shower;
+        }
+
+        // the game's root as the scene holds it
+        private static GameControler Game()
+        {
+            GameObject root = new GameObject("Jaldezo");
+            root.SetActive(false);
+            GameControler game = root.AddComponent<GameControler>();
+            game.sounds = Sounds(16);
+            game.controlPanel = Control(root);
+            game.area3D = Child(root, "Camera3D").AddComponent<Camera>();
+            game.m_WinShow = WinShow(root);
+            game.normalGame = Normal(root);
+            game.normalGame.mother = game; // the reels' "all stopped" callback, wired in the scene (catalogue slip b1)
+            game.bonusGame = Plate(root);
+            game.rateMachina = game.gameObject.AddComponent<RateMachina>();
+            game.rateMachina.rates = new UILabel[8];
+            for (int i = 0; i < 8; i++)
+            {
+                game.rateMachina.rates[i] = Child(root, "rate" + i).AddComponent<UILabel>();
+            }
+            game.shower = Shower(root);
+            root.SetActive(true);
+            Player.Frame(1f / 30f);
+            return game;
+        }
+
+        // 19 icons as nibbles in 10 bytes (the last low nibble unused)
+        private static byte[] Icons(int[] icons)
+        {
+            byte[] bytes = new byte[10];
+            for (int i = 0; i < 19; i++)
+            {
+                bytes[i / 2] |= (byte)(i % 2 == 0 ? icons[i] << 4 : icons[i]);
+            }
+            return bytes;
+        }
+
+        private static byte[] Packet(params byte[][] parts)
+        {
+            List<byte> bytes = new List<byte>();
+            foreach (byte[] part in parts)
+            {
+                bytes.AddRange(part);
+            }
+            return bytes.ToArray();
+        }
+
+        // columns {0,5,10,15} {1,6,11,16} {2,7,12} {3,8,13,17} {4,9,14,18}: icon 0 in cells 0,1,2 is one line of 3
+        private static readonly int[] LineOf0 = { 0, 0, 0, 5, 1, 1, 4, 6, 5, 2, 2, 4, 6, 5, 3, 3, 4, 5, 1 };
+        // the same grid refilled at cells 0,1,2: no line
+        private static readonly int[] NoLine = { 4, 1, 5, 5, 1, 1, 4, 6, 5, 2, 2, 4, 6, 5, 3, 3, 4, 5, 1 };
+        private static readonly byte[] Ratios3 = { 3, 1, 1, 1, 1, 1, 1, 1 };
+        private static readonly byte[] Ratios1 = { 1, 1, 1, 1, 1, 1, 1, 1 };
+
+        [Fact]
+        public void J1_CascadeRound_NoMoneyRefused_BetSent_LineScoredRefilledAndPaid()
+        {
+            StartXMain();
+            G7Scene.MessageBox();
+            G7Scene.Lobby(500);
+            GameNetworkMgr.InitData(45);
+            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5045); }, 3000));
+            GameControler game = Game();
+
+            // enter: machine 7, top round 3, the grid
+            game.gameInitialData(Packet(new byte[] { 0x0B, 0, 7, 3 }, Icons(NoLine)));
+            Assert.Equal(7, game.controlPanel.machineNo);
+            Assert.Equal("4", game.normalGame.m_AllSlotMgr[0].frame0.spriteName);
+
+            // a bet of 1000 with 500 in the purse: message 32, nothing sent
+            game.controlPanel.totalBetValue = 1000;
+            game.buttonAct();
+            Player.Frame(1f / 30f);
+            Assert.True(UIMsgBox.IsShow());
+            Assert.Equal(500, global::Lobby.BasicInfo.Money);
+
+            global::Lobby.BasicInfo.Money = 10000;
+            game.buttonAct();
+            Assert.True(m_Server.Expect(5045, new byte[] { 20, 10 }, 3000));
+            Assert.Equal(9000, global::Lobby.BasicInfo.Money);
+
+            // the result: money 9060, score 60; step 1 with the line of icon 0 (ratio 3 on cell 0), step 2 without
+            byte[] result = Packet(new byte[] { 20 }, Int(9060, 4), Int(60, 4), Icons(LineOf0), Ratios3, Icons(NoLine), Ratios1, new byte[] { 255 });
+            game.NetworkHandle(ref result);
+            Frames(150);
+            // the reels stopped on step 1, and the line's score (2 x ratio 3 x 1000/100) pops up
+            Assert.Equal("0", game.normalGame.m_AllSlotMgr[2].frame1.spriteName);
+            Assert.True(game.shower.score.gameObject.activeSelf);
+            Assert.Equal("60", game.shower.score.m_Label.text);
+
+            Frames(75);
+            // cells 0..2 were refilled from step 2, the server's score is shown and the history counts the round
+            Assert.Equal("4", game.normalGame.m_AllSlotMgr[0].frame1.spriteName);
+            Assert.Equal("5", game.normalGame.m_AllSlotMgr[2].frame1.spriteName);
+            Assert.Equal(60, game.controlPanel.scoreValue);
+            Assert.Equal("1000", HistoryText(game.shower.recorder, "TotalBet/txtTotalBet0"));
+            Assert.Equal("60", HistoryText(game.shower.recorder, "Score/txtScore0"));
+
+            // after the score run: [23], and the purse holds the server's money
+            Assert.True(RunUntil(delegate { return m_Server.ReceivedBodies(5045).Exists(delegate (byte[] b) { return b[0] == 23; }); }, 5000));
+            Assert.Equal(9060, global::Lobby.BasicInfo.Money);
+        }
+    }
+}
