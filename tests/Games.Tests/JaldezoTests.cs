@@ -211,5 +211,210 @@ namespace Games.Tests
             Assert.True(RunUntil(delegate { return m_Server.ReceivedBodies(5045).Exists(delegate (byte[] b) { return b[0] == 23; }); }, 5000));
             Assert.Equal(9060, global::Lobby.BasicInfo.Money);
         }
+        [Fact]
+        public void J2_ResultPacket_RightToLeftLineWithCellRatios_BonusWheelScoresUntilExit()
+        {
+            // icon 1 in columns 4 (cells 4, 9), 3 and 2: a right-to-left line of 3; three 7s in columns 1-3
+            int[] grid = { 0, 7, 1, 7, 1, 2, 5, 7, 1, 1, 3, 0, 3, 4, 6, 4, 2, 5, 6 };
+            byte[] ratios = { 1, 1, 1, 1, 2, 5, 1, 1 };
+            // wheel: outer 2 x inner 3, then level up, then exit
+            byte[] data = Packet(new byte[] { 20 }, Int(0, 4), Int(9210, 4), Icons(grid), ratios, new byte[] { 255, 2, 3, 7, 1, 9, 0 });
+            GameData result = new GameData(data, 1000);
+
+            NormalGameData step = Assert.Single(result.m_NormalGameData);
+            LineData line = Assert.Single(step.m_LineData);
+            Assert.Equal(1, line.m_Icon);
+            Assert.Equal(3, line.LineCount);
+            // base 3 x (ratio 2 of cell 4 + ratio 5 of cell 9) x 1 x 1000 / 100
+            Assert.Equal(210, line.m_Score);
+            Assert.True(line.m_bLineIsRatio[4] && line.m_bLineIsRatio[5] && !line.m_bLineIsRatio[6]);
+
+            Assert.Equal(3, step.m_BonusData.Count);
+            Assert.Equal(3 * 3 * 1000, step.m_BonusData[0].m_iScore);
+            Assert.True(step.m_BonusData[1].m_bIsLevelUp);
+            Assert.Equal(0, step.m_BonusData[2].m_iScore);
+            Assert.Equal(2, step.m_BonusData[2].m_iLevel);
+            Assert.True(result.hasBonus);
+            Assert.Equal(9210, result.TotalScore);
+            Assert.Equal(result.GameScore_Server, result.TotalScore);
+
+            // the line's cells and the 7s explode, nothing else
+            for (int i = 0; i < 19; i++)
+            {
+                Assert.Equal(System.Array.IndexOf(new int[] { 1, 2, 3, 4, 7, 8, 9 }, i) >= 0, step.m_IsExplode[i]);
+            }
+        }
+
+        [Fact]
+        public void J3_ReelGrid_StartsInWaves_StopsOnServerIcons_WinningCellPlaysItsMovie()
+        {
+            GameObject root = new GameObject("Reels");
+            root.SetActive(false);
+            NormalGameMgr normal = Normal(root);
+            root.SetActive(true);
+            Frames(1);
+
+            normal.spinByOrder();
+            Frames(5);
+            // columns 0 and 4 first, the middle column last
+            Assert.Equal(1, normal.m_AllSlotMgr[0].GridStatus);
+            Assert.Equal(1, normal.m_AllSlotMgr[18].GridStatus);
+            Assert.Equal(0, normal.m_AllSlotMgr[2].GridStatus);
+            Frames(20);
+            Assert.Equal(1, normal.m_AllSlotMgr[2].GridStatus);
+
+            // the reels wait for the server's icons
+            Frames(60);
+            Assert.Equal(1, normal.m_AllSlotMgr[0].GridStatus);
+            normal.stopAfter2Second(LineOf0);
+            Frames(200);
+            for (int i = 0; i < 19; i++)
+            {
+                Assert.Equal(0, normal.m_AllSlotMgr[i].GridStatus);
+                Assert.Equal(LineOf0[i].ToString(), normal.m_AllSlotMgr[i].frame1.spriteName);
+            }
+
+            // a winning shield cell plays "shield_NN" under its light frame, then the light goes out
+            bool[] wins = new bool[19];
+            wins[0] = true;
+            normal.fieldsPlayMovie(wins);
+            Frames(4);
+            Assert.True(normal.lightFrames[0].gameObject.activeSelf);
+            Assert.Equal("shield_02", normal.m_AllSlotMgr[0].hokaMovie.spriteName);
+            Assert.Equal("frame_02", normal.lightFrames[0].spriteName);
+            Assert.False(normal.lightFrames[1].gameObject.activeSelf);
+            Frames(64);
+            Assert.False(normal.lightFrames[0].gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void J4_Shower_GameOverBannerAndIris_ScorePopUpPaysTheControlBar_NoPopUpForZero()
+        {
+            GameControler game = Game();
+            MessageShower shower = game.shower;
+            // the start fires an arrow on every field
+            Assert.True(shower.m_ArrowEffect.m_arrowEffectMgr.m_Effects[18].activeSelf);
+
+            shower.showGameOver();
+            Frames(20);
+            Assert.True(shower.gameOverMessage.gameObject.activeSelf);
+            Assert.Equal(0f, shower.gameOverMessage.transform.localPosition.x);
+            Frames(20);
+            // the iris closes: the quarters shrink
+            Assert.True(shower.shader.gameObject.activeSelf);
+            Assert.True(shower.shader.q0.width < 64 * 10);
+            Frames(44);
+            Assert.False(shower.gameOverMessage.gameObject.activeSelf);
+            Assert.False(shower.shader.gameObject.activeSelf);
+            Assert.True(shower.frame.gameObject.activeSelf);
+
+            // no pop-up for a score of 0; a score of 80 counts up, is added to the control bar, then hides
+            shower.showScore(0, true);
+            Frames(2);
+            Assert.False(shower.score.gameObject.activeSelf);
+            shower.showScore(80, true);
+            Frames(40);
+            Assert.True(shower.score.gameObject.activeSelf);
+            Assert.Equal("80", shower.score.m_Label.text);
+            Assert.Equal(80, game.controlPanel.scoreEndValue);
+            Frames(90);
+            Assert.False(shower.score.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void J5_RobinHood_FailSteps_SwitchAtlasByFrameName()
+        {
+            GameObject go = new GameObject("RobinHood");
+            go.SetActive(false);
+            Charactor robin = go.AddComponent<Charactor>();
+            robin.shower = go.AddComponent<UISprite>();
+            robin.normalAtlas = new UIAtlas[12];
+            for (int i = 0; i < robin.normalAtlas.Length; i++)
+            {
+                robin.normalAtlas[i] = Child(go, "normal" + i).AddComponent<UIAtlas>();
+            }
+            robin.specialAtlas = new UIAtlas[] { Child(go, "special").AddComponent<UIAtlas>() };
+            go.SetActive(true);
+            Frames(1);
+
+            robin.robinHoodFail();
+            Frames(1);
+            Assert.Equal("Robin_fail_01", robin.shower.spriteName);
+            Assert.Same(robin.normalAtlas[6], robin.shower.atlas);
+            Frames(1);
+            Assert.Equal("Robin_fail_02", robin.shower.spriteName);
+            Assert.Same(robin.normalAtlas[7], robin.shower.atlas);
+        }
+
+        [Fact]
+        public void J6_BonusPlatePin_SpinsAndSettlesOnTheSector_RingBlinksTheFrameItStopsOn()
+        {
+            GameObject root = new GameObject("Bonus");
+            root.SetActive(false);
+            BonusPlate plate = Plate(root);
+            root.SetActive(true);
+            Frames(1);
+            RotatePin pin = plate.outerPin;
+            plate.rollingbg = new GameObject("Rolling").AddComponent<AudioSource>();
+            plate.rollingbg.Play();
+
+            pin.startRotate(90);
+            Frames(30);
+            Assert.Equal(1, pin.getCurrentStatus());
+            // the ring lights the frames the pin passes
+            int frames = 0;
+            while (pin.getCurrentStatus() != 0 && frames++ < 1000)
+            {
+                Frames(1);
+            }
+            Assert.Equal(0, pin.getCurrentStatus());
+            float z = pin.pin.transform.localEulerAngles.z % 360;
+            Assert.True(System.Math.Abs(z - 90) < 0.5f, "pin at " + z);
+            Assert.False(plate.rollingbg.isPlaying);
+            // 360 - 90 = 270 degrees: frame 7 of 10 blinks, then shines
+            OutFrame ring = pin.outerFrame;
+            for (int i = 0; i < 10; i++)
+            {
+                Assert.Equal(i == 7, ring.frames[i].animateType == 3);
+            }
+        }
+
+        [Fact]
+        public void J25_History183And184_FillCountersAndRows_RoundEndCountsANoBonusRound()
+        {
+            GameControler game = Game();
+            Public.CHistoricalInfo history = game.shower.recorder;
+            // 183: 7 no-bonus counters (2 bytes), then from 15: bonus, rounds (2 bytes), total bet, score (4 bytes) x 6
+            List<byte> body = new List<byte> { 183 };
+            for (int i = 0; i < 7; i++)
+            {
+                body.AddRange(Int(5 + 2 * i, 2));
+            }
+            for (int i = 0; i < 6; i++) body.AddRange(Int(1, 2));
+            for (int i = 0; i < 6; i++) body.AddRange(Int(10 + i, 2));
+            for (int i = 0; i < 6; i++) body.AddRange(Int(1000, 4));
+            for (int i = 0; i < 6; i++) body.AddRange(Int(300 + i, 4));
+            byte[] data = body.ToArray();
+            game.NetworkHandle(ref data);
+            Assert.Equal("5", HistoryText(history, "NoBonusRounds/txtNoBonusRound0"));
+            Assert.Equal("7", HistoryText(history, "NoBonusRounds/txtNoBonusRound1"));
+            Assert.Equal("17", HistoryText(history, "NoBonusRounds/txtNoBonusRound6"));
+            Assert.Equal("10", HistoryText(history, "Rounds/txtRounds0"));
+            Assert.Equal("305", HistoryText(history, "Score/txtScore5"));
+
+            // 184: the next day's rows from byte 1
+            byte[] next = new byte[data.Length - 14];
+            next[0] = 184;
+            System.Array.Copy(data, 15, next, 1, next.Length - 1);
+            next[2] = 9;
+            game.NetworkHandle(ref next);
+            Assert.Equal("9", HistoryText(history, "Bonus/txtBonus0"));
+            Assert.Equal("5", HistoryText(history, "NoBonusRounds/txtNoBonusRound0"));
+
+            // a round without bonus: counter 0 goes up
+            history.updateHistoricalData(false, 100, 0, 1);
+            Assert.Equal("6", HistoryText(history, "NoBonusRounds/txtNoBonusRound0"));
+            Assert.Equal("11", HistoryText(history, "Rounds/txtRounds0"));
+        }
     }
 }
