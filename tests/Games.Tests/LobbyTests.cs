@@ -20,6 +20,7 @@ namespace Games.Tests
         // logs in (the server answers [0,1]+8 bytes: XMain loads "Lobby"), then builds the lobby root
         protected Lobby.Lobby EnterLobby()
         {
+            Public.BundleLoader.bundles.Clear();
             m_Main = StartXMain();
             GameObject loading = new GameObject("_loading");
             Public.Loading screen = loading.AddComponent<Public.Loading>();
@@ -42,7 +43,9 @@ namespace Games.Tests
             lobby.cardAnimPanel = Child(root, "CardAnimPanel");
             lobby.panelMask = Child(root, "Mask").AddComponent<BoxCollider>();
             lobby.sounds = Child(root, "Sounds").AddComponent<Public.SoundsLoader>();
+            lobby.m_FacebookPhoto = root.AddComponent<PictureDB>();
             lobby.basicInfo = OwnInfo(root);
+            lobby.launchBar = Bar(lobby);
             Player.Frame(1f / 30f);
             // the lobby is shown: message boxes are no longer queued (GameSelect.HideLoading)
             UIMsgBox.loadingLobby = false;
@@ -69,6 +72,30 @@ namespace Games.Tests
             info.PlayerMoney = Label(go, "LabelMoney");
             info.SystemTime = Label(go, "SystemTime");
             return info;
+        }
+
+        // the launch bar: its buttons and badges (each badge label under its own badge object)
+        private static LaunchBar Bar(Lobby.Lobby lobby)
+        {
+            GameObject go = Child(lobby.gameObject, "LaunchBar");
+            LaunchBar bar = go.AddComponent<LaunchBar>();
+            bar.root = lobby;
+            bar.btnOptions = Child(go, "Options");
+            bar.btnCustomerService = Child(go, "CustomerService");
+            bar.btnCustomerService.AddComponent<UISprite>();
+            bar.btnEventLog = Child(go, "EventLog");
+            bar.btnLottery = Child(go, "Lottery");
+            bar.btnGuide = Child(go, "Guide");
+            bar.m_MissionBtn = Child(go, "Mission");
+            bar.numLotteryTicket = Label(Child(go, "TicketBadge"), "Num");
+            bar.numCustomerService = Label(Child(go, "ServiceBadge"), "Num");
+            bar.m_MissionTipBG = Child(go, "MissionBadge");
+            bar.m_MissionTip = Label(bar.m_MissionTipBG, "Num");
+            bar.m_WhisperTip = Child(go, "WhisperBadge");
+            bar.m_WhisperTipCount = Label(bar.m_WhisperTip, "Num");
+            bar.m_WhisperTipCount.text = "0";
+            bar.m_WhisperTip.SetActive(false);
+            return bar;
         }
 
         // a SliderPanel list (panel, scroll view, slider, container) whose rows are copies of row
@@ -143,6 +170,32 @@ namespace Games.Tests
             go.SetActive(true);
             Frames(1);
             return mgr;
+        }
+
+        // a downloaded bundle panel (an inactive prefab that BundleLoader copies)
+        protected static GameObject Bundle(string name)
+        {
+            GameObject prefab = Prefab(name);
+            Public.BundleLoader.bundles[name] = prefab;
+            return prefab;
+        }
+
+        // a prefab (kept under an inactive holder, as assets do not run)
+        protected static GameObject Prefab(string name)
+        {
+            GameObject holder = GameObject.Find("Bundles");
+            if (holder == null)
+            {
+                holder = new GameObject("Bundles");
+                holder.SetActive(false);
+            }
+            return Child(holder, name);
+        }
+
+        // a field the scene sets ([SerializeField] private)
+        protected static void SetField(object target, string name, object value)
+        {
+            target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
         }
 
         protected static byte[] Body(byte[] head, string text)
@@ -452,6 +505,7 @@ namespace Games.Tests
             friends.OnAddFriendBtnClick();
             friends.m_AddInputMgr.m_InputBox.value = "alice";
             friends.m_AddInputMgr.OnAddBtnClick();
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(30026), m_Box.m_Message.text);
             Assert.False(friends.m_AddInputMgr.gameObject.activeSelf);
             friends.OnAddFriendBtnClick();
             friends.m_AddInputMgr.m_InputBox.value = "carol";
@@ -519,7 +573,7 @@ namespace Games.Tests
             // following is refused until the first listen has ended (21158)
             panel.isSendRequest = false;
             panel.addFollowPlayer("amy");
-            Assert.True(UIMsgBox.IsShow());
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(21158), m_Box.m_Message.text);
             panel.isFristListenEnd = true;
             panel.addFollowPlayer("amy");
             Assert.True(Sent(Body(new byte[] { 0, 0x79, 1 }, "amy")));
@@ -529,6 +583,724 @@ namespace Games.Tests
             panel.recvFollowData(ref data);
             Assert.True(Sent(Body(new byte[] { 0, 0x79, 0 }, "bob")));
             Assert.Equal(string.Empty, units[0].unitName.text);
+        }
+    }
+
+    // J10, J11: the lobby chat: lines, whispers, channels and their members
+    public class LobbyChatTests : LobbyTests
+    {
+        private static UIButton ChatButton(GameObject parent, string name)
+        {
+            UIButton button = Child(parent, name).AddComponent<UIButton>();
+            button.gameObject.AddComponent<UISprite>();
+            button.gameObject.AddComponent<BoxCollider>();
+            return button;
+        }
+
+        private static UIInput Input(GameObject parent, string name)
+        {
+            UIInput input = Child(parent, name).AddComponent<UIInput>();
+            input.label = Label(input.gameObject, "Label");
+            return input;
+        }
+
+        // the chat room (hidden) as the lobby holds it, and the bubbles over the lobby (JSNewsShowFast)
+        private static ChatControler Chat(Lobby.Lobby lobby)
+        {
+            GameObject news = Child(lobby.gameObject, "News");
+            JSNewsShowFast bubbles = news.AddComponent<JSNewsShowFast>();
+            bubbles.NEWSRoot = Child(news, "Root");
+            bubbles.panelRef = bubbles.NEWSRoot;
+            bubbles.theLabelObj = Label(news, "Measure");
+
+            GameObject go = Child(lobby.gameObject, "Chat");
+            go.SetActive(false);
+            ChatControler chat = go.AddComponent<ChatControler>();
+            chat.m_SpecialLb = Label(go, "Special");
+            chat.m_SpecialLb.width = 640;
+
+            GameObject textGo = Child(go, "ChatText");
+            ChatTextMgr text = textGo.AddComponent<ChatTextMgr>();
+            text.m_BG = textGo.AddComponent<UIWidget>();
+            text.m_ChannelName = Label(textGo, "ChannelName");
+            text.m_ChatInput = Input(textGo, "ChatInput");
+            text.m_NameInput = Input(textGo, "NameInput");
+            text.m_SettingBtn = ChatButton(textGo, "Setting");
+            text.m_ChatTypeBtn = ChatButton(textGo, "ChatType");
+            text.m_EmoticonBtn = ChatButton(textGo, "Emoticon");
+            text.m_ColorPlateBtn = ChatButton(textGo, "ColorPlate");
+            text.m_WhisperNameBtn = ChatButton(textGo, "WhisperName");
+            text.m_ColorPlatePage = Child(textGo, "Colors").AddComponent<Utility.ChatColor>();
+            text.m_EmoticonPage = Child(textGo, "Emoticons").AddComponent<Utility.MainEmoticon>();
+            text.m_EmoticonPage.m_EmotcionRootTrans = text.m_EmoticonPage.transform;
+            GameObject line = new GameObject("Line");
+            line.AddComponent<UILabel>();
+            line.AddComponent<ChatTextItem>();
+            text.m_List = SliderList(textGo, "Lines", line);
+            GameObject namesGo = Child(textGo, "Names");
+            text.m_ChatNameMgr = namesGo.AddComponent<ChatNameMgr>();
+            GameObject nameRow = new GameObject("Name");
+            nameRow.AddComponent<UILabel>();
+            text.m_ChatNameMgr.m_List = SliderList(namesGo, "List", nameRow);
+            GameObject settingGo = Child(textGo, "Settings");
+            text.m_ChatSettingMgr = settingGo.AddComponent<ChatSettingMgr>();
+            text.m_ChatSettingMgr.m_ClearBtn = ChatButton(settingGo, "Clear");
+            text.m_ChatSettingMgr.m_ChannelBtn = ChatButton(settingGo, "Channel");
+            text.m_ChatSettingMgr.m_WhisperBtn = ChatButton(settingGo, "Whisper");
+            chat.m_ChatTextMgr = text;
+
+            GameObject playersGo = Child(go, "Players");
+            chat.m_PlayerListMgr = playersGo.AddComponent<PlayerListMgr>();
+            chat.m_PlayerListMgr.m_DirBtn = Sprite(playersGo, "Dir");
+            chat.m_PlayerListMgr.m_PlayerListPage = Child(playersGo, "Page");
+            GameObject playerRow = new GameObject("Player");
+            Label(playerRow, "Name");
+            Child(playerRow, "GenderFB").AddComponent<UITexture>();
+            Sprite(playerRow, "Gender");
+            chat.m_PlayerListMgr.m_List = SliderList(chat.m_PlayerListMgr.m_PlayerListPage, "List", playerRow);
+
+            GameObject channelsGo = Child(go, "Channels");
+            chat.m_ChannelListMgr = channelsGo.AddComponent<Utility.ChannelListMgr>();
+            chat.m_ChannelListMgr.m_DirBtn = Sprite(channelsGo, "Dir");
+            chat.m_ChannelListMgr.m_ChannelListPage = Child(channelsGo, "Page");
+            chat.m_ChannelListMgr.m_StayChannelName = Label(channelsGo, "Stay");
+            GameObject channelRow = new GameObject("Channel");
+            Label(channelRow, "Name");
+            Label(channelRow, "Num");
+            Child(channelRow, "Hot");
+            chat.m_ChannelListMgr.m_List = SliderList(chat.m_ChannelListMgr.m_ChannelListPage, "List", channelRow);
+
+            lobby.m_ChatController = chat;
+            go.SetActive(true);
+            Frames(1);
+            go.SetActive(false);
+            return chat;
+        }
+
+        private static List<string> Texts(SliderPanel list, string child)
+        {
+            return Rows(list).ConvertAll(r => (child == null ? r.transform : r.transform.Find(child)).GetComponent<UILabel>().text);
+        }
+
+        [Fact]
+        public void J10_Chat_LineSentAndShown_BlockedSpeakerDropped_WhisperRemembered()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            FriendsMgr friends = Friends(lobby);
+            ChatControler chat = Chat(lobby);
+            ChatTextMgr text = chat.m_ChatTextMgr;
+
+            // no colour chosen: [00 11] + "1" + text
+            text.m_ChatInput.value = "hello";
+            text.OnChatSubmit();
+            Assert.True(Sent(Body(new byte[] { 0, 0x11 }, "1hello")));
+            Assert.Equal(string.Empty, text.m_ChatInput.value);
+
+            // a channel line: colour code, "speaker：text"; a blocked speaker's line is dropped
+            byte[] data = Body(new byte[] { 0, 20 }, "1amy：hi");
+            chat.RcvChatRoomMessage(ref data);
+            data = Body(new byte[] { 0, 0x3D }, "0bob");
+            friends.RcvBlackData(ref data);
+            data = Body(new byte[] { 0, 20 }, "1bob：spam");
+            chat.RcvChatRoomMessage(ref data);
+            List<string> lines = Texts(text.m_List, null);
+            Assert.Single(lines);
+            Assert.EndsWith("amy：hi", lines[0]);
+
+            // a whisper while the chat is closed: the badge counts it, the partner is remembered
+            data = Body(new byte[] { 0, 0 }, "amy,psst");
+            chat.RcvMsgFromOther(ref data);
+            Assert.True(lobby.launchBar.m_WhisperTip.activeSelf);
+            Assert.Equal("1", lobby.launchBar.m_WhisperTipCount.text);
+            Assert.Contains("amy", PanelBilkReport.m_nameChated);
+            Assert.Equal(2, Rows(text.m_List).Count);
+
+            // whispering a blocked player is refused (30008); else [00 37] + "name,text"
+            chat.OpenWhisperPage("bob");
+            text.m_ChatInput.value = "x";
+            text.OnChatSubmit();
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(30008), m_Box.m_Message.text);
+            chat.OpenWhisperPage("amy");
+            text.m_ChatInput.value = "yo";
+            text.OnChatSubmit();
+            Assert.True(Sent(Body(new byte[] { 0, 0x37 }, "amy,yo")));
+            Assert.False(m_Server.ReceivedBodies(Main5000).Exists(b => b.Length > 2 && b[1] == 0x37 && Encoding.Unicode.GetString(b, 2, b.Length - 2).StartsWith("bob")));
+        }
+
+        [Fact]
+        public void J11_Channels_ListAndMembers_CreateNeedsALevel()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            ChatControler chat = Chat(lobby);
+            chat.gameObject.SetActive(true);
+            Utility.ChannelListMgr channels = chat.m_ChannelListMgr;
+            PlayerListMgr players = chat.m_PlayerListMgr;
+            channels.SetVisibile(true);
+            players.SetVisibile(true);
+
+            // "fName,count,...": f 1 marks a recommended channel
+            byte[] data = Body(new byte[] { 0, 20 }, "1Main,12,0Room,3");
+            chat.RcvChannelList(ref data);
+            Assert.Equal(new[] { "Main", "Room" }, Texts(channels.m_List, "Name"));
+            Assert.Equal(new[] { "12", "3" }, Texts(channels.m_List, "Num"));
+            Assert.True(Rows(channels.m_List)[0].transform.Find("Hot").gameObject.activeSelf);
+            Assert.False(Rows(channels.m_List)[1].transform.Find("Hot").gameObject.activeSelf);
+
+            // the room: its name, then its members [sex, icon, length, name]
+            data = Body(new byte[] { 0, 0, 1 }, "Room");
+            chat.RcvChatRoomInfo(ref data);
+            Assert.Equal("Room", channels.m_StayChannelName.text);
+            players.SetVisibile(true);
+            data = Body(new byte[] { 0, 21, 1, 1, 6 }, "amy");
+            chat.RcvAddChannelPlayer(ref data);
+            data = Body(new byte[] { 0, 21, 0, 1, 6 }, "bob");
+            chat.RcvAddChannelPlayer(ref data);
+            Assert.Equal(new[] { "amy", "bob" }, Texts(players.m_List, "Name"));
+            Assert.Equal("girl", Rows(players.m_List)[0].transform.Find("Gender").GetComponent<UISprite>().spriteName);
+            Assert.True(lobby.IsOnlinePlayer("bob"));
+            data = Body(new byte[] { 0, 22 }, "amy");
+            chat.RcvRemoveChannelPlayer(ref data);
+            Assert.Equal(new[] { "bob" }, Texts(players.m_List, "Name"));
+
+            // creating a channel needs a level above 0 (21103)
+            GameObject createGo = Child(chat.gameObject, "Create");
+            CreateChannelMgr create = createGo.AddComponent<CreateChannelMgr>();
+            create.m_CreateChannelPage = Child(createGo, "Page");
+            create.m_CreateChannelPage.SetActive(false);
+            create.m_ChannelName = Input(createGo, "Name");
+            create.m_ChannelPsw = Input(createGo, "Password");
+            create.OnCreateChannelBtnClick();
+            Assert.False(create.m_CreateChannelPage.activeSelf);
+            Assert.True(UIMsgBox.IsShow());
+            BasicInfo.Level = 5;
+            create.OnCreateChannelBtnClick();
+            Assert.True(create.m_CreateChannelPage.activeSelf);
+        }
+    }
+
+    // J1, J13, J17, J19: the launch bar and the panels it opens
+    public class LobbyLaunchBarTests : LobbyTests
+    {
+        [Fact]
+        public void J1_LaunchBar_TogglesPanels_LoadsBundles_ClosesTheOthers_Refusals()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            LaunchBar bar = lobby.launchBar;
+            lobby.panelSound = Child(lobby.gameObject, "PanelSound");
+            lobby.panelSound.SetActive(false);
+            GameObject guide = Bundle("PanelGuide");
+
+            Click(bar.btnOptions);
+            Assert.True(lobby.panelSound.activeSelf);
+            Assert.True(lobby.panelMask.enabled);
+            Click(bar.btnOptions);
+            Assert.False(lobby.panelSound.activeSelf);
+            Assert.False(lobby.panelMask.enabled);
+
+            // a bundle panel is loaded under functionPanel; opening it closes the settings
+            Click(bar.btnOptions);
+            Click(bar.btnGuide);
+            Assert.NotNull(lobby.panelGuide);
+            Assert.True(lobby.panelGuide.activeSelf);
+            Assert.Equal(lobby.functionPanel.transform, lobby.panelGuide.transform.parent);
+            Assert.False(lobby.panelSound.activeSelf);
+            Click(bar.btnGuide);
+            Assert.Null(lobby.panelGuide);
+            Assert.False(lobby.panelMask.enabled);
+
+            // the lottery is closed (12003); missions need a level (25144)
+            Click(bar.btnLottery);
+            Assert.True(UIMsgBox.IsShow());
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(12003), m_Box.m_Message.text);
+            PressOk();
+            BasicInfo.Level = 0;
+            Click(bar.m_MissionBtn);
+            Assert.True(UIMsgBox.IsShow());
+            Assert.Null(lobby.m_UIMission);
+
+            bar.setLotteryTickets(3);
+            Assert.Equal("3", bar.numLotteryTicket.text);
+            Assert.True(bar.numLotteryTicket.transform.parent.gameObject.activeSelf);
+            bar.setLotteryTickets(0);
+            Assert.False(bar.numLotteryTicket.transform.parent.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void J13_CustomerService_ClosedCountsOnTheBadge_OpenShowsColouredRows_QuestionSent()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            GameObject prefab = Bundle("PanelCustomerService");
+            PanelCustomerService service = prefab.AddComponent<PanelCustomerService>();
+            Label(prefab, "PhoneAndFax");
+            UITable table = Child(prefab, "Table").AddComponent<UITable>();
+            GameObject row = Child(prefab, "Row");
+            row.AddComponent<UILabel>();
+            row.SetActive(false);
+            SetField(service, "table", table);
+            SetField(service, "prefabTextService", row);
+            SetField(service, "input", Child(prefab, "Input").AddComponent<UIInput>());
+            SetField(service, "scrollBar", Child(prefab, "ScrollBar").AddComponent<UIScrollBar>());
+            PanelCustomerService.Clear();
+
+            // closed: [R G B] + text is kept and counted on the launch bar
+            byte[] data = Body(new byte[] { 0, 29, 255, 0, 0 }, "hi");
+            Assert.True(PanelCustomerService.rcvMsgFromServer(ref data));
+            Assert.Equal("1", lobby.launchBar.numCustomerService.text);
+
+            // open: the kept lines are shown (two greetings, then "hi" in red) and the badge goes
+            Click(lobby.launchBar.btnCustomerService);
+            Frames(1);
+            Transform rows = lobby.panelCustomerService.transform.Find("Table");
+            Assert.Equal(3, rows.childCount);
+            UILabel last = rows.GetChild(2).GetComponent<UILabel>();
+            Assert.Equal("hi", last.text);
+            Assert.Equal(new Color(1f, 0f, 0f), last.color);
+            Assert.False(lobby.launchBar.numCustomerService.transform.parent.gameObject.activeSelf);
+            data = Body(new byte[] { 0, 29, 0, 255, 0 }, "welcome");
+            PanelCustomerService.rcvMsgFromServer(ref data);
+            Assert.Equal(4, rows.childCount);
+
+            // an empty question is not sent; a question goes as [00 1D] + text
+            PanelCustomerService open = lobby.panelCustomerService.GetComponent<PanelCustomerService>();
+            open.SendQuestion();
+            lobby.panelCustomerService.transform.Find("Input").GetComponent<UIInput>().value = "help";
+            open.SendQuestion();
+            Assert.True(Sent(Body(new byte[] { 0, 0x1D }, "help")));
+            Assert.Single(m_Server.ReceivedBodies(Main5000).FindAll(b => b.Length >= 2 && b[1] == 0x1D));
+        }
+
+        // the server time (UTC+8) whose local view (LorlavoOutFunction.TimeEquation) is local
+        private static DateTime ServerTime(DateTime local)
+        {
+            return local + (local - LORLAVO.LorlavoOutFunction.TimeEquation(local));
+        }
+
+        [Fact]
+        public void J17_Lottery_TicketsSortedIntoDraws_BadgeCounts_DeletedTicketGoes()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            lobby.launchBar.openLottery = true;
+            GameObject prefab = Bundle("PanelLottery");
+            PanelLottery panel = prefab.AddComponent<PanelLottery>();
+            panel.lblAward = Label(prefab, "Award");
+            panel.lblDate = Label(prefab, "Date");
+            panel.listLog = Label(prefab, "Log").gameObject.AddComponent<UITextList>();
+            panel.listLottery = Label(prefab, "Tickets").gameObject.AddComponent<UITextList>();
+            panel.speLotteryLine = new UISprite[] { Sprite(prefab, "Line0"), Sprite(prefab, "Line1") };
+            PanelLottery.clear();
+
+            // the draw on 15 Apr (server time): tickets of the 14th, and of the 15th before minute 20, are in it
+            PanelLottery.setDate(ServerTime(new DateTime(2026, 4, 15, 20, 0, 0)).ToFileTime());
+            PanelLottery.add(1510000001);
+            PanelLottery.add(1420000002);
+            PanelLottery.add(1625000003);
+            Assert.Equal("3", lobby.launchBar.numLotteryTicket.text);
+
+            Click(lobby.launchBar.btnLottery);
+            Assert.True(lobby.panelLottery.activeSelf);
+            UILabel tickets = lobby.panelLottery.transform.Find("Tickets").GetComponent<UILabel>();
+            Assert.Equal("1420000002\n1510000001", tickets.text);
+
+            PanelLottery.del(1510000001);
+            Assert.Equal("1420000002", tickets.text);
+            Assert.Equal("2", lobby.launchBar.numLotteryTicket.text);
+        }
+
+        // the mission list as its bundle holds it: rows with a logo, captions and a button wired to OnBtnClick
+        private static void MissionBundle()
+        {
+            GameObject prefab = Bundle("UIMission");
+            UIMission mission = prefab.AddComponent<UIMission>();
+            mission.m_Dir = Child(prefab, "Dir");
+            GameObject row = new GameObject("MissionItem");
+            UIMissionItem item = row.AddComponent<UIMissionItem>();
+            item.m_Logo = Sprite(row, "Logo");
+            item.m_Logo.atlas = Child(row, "Atlas").AddComponent<UIAtlas>();
+            item.m_Logo.atlas.spriteList.Add(new UISpriteData { name = "logo_game03" });
+            item.m_Caption = Label(row, "Caption");
+            item.m_Content = Label(row, "Content");
+            item.m_Btn = Child(row, "Btn").AddComponent<UIButton>();
+            item.m_Btn.onClick.Add(new EventDelegate(item, "OnBtnClick"));
+            item.m_BtnCaption = Label(item.m_Btn.gameObject, "Caption");
+            mission.m_List = SliderList(prefab, "List", row);
+        }
+
+        private static byte[] MissionBody(int id, string caption, string content, int game)
+        {
+            byte[] cap = Encoding.Unicode.GetBytes(caption);
+            byte[] con = Encoding.Unicode.GetBytes(content);
+            return ServiceHardSocket.mergeArray(new byte[] { 0, 11, 1 }, ServiceHardSocket.inttoUShortBytes(id), ServiceHardSocket.inttoUShortBytes(cap.Length), cap,
+                ServiceHardSocket.inttoUShortBytes(con.Length), con, new byte[] { (byte)game });
+        }
+
+        [Fact]
+        public void J19_Missions_AcceptThenAbort_FinishedListClosesThePanel()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            MissionAchieveNetwork.m_AllMission.Clear();
+            MissionBundle();
+            byte[] data = MissionBody(7, "Spin", "Play 10 rounds", 3);
+            MissionAchieveNetwork.RcvMissionAchieveData(ref data);
+            Assert.Equal("1", lobby.launchBar.m_MissionTip.text);
+
+            BasicInfo.Level = 5;
+            Click(lobby.launchBar.m_MissionBtn);
+            Assert.NotNull(lobby.m_UIMission);
+            Frames(1);
+            UIMissionItem item = lobby.m_UIMission.GetComponentsInChildren<UIMissionItem>()[0];
+            Assert.Equal("logo_game03", item.m_Logo.spriteName);
+            Assert.Equal("Spin", item.m_Caption.text);
+            Assert.Equal("btn_green", item.m_Btn.normalSprite);
+
+            // accept [00 0B 04 id]; the server's [0B 04 id] makes it running: abort asks, then [00 0B 05 id]
+            Click(item.m_Btn.gameObject);
+            Assert.True(Sent(new byte[] { 0, 0x0B, 4, 0, 7 }));
+            data = new byte[] { 0, 11, 4, 0, 7 };
+            MissionAchieveNetwork.RcvMissionAchieveData(ref data);
+            Assert.Equal("btn_red", item.m_Btn.normalSprite);
+            Click(item.m_Btn.gameObject);
+            Assert.True(UIMsgBox.IsShow());
+            PressOk();
+            Assert.True(Sent(new byte[] { 0, 0x0B, 5, 0, 7 }));
+
+            // [0B 06 id]: done and removed; the empty list closes the panel
+            data = new byte[] { 0, 11, 6, 0, 7 };
+            MissionAchieveNetwork.RcvMissionAchieveData(ref data);
+            Assert.Null(lobby.m_UIMission);
+            Assert.False(lobby.launchBar.m_MissionTipBG.activeSelf);
+        }
+    }
+
+    // J6, J15, J20, J23: the own info bar, the event log, the puzzle cards and the photo cache
+    public class LobbyInfoTests : LobbyTests
+    {
+        [Fact]
+        public void J6_OwnInfo_RankPingGender_BackStack_MoneyWithoutBankRefused()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            BasicInfo info = lobby.basicInfo;
+            BasicInfo.Level = 120;
+            Assert.Equal("rank_2", info.rank.spriteName);
+            Assert.Equal(58, info.rankProgress.width);
+            BasicInfo.Level = 0;
+            Assert.Equal("rank_n", info.rank.spriteName);
+            info.setConnectSpeed(700);
+            Assert.Equal("signal_2", info.ping.spriteName);
+            info.setConnectSpeed(300);
+            Assert.Equal("signal_3", info.ping.spriteName);
+            info.setConnectSpeed(20000);
+            Assert.Equal("signal_1", info.ping.spriteName);
+            info.Gender = 1;
+            Assert.Equal("girl", info.sex.spriteName);
+            BasicInfo.Money = 1500;
+            Assert.Equal("1500", info.PlayerMoney.text);
+
+            // two screens on the back stack: back runs the top one's delegate, hides it, shows the one below
+            GameObject page1 = Child(lobby.gameObject, "Page1");
+            GameObject page2 = Child(lobby.gameObject, "Page2");
+            page2.SetActive(false);
+            int backs = 0;
+            info.addBackEvent(page1, null);
+            info.addBackEvent(page2, delegate { backs++; });
+            Assert.True(page2.activeSelf);
+            Assert.True(info.btnBack.activeSelf);
+            Click(info.btnBack);
+            Assert.Equal(1, backs);
+            Assert.False(page2.activeSelf);
+            Assert.True(page1.activeSelf);
+            Click(info.btnBack);
+            Assert.False(page1.activeSelf);
+            Assert.False(info.btnBack.activeSelf);
+
+            // the money button without a bank page (no store-point URL) only tells the player (21165)
+            Click(info.btnMoney);
+            Assert.True(UIMsgBox.IsShow());
+            Assert.NotEqual("Game02", Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void J15_EventLog_BonusLinesFlushedEachSecond_TabsSwitchTheLists()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            GameObject go = Child(lobby.gameObject, "Announcement");
+            go.SetActive(false);
+            Announcement log = go.AddComponent<Announcement>();
+            log.LotteryTextlist = Label(go, "Lottery").gameObject.AddComponent<UITextList>();
+            log.BonusTextlist = Label(go, "Bonus").gameObject.AddComponent<UITextList>();
+            log.LotteryTextlist.textLabel = log.LotteryTextlist.GetComponent<UILabel>();
+            log.BonusTextlist.textLabel = log.BonusTextlist.GetComponent<UILabel>();
+            log.LotteryBtn = Child(go, "btnLotteryList");
+            log.LotteryBtn.AddComponent<UISprite>();
+            Label(log.LotteryBtn, "Label");
+            log.BonusBtn = Child(go, "btnBonusList");
+            log.BonusBtn.AddComponent<UISprite>();
+            Label(log.BonusBtn, "Label");
+            log.LotteryBtnLight = Child(go, "LotteryLight");
+            log.BonusBtnLight = Child(go, "BonusLight");
+            lobby.panelAnnouncement = log;
+
+            Click(lobby.launchBar.btnEventLog);
+            Assert.True(go.activeSelf);
+            Assert.True(lobby.panelMask.enabled);
+            Frames(1);
+            Assert.Equal("label_green", log.LotteryBtn.GetComponent<UISprite>().spriteName);
+
+            log.AddBonusData("12:00", "hi");
+            Seconds(0.5f);
+            Assert.Equal(string.Empty, log.BonusTextlist.textLabel.text);
+            Seconds(0.6f);
+            Assert.Equal("12:00 hi", log.BonusTextlist.textLabel.text);
+            Click(log.BonusBtn);
+            Assert.True(log.BonusTextlist.gameObject.activeSelf);
+            Assert.False(log.LotteryTextlist.gameObject.activeSelf);
+            Assert.Equal("label_green", log.BonusBtn.GetComponent<UISprite>().spriteName);
+
+            // past 13 lines the list reads like a chat (newest at the bottom)
+            for (int i = 0; i < 13; i++)
+            {
+                log.AddBonusData("12:0" + i, "line " + i);
+            }
+            Seconds(1.1f);
+            Assert.Equal(UITextList.Style.Chat, log.BonusTextlist.style);
+
+            log.OnClickClose();
+            Assert.False(go.activeSelf);
+        }
+
+        [Fact]
+        public void J20_Puzzle_CardsBuilt_CollectedPiecesUnmasked_ClickShowsTheCount()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            PuzzleData data = new PuzzleData();
+            data.SetStatus(0x1C0);
+            lobby.puzzleDatas["z5"] = data;
+            GameObject prefab = Bundle("PanelPuzzle");
+            PuzzlePanel panel = prefab.AddComponent<PuzzlePanel>();
+            panel.itemGrid = Child(prefab, "Grid").AddComponent<UIGrid>();
+            GameObject item = Prefab("Item");
+            Sprite(item, "Card");
+            panel.prefabItem = item;
+            GameObject maskGo = Prefab("Mask");
+            PuzzleMask mask = maskGo.AddComponent<PuzzleMask>();
+            mask.Mask = new UISprite[9];
+            for (int i = 0; i < 9; i++)
+            {
+                mask.Mask[i] = Sprite(maskGo, "m" + i);
+            }
+            panel.ItemMaskPrefab = maskGo;
+            panel.useDialog = Child(prefab, "Dialog");
+            panel.useDialogBigIcon = Sprite(panel.useDialog, "Icon");
+            panel.useDialogName = Label(panel.useDialog, "Name");
+            panel.useDialogDesc = Label(panel.useDialog, "Desc");
+            panel.useDialogNumber = Label(panel.useDialog, "Number");
+
+            Click(lobby.launchBar.btnPuzzle = Child(lobby.gameObject, "Puzzle"));
+            Assert.NotNull(lobby.panelPuzzle);
+            Frames(3);
+            Transform grid = lobby.panelPuzzle.transform.Find("Grid");
+            List<string> cards = new List<string>();
+            foreach (Transform card in grid)
+            {
+                cards.Add(card.GetChild(0).GetComponent<UISprite>().spriteName);
+            }
+            Assert.Equal(new[] { "z5", "z6", "z14", "z12", "z16" }, cards);
+
+            Transform z5 = grid.GetChild(0);
+            PuzzleMask pieces = z5.GetComponentInChildren<PuzzleMask>(true);
+            Assert.False(pieces.Mask[0].gameObject.activeSelf || pieces.Mask[1].gameObject.activeSelf || pieces.Mask[2].gameObject.activeSelf);
+            Assert.True(pieces.Mask[3].gameObject.activeSelf);
+            Click(z5.GetChild(0).gameObject);
+            UILabel number = lobby.panelPuzzle.transform.Find("Dialog/Number").GetComponent<UILabel>();
+            Assert.EndsWith("3/9", number.text);
+            Assert.Equal("z5", lobby.panelPuzzle.transform.Find("Dialog/Icon").GetComponent<UISprite>().spriteName);
+            Click(grid.GetChild(1).GetChild(0).gameObject);
+            Assert.EndsWith("0/9", number.text);
+        }
+
+        [Fact]
+        public void J23_PhotoCache_FirstAskRequestsTheFacebookPicture_TwitterKindToo()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            PictureDB photos = lobby.m_FacebookPhoto;
+            System.IO.TextWriter console = Console.Out;
+            System.IO.StringWriter log = new System.IO.StringWriter();
+            Console.SetOut(log);
+            try
+            {
+                photos.buildNickToFBID("bob", "2-123");
+                photos.buildNickToFBID("ann", "5-ann_t");
+                Assert.True(photos.HasPlayerFacebookID("bob"));
+                Assert.Null(photos.getFBPictureByNick("bob"));
+                Assert.Null(photos.getFBPictureByNick("ann"));
+                Assert.Null(photos.getFBPictureByNick("nobody"));
+                Frames(3);
+                // no network here: the picture never comes, and a later ask requests it again
+                Assert.Null(photos.getFBPictureByNick("bob"));
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            string text = log.ToString();
+            Assert.Contains("http://graph.facebook.com/123/picture?width=128", text);
+            Assert.Contains("http://twitter.com/ann_t/profile_image?size=bigger", text);
+            Assert.Equal(2, text.Split("graph.facebook.com/123/picture").Length - 1);
+        }
+    }
+
+    // J2, J3: the up-card prize wheel and the item bag
+    public class LobbyItemTests : LobbyTests
+    {
+        // the up-card wheel's bundle: the wheel with its 20 lights, the card ring, the needle and the card box
+        private static void UpCardBundle()
+        {
+            GameObject prefab = Bundle("UpCardMsgBox");
+            UpCardPage page = prefab.AddComponent<UpCardPage>();
+            page.Roultte = Child(prefab, "Roultte");
+            GameObject lights = Child(page.Roultte, "RoulettePanel");
+            for (int i = 0; i < 20; i++)
+            {
+                Child(lights, i.ToString()).SetActive(false);
+            }
+            page.ItemList = Child(prefab, "ItemList");
+            page.BoxItemPrefab = Prefab("BoxItem");
+            page.BoxItemPrefab.AddComponent<UISprite>();
+            Child(Child(Child(prefab, "Main"), "BG"), "needle");
+            GameObject box = Child(prefab, "MsgBox");
+            UICardMsgBox card = box.AddComponent<UICardMsgBox>();
+            card.m_Message = Label(box, "Message");
+            card.m_Card = Sprite(box, "Card");
+            card.m_OkBtn = Button(box, "OkBtn");
+            card.m_CancelBtn = Button(box, "CancelBtn");
+            box.SetActive(false);
+            page.MsgBox = box;
+        }
+
+        [Fact]
+        public void J2_UpCard_WheelStopsOnThePrize_OkPutsTheCardInTheBag()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            ItemPanel.Destroy();
+            LaunchBar.clearUpCardData();
+            UpCardBundle();
+
+            // [0B][100][kind 2][number 3]: MissionAchieveNetwork queues the card, the launch bar loads the wheel
+            byte[] data = new byte[] { 0, 11, 100, 0xC3, 0x59, 0, 0, 1 };
+            MissionAchieveNetwork.RcvMissionAchieveData(ref data);
+            Frames(2);
+            Assert.NotNull(lobby.upCardMsgBox);
+            Assert.False(BasicInfo.BackEnabled);
+            Transform ring = lobby.upCardMsgBox.transform.Find("ItemList");
+            Frames(45);
+            Assert.Equal(20, ring.childCount);
+            List<string> cards = new List<string>();
+            foreach (Transform c in ring)
+            {
+                cards.Add(c.GetComponent<UISprite>().spriteName);
+            }
+            Assert.Contains("50009", cards);
+            Assert.DoesNotContain("z27", cards);
+            Assert.DoesNotContain("z28", cards);
+
+            // the wheel spins down and stops on a slot holding the prize, which lights up; then the card box
+            UICardMsgBox box = lobby.upCardMsgBox.transform.Find("MsgBox").GetComponent<UICardMsgBox>();
+            for (int i = 0; i < 900 && !box.gameObject.activeSelf; i++)
+            {
+                Player.Frame(1f / 30f);
+            }
+            Assert.True(box.gameObject.activeSelf);
+            Assert.Equal("50009", box.m_Card.spriteName);
+            Transform lights = lobby.upCardMsgBox.transform.Find("Roultte/RoulettePanel");
+            int lit = -1;
+            for (int i = 0; i < 20; i++)
+            {
+                if (lights.Find(i.ToString()).gameObject.activeSelf)
+                {
+                    lit = i;
+                }
+            }
+            Assert.Equal("50009", ring.Find(lit.ToString()).GetComponent<UISprite>().spriteName);
+
+            Click(box.m_OkBtn.gameObject);
+            Frames(1);
+            Assert.Equal(1, ItemPanel.getItemNumber(50009));
+            Assert.Null(lobby.upCardMsgBox);
+            Assert.True(BasicInfo.BackEnabled);
+        }
+
+        // the item bag's bundle: the card grid, a row prefab (a card sprite with its count), the card page
+        private static void ItemsBundle()
+        {
+            GameObject prefab = Bundle("PanelItems");
+            ItemPanel panel = prefab.AddComponent<ItemPanel>();
+            panel.itemGrid = Child(prefab, "Grid").AddComponent<UIGrid>();
+            GameObject row = Prefab("ItemRow");
+            Label(Sprite(row, "Card").gameObject, "Count");
+            panel.prefabItem = row;
+            panel.panelEnd = Child(prefab, "End");
+            panel.itemSelect = Child(prefab, "Select");
+            GameObject showGo = Child(prefab, "ShowCard");
+            PanelShowCard show = showGo.AddComponent<PanelShowCard>();
+            show.desc = Label(showGo, "Desc");
+            show.card = Sprite(showGo, "Card");
+            show.title = Label(showGo, "Title");
+            show.number = Label(showGo, "Number");
+            show.cardNode = Child(showGo, "CardNode");
+            show.inputNode = Child(showGo, "InputNode");
+            show.target = Child(show.inputNode, "Target").AddComponent<UIInput>();
+            show.btnUse = Child(showGo, "Use");
+            show.btnUse.AddComponent<UIButton>();
+            panel.showCard = show;
+        }
+
+        [Fact]
+        public void J3_ItemBag_RowsShowTheCards_TargetCardSentWithTheName_DockCardJoinsTheGamePacket()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            ItemPanel.Destroy();
+            ItemsBundle();
+            ItemPanel.addItem(50001, 2);
+            ItemPanel.addItem(60005, 1);
+            Assert.Equal(2, ItemPanel.getItemNumber(50001));
+
+            lobby.launchBar.switchItem(null);
+            ItemPanel panel = lobby.panelItems.GetComponent<ItemPanel>();
+            Frames(1);
+            List<string> rows = new List<string>();
+            foreach (Transform row in panel.itemGrid.transform)
+            {
+                UISprite card = row.GetChild(0).GetComponent<UISprite>();
+                rows.Add(card.spriteName + ":" + card.GetComponentInChildren<UILabel>().text);
+            }
+            Assert.Equal(new[] { "c:2", "z5:1" }, rows);
+
+            // a card that needs a target (c): Use asks for the name; no valid name, nothing sent; else [00 1B][index][name]
+            panel.showCard.show("Clone card\nUse it on a player", "c", true);
+            Assert.Equal("Clone card", panel.showCard.title.text);
+            Assert.True(panel.showCard.btnUse.GetComponent<UIButton>().isEnabled);
+            panel.onClickUse();
+            Assert.True(panel.showCard.inputNode.activeSelf);
+            panel.onInputTargetOK(string.Empty);
+            panel.onInputTargetOK("bob");
+            Assert.True(Sent(Body(new byte[] { 0, 0x1B, 0xC3, 0x51 }, "bob")));
+            Assert.Single(m_Server.ReceivedBodies(Main5000).FindAll(b => b.Length >= 2 && b[1] == 0x1B));
+            Assert.False(panel.showCard.gameObject.activeSelf);
+
+            // a game card (z5, game 03): used in the bag, it rides on the next packet of game 03 only
+            panel.showCard.show("Game card\nFor game 03", "z5", false);
+            panel.onClickUse();
+            Assert.True(panel.panelEnd.activeSelf);
+            Seconds(2.1f);
+            Assert.False(panel.panelEnd.activeSelf);
+            byte[] packet = new byte[] { 0x0B, 1 };
+            ItemPanel.UseDockCard(ref packet);
+            Assert.Equal(new byte[] { 0x0B, 1 }, packet);
+            m_Main.LoadSceneWithLoading("Game03");
+            Frames(1);
+            ItemPanel.UseDockCard(ref packet);
+            Assert.Equal(new byte[] { 0x0B, 1, 0xEA, 0x65 }, packet);
+            ItemPanel.UseDockCard(ref packet);
+            Assert.Equal(4, packet.Length);
         }
     }
 }
