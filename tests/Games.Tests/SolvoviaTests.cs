@@ -348,6 +348,10 @@ namespace Games.Tests
             panel.m_ScrollView = go.AddComponent<UIScrollView>();
             GameObject bar = Child(go, "Bar");
             panel.m_ScrollBar = bar.AddComponent<UIScrollBar>();
+            panel.m_ScrollBar.foregroundWidget = Spr(bar, "Foreground");
+            panel.m_ScrollBar.foregroundWidget.gameObject.AddComponent<BoxCollider>();
+            panel.m_ScrollBar.backgroundWidget = Spr(bar, "Background");
+            panel.m_ScrollBar.backgroundWidget.gameObject.AddComponent<BoxCollider>();
             return panel;
         }
 
@@ -355,6 +359,7 @@ namespace Games.Tests
         {
             GameObject go = Child(parent, name);
             BetInfo info = go.AddComponent<BetInfo>();
+            go.AddComponent<UIDragScrollView>();
             info.Labels = new UILabel[6];
             for (int i = 0; i < 6; i++)
             {
@@ -594,6 +599,136 @@ namespace Games.Tests
             Assert.Equal("1000", p.sumPanel.results[5].text);
             Assert.True(p.sumPanel.crowns[2].activeSelf);
             Assert.False(p.sumPanel.crowns[1].activeSelf);
+        }
+
+        private static byte[] Packet(params object[] parts)
+        {
+            List<byte> bytes = new List<byte>();
+            foreach (object part in parts)
+            {
+                if (part is string)
+                {
+                    bytes.AddRange(System.Text.Encoding.Unicode.GetBytes((string)part));
+                }
+                else
+                {
+                    bytes.Add(System.Convert.ToByte(part));
+                }
+            }
+            return bytes.ToArray();
+        }
+
+        [Fact]
+        public void J4_PeepStages_MayPoints_AceStopsAtItsLastStage()
+        {
+            // a 7 of code 25: three-sided, four stages; at stage 2 it may still be 6, 7 or 8
+            AnimPeepCardData.cardData seven = AnimPeepCardData.createCard(1, 25);
+            Assert.Equal(7, seven.point);
+            Assert.Equal(1, seven.flower);
+            Assert.Equal(AnimPeepCardData.enumSideType.eThree, seven.sideType);
+            Assert.Equal(4, seven.maxStage);
+            seven.setAndCheckStage(2);
+            seven.setMayPoint();
+            Assert.Equal(new List<int> { 6, 7, 8 }, seven.mayPoints);
+            Assert.False(seven.canRotate());
+            seven.setAndCheckStage(3);
+            Assert.True(seven.canRotate());
+
+            // an ace has two stages: the squeeze's third step leaves it at its last one
+            AnimPeepCardData.cardData ace = AnimPeepCardData.createCard(2, 2);
+            ace.setAndCheckStage(3);
+            Assert.True(ace.isMaxStage());
+            ace.setMayPoint();
+            Assert.Equal(new List<int> { 1 }, ace.mayPoints);
+        }
+
+        [Fact]
+        public void J6_Roads_Packet160_CountsBigRoadDerivedRoadsAndAskRoad()
+        {
+            Baccarat b = AtTable(100000);
+            RoadPanel road = b.panel.roadPanel;
+            Frames(delegate { return road.m_RoadRecord != null; }, 5);
+
+            // a byte a round: type*100 + pair*10 + point: B5, B7, P8, P6 with banker pair, B6, tie 4 with player pair
+            m_Server.Send(Service, new byte[] { 160, 5, 7, 108, 116, 6, 224 });
+            Assert.True(RunUntil(delegate { return road.m_txtCounts[0].text == "3"; }, 3000));
+            Assert.Equal(new[] { "3", "2", "1", "1", "1" }, System.Array.ConvertAll(road.m_txtCounts, l => l.text));
+
+            // big road: B B | P P | B (the tie marked on it)
+            BigRoadMark third = road.m_RoadRecord.getBigRoadPosRecord(2, 0);
+            Assert.Equal(eResultType.eBanker, third.ResultType);
+            Assert.Equal(1, third.TieTime);
+            Assert.Equal(ePairType.eBankerPair, road.m_RoadRecord.getBigRoadPosRecord(1, 1).PairType);
+            Assert.Null(road.m_RoadRecord.getBigRoadPosRecord(2, 1));
+            Assert.Equal("r1", road.m_uiBigRoad.m_BigRoadUnits[1 * 6 + 1].sprResult.spriteName);
+
+            // big-eye road: red, red; small road not started
+            Assert.Equal(eSmallRoadMark.eRed, road.m_RoadRecord.getBigEyeRoadRecord(0, 0));
+            Assert.Equal(eSmallRoadMark.eRed, road.m_RoadRecord.getBigEyeRoadRecord(0, 1));
+            Assert.Equal(eSmallRoadMark.eNone, road.m_RoadRecord.getSmallRoadRecord(0, 0));
+            Assert.Equal("s3", road.m_uiBigEyeRoad.m_BigEyeRoadUnits[1].sprResult.spriteName);
+            Assert.Equal(0f, road.m_uiSmallRoad.m_SmallRoadUnits[0].sprResult.alpha);
+
+            // ask road: a banker next keeps the big eye red, a player next turns it blue
+            Assert.Equal("s3", road.m_sprAskRoads[0].spriteName);
+            Assert.Equal("s1", road.m_sprAskRoads[1].spriteName);
+            Assert.Equal(string.Empty, road.m_sprAskRoads[2].spriteName);
+            Assert.Equal("s4", road.m_sprAskRoads[3].spriteName);
+            Assert.Equal("s2", road.m_sprAskRoads[4].spriteName);
+        }
+
+        [Fact]
+        public void J7_J8_OthersBets_Packet21_ChipsFlyWithName_BetList_PlayerOutRemovesRow()
+        {
+            Baccarat b = AtTable(100000);
+            GamePanel p = b.panel;
+            m_Server.Send(Service, new byte[] { 81, 20 });
+            m_Server.Send(Service, Packet(90, "Ann"));
+            m_Server.Send(Service, Packet(90, "Bob"));
+            Assert.True(RunUntil(delegate { return p.betPanel.grid.transform.childCount == 2; }, 3000));
+
+            // Ann bets 2 chips on banker and 1 on banker pair
+            m_Server.Send(Service, Packet(21, 2, 0, 0, 1, 0, "Ann"));
+            Assert.True(RunUntil(delegate { return p.otherPlayerChipMag.listPlayerBetData.Count == 1; }, 3000));
+            BetInfo ann = null;
+            foreach (BetInfo row in p.betPanel.grid.GetComponentsInChildren<BetInfo>())
+            {
+                if (row.infoName == "Ann")
+                {
+                    ann = row;
+                }
+            }
+            Assert.Equal("2", ann.Labels[1].text);
+            Assert.Equal(string.Empty, ann.Labels[2].text);
+            Assert.Equal("1", ann.Labels[4].text);
+
+            // ten frames later her chips fly with her name: a 1000 chip to the banker area
+            Assert.True(Frames(delegate { return p.otherPlayerChipMag.listPlayerBetData.Count == 0; }, 12));
+            List<string> chips = new List<string>();
+            foreach (OtherPlayerChipAnim anim in p.otherPlayerChipMag.GetComponentsInChildren<OtherPlayerChipAnim>())
+            {
+                if (anim.playerName.txtLabel.text == "Ann")
+                {
+                    foreach (UISprite chip in anim.chips.GetComponentsInChildren<UISprite>())
+                    {
+                        if (chip.alpha == 1f && chip.spriteName.StartsWith("chip_"))
+                        {
+                            chips.Add(chip.spriteName);
+                        }
+                    }
+                }
+            }
+            chips.Sort();
+            Assert.Equal(new List<string> { "chip_s1", "chip_s2" }, chips);
+
+            // landed and faded: the table's stack on banker shows her 1000
+            Assert.True(Frames(delegate { return p.betArea.betChipsOthers[0].label.text == "1000"; }, 300));
+
+            // Bob leaves: his row goes; an unknown name changes nothing
+            m_Server.Send(Service, Packet(91, "Bob"));
+            m_Server.Send(Service, Packet(91, "Nobody"));
+            Assert.True(RunUntil(delegate { return p.betPanel.grid.transform.childCount == 1; }, 3000));
+            Assert.Equal("Ann", p.betPanel.grid.transform.GetChild(0).GetComponent<BetInfo>().infoName);
         }
     }
 }

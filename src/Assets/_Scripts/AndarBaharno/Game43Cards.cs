@@ -34,7 +34,7 @@ namespace Solvovia
             {
                 this.stage=stage;
                 if (stage>= maxStage)
-                    stage= maxStage;
+                    this.stage= maxStage;
             }
 
             public void setRotate()

@@ -1,10 +1,9 @@
 namespace Solvovia {
-    // one round's winner, as the road byte's hundreds (RoadPanel says eDraw where RoadRecord says eTie)
+    // one round's winner, as the road byte's hundreds, in the bet areas' order (RoadPanel says eDraw where RoadRecord says eTie)
     public enum eResultType {
-        eNone = 0,
-        eBanker = 1,
-        ePlayer = 2,
-        eTie = 3,
+        eBanker = 0,
+        ePlayer = 1,
+        eTie = 2,
         eDraw = eTie,
     }
 

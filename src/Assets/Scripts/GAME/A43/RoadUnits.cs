@@ -75,7 +75,7 @@ namespace Solvovia {
     // what the road cells share
     public static class RoadUnitShow {
         public static void result(UISprite spr, eResultType resultType, string prefix) {
-            spr.alpha = resultType == eResultType.eNone ? 0.0f : 1.0f;
+            spr.alpha = 1.0f;
             spr.spriteName = prefix + (int)resultType;
         }
 
