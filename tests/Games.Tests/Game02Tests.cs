@@ -441,5 +441,73 @@ namespace Games.Tests
             Reply(new byte[] { 2, 52, 1 });
             Assert.True(RunUntil(delegate { return Object.FindObjectOfType<GooglePlayPage>() == null; }, 3000));
         }
+
+        // the lottery wheel's page: background, needle, title, café name, 20 lights and the item ring
+        private GameObject BankPagePrefab()
+        {
+            GameObject page = Prefab("BankPage");
+            BankPage bankPage = page.AddComponent<BankPage>();
+            GameObject bg = Child(page, "BG");
+            Child(bg, "blackBG").AddComponent<UITexture>();
+            Child(bg, "needle");
+            Child(Child(bg, "Title"), "Image").AddComponent<UISprite>();
+            Child(Child(page, "InternetCaffe"), "InternetCaffeName").AddComponent<UILabel>();
+            bankPage.Roultte = Child(page, "Roultte");
+            GameObject lights = Child(bankPage.Roultte, "RoulettePanel");
+            for (int i = 0; i < 20; i++)
+            {
+                Child(lights, i.ToString()).SetActive(false);
+            }
+            bankPage.ItemList = Child(page, "ItemList");
+            GameObject item = Prefab("BankItem");
+            item.AddComponent<UISprite>();
+            bankPage.BankItemPrefab = item;
+            return page;
+        }
+
+        [Fact]
+        public void J10_BankLottery_WaitsForTheExchange_SpinsToThePrize_OkLeaves()
+        {
+            LoggedIn();
+            Game02.Game02 bank = Bank();
+            bank.m_BankMgr.BankPagePrefab = BankPagePrefab();
+            GameObject sounds = new GameObject("SoundManager");
+            sounds.SetActive(false);
+            SoundManager soundManager = sounds.AddComponent<SoundManager>();
+            soundManager.AllSounds = new AudioClip[6];
+            for (int i = 0; i < 6; i++)
+            {
+                soundManager.AllSounds[i] = new AudioClip { length = 1f };
+            }
+            sounds.SetActive(true);
+            bank.gameObject.SetActive(true);
+
+            // [2,80,0] + UTF-16 "list no,prize,card,count,card,card,prize values": prize 3 is the third value
+            Reply(new byte[] { 2, 80, 0 }, U16("20100001,3,z5,300,z1,z2,50000,20000,10000,6000,5000"));
+            Assert.True(RunUntil(delegate { return bank.m_bRcvRouttle; }, 3000));
+            // not before the exchange is done
+            Assert.Null(bank.m_BankMgr.m_BankPage);
+            bank.StartRouttle();
+            BankPage page = bank.m_BankMgr.m_BankPage;
+            Assert.Equal("gooods", page.transform.Find("BG/Title/Image").GetComponent<UISprite>().spriteName);
+            for (int n = 0; n < 1200 && !UIMsgBox.IsShow(); n++)
+            {
+                Player.Frame(1f / 30f);
+            }
+            Assert.Equal(20, page.ItemList.transform.childCount);
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(247) + Utility.RentetiaUtility.GetSystemMsg(252) + "1000000", m_Box.m_Message.text);
+            int lit = 0;
+            foreach (Transform light in page.Roultte.transform.Find("RoulettePanel"))
+            {
+                lit += light.gameObject.activeSelf ? 1 : 0;
+            }
+            Assert.Equal(1, lit);
+
+            // OK: nothing more waits, the wheel's end is told and the page closes
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            Assert.True(Sent(new byte[] { 2, 80, 0, 0, 100 }));
+            Assert.True(Sent(new byte[] { 2, 81, 0, 0, 100 }));
+            Assert.True(bank.m_BankMgr.m_BankPage == null);
+        }
 }
 }

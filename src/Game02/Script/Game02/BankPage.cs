@@ -260,7 +260,7 @@ namespace Game02
 				}
 
 			} else {
-				UIMsgBox.Show (Utility.RentetiaUtility.GetSystemMsg (247) + Utility.RentetiaUtility.GetSystemMsg (252) + sp.spriteName.Substring (3), OnPrizeMsgOK);
+				UIMsgBox.Show (Utility.RentetiaUtility.GetSystemMsg (247) + Utility.RentetiaUtility.GetSystemMsg (252) + sp.spriteName.Substring ("rentetia".Length), OnPrizeMsgOK);
 			}
 		}
 
