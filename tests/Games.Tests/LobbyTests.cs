@@ -198,6 +198,39 @@ namespace Games.Tests
             target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
         }
 
+        // the follow panel: six units made from the unit prefab (labels, sprites, four particle systems)
+        protected static FollowPanel Follow(Lobby.Lobby lobby)
+        {
+            GameObject prefabs = Child(lobby.gameObject, "Prefabs");
+            prefabs.SetActive(false);
+            GameObject unitGo = Child(prefabs, "FollowUnit");
+            FollowUnit unit = unitGo.AddComponent<FollowUnit>();
+            unit.gender = Sprite(unitGo, "Gender");
+            unit.flashBackground = Sprite(unitGo, "Flash");
+            unit.fb = Child(unitGo, "FB").AddComponent<UITexture>();
+            unit.rank = Sprite(unitGo, "Rank");
+            unit.friend = Label(unitGo, "Friend");
+            unit.unitName = Label(unitGo, "Name");
+            unit.money = Label(unitGo, "Money");
+            unit.game = Label(unitGo, "Game");
+            unit.dialog = Label(unitGo, "Dialog");
+            unit.coinsGold = Child(unitGo, "CoinsGold").AddComponent<ParticleSystem>();
+            unit.coinsSilver = Child(unitGo, "CoinsSilver").AddComponent<ParticleSystem>();
+            unit.coinsSilverWin = Child(unitGo, "CoinsSilverWin").AddComponent<ParticleSystem>();
+            unit.coinsSilverLose = Child(unitGo, "CoinsSilverLose").AddComponent<ParticleSystem>();
+
+            GameObject go = Child(lobby.gameObject, "FollowPanel");
+            go.SetActive(false);
+            FollowPanel panel = go.AddComponent<FollowPanel>();
+            panel.wideget = go.AddComponent<UIWidget>();
+            panel.followPanel = Child(go, "Units");
+            panel.unit = unitGo;
+            lobby.followPanel = panel;
+            go.SetActive(true);
+            Frames(2);
+            return panel;
+        }
+
         protected static byte[] Body(byte[] head, string text)
         {
             return ServiceHardSocket.mergeArray(head, Encoding.Unicode.GetBytes(text));
@@ -516,39 +549,6 @@ namespace Games.Tests
             Assert.True(Sent(Body(new byte[] { 0, 0x33 }, "carol")));
             Assert.True(Sent(Body(new byte[] { 0, 0x3D }, "dan")));
             Assert.False(m_Server.ReceivedBodies(Main5000).Exists(b => b.Length > 2 && b[1] == 0x33 && Encoding.Unicode.GetString(b, 2, b.Length - 2) == "alice"));
-        }
-
-        // the follow panel: six units made from the unit prefab (labels, sprites, four particle systems)
-        private static FollowPanel Follow(Lobby.Lobby lobby)
-        {
-            GameObject prefabs = Child(lobby.gameObject, "Prefabs");
-            prefabs.SetActive(false);
-            GameObject unitGo = Child(prefabs, "FollowUnit");
-            FollowUnit unit = unitGo.AddComponent<FollowUnit>();
-            unit.gender = Sprite(unitGo, "Gender");
-            unit.flashBackground = Sprite(unitGo, "Flash");
-            unit.fb = Child(unitGo, "FB").AddComponent<UITexture>();
-            unit.rank = Sprite(unitGo, "Rank");
-            unit.friend = Label(unitGo, "Friend");
-            unit.unitName = Label(unitGo, "Name");
-            unit.money = Label(unitGo, "Money");
-            unit.game = Label(unitGo, "Game");
-            unit.dialog = Label(unitGo, "Dialog");
-            unit.coinsGold = Child(unitGo, "CoinsGold").AddComponent<ParticleSystem>();
-            unit.coinsSilver = Child(unitGo, "CoinsSilver").AddComponent<ParticleSystem>();
-            unit.coinsSilverWin = Child(unitGo, "CoinsSilverWin").AddComponent<ParticleSystem>();
-            unit.coinsSilverLose = Child(unitGo, "CoinsSilverLose").AddComponent<ParticleSystem>();
-
-            GameObject go = Child(lobby.gameObject, "FollowPanel");
-            go.SetActive(false);
-            FollowPanel panel = go.AddComponent<FollowPanel>();
-            panel.wideget = go.AddComponent<UIWidget>();
-            panel.followPanel = Child(go, "Units");
-            panel.unit = unitGo;
-            lobby.followPanel = panel;
-            go.SetActive(true);
-            Frames(2);
-            return panel;
         }
 
         [Fact]
@@ -1301,6 +1301,147 @@ namespace Games.Tests
             Assert.Equal(new byte[] { 0x0B, 1, 0xEA, 0x65 }, packet);
             ItemPanel.UseDockCard(ref packet);
             Assert.Equal(4, packet.Length);
+        }
+    }
+
+    // J4, J5: the lobby scene's game list (GameSelect): start-up, the buttons, launching a game, the code and mall pages
+    public class LobbyGameSelectTests : LobbyTests
+    {
+        private static GameSelect Games(Lobby.Lobby lobby)
+        {
+            GameObject go = new GameObject("GameSelect");
+            go.SetActive(false);
+            GameSelect select = go.AddComponent<GameSelect>();
+            foreach (string layer in new string[] { "Layer00", "Layer01", "Layer02", "Layer03", "Layer04" })
+            {
+                GameObject l = Child(go, layer);
+                SetField(select, layer, l);
+            }
+            select.gameTable = Child(go, "Table").AddComponent<UITable>();
+            GameObject view = Child(go, "ScrollView");
+            view.AddComponent<UIPanel>();
+            select.gameScrollView = view.AddComponent<UIScrollView>();
+            select.gameTable2 = Child(view, "Grid").AddComponent<UIGrid>();
+            GameObject unitGo = Prefab("GameUnit2");
+            GameUnit2 unit = unitGo.AddComponent<GameUnit2>();
+            unit.gameName = Label(unitGo, "Name");
+            unit.gameClose = Sprite(unitGo, "Close");
+            unit.gameCommingSoon = Sprite(unitGo, "Soon");
+            unit.gameLogo = Sprite(unitGo, "Logo");
+            unit.gameNew = Sprite(unitGo, "New");
+            unit.gameHot = Sprite(unitGo, "Hot");
+            unit.mainNew = Sprite(unitGo, "MainNew");
+            select.prefabGameUnit2 = unitGo;
+            UIAtlas logos = Child(go, "Logos").AddComponent<UIAtlas>();
+            foreach (string id in new string[] { "03", "06", "10", "14" })
+            {
+                logos.spriteList.Add(new UISpriteData { name = "Game" + id });
+            }
+            select.logoAtlases = new UIAtlas[] { logos };
+            select.btnActivityCode = Child(go, "ActivityCode");
+            select.btnGuide = Child(go, "Guide");
+            select.btnNews = Child(go, "News");
+            Sprite(select.btnNews, "Icon");
+            select.btnACode = Child(go, "ACode");
+            select.btnACode.AddComponent<UIButton>();
+            select.btnPuzzle = Child(go, "Puzzle");
+            select.btnReferralsShare = Child(go, "ReferralsShare");
+            select.btnMall = Child(go, "Mall");
+            return select;
+        }
+
+        private static GameUnit2 Unit(GameSelect select, string name)
+        {
+            Transform t = select.gameTable2.transform.Find(name);
+            return t == null ? null : t.GetComponent<GameUnit2>();
+        }
+
+        [Fact]
+        public void J4_GameSelect_ButtonsFromTheList_ClosedAndSoonRefused_ClickLoadsTheGame()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            GameSelectHandler.isRecvGameEnable = true;
+            GameSelectHandler.enabledGameNumber = new List<int> { 3, 6, 10, 14, 15, 17, 18, 27, 28, 29, 30, 31, 32, 43, 44 };
+            GameSelectHandler.forceDisableGame.Clear();
+            lobby.soonGameList = new List<int> { 44 };
+            GameSelect select = Games(lobby);
+            m_Main.currentGame = select.gameObject;
+            select.gameObject.SetActive(true);
+
+            // one button a fixed step, "NNGameMM", the list (25170) padded to an even count of at least 10
+            Assert.True(RunUntil(delegate { return select.gameTable2.transform.childCount >= 16; }, 3000));
+            Frames(3);
+            Assert.Equal(16, select.gameTable2.transform.childCount);
+            GameUnit2 game10 = Unit(select, "02Game10");
+            Assert.Equal("Game10", game10.gameLogo.spriteName);
+            Assert.True(game10.gameHot.gameObject.activeSelf);
+            Assert.False(game10.gameNew.gameObject.activeSelf);
+            Assert.True(Unit(select, "13Game43").gameNew.gameObject.activeSelf);
+            Assert.True(Unit(select, "15Game45").gameClose.gameObject.activeSelf);
+            Assert.True(Unit(select, "14Game44").gameCommingSoon.gameObject.activeSelf);
+
+            // a closed game (658) and a coming one (12003) stay in the lobby
+            Click(Unit(select, "15Game45").gameObject);
+            Seconds(0.2f);
+            Assert.True(UIMsgBox.IsShow());
+            PressOk();
+            Click(Unit(select, "14Game44").gameObject);
+            Seconds(0.2f);
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(12003), m_Box.m_Message.text);
+            PressOk();
+            Assert.True(m_Main.isInLobby());
+
+            // a game: the back stack is cleared and its scene is loaded
+            lobby.basicInfo.addBackEvent(Child(lobby.gameObject, "Page"), null);
+            Click(game10.gameObject);
+            Seconds(0.2f);
+            Assert.Equal("Game10", Application.loadedLevelName);
+            Assert.True(m_Main.isInGame(10));
+            Assert.False(lobby.basicInfo.btnBack.activeSelf);
+        }
+
+        [Fact]
+        public void J5_LobbyStartUp_ReadyLobbyHandsTheButtonsOver_CodeAndMallPages()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            GameSelectHandler.isRecvGameEnable = true;
+            GameSelectHandler.enabledGameNumber = new List<int> { 3, 6, 10 };
+            PlayerPrefs.SetString("10ActivityCode", "RED%2D42");
+            GameSelect select = Games(lobby);
+            select.gameObject.SetActive(true);
+            Assert.True(RunUntil(delegate { return select.gameTable2.transform.childCount >= 16; }, 3000));
+            Seconds(0.3f);
+            // the lobby is not ready yet (basic info, banner, background, follow panel): loading stays
+            Assert.True(m_Main.isLoadingShowing());
+            Assert.Null(lobby.launchBar.btnNews);
+
+            lobby.isRecvBasicInfo = true;
+            lobby.isBannerDowinload = true;
+            lobby.backgroundPanel = Child(lobby.gameObject, "Background");
+            Follow(lobby);
+            GameObject rule = Child(lobby.gameObject, "RulePanel");
+            rule.SetActive(false);
+            lobby.rulePanel = rule.AddComponent<RulePanel>();
+            Seconds(0.3f);
+            Assert.False(m_Main.isLoadingShowing());
+            Assert.Same(select.btnNews, lobby.launchBar.btnNews);
+            Assert.Same(select.btnPuzzle, lobby.launchBar.btnPuzzle);
+            Assert.True(select.btnActivityCode.activeSelf);
+            Assert.False(select.btnACode.GetComponent<UIButton>().isEnabled);
+
+            // the red envelope code page shows the code the player came with; its close button removes it
+            GameObject page = Bundle("PanelRedEnvelopeCode");
+            Child(page, "Code").AddComponent<UIInput>();
+            Child(page, "btnClose");
+            select.btnActivityCodeClick();
+            Assert.NotNull(lobby.panelRedEnvelopeCode);
+            Assert.Equal(lobby.functionPanel.transform, lobby.panelRedEnvelopeCode.transform.parent);
+            Assert.Equal("RED-42", lobby.panelRedEnvelopeCode.GetComponentInChildren<UIInput>().value);
+            Click(lobby.panelRedEnvelopeCode.transform.Find("btnClose").gameObject);
+            Assert.Null(lobby.panelRedEnvelopeCode);
+
+            select.btnMallClick();
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(25301), Application.openedURLs[Application.openedURLs.Count - 1]);
         }
     }
 }
