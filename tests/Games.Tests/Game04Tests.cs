@@ -1,0 +1,201 @@
+using System.Collections.Generic;
+using Game04;
+using UnityEngine;
+using Xunit;
+using static Games.Tests.Scene;
+using static Games.Tests.G7Scene;
+using static Games.Tests.SlotsAScene;
+
+namespace Games.Tests
+{
+    // G4 Game04, the 24-light ring (jobs J7, J8, J25): Game04Main with its 8 bet spots, bet-all button, lamp and
+    // light managers as the scene holds them; bytes go to the server stand-in on service 5004.
+    public class Game04Tests : ServerTests
+    {
+        private static GameObject Animation<T>(GameObject parent, string name) where T : MonoBehaviour
+        {
+            GameObject go = Child(parent, name);
+            go.AddComponent<UI2DSprite>();
+            C2DSpriteIndexAnimation animation = go.AddComponent<C2DSpriteIndexAnimation>();
+            Set(go.AddComponent<T>(), "_animation", animation);
+            return go;
+        }
+
+        // the game's root as the scene holds it
+        internal static Game04Main Game()
+        {
+            GameObject root = new GameObject("Game04");
+            root.SetActive(false);
+            Game04Main main = root.AddComponent<Game04Main>();
+            root.AddComponent<CSoundPlayer>();
+            CRes res = root.AddComponent<CRes>();
+            res.spriteChanceSprites = new Sprite[20];
+            res.spriteFateSprites = new Sprite[30];
+            main.m_arySound = Sounds(14);
+            main.m_GameControler = Control(root);
+            main.m_HistoricalInfo = History(root);
+            main.m_aryJPNum = new CTxtScore[4];
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject jp = Child(root, "JP" + i);
+                jp.AddComponent<UILabel>();
+                main.m_aryJPNum[i] = jp.AddComponent<CTxtScore>();
+            }
+            main.m_aryNumBet = new UILabel[8];
+            main.m_aryBtnBet = new CBtnBetManage[8];
+            for (int i = 0; i < 8; i++)
+            {
+                GameObject spot = Child(root, "BtnBet" + i);
+                spot.AddComponent<UISprite>();
+                spot.AddComponent<UIButton>();
+                main.m_aryBtnBet[i] = spot.AddComponent<CBtnBetManage>();
+                main.m_aryNumBet[i] = Child(spot, "Number").AddComponent<UILabel>();
+                main.m_aryNumBet[i].text = "0";
+                main.m_aryBtnBet[i].m_txtBetNumber = main.m_aryNumBet[i];
+            }
+            main.m_btnStart = Button(root, "BtnStart");
+            main.m_btnBetSwitch = Button(root, "BtnBetSwitch");
+            main.m_objBtnBetAll = Child(root, "BtnBetAll");
+            main.m_objBtnSwitchBG = Child(root, "SwitchBG");
+            main.m_FateAniObj = Animation<CFateAnimation>(root, "Fate");
+            main.m_ChanceAniObj = Animation<CChanceAnimation>(root, "Chance");
+
+            GameObject lamps = Child(root, "Lamps");
+            main.m_barBetMg = lamps.AddComponent<CBarBetManage>();
+            main.m_barBetMg.m_bigBetLight = new UISprite[3];
+            main.m_barBetMg.m_smallBetLight = new UISprite[3];
+            for (int i = 0; i < 3; i++)
+            {
+                main.m_barBetMg.m_bigBetLight[i] = Child(lamps, "big" + i).AddComponent<UISprite>();
+                main.m_barBetMg.m_smallBetLight[i] = Child(lamps, "small" + i).AddComponent<UISprite>();
+            }
+            GameObject ring = Child(root, "Ring");
+            main.m_barStageMg = ring.AddComponent<CBarStageManage>();
+            main.m_barStageMg.m_main = main;
+            main.m_barStageMg.m_aryBarLight = new CBarUnit[24];
+            for (int i = 0; i < 24; i++)
+            {
+                GameObject light = Child(ring, "light" + i);
+                light.AddComponent<UISprite>();
+                main.m_barStageMg.m_aryBarLight[i] = light.AddComponent<CBarUnit>();
+            }
+            root.SetActive(true);
+            Player.Frame(1f / 30f);
+            return main;
+        }
+
+        private Game04Main JoinedGame(int money, int level)
+        {
+            StartXMain();
+            G7Scene.MessageBox();
+            G7Scene.Lobby(money);
+            XMain.instance.lobby.basicInfo.PlayerLevel = Child(XMain.instance.lobby.gameObject, "PlayerLevel").AddComponent<UILabel>();
+            XMain.instance.lobby.basicInfo.PlayerLevel.text = level.ToString();
+            GameNetworkMgr.InitData(4);
+            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5004); }, 3000));
+            Game04Main main = Game();
+            // enter: machine 9, JPs 50000, 3000, 2000, 1000
+            List<byte> enter = new List<byte> { 0x0B };
+            enter.AddRange(Int(9, 2));
+            enter.AddRange(Int(50000, 4));
+            enter.AddRange(Int(3000, 3));
+            enter.AddRange(Int(2000, 3));
+            enter.AddRange(Int(1000, 3));
+            main.gameInitialData(enter.ToArray());
+            return main;
+        }
+
+        private static void Click(GameObject go)
+        {
+            UICamera.Notify(go, "OnClick", null);
+        }
+
+        [Fact]
+        public void J7_BetSpots_ClickAddsOne_MoneyAndLevelCapsRefuse_HoldRepeats_BetAllAddsToEach()
+        {
+            Game04Main main = JoinedGame(15, 3);
+            GameObject spot3 = main.m_aryBtnBet[3].gameObject;
+
+            // 15 in the purse: the first click bets 10, the second is refused (message 32)
+            Click(spot3);
+            Assert.Equal("1", main.m_aryNumBet[3].text);
+            Assert.Equal(10, main.m_GameControler.totalBetValue);
+            Assert.True(main.m_btnStart.isEnabled);
+            Click(spot3);
+            Player.Frame(1f / 30f);
+            Assert.True(UIMsgBox.IsShow());
+            Assert.Equal("1", main.m_aryNumBet[3].text);
+
+            global::Lobby.BasicInfo.Money = 10000;
+            Click(spot3);
+            Assert.Equal("2", main.m_aryNumBet[3].text);
+            Assert.Equal(20, main.m_GameControler.totalBetValue);
+
+            // holding: +1 every 3 ticks after 15, up to level 3 x 5 = 15 (message 82)
+            UICamera.Notify(spot3, "OnPress", true);
+            Frames(25);
+            Assert.Equal("5", main.m_aryNumBet[3].text);
+            Frames(60);
+            Assert.Equal("15", main.m_aryNumBet[3].text);
+            Assert.False(main.m_aryBtnBet[3].m_bPress);
+            Assert.Equal(150, main.m_GameControler.totalBetValue);
+
+            // bet all: +1 on each spot, spot 3 stays at the cap
+            Click(main.m_objBtnBetAll);
+            Assert.Equal("1", main.m_aryNumBet[0].text);
+            Assert.Equal("15", main.m_aryNumBet[3].text);
+            Assert.Equal(220, main.m_GameControler.totalBetValue);
+
+            main.onBtnBetClearClick();
+            Assert.Equal("0", main.m_aryNumBet[3].text);
+            Assert.False(main.m_btnStart.isEnabled);
+        }
+
+        [Fact]
+        public void J8_Round_NoBetNoStart_BetSent_ResultLightsTheTargetAndPaysIt()
+        {
+            Game04Main main = JoinedGame(1000, 3);
+            Assert.Equal(9, main.m_GameControler.machineNo);
+            Assert.Equal("50000", main.m_aryJPNum[0].m_label.text);
+
+            // no bet: nothing starts
+            main.onBtnStartClick();
+            Click(main.m_aryBtnBet[1].gameObject);
+            main.onBtnStartClick();
+            Assert.True(m_Server.Expect(5004, new byte[] { 20, 0, 1, 0, 0, 0, 0, 0, 0 }, 3000));
+            Assert.Single(m_Server.ReceivedBodies(5004).FindAll(delegate (byte[] b) { return b[0] == 20; }));
+            Assert.Equal(990, global::Lobby.BasicInfo.Money);
+
+            // result: no JP, end money 1390, JPs, win 400, big lamp 40, small 20, kind 0, light 5 (the big red 7)
+            List<byte> result = new List<byte> { 20 };
+            result.AddRange(Int(0, 4));
+            result.AddRange(Int(1390, 4));
+            result.AddRange(Int(50100, 4));
+            result.AddRange(Int(3000, 3));
+            result.AddRange(Int(2000, 3));
+            result.AddRange(Int(1000, 3));
+            result.AddRange(Int(400, 3));
+            result.AddRange(new byte[] { 40, 20, 0, 5 });
+            byte[] data = result.ToArray();
+            main.NetworkHandle(ref data);
+            Frames(1);
+            Assert.True(main.m_barStageMg.isRun());
+            int frames = 0;
+            while (main.m_barStageMg.isRun() && frames++ < 600)
+            {
+                Frames(1);
+            }
+            Assert.False(main.m_barStageMg.isRun());
+            // light 4 is lit; 10 x 1 x 40 was added to the score; the big lamp 40 is lit
+            Assert.Equal("light_1", main.m_barStageMg.m_aryBarLight[4].GetComponent<UISprite>().spriteName);
+            Assert.Equal(1f, main.m_barBetMg.m_bigBetLight[0].alpha);
+            Assert.Equal(400, main.m_GameControler.scoreEndValue);
+
+            // the score runs into the purse; then the history, the server's money and a new game
+            Assert.True(RunUntil(delegate { return main.m_btnStart.isEnabled; }, 5000));
+            Assert.Equal(1390, global::Lobby.BasicInfo.Money);
+            Assert.Equal("400", HistoryText(main.m_HistoricalInfo, "Score/txtScore0"));
+            Assert.Equal("10", HistoryText(main.m_HistoricalInfo, "TotalBet/txtTotalBet0"));
+        }
+    }
+}
