@@ -31,7 +31,7 @@ namespace Games.Tests
             return go;
         }
 
-        // a character row of the moLo / instant-play lists: sex, name, level, login button, online mark
+        // a character row of the moLo / instant-play lists (a prefab, outside the panels): sex, name, level, login button, online mark
         private static GameObject CharRow()
         {
             GameObject row = new GameObject("CharRow");
@@ -41,7 +41,6 @@ namespace Games.Tests
             Child(row, "04btnLogin");
             Child(row, "05Online");
             row.AddComponent<UIDragScrollView>();
-            row.SetActive(false);
             return row;
         }
 
@@ -247,6 +246,160 @@ namespace Games.Tests
             Assert.StartsWith("4\t520\t", Text(FindBody(0, 0xF9, 3), 3));
         }
     
+
+        // the message box's text once it shows; then its OK is clicked
+        private static string TakeMessage(LoginScene scene)
+        {
+            Assert.True(RunUntil(delegate { return UIMsgBox.IsShow(); }, 3000), "no message box");
+            string text = scene.box.m_Message.text;
+            GameObject ok = scene.box.m_OnlyOkBtn.gameObject.activeSelf ? scene.box.m_OnlyOkBtn.gameObject : scene.box.m_OkBtn.gameObject;
+            UICamera.Notify(ok, "OnClick", null);
+            return text;
+        }
+
+        private static string Sys(int id)
+        {
+            return Utility.RentetiaUtility.GetSystemMsg(id);
+        }
+
+        // a main-service body from the server: [0, code] + bytes + UTF-16 text
+        private void Answer(int code, byte[] bytes, string text)
+        {
+            byte[] body = ServiceHardSocket.mergeArray(new byte[] { 0, (byte)code }, bytes);
+            m_Server.Send(MAIN, ServiceHardSocket.mergeArray(body, Encoding.Unicode.GetBytes(text ?? string.Empty)));
+        }
+
+        private static Transform Row(moLoSelectChar panel, string name)
+        {
+            Transform grid = panel.grid.transform;
+            for (int i = 0; i < grid.childCount; i++)
+            {
+                if (grid.GetChild(i).Find("02Name").GetComponent<UILabel>().text == name)
+                {
+                    return grid.GetChild(i);
+                }
+            }
+            return null;
+        }
+
+        // the moLo app's key comes back: the moLo login [0,FA,3] goes out
+        private void MoloLogin(LoginScene scene)
+        {
+            scene.login.onMoloGuidOtp("G123,OTP9");
+            Assert.Equal(MainService.LoginType.LoginByMoLo, MainService.loginType);
+            Assert.True(WaitBody(0, 0xFA, 3));
+        }
+
+        [Fact]
+        public void J7_MoloLogin_NoAppOpensTheStore_KeyLogsIn_ServerAnswer3LogsInTheCharacter()
+        {
+            LoginScene scene = StartLogin();
+
+            // no moLo app on this phone: the store page, and the program ends
+            Application.openedURLs.Clear();
+            scene.login.onClickMoloLogin();
+            Assert.Equal(new[] { Sys(25499) }, Application.openedURLs);
+
+            // the app's key: [0,FA,3] + "guid\t520\tandroid-<8 digits>\totp"
+            MoloLogin(scene);
+            Assert.Matches("^G123\t520\tandroid-[0-9]{8}\tOTP9$", Text(FindBody(0, 0xFA, 3), 3));
+            Assert.Equal("loginByMolo", XMain.sLoginMethod);
+
+            // 250/3: the character's login [0,FE] + "520,android-,<name at 8>"
+            Answer(250, new byte[] { 3, 0, 0, 0, 0, 0 }, "Ann");
+            Assert.True(WaitBody(0, 0xFE));
+            Assert.Equal("520,android-,Ann", Text(FindBody(0, 0xFE), 2));
+
+            // 250/0: the moLo login failed
+            Answer(250, new byte[] { 0 }, null);
+            Assert.Contains("moLo" + Sys(12061), new[] { TakeMessage(scene), TakeMessage(scene) });
+        }
+
+        [Fact]
+        public void J8_MoloCharacters_IdThenListThenLogin_BadIdRefused()
+        {
+            LoginScene scene = StartLogin();
+            MoloLogin(scene);
+
+            // 250/1: no login level yet: the default ID goes out [0,FB] + "A123456789"
+            Answer(250, new byte[] { 1 }, null);
+            Assert.True(WaitBody(0, 0xFB));
+            Assert.Equal("A123456789", Text(FindBody(0, 0xFB), 2));
+
+            // 251/0: no character for that ID: message 12068 and the ID panel
+            Answer(251, new byte[] { 0 }, null);
+            Assert.Equal(Sys(12068), TakeMessage(scene));
+            Assert.True(scene.login.moloIDPanel.gameObject.activeSelf);
+
+            // an ID with a space is refused; a good one goes out
+            scene.login.moloIDPanel.inputID.value = "Ann 01";
+            scene.login.moloIDPanel.onClickOK();
+            Assert.Equal(Sys(12068), TakeMessage(scene));
+            scene.login.moloIDPanel.inputID.value = "Ann01";
+            scene.login.moloIDPanel.onClickOK();
+            Assert.True(RunUntil(delegate { return m_Server.ReceivedBodies(MAIN).FindAll(b => b[0] == 0 && b[1] == 0xFB).Count == 2; }, 3000));
+            Assert.Equal("Ann01", Text(m_Server.ReceivedBodies(MAIN).FindLast(b => b[0] == 0 && b[1] == 0xFB), 2));
+
+            // 251/1: the character list; 252 adds Ann (girl, Lv.7, offline); 253 adds Bob (online) with message 12199
+            Answer(251, new byte[] { 1 }, null);
+            Assert.True(RunUntil(delegate { return scene.login.selectCharPanel.gameObject.activeSelf; }, 3000));
+            Answer(252, new byte[] { 1, 1, 0, 0, 0, 7 }, "Ann");
+            Answer(253, new byte[] { 1, 0, 1, 0, 0, 3 }, "Bob");
+            Assert.Equal(Sys(12199), TakeMessage(scene));
+            Transform ann = Row(scene.login.selectCharPanel, "Ann");
+            Transform bob = Row(scene.login.selectCharPanel, "Bob");
+            Assert.Equal("molo_girl", ann.Find("01Sex").GetComponent<UISprite>().spriteName);
+            Assert.Equal("Lv.7", ann.Find("03Level").GetComponent<UILabel>().text);
+            Assert.True(ann.Find("04btnLogin").gameObject.activeSelf);
+            Assert.Equal("molo_boy", bob.Find("01Sex").GetComponent<UISprite>().spriteName);
+            Assert.False(bob.Find("04btnLogin").gameObject.activeSelf);
+            Assert.True(bob.Find("05Online").gameObject.activeSelf);
+
+            // Ann's login button: [0,FE] + "520,android-,Ann"
+            UICamera.Notify(ann.Find("04btnLogin").gameObject, "OnClick", null);
+            Assert.True(WaitBody(0, 0xFE));
+            Assert.Equal("520,android-,Ann", Text(FindBody(0, 0xFE), 2));
+            Assert.False(XMain.instance.isMale);
+        }
+
+        [Fact]
+        public void J9_MoloTreasurePassword_SmsSentThenSet_MismatchRefused()
+        {
+            LoginScene scene = StartLogin();
+            MoloLogin(scene);
+            GameObject set = Child(scene.login.passwordPanel, "ContainerSet");
+            Child(scene.login.passwordPanel, "ContainerModify");
+            moLoPassword password = scene.login.passwordPanel.AddComponent<moLoPassword>();
+            password.setNew = Child(set, "New").AddComponent<UIInput>();
+            password.setAgain = Child(set, "Again").AddComponent<UIInput>();
+            password.setSMS = Child(set, "Sms").AddComponent<UIInput>();
+
+            // set a password: [0,231] asks for the SMS code; 231/1: message 21048 and the set page
+            scene.login.ShowMoloSetPasswordPanel();
+            Assert.True(WaitBody(0, 231));
+            Answer(231, new byte[] { 1 }, null);
+            Assert.Equal(Sys(21048), TakeMessage(scene));
+            Assert.True(scene.login.passwordPanel.activeSelf);
+            Assert.True(set.activeSelf);
+            Assert.False(scene.login.passwordPanel.transform.Find("ContainerModify").gameObject.activeSelf);
+
+            // the two passwords differ: message 21007, nothing sent
+            password.setNew.value = "pw1";
+            password.setAgain.value = "pw2";
+            password.setSMS.value = "5678";
+            password.onClickSet();
+            Assert.Equal(Sys(21007), TakeMessage(scene));
+            Assert.Null(FindBody(0, 232));
+
+            // the same twice: [0,232] + "sms\t\tnew"; 232/1: message 21040 and the character list
+            password.setAgain.value = "pw1";
+            password.onClickSet();
+            Assert.True(WaitBody(0, 232));
+            Assert.Equal("5678\t\tpw1", Text(FindBody(0, 232), 2));
+            Answer(232, new byte[] { 1 }, null);
+            Assert.Equal(Sys(21040), TakeMessage(scene));
+            Assert.True(scene.login.selectCharPanel.gameObject.activeSelf);
+        }
 
         [Fact]
         public void J13_SmsVerifyCode_ReadWhenTheMessageArrives_OtherMessagesIgnored()
