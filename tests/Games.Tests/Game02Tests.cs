@@ -321,5 +321,125 @@ namespace Games.Tests
             Assert.Equal(9000, Lobby.BasicInfo.Money);
             Assert.True(Shows(102018));
         }
+
+        [Fact]
+        public void J4_TopUpChannels_MolOpensItsStore_ClosedChannelAndRepeatRefused()
+        {
+            XMain main = LoggedIn();
+            main.lobby.basicInfo.PlayerName.text = "alice";
+            Game02.Game02 bank = Bank();
+            GameObject page = Prefab("SelectStroePointsTypePage");
+            page.AddComponent<TitlePage>();
+            foreach (string name in new[] { "CodaPay", "GV", "UniPin", "MOL" })
+            {
+                Scene.Button(page, name);
+            }
+            Child(page, "GooglePlayy");
+            Child(page, "Explain");
+            bank.m_StorePointMgr.m_SelectStoreTypePrefab = page;
+            bank.gameObject.SetActive(true);
+            Player.Frame(0.03f);
+            main.threeHoursOpen = new[] { false, true, false, false };
+
+            bank.m_StorePointMgr.OnOpenSelectStroeTypeClick();
+            JSSelectStroePointsTypePage types = Object.FindObjectOfType<JSSelectStroePointsTypePage>();
+            Assert.True(types.MOL.isEnabled);
+            Assert.False(types.GV.isEnabled);
+            Application.openedURLs.Clear();
+            // GV is closed: its click does nothing
+            UICamera.Notify(types.GV.gameObject, "OnClick", null);
+            Assert.Empty(Application.openedURLs);
+
+            UICamera.Notify(types.MOL.gameObject, "OnClick", null);
+            Assert.Single(Application.openedURLs);
+            Assert.Matches("^http://store.example/mol/1/alice/[0-9]+$", Application.openedURLs[0]);
+            // the bank is left: [0,100,2]
+            Assert.True(Sent(new byte[] { 0, 100, 2 }));
+
+            // again within a minute: a message to wait
+            UICamera.Notify(types.MOL.gameObject, "OnClick", null);
+            Assert.Single(Application.openedURLs);
+            Assert.True(Shows(102031));
+        }
+
+        [Fact]
+        public void J5_StoreResult_PointsUpdated_YesExchangesThePoints()
+        {
+            LoggedIn();
+            Game02.Game02 bank = Bank();
+            GameObject yn = Prefab("ExchangePointYNBox");
+            yn.AddComponent<ExchangePointYNBox>();
+            Child(yn, "Content").AddComponent<UILabel>();
+            Scene.Button(yn, "YesBtn");
+            Scene.Button(yn, "NoBtn");
+            Child(yn, "Mask").AddComponent<UISprite>();
+            bank.m_StorePointMgr.m_ExchangePointYNBoxPrefab = yn;
+            bank.gameObject.SetActive(true);
+
+            // a result 2 changes nothing
+            Reply(new byte[] { 2, 41, 2, 0, 0, 0, 0, 0, 0 });
+            // [2,41,1, exchange point 3 bytes, bank point 3 bytes]
+            Reply(new byte[] { 2, 41, 1, 0, 0, 100, 0, 1, 44 });
+            Assert.True(RunUntil(delegate { return bank.m_ExchangePointMgr.GetPlayerPoint() == 300; }, 3000));
+            Assert.True(Shows(102111));
+
+            // OK: the Y/N box asks to exchange the 100 points; Yes confirms, OK sends [2,40,100]
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            ExchangePointYNBox box = Object.FindObjectOfType<ExchangePointYNBox>();
+            Assert.Equal("Exchange 100 points into money?", box.transform.Find("Content").GetComponent<UILabel>().text);
+            UICamera.Notify(box.transform.Find("YesBtn").gameObject, "OnClick", null);
+            Assert.True(bank.isExchangePointSuccess);
+            Assert.True(RunUntil(delegate { return UIMsgBox.IsShow() && m_Box.m_Message.text == "100 points will be exchanged for 100."; }, 3000));
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            Assert.True(Sent(new byte[] { 2, 40, 0, 0, 100 }));
+        }
+
+        [Fact]
+        public void J6_GooglePlay_RequestOpensThePage_UnpaidFails_PaidPurchaseAsksForPoints()
+        {
+            XMain main = LoggedIn();
+            main.lobby.basicInfo.PlayerName.text = "alice";
+            Game02.Game02 bank = Bank();
+            GameObject page = Prefab("GooglePlayPage");
+            GooglePlayPage google = page.AddComponent<GooglePlayPage>();
+            page.AddComponent<TitlePage>();
+            google.m_grid = Child(page, "Grid").AddComponent<UIGrid>();
+            GameObject item = Prefab("GoogleIAPItem");
+            Scene.Button(item, "Buy");
+            Child(item, "ItemDescript").AddComponent<UILabel>();
+            google.m_GoogleIAPItemPrefab = item;
+            bank.m_AppIAPMgr.m_GoogleIAPPrefab = page;
+            bank.gameObject.SetActive(true);
+            Player.Frame(0.03f);
+            typeof(Game02.Game02).GetField("m_GoogleAccount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(bank, "alice@example.com");
+            OnePF.OpenIAB.ListProductForTest(new OnePF.SkuDetails { Sku = "pt_100", Title = "100 points", Price = "$1", Description = "100 points" });
+
+            // asked first; OK sends [2,54] + the account (UTF-8)
+            bank.m_AppIAPMgr.onIAPBtnClick();
+            Assert.True(Shows(900008));
+            UICamera.Notify(m_Box.m_OkBtn.gameObject, "OnClick", null);
+            Assert.True(Sent(ServiceHardSocket.mergeArray(new byte[] { 2, 54 }, Encoding.UTF8.GetBytes("alice@example.com"))));
+
+            // [2,54,1]: the page opens, binds the store and lists the product that the store has
+            Reply(new byte[] { 2, 54, 1 });
+            Assert.True(RunUntil(delegate { return google.m_grid != null && Object.FindObjectOfType<GooglePlayPage>() != null && Object.FindObjectOfType<GooglePlayPage>().m_grid.transform.childCount == 1; }, 3000));
+            GooglePlayPage shown = Object.FindObjectOfType<GooglePlayPage>();
+            GameObject buy = shown.m_grid.GetComponentInChildren<UIButton>().gameObject;
+            Assert.Equal("pt_100", buy.name);
+
+            // not paid: the purchase fails
+            UICamera.Notify(buy, "OnClick", null);
+            Assert.True(Shows(900001));
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+
+            // paid by this test: [2,52, u16 len, JSON, u16 len, signature]
+            OnePF.OpenIAB.PayNextPurchaseForTest(new OnePF.Purchase { OrderId = "o1", OriginalJson = "{}", Signature = "AQI=" });
+            UICamera.Notify(buy, "OnClick", null);
+            Assert.True(Sent(new byte[] { 2, 52, 0, 2, (byte)'{', (byte)'}', 0, 2, 1, 2 }));
+
+            // [2,52,1]: consumed, the page closes
+            Reply(new byte[] { 2, 52, 1 });
+            Assert.True(RunUntil(delegate { return Object.FindObjectOfType<GooglePlayPage>() == null; }, 3000));
+        }
 }
 }
