@@ -1444,4 +1444,179 @@ namespace Games.Tests
             Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(25301), Application.openedURLs[Application.openedURLs.Count - 1]);
         }
     }
+
+    // J7, J12: the player card and the scam report
+    public class LobbyPlayerCardTests : LobbyTests
+    {
+        private static UIButton CardButton(GameObject parent, string name)
+        {
+            UIButton button = Child(parent, name).AddComponent<UIButton>();
+            button.gameObject.AddComponent<UISprite>();
+            return button;
+        }
+
+        // the player card as its bundle holds it: profile, activity bars, achievements and the 14 buttons
+        private static PlayerInfoMgr Card(Lobby.Lobby lobby)
+        {
+            GameObject go = Child(lobby.functionPanel, "PanelPlayerInfo");
+            go.SetActive(false);
+            PlayerInfoMgr card = go.AddComponent<PlayerInfoMgr>();
+            GameObject baseGo = Child(go, "BaseInfo");
+            UIPlayerBaseInfo info = baseGo.AddComponent<UIPlayerBaseInfo>();
+            info.m_FbInfoBtn = CardButton(baseGo, "FbInfo");
+            info.m_Lv = Label(baseGo, "Lv");
+            info.m_Pos = Label(baseGo, "Pos");
+            info.m_Money = Label(baseGo, "Money");
+            info.m_TypeLb = Label(baseGo, "Type");
+            info.m_Platform = Label(baseGo, "Platform");
+            info.m_PlayerName = Label(baseGo, "Name");
+            info.m_ChannelName = Label(baseGo, "Channel");
+            info.m_Rank = Sprite(baseGo, "Rank");
+            info.m_Gender = Sprite(baseGo, "Gender");
+            Child(info.m_Gender.gameObject, "Mark");
+            info.m_FacebookPhoto = Child(baseGo, "Photo").AddComponent<UITexture>();
+            info.m_FriendTip = Sprite(baseGo, "FriendTip");
+            card.m_PlayerBaseInfo = info;
+            GameObject ratioGo = Child(go, "ActRatio");
+            card.m_ActRatio = ratioGo.AddComponent<UIActiveRatio>();
+            GameObject bar = new GameObject("RatioItem");
+            UIActiveRatioItem item = bar.AddComponent<UIActiveRatioItem>();
+            item.m_Ratio = Sprite(bar, "Ratio");
+            item.m_GameName = Label(bar, "Game");
+            card.m_ActRatio.m_List = SliderList(ratioGo, "List", bar);
+            card.m_ActRatio.m_List.m_ItemPerPage = 20;
+            card.m_Achievement = Child(go, "Achievement").AddComponent<Utility.PanelAchievement>();
+            card.m_CardItemPage = Child(go, "CardItems");
+            foreach (string name in new string[] { "m_WatchBtn", "m_WhisperBtn", "m_AddBlackBtn", "m_AddFriendBtn", "m_ReportScamBtn", "m_UseCardBtn", "m_JiChiBtn",
+                "m_LuckyBtn", "m_SquelchBtn", "m_FortuneCatBtn", "m_FirecrackerBtn", "m_DelBlackBtn", "m_DelFriendBtn", "m_StopWatchBtn" })
+            {
+                SetField(card, name, CardButton(go, name));
+            }
+            card.m_CDImg = Child(go, "CD").AddComponent<UITexture>();
+            card.m_CDImg.gameObject.AddComponent<BoxCollider>();
+            lobby.m_UIPlayerInfo = card;
+            return card;
+        }
+
+        [Fact]
+        public void J7_PlayerCard_Profile_ActivityBars_AddFriend_CardNeedsTheItem()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            Friends(lobby);
+            Follow(lobby);
+            ItemPanel.Destroy();
+            PlayerInfoMgr card = Card(lobby);
+            card.gameObject.SetActive(true);
+            Frames(1);
+
+            PlayerBaseInfo bob = new PlayerBaseInfo { PlayerName = "bob", Lv = 120, Money = 5000, Platform = 4, Gender = 1, ChannelName = "Main" };
+            List<int> activity = new List<int>(new int[46]);
+            activity[10] = 10000;
+            activity[3] = 30000;
+            List<int> achievements = new List<int>();
+            card.Open(ref bob, ref activity, ref achievements);
+            Frames(1);
+            UIPlayerBaseInfo info = card.m_PlayerBaseInfo;
+            Assert.True(card.gameObject.activeSelf);
+            Assert.Equal("120", info.m_Lv.text);
+            Assert.Equal("rank_2", info.m_Rank.spriteName);
+            Assert.Equal("girl", info.m_Gender.spriteName);
+            Assert.Equal("Main", info.m_ChannelName.text);
+            Assert.False(info.m_FbInfoBtn.gameObject.activeSelf);
+            Assert.False(info.m_FriendTip.gameObject.activeSelf);
+            Assert.False(card.m_ReportScamBtn.isEnabled);
+            Assert.True(card.m_AddFriendBtn.isEnabled);
+            Assert.False(card.m_DelFriendBtn.gameObject.activeSelf);
+
+            // one bar per game: 10000 is half the bar (52 of 104 px)
+            List<UIActiveRatioItem> bars = Rows(card.m_ActRatio.m_List).ConvertAll(r => r.GetComponent<UIActiveRatioItem>());
+            Assert.Equal(16, bars.Count);
+            Assert.Equal(52, bars[2].m_Ratio.width);
+            Assert.Equal(0, bars[1].m_Ratio.width);
+
+            // add friend [00 33]+name; the friend list's answer turns the card into a friend's card
+            Click(card.m_AddFriendBtn.gameObject);
+            Assert.True(Sent(Body(new byte[] { 0, 0x33 }, "bob")));
+            byte[] data = Body(new byte[] { 0, 0x33 }, "1bob");
+            lobby.m_FriendsMgr.RcvFriendData(ref data);
+            Assert.False(card.m_AddFriendBtn.gameObject.activeSelf);
+            Assert.True(card.m_DelFriendBtn.gameObject.activeSelf);
+            Assert.Equal("friend", info.m_FriendTip.spriteName);
+
+            // a card on him needs the card in the bag (269); with it: [00 1B][50001][name]
+            Click(card.m_FirecrackerBtn.gameObject);
+            Assert.True(UIMsgBox.IsShow());
+            PressOk();
+            ItemPanel.addItem(50001, 1);
+            Click(card.m_FirecrackerBtn.gameObject);
+            Assert.True(Sent(Body(new byte[] { 0, 0x1B, 0xC3, 0x51 }, "bob")));
+        }
+
+        // the scam report's bundle: the date and time fields, the target drop list (an input), the free text
+        private static void ReportBundle()
+        {
+            GameObject prefab = Bundle("PanelBilkReport");
+            PanelBilkReport report = prefab.AddComponent<PanelBilkReport>();
+            report.popYear = Child(prefab, "Year").AddComponent<UIPopupList>();
+            report.popMonth = Child(prefab, "Month").AddComponent<UIPopupList>();
+            report.inputDay = Child(prefab, "Day").AddComponent<UIInput>();
+            report.inputHour = Child(prefab, "Hour").AddComponent<UIInput>();
+            report.inputMinute = Child(prefab, "Minute").AddComponent<UIInput>();
+            report.inputOther = Child(prefab, "Other").AddComponent<UIInput>();
+            GameObject targets = Child(prefab, "Targets");
+            targets.AddComponent<UIInput>().label = Label(targets, "Label");
+            targets.AddComponent<BoxCollider>();
+            report.popTargets = targets.AddComponent<TextInputPopList>();
+            report.popTargets.m_scrollView = Child(targets, "ScrollView").AddComponent<UIScrollView>();
+            report.popTargets.m_table = Child(report.popTargets.m_scrollView.gameObject, "Table").AddComponent<UITable>();
+            GameObject item = Prefab("TargetItem");
+            item.AddComponent<UILabel>();
+            report.popTargets.itemPrefab = item;
+        }
+
+        [Fact]
+        public void J12_ScamReport_TargetsListed_EmptyTextRefused_ReportSentAndPanelClosed()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            FriendsMgr friends = Friends(lobby);
+            byte[] data = Body(new byte[] { 0, 0x33 }, "0amy,Acal");
+            friends.RcvFriendData(ref data);
+            PanelBilkReport.m_nameChated.Clear();
+            PanelBilkReport.m_nameChated.Add("dan");
+            ReportBundle();
+
+            bool reported = false;
+            PanelBilkReport.Open("bob", delegate { reported = true; });
+            PanelBilkReport report = lobby.cardAnimPanel.GetComponentInChildren<PanelBilkReport>();
+            Assert.NotNull(report);
+            Frames(1);
+            Assert.Equal("bob", report.popTargets.GetComponent<UIInput>().value);
+            Assert.False(report.popTargets.GetComponent<BoxCollider>().enabled);
+            List<string> targets = new List<string>();
+            foreach (Transform t in report.popTargets.m_table.transform)
+            {
+                UILabel l = t.GetComponent<UILabel>();
+                targets.Add(l.text + (l.color == Color.white ? " white" : l.color == Color.gray ? " grey" : l.color == Color.yellow ? " yellow" : " ?"));
+            }
+            Assert.Equal(new[] { "amy white", "cal grey", "dan yellow" }, targets);
+
+            // no description: refused (21188); then confirm, and [00 1D] + the report text
+            report.onClickSend();
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(21188), m_Box.m_Message.text);
+            PressOk();
+            report.inputOther.value = "took my coins";
+            report.popYear.value = (DateTime.Now.Year - 1).ToString();
+            report.inputHour.value = "1";
+            report.inputMinute.value = "5";
+            report.onClickSend();
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(21191), m_Box.m_Message.text);
+            PressOk();
+            string when = string.Format(Utility.RentetiaUtility.GetSystemMsg(21192), DateTime.Now.Year - 1, DateTime.Now.Month, DateTime.Now.Day, "1", "5");
+            string text = string.Format(Utility.RentetiaUtility.GetSystemMsg(21193), "\u001a", "\u001a", "bob", when, "took my coins");
+            Assert.True(Sent(Body(new byte[] { 0, 0x1D }, text)));
+            Assert.True(reported);
+            Assert.Null(lobby.cardAnimPanel.GetComponentInChildren<PanelBilkReport>());
+            Assert.Equal(string.Format(Utility.RentetiaUtility.GetSystemMsg(21194), "bob"), m_Box.m_Message.text);
+        }
+    }
 }
