@@ -730,5 +730,80 @@ namespace Games.Tests
             Assert.True(RunUntil(delegate { return p.betPanel.grid.transform.childCount == 1; }, 3000));
             Assert.Equal("Ann", p.betPanel.grid.transform.GetChild(0).GetComponent<BetInfo>().infoName);
         }
+
+        [Fact]
+        public void J9_TestPanel_BuildsTheHandByTheDrawRules_DealsIt()
+        {
+            Baccarat b = AtTable(100000);
+            GameObject go = Child(b.panel.gameObject, "TestPeepCard");
+            TestPeepCard test = go.AddComponent<TestPeepCard>();
+            test.gamepanel = b.panel;
+            test.listFlowers = new UIPopupList[6];
+            test.listPoints = new UIPopupList[6];
+            // player 4, A, no third; banker 3, 4 (7) with a third 5 chosen
+            string[] points = { "4", "A", "None", "3", "4", "5" };
+            string[] flowers = { "黑桃", "愛心", "None", "梅花", "方塊", "黑桃" };
+            for (int i = 0; i < 6; i++)
+            {
+                test.listPoints[i] = Child(go, "point" + i).AddComponent<UIPopupList>();
+                test.listPoints[i].value = points[i];
+                test.listFlowers[i] = Child(go, "flower" + i).AddComponent<UIPopupList>();
+                test.listFlowers[i].value = flowers[i];
+            }
+            test.speed = Child(go, "speed").AddComponent<UIPopupList>();
+            test.speed.value = "慢";
+
+            test.onClickStart();
+
+            // the player's 5 must draw: a J of spades is added; the banker's 7 stands: its third is dropped
+            Assert.Equal("J", test.listPoints[2].value);
+            Assert.Equal("None", test.listPoints[5].value);
+            GamePanel p = b.panel;
+            Assert.Equal(new[] { Code(3, 2), Code(4, 4), 0, Code(4, 1), Code(1, 3), Code(11, 1) },
+                new[] { p.getCardRecord(0), p.getCardRecord(1), p.getCardRecord(2), p.getCardRecord(3), p.getCardRecord(4), p.getCardRecord(5) });
+
+            // and the hand is dealt: hidden cards, then the player's squeeze
+            Assert.Equal((int)StepFlag.firstFlip, p.stepFlag);
+            Assert.True(p.isTotallyDelay);
+            Assert.True(Frames(delegate { return b.center.animPeepCard.playing; }, 200));
+        }
+
+        [Fact]
+        public void J10_TestPanel_ChipAnimTicks_NextPlayerFliesAFrameLater()
+        {
+            Player.Reset();
+            GameObject root = new GameObject("Game");
+            OtherPlayerChipMag mag = OtherChips(root);
+            GameObject go = Child(root, "TestChipAnim");
+            TestChipAnim test = go.AddComponent<TestChipAnim>();
+            test.otherPlayerChipMag = mag;
+            test.basicTick = Child(go, "basicTick").AddComponent<UISlider>();
+            test.ranTick = Child(go, "ranTick").AddComponent<UISlider>();
+            test.count = Lbl(go, "count");
+            test.go = Child(go, "panel");
+
+            // a basic tick of 0 is kept at 1; no random ticks
+            test.basicTick.value = 0f;
+            test.changeBasicTick();
+            test.ranTick.value = 0f;
+            test.changeRanTick();
+
+            mag.addData("A", new[] { 1, 0, 0, 0, 0 }, null, null);
+            mag.addData("B", new[] { 0, 2, 0, 0, 0 }, null, null);
+            mag.play();
+            Player.Frame(1f / 30f);
+            Assert.Equal("2", test.count.text);
+
+            // the first flies at the tenth tick, the next one tick later
+            Frames(delegate { return mag.listPlayerBetData.Count < 2; }, 20);
+            Assert.Equal(1, mag.listPlayerBetData.Count);
+            Player.Frame(1f / 30f);
+            Assert.Empty(mag.listPlayerBetData);
+            Player.Frame(1f / 30f);
+            Assert.Equal("0", test.count.text);
+
+            test.onClickShow();
+            Assert.False(test.go.activeSelf);
+        }
     }
 }
