@@ -509,5 +509,81 @@ namespace Games.Tests
             Assert.True(Sent(new byte[] { 2, 81, 0, 0, 100 }));
             Assert.True(bank.m_BankMgr.m_BankPage == null);
         }
+
+        // the trade room: the two trade buttons, the record list and its detail page (hidden)
+        private GameObject TradeRoomPrefab()
+        {
+            GameObject room = Prefab("TransactionRoomPage");
+            TransactionRoomPage page = room.AddComponent<TransactionRoomPage>();
+            GameObject types = Child(room, "TransactionTypeBG");
+            Scene.Button(types, "NormanTransBtn");
+            Scene.Button(types, "SafeTransBtn");
+            Child(room, "TransListBg").AddComponent<BoxCollider>();
+            page.m_TradeRecGrid = Child(room, "Grid").AddComponent<UIBetterGrid>();
+            GameObject detail = Child(room, "TradeRecPage");
+            page.m_TradeRecPage = detail.AddComponent<TradeRecPage>();
+            page.m_TradeRecPage.m_AllCaptionLb = new UILabel[0];
+            page.m_TradeRecPage.m_AllDataLb = new UILabel[9];
+            for (int i = 0; i < 9; i++)
+            {
+                page.m_TradeRecPage.m_AllDataLb[i] = Child(detail, "Data" + i).AddComponent<UILabel>();
+            }
+            Scene.Button(detail, "ComfirmBtn");
+            Scene.Button(detail, "AbortBtn");
+            detail.SetActive(false);
+            GameObject item = Prefab("TradeRecItem");
+            foreach (string label in new[] { "Time", "Name", "SelfStatus", "TradePlayerStatus" })
+            {
+                Child(item, label).AddComponent<UILabel>();
+            }
+            Scene.Button(item, "DetailBtn");
+            page.m_TradeRecItemPrefab = item;
+            return room;
+        }
+
+        [Fact]
+        public void J11_TradeRoom_LevelTooLowRefused_NormalTradeAsks_WaitingRecordShownAndAgreed()
+        {
+            XMain main = LoggedIn();
+            Game02.Game02 bank = Bank();
+            bank.m_TransactionMgr.m_TransactionRoomPagePrefab = TradeRoomPrefab();
+            bank.gameObject.SetActive(true);
+            // [2,5,13]: trades use the password window
+            Reply(new byte[] { 2, 5, 13 });
+            Assert.True(RunUntil(delegate { return bank.m_UsePswType == 13; }, 3000));
+            bank.m_TransactionMgr.OnOpenTransactionRoomPageClick();
+            Player.Frame(0.03f);
+            TransactionRoomPage room = Object.FindObjectOfType<TransactionRoomPage>();
+            GameObject normal = room.transform.Find("TransactionTypeBG/NormanTransBtn").gameObject;
+
+            // level 10 is below 50
+            UICamera.Notify(normal, "OnClick", null);
+            Assert.True(Shows(102040));
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            main.lobby.basicInfo.PlayerLevel.text = "60";
+            UICamera.Notify(normal, "OnClick", null);
+            Assert.True(Sent(ServiceHardSocket.mergeArray(new byte[] { 2, 2 }, U16("㍿"))));
+
+            // [2,103] a waiting safe trade: RecNo, FILETIME, own money/item/count/status, the partner's, spare, name
+            byte[] rec = ServiceHardSocket.mergeArray(new byte[] { 2, 103 }, System.BitConverter.GetBytes(77L),
+                System.BitConverter.GetBytes(new System.DateTime(2026, 12, 1, 8, 30, 0).ToFileTime()),
+                new byte[] { 0, 0, 0x03, 0xE8, 0, 0, 0, 0, 0 }, new byte[] { 0, 0, 0x07, 0xD0, 0, 0, 0, 0, 0 }, new byte[] { 0 }, U16("bob"));
+            Reply(rec);
+            Assert.True(RunUntil(delegate { return room.m_TradeRecGrid.transform.Find("999999") != null; }, 3000));
+            Transform row = room.m_TradeRecGrid.transform.Find("999999");
+            Assert.Equal("bob", row.Find("Name").GetComponent<UILabel>().text);
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(102076), row.Find("SelfStatus").GetComponent<UILabel>().text);
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(102079), row.Find("TradePlayerStatus").GetComponent<UILabel>().text);
+
+            // the detail, then agree: [2,127] + RecNo
+            UICamera.Notify(row.GetComponentInChildren<UIButton>().gameObject, "OnClick", null);
+            Assert.True(room.m_TradeRecPage.gameObject.activeSelf);
+            Assert.Equal("77", room.m_TradeRecPage.m_AllDataLb[0].text);
+            Assert.Equal("2000", room.m_TradeRecPage.m_AllDataLb[4].text);
+            room.m_TradeRecPage.OnSureBtnClick();
+            Assert.True(Shows(102103));
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            Assert.True(Sent(ServiceHardSocket.mergeArray(new byte[] { 2, 127 }, System.BitConverter.GetBytes(77L))));
+        }
 }
 }

@@ -100,7 +100,7 @@ namespace Game02
             }
             else if (UsePswType == 13 || UsePswType == 14)
             {
-                m_Game02.SendPacket(102, System.Text.Encoding.Unicode.GetBytes("㍿"));
+                m_Game02.SendPacket((byte)(m_TransMgr.m_TransactionType == TransactionMgr.TransactionType.NormalTrade ? 2 : 102), System.Text.Encoding.Unicode.GetBytes("㍿"));
                 m_SafeTradeNoticePage = m_Game02.ClosePage<SafeTradeNoticePage>(m_SafeTradeNoticePage);
             }
         }
