@@ -402,6 +402,50 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void J10_InstantPlayRoster_CreateKeepsTheCharacterInItsFile_RowLogsIn_UncheckedTermsRefused()
+        {
+            System.IO.File.Delete(Utility.RentetiaUtility.GetDocFileName("instantPlaySetting.xml"));
+            LoginScene scene = StartLogin();
+            instantPlayCreate create = scene.login.iCreatePanel;
+            create.ShowCreatePanel();
+            Player.Frame(1f / 30f);
+            Assert.True(create.gameObject.activeSelf);
+
+            // the terms not agreed: message 21123
+            create.inputNickName.value = "Neo";
+            create.onClickCreate();
+            Assert.Equal(Sys(21123), TakeMessage(scene));
+
+            // agreed, a girl: her row on the select panel, and the roster file holds her
+            UICamera.Notify(create.check.transform.parent.gameObject, "OnClick", null);
+            UICamera.Notify(create.iconGirl, "OnClick", null);
+            create.onClickCreate();
+            Assert.True(scene.login.iSelectPanel.gameObject.activeSelf);
+            instantPlaySetting kept = instantPlaySetting.LoadSettings();
+            Assert.Single(kept.people);
+            Assert.Equal("Neo", kept.people[0].nickName);
+            Assert.Equal(255, kept.people[0].gender);
+
+            // a new login screen reads the roster: the row; after the device login its login [0,FE] + "520,android-,Neo"
+            Object.Destroy(scene.root);
+            Player.Frame(1f / 30f);
+            LoginScene again = BuildLogin(XMain.instance);
+            again.root.SetActive(true);
+            Player.Frame(1f / 30f);
+            again.login.ShowInstantPlaySelectPanel();
+            Player.Frame(1f / 30f);
+            Transform grid = again.login.iSelectPanel.grid.transform;
+            Assert.Equal(1, grid.childCount);
+            Assert.Equal("Neo", grid.GetChild(0).Find("02Name").GetComponent<UILabel>().text);
+            Assert.Equal("molo_girl", grid.GetChild(0).Find("01Sex").GetComponent<UISprite>().spriteName);
+            again.login.onClickInstantPlay();
+            Assert.True(WaitBody(0, 0xF9, 3));
+            UICamera.Notify(grid.GetChild(0).Find("04btnLogin").gameObject, "OnClick", null);
+            Assert.True(WaitBody(0, 0xFE));
+            Assert.Equal("520,android-,Neo", Text(FindBody(0, 0xFE), 2));
+        }
+
+        [Fact]
         public void J13_SmsVerifyCode_ReadWhenTheMessageArrives_OtherMessagesIgnored()
         {
             Phone.SmsInbox.Clear();

@@ -11,7 +11,7 @@ namespace Login
     public class instantPlaySetting
     {
         private static byte[] desKey = new byte[] { 0x00, 0x00, 0x00, 0x00,//8機器密鑰
-                                                0x00, 0x00, 0x00, 0x00 };
+                                                0x00, 0x00, 0x00, 0x02 };
         private static byte[] desSIV = new byte[] { 0x00, 0x00, 0x00, 0x00,//8機器向量
                                                 0x00, 0x00, 0x00, 0x00 };
 
