@@ -445,6 +445,123 @@ namespace Games.Tests
             Assert.Equal("520,android-,Neo", Text(FindBody(0, 0xFE), 2));
         }
 
+        // a label under parent at path ("A/B"), made as needed
+        private static UILabel LabelAt(GameObject parent, string path)
+        {
+            GameObject go = parent;
+            foreach (string name in path.Split('/'))
+            {
+                Transform t = go.transform.Find(name);
+                go = t != null ? t.gameObject : Child(go, name);
+            }
+            return go.GetComponent<UILabel>() ?? go.AddComponent<UILabel>();
+        }
+
+        [Fact]
+        public void J11_FacebookLogin_RefusedUnlessSignedIn_CreatePageSendsTheNewAccount()
+        {
+            LoginScene scene = StartLogin();
+            // the create page prefab (inactive): its texts, inputs and buttons
+            GameObject page = new GameObject("FBCreatePage");
+            page.SetActive(false);
+            foreach (string path in new[] { "Title", "CancelBtn/Caption", "UserID/Content", "UserID/Title", "UserName/Content", "UserName/Title",
+                "UserName/Label", "UserLanuchID/Content", "UserLanuchID/Title", "Notification/Content", "SureBtn/Caption" })
+            {
+                LabelAt(page, path);
+            }
+            FBCreateMgr create = page.AddComponent<FBCreateMgr>();
+            create.m_FBName = LabelAt(page, "FBName");
+            create.m_IDInput = Child(page, "IDInput").AddComponent<UIInput>();
+            create.m_NameInput = Child(page, "NameInput").AddComponent<UIInput>();
+            create.m_LaunchCode = Child(page, "LaunchCode").AddComponent<UIInput>();
+            create.m_SureBtn = page.transform.Find("SureBtn").gameObject.AddComponent<UIButton>();
+            create.m_TextList = Child(page, "TextList").AddComponent<UITextList>();
+            create.moloPic = Child(page, "moloPic");
+            scene.login.m_FBLoginMgr.m_FBCreatePagePrefab = page;
+
+            // not signed in to Facebook: back to the login methods, nothing sent
+            scene.login.m_FBLoginMgr.OnLoginFBBtnClick();
+            for (int i = 0; i < 15; i++)
+            {
+                Player.Frame(1f / 30f);
+            }
+            Assert.True(scene.login.selectLoginPanel.activeSelf);
+            Assert.Null(FindBody(0, 0xF9));
+
+            // signed in: the Facebook login [0,F9,3] + "2\t520\t<12 hex>\t<token>"
+            FB.SignInForTest("1001", "TOKEN7");
+            scene.login.m_FBLoginMgr.OnLoginFBBtnClick();
+            Assert.True(WaitBody(0, 0xF9, 3));
+            Assert.Matches("^2\t520\t[0-9A-F]{12}\tTOKEN7$", Text(FindBody(0, 0xF9, 3), 3));
+            Assert.Equal(MainService.LoginType.LoginByFB, MainService.loginType);
+            Assert.True(scene.login.m_FBLoginMgr.m_bSendCreateFB);
+
+            // 249: no account yet: the create page with the Facebook name
+            Answer(249, new byte[] { 0 }, "1001\tAnn");
+            Assert.True(RunUntil(delegate { return scene.root.GetComponentInChildren<FBCreateMgr>() != null; }, 3000));
+            FBCreateMgr shown = scene.root.GetComponentInChildren<FBCreateMgr>();
+            Assert.Equal("1001", XMain.instance.m_FacebookID);
+            Assert.Equal(XMain.instance.m_FacebookName, shown.m_FBName.text);
+            Assert.True(scene.login.m_FBLoginMgr.m_bOpenFBCreatePage);
+
+            // create: [0,E9] + "name\t\tid\tlaunch code"
+            shown.m_NameInput.value = "Annie";
+            shown.m_IDInput.value = "A12345";
+            shown.OnCreateBtnClick();
+            Assert.True(WaitBody(0, 0xE9));
+            Assert.Equal("Annie\t\tA12345\t", Text(FindBody(0, 0xE9), 2));
+            Assert.Equal("Annie", XMain.sEstablishNickname);
+        }
+
+        [Fact]
+        public void J12_TwitterLogin_RefusedUnlessSignedIn_CreatePageSendsNameAndId()
+        {
+            LoginScene scene = StartLogin();
+            TwitterLoginMgr twitter = scene.root.AddComponent<TwitterLoginMgr>();
+            twitter.m_Root = scene.login;
+            scene.login.m_TwitterLoginMgr = twitter;
+            GameObject page = new GameObject("TwitterCreatePage");
+            page.SetActive(false);
+            TwitterCreateMgr create = page.AddComponent<TwitterCreateMgr>();
+            create.m_TwitterName = LabelAt(page, "TwitterName");
+            create.m_IDInput = Child(page, "IDInput").AddComponent<UIInput>();
+            create.m_NameInput = Child(page, "NameInput").AddComponent<UIInput>();
+            create.m_SureBtn = Child(page, "SureBtn").AddComponent<UIButton>();
+            create.m_TextList = Child(page, "TextList").AddComponent<UITextList>();
+            twitter.m_TwitterCreatePagePrefab = page;
+            Player.Frame(1f / 30f);
+
+            // not signed in to Twitter: back to the login methods, nothing sent
+            twitter.OnLoginTwitterBtnClick();
+            for (int i = 0; i < 5; i++)
+            {
+                Player.Frame(1f / 30f);
+            }
+            Assert.True(scene.login.selectLoginPanel.activeSelf);
+            Assert.Null(FindBody(0, 0xF9));
+
+            // signed in: the Twitter login [0,F9,3] + "5\t520\t<12 hex>\ttoken.secret.language"
+            Soomla.Profile.SoomlaProfile.SignInForTest(new Soomla.Profile.UserProfile { Provider = Soomla.Profile.Provider.TWITTER, OAuthToken = "tok", OAuthSecret = "sec" });
+            twitter.OnLoginTwitterBtnClick();
+            Assert.True(WaitBody(0, 0xF9, 3));
+            Assert.Matches("^5\t520\t[0-9A-F]{12}\ttok\\.sec\\.0$", Text(FindBody(0, 0xF9, 3), 3));
+            Assert.Equal(MainService.LoginType.LoginByTwitter, MainService.loginType);
+            Assert.True(twitter.m_bSendCreateTwitter);
+
+            // the create page: an ID with a space is refused (message 12068); a good one sends [0,E9] + "name\tid"
+            twitter.OpenTwitterCreatePage();
+            TwitterCreateMgr shown = scene.root.GetComponentInChildren<TwitterCreateMgr>(true);
+            shown.gameObject.SetActive(true);
+            shown.m_NameInput.value = "Annie";
+            shown.m_IDInput.value = "A 1";
+            shown.OnCreateBtnClick();
+            Assert.Equal(Sys(12068), TakeMessage(scene));
+            shown.m_IDInput.value = "A1";
+            shown.OnCreateBtnClick();
+            Assert.True(WaitBody(0, 0xE9));
+            Assert.Equal("Annie\tA1", Text(FindBody(0, 0xE9), 2));
+        }
+
         [Fact]
         public void J13_SmsVerifyCode_ReadWhenTheMessageArrives_OtherMessagesIgnored()
         {
