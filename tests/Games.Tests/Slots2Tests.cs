@@ -3,20 +3,13 @@ using UnityEngine;
 using Xunit;
 using static Games.Tests.Scene;
 using static Games.Tests.G7Scene;
+using static Games.Tests.SlotsAScene;
 
 namespace Games.Tests
 {
     // G4 slots part 2 (jobs J13-J24): Game29, Dalnetia and Evrolia parts as their scenes hold them.
     public class Slots2Tests : ServerTests
     {
-        private static void Frames(int n)
-        {
-            for (int i = 0; i < n; i++)
-            {
-                Player.Frame(1f / 30f);
-            }
-        }
-
         // a reel icon: a sprite with its dark mask and wild word
         private static GameObject IconPrefab(GameObject parent)
         {
@@ -239,6 +232,132 @@ namespace Games.Tests
             Frames(20);
             Assert.True(score.IsRunOver_Move());
             Assert.True(nums.localPosition.y < 0);
+        }
+
+        // Evrolia's root as the scene holds it: 5 reel bars of 3 icons, control bar, win animations and counters
+        private static Evrolia.GameRoot Evrolia()
+        {
+            GameObject go = new GameObject("Evrolia");
+            go.SetActive(false);
+            Evrolia.GameRoot game = go.AddComponent<Evrolia.GameRoot>();
+            game.m_GameControl = Control(go);
+            game.SlotStopTick = 5;
+
+            GameObject slotGo = Child(go, "Slot");
+            SlotMgr slot = slotGo.AddComponent<SlotMgr>();
+            slot.BarCount = 5;
+            slot.IconCount = 3;
+            slot.IconWidth = 150;
+            slot.IconHeight = 150;
+            slot.IconName = "icon_";
+            slot.IconsIndex = new int[] { 0, 1, 2, 3, 4, 5 };
+            Child(slotGo, "ObjBar");
+            GameObject icon = Child(new GameObject("Prefabs"), "SlotIcon");
+            Child(icon, "Icon").AddComponent<UISprite>();
+            Child(icon, "Base").AddComponent<UISprite>();
+            slot.m_Icon = icon;
+            game.m_Slot = slot;
+
+            GameObject aniGo = Child(go, "GameAni");
+            game.m_GameAni = aniGo.AddComponent<Public.GameAni>();
+            GameObject frameGo = Child(go, "FrameAni");
+            game.m_FrameAni = frameGo.AddComponent<Evrolia.FrameAni>();
+            game.m_SlotBarFrame = new GameObject[5];
+            game.m_LinePoint = new GameObject[15];
+            for (int i = 0; i < 15; i++)
+            {
+                game.m_GameAni.m_Icons[i] = Child(aniGo, "Icon" + i).AddComponent<UISprite>();
+                game.m_FrameAni.m_Masks[i] = Child(frameGo, "Mask" + i);
+                game.m_FrameAni.m_Frames[i] = Child(frameGo, "Frame" + i).AddComponent<UISprite>();
+                game.m_LinePoint[i] = Child(go, "LinePoint" + i);
+            }
+            for (int i = 0; i < 5; i++)
+            {
+                game.m_SlotBarFrame[i] = Child(go, "BarFrame" + i);
+            }
+            GameObject idle = Child(go, "Idle");
+            idle.SetActive(false);
+            game.m_BonusGame = idle.AddComponent<Evrolia.BonusGame>();
+            game.m_LinesMgr = idle.AddComponent<Public.UILinesMgr>();
+            game.m_WinShow = WinShow(go);
+            game.m_Score = ScoreCounter(go);
+            GameObject particleGo = Child(go, "Particle");
+            game.m_ParticleEffect = particleGo.AddComponent<Evrolia.ParticleMgr>();
+            game.m_ParticleEffect.m_ParticleSys = particleGo.AddComponent<ParticleSystem>();
+            game.m_ParticleEffect.m_Particle = Child(particleGo, "Coins");
+            game.m_ParticleEffect.m_Plane = Child(particleGo, "Plane");
+            GameObject comboGo = Child(go, "Combo");
+            game.m_Combo = comboGo.AddComponent<Evrolia.ComboMgr>();
+            game.m_Combo.m_Number = Child(comboGo, "Number").AddComponent<UILabel>();
+            game.m_HistoricalInfo = History(go);
+            go.SetActive(true);
+            return game;
+        }
+
+        // the icon a stopped bar shows on a row (rows lie 150 apart, the top row at +150)
+        private static string ReelIcon(SlotMgr slot, int column, int row)
+        {
+            foreach (Transform cell in slot.m_BarList[column].transform)
+            {
+                if (System.Math.Abs(cell.localPosition.y - (150 - row * 150)) < 0.5f)
+                {
+                    return cell.Find("Icon").GetComponent<UISprite>().spriteName;
+                }
+            }
+            return null;
+        }
+
+        private static byte[] Bytes(params byte[][] parts)
+        {
+            List<byte> bytes = new List<byte>();
+            foreach (byte[] part in parts)
+            {
+                bytes.AddRange(part);
+            }
+            return bytes.ToArray();
+        }
+
+        [Fact]
+        public void J22_Evrolia_SpinARound_NoMoneyRefused_BetSent_ReelsStopOnTheResult()
+        {
+            StartXMain();
+            UIMsgBox box = MessageBox();
+            G7Scene.Lobby(500);
+            GameNetworkMgr.InitData(17);
+            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5017); }, 3000));
+            EvroliaSounds();
+            Evrolia.GameRoot game = Evrolia();
+            SlotsAScene.Frames(1);
+
+            // enter: machine 7; the icons come bottom row first
+            byte[] enter = Bytes(new byte[] { 0x0B, 0, 7 }, new byte[] { 0, 1, 2, 3, 4, 5, 0, 1, 2, 3, 4, 5, 0, 1, 2 });
+            game.gameInitialData(enter);
+            Assert.Equal(7, game.m_GameControl.machineNo);
+            Assert.Equal("icon_00", ReelIcon(game.m_Slot, 0, 2));
+            Assert.Equal("icon_04", ReelIcon(game.m_Slot, 0, 0));
+
+            // a bet of 1000 with 500 in the purse: message 32, nothing sent
+            game.m_GameControl.totalBetValue = 1000;
+            game.OnClickSpin();
+            Assert.True(box.gameObject.activeSelf);
+            Assert.Equal(500, global::Lobby.BasicInfo.Money);
+
+            global::Lobby.BasicInfo.Money = 10000;
+            game.OnClickSpin();
+            Assert.True(m_Server.Expect(5017, new byte[] { 20, 10 }, 3000));
+            Assert.Equal(9000, global::Lobby.BasicInfo.Money);
+
+            // the result: money 9000, score 0, one board without a line
+            byte[] board = { 0, 1, 2, 3, 4, 0, 1, 2, 3, 5, 0, 1, 2, 3, 4 };
+            byte[] result = Bytes(new byte[] { 20 }, Int(9000, 4), Int(0, 4), board);
+            game.NetworkHandle(ref result);
+            Assert.True(RunUntil(delegate { return m_Server.ReceivedBodies(5017).Exists(delegate (byte[] b) { return b[0] == 23; }); }, 8000));
+            for (int i = 0; i < 15; i++)
+            {
+                Assert.Equal("icon_" + board[i].ToString("00"), ReelIcon(game.m_Slot, i % 5, i / 5));
+            }
+            Assert.Equal(0, game.m_GameControl.scoreValue);
+            Assert.Equal(9000, global::Lobby.BasicInfo.Money);
         }
     }
 }
