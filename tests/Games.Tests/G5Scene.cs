@@ -1,0 +1,27 @@
+using System.Reflection;
+using UnityEngine;
+using static Games.Tests.Scene;
+
+namespace Games.Tests
+{
+    // Small scene helpers of the G5 slot tests (the game panel, history and lobby come from G7Scene/SlotsAScene).
+    internal static class G5Scene
+    {
+        public static T Get<T>(object target, string field)
+        {
+            return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        public static UILabel Label(GameObject parent, string name, string text = "0")
+        {
+            UILabel label = Child(parent, name).AddComponent<UILabel>();
+            label.text = text;
+            return label;
+        }
+
+        public static UISprite Sprite(GameObject parent, string name)
+        {
+            return Child(parent, name).AddComponent<UISprite>();
+        }
+    }
+}
