@@ -7,7 +7,7 @@ namespace Game10
     public class GameBonusAnim : MonoBehaviour
     {
         public Action onAnimEnd;
-        public int m_iState1Frames = 32;
+        public int m_iState1Frames = 33;   // the units fly 31 frames, then rest a frame
 
         private GameBonusUnit[] m_Units;
         private int m_iRunning;
