@@ -348,6 +348,10 @@ namespace Games.Tests
             panel.m_ScrollView = go.AddComponent<UIScrollView>();
             GameObject bar = Child(go, "Bar");
             panel.m_ScrollBar = bar.AddComponent<UIScrollBar>();
+            panel.m_ScrollBar.foregroundWidget = Spr(bar, "Foreground");
+            panel.m_ScrollBar.foregroundWidget.gameObject.AddComponent<BoxCollider>();
+            panel.m_ScrollBar.backgroundWidget = Spr(bar, "Background");
+            panel.m_ScrollBar.backgroundWidget.gameObject.AddComponent<BoxCollider>();
             return panel;
         }
 
@@ -355,6 +359,7 @@ namespace Games.Tests
         {
             GameObject go = Child(parent, name);
             BetInfo info = go.AddComponent<BetInfo>();
+            go.AddComponent<UIDragScrollView>();
             info.Labels = new UILabel[6];
             for (int i = 0; i < 6; i++)
             {
@@ -594,6 +599,211 @@ namespace Games.Tests
             Assert.Equal("1000", p.sumPanel.results[5].text);
             Assert.True(p.sumPanel.crowns[2].activeSelf);
             Assert.False(p.sumPanel.crowns[1].activeSelf);
+        }
+
+        private static byte[] Packet(params object[] parts)
+        {
+            List<byte> bytes = new List<byte>();
+            foreach (object part in parts)
+            {
+                if (part is string)
+                {
+                    bytes.AddRange(System.Text.Encoding.Unicode.GetBytes((string)part));
+                }
+                else
+                {
+                    bytes.Add(System.Convert.ToByte(part));
+                }
+            }
+            return bytes.ToArray();
+        }
+
+        [Fact]
+        public void J4_PeepStages_MayPoints_AceStopsAtItsLastStage()
+        {
+            // a 7 of code 25: three-sided, four stages; at stage 2 it may still be 6, 7 or 8
+            AnimPeepCardData.cardData seven = AnimPeepCardData.createCard(1, 25);
+            Assert.Equal(7, seven.point);
+            Assert.Equal(1, seven.flower);
+            Assert.Equal(AnimPeepCardData.enumSideType.eThree, seven.sideType);
+            Assert.Equal(4, seven.maxStage);
+            seven.setAndCheckStage(2);
+            seven.setMayPoint();
+            Assert.Equal(new List<int> { 6, 7, 8 }, seven.mayPoints);
+            Assert.False(seven.canRotate());
+            seven.setAndCheckStage(3);
+            Assert.True(seven.canRotate());
+
+            // an ace has two stages: the squeeze's third step leaves it at its last one
+            AnimPeepCardData.cardData ace = AnimPeepCardData.createCard(2, 2);
+            ace.setAndCheckStage(3);
+            Assert.True(ace.isMaxStage());
+            ace.setMayPoint();
+            Assert.Equal(new List<int> { 1 }, ace.mayPoints);
+        }
+
+        [Fact]
+        public void J6_Roads_Packet160_CountsBigRoadDerivedRoadsAndAskRoad()
+        {
+            Baccarat b = AtTable(100000);
+            RoadPanel road = b.panel.roadPanel;
+            Frames(delegate { return road.m_RoadRecord != null; }, 5);
+
+            // a byte a round: type*100 + pair*10 + point: B5, B7, P8, P6 with banker pair, B6, tie 4 with player pair
+            m_Server.Send(Service, new byte[] { 160, 5, 7, 108, 116, 6, 224 });
+            Assert.True(RunUntil(delegate { return road.m_txtCounts[0].text == "3"; }, 3000));
+            Assert.Equal(new[] { "3", "2", "1", "1", "1" }, System.Array.ConvertAll(road.m_txtCounts, l => l.text));
+
+            // big road: B B | P P | B (the tie marked on it)
+            BigRoadMark third = road.m_RoadRecord.getBigRoadPosRecord(2, 0);
+            Assert.Equal(eResultType.eBanker, third.ResultType);
+            Assert.Equal(1, third.TieTime);
+            Assert.Equal(ePairType.eBankerPair, road.m_RoadRecord.getBigRoadPosRecord(1, 1).PairType);
+            Assert.Null(road.m_RoadRecord.getBigRoadPosRecord(2, 1));
+            Assert.Equal("r1", road.m_uiBigRoad.m_BigRoadUnits[1 * 6 + 1].sprResult.spriteName);
+
+            // big-eye road: red, red; small road not started
+            Assert.Equal(eSmallRoadMark.eRed, road.m_RoadRecord.getBigEyeRoadRecord(0, 0));
+            Assert.Equal(eSmallRoadMark.eRed, road.m_RoadRecord.getBigEyeRoadRecord(0, 1));
+            Assert.Equal(eSmallRoadMark.eNone, road.m_RoadRecord.getSmallRoadRecord(0, 0));
+            Assert.Equal("s3", road.m_uiBigEyeRoad.m_BigEyeRoadUnits[1].sprResult.spriteName);
+            Assert.Equal(0f, road.m_uiSmallRoad.m_SmallRoadUnits[0].sprResult.alpha);
+
+            // ask road: a banker next keeps the big eye red, a player next turns it blue
+            Assert.Equal("s3", road.m_sprAskRoads[0].spriteName);
+            Assert.Equal("s1", road.m_sprAskRoads[1].spriteName);
+            Assert.Equal(string.Empty, road.m_sprAskRoads[2].spriteName);
+            Assert.Equal("s4", road.m_sprAskRoads[3].spriteName);
+            Assert.Equal("s2", road.m_sprAskRoads[4].spriteName);
+        }
+
+        [Fact]
+        public void J7_J8_OthersBets_Packet21_ChipsFlyWithName_BetList_PlayerOutRemovesRow()
+        {
+            Baccarat b = AtTable(100000);
+            GamePanel p = b.panel;
+            m_Server.Send(Service, new byte[] { 81, 20 });
+            m_Server.Send(Service, Packet(90, "Ann"));
+            m_Server.Send(Service, Packet(90, "Bob"));
+            Assert.True(RunUntil(delegate { return p.betPanel.grid.transform.childCount == 2; }, 3000));
+
+            // Ann bets 2 chips on banker and 1 on banker pair
+            m_Server.Send(Service, Packet(21, 2, 0, 0, 1, 0, "Ann"));
+            Assert.True(RunUntil(delegate { return p.otherPlayerChipMag.listPlayerBetData.Count == 1; }, 3000));
+            BetInfo ann = null;
+            foreach (BetInfo row in p.betPanel.grid.GetComponentsInChildren<BetInfo>())
+            {
+                if (row.infoName == "Ann")
+                {
+                    ann = row;
+                }
+            }
+            Assert.Equal("2", ann.Labels[1].text);
+            Assert.Equal(string.Empty, ann.Labels[2].text);
+            Assert.Equal("1", ann.Labels[4].text);
+
+            // ten frames later her chips fly with her name: a 1000 chip to the banker area
+            Assert.True(Frames(delegate { return p.otherPlayerChipMag.listPlayerBetData.Count == 0; }, 12));
+            List<string> chips = new List<string>();
+            foreach (OtherPlayerChipAnim anim in p.otherPlayerChipMag.GetComponentsInChildren<OtherPlayerChipAnim>())
+            {
+                if (anim.playerName.txtLabel.text == "Ann")
+                {
+                    foreach (UISprite chip in anim.chips.GetComponentsInChildren<UISprite>())
+                    {
+                        if (chip.alpha == 1f && chip.spriteName.StartsWith("chip_"))
+                        {
+                            chips.Add(chip.spriteName);
+                        }
+                    }
+                }
+            }
+            chips.Sort();
+            Assert.Equal(new List<string> { "chip_s1", "chip_s2" }, chips);
+
+            // landed and faded: the table's stack on banker shows her 1000
+            Assert.True(Frames(delegate { return p.betArea.betChipsOthers[0].label.text == "1000"; }, 300));
+
+            // Bob leaves: his row goes; an unknown name changes nothing
+            m_Server.Send(Service, Packet(91, "Bob"));
+            m_Server.Send(Service, Packet(91, "Nobody"));
+            Assert.True(RunUntil(delegate { return p.betPanel.grid.transform.childCount == 1; }, 3000));
+            Assert.Equal("Ann", p.betPanel.grid.transform.GetChild(0).GetComponent<BetInfo>().infoName);
+        }
+
+        [Fact]
+        public void J9_TestPanel_BuildsTheHandByTheDrawRules_DealsIt()
+        {
+            Baccarat b = AtTable(100000);
+            GameObject go = Child(b.panel.gameObject, "TestPeepCard");
+            TestPeepCard test = go.AddComponent<TestPeepCard>();
+            test.gamepanel = b.panel;
+            test.listFlowers = new UIPopupList[6];
+            test.listPoints = new UIPopupList[6];
+            // player 4, A, no third; banker 3, 4 (7) with a third 5 chosen
+            string[] points = { "4", "A", "None", "3", "4", "5" };
+            string[] flowers = { "黑桃", "愛心", "None", "梅花", "方塊", "黑桃" };
+            for (int i = 0; i < 6; i++)
+            {
+                test.listPoints[i] = Child(go, "point" + i).AddComponent<UIPopupList>();
+                test.listPoints[i].value = points[i];
+                test.listFlowers[i] = Child(go, "flower" + i).AddComponent<UIPopupList>();
+                test.listFlowers[i].value = flowers[i];
+            }
+            test.speed = Child(go, "speed").AddComponent<UIPopupList>();
+            test.speed.value = "慢";
+
+            test.onClickStart();
+
+            // the player's 5 must draw: a J of spades is added; the banker's 7 stands: its third is dropped
+            Assert.Equal("J", test.listPoints[2].value);
+            Assert.Equal("None", test.listPoints[5].value);
+            GamePanel p = b.panel;
+            Assert.Equal(new[] { Code(3, 2), Code(4, 4), 0, Code(4, 1), Code(1, 3), Code(11, 1) },
+                new[] { p.getCardRecord(0), p.getCardRecord(1), p.getCardRecord(2), p.getCardRecord(3), p.getCardRecord(4), p.getCardRecord(5) });
+
+            // and the hand is dealt: hidden cards, then the player's squeeze
+            Assert.Equal((int)StepFlag.firstFlip, p.stepFlag);
+            Assert.True(p.isTotallyDelay);
+            Assert.True(Frames(delegate { return b.center.animPeepCard.playing; }, 200));
+        }
+
+        [Fact]
+        public void J10_TestPanel_ChipAnimTicks_NextPlayerFliesAFrameLater()
+        {
+            Player.Reset();
+            GameObject root = new GameObject("Game");
+            OtherPlayerChipMag mag = OtherChips(root);
+            GameObject go = Child(root, "TestChipAnim");
+            TestChipAnim test = go.AddComponent<TestChipAnim>();
+            test.otherPlayerChipMag = mag;
+            test.basicTick = Child(go, "basicTick").AddComponent<UISlider>();
+            test.ranTick = Child(go, "ranTick").AddComponent<UISlider>();
+            test.count = Lbl(go, "count");
+            test.go = Child(go, "panel");
+
+            // a basic tick of 0 is kept at 1; no random ticks
+            test.basicTick.value = 0f;
+            test.changeBasicTick();
+            test.ranTick.value = 0f;
+            test.changeRanTick();
+
+            mag.addData("A", new[] { 1, 0, 0, 0, 0 }, null, null);
+            mag.addData("B", new[] { 0, 2, 0, 0, 0 }, null, null);
+            mag.play();
+            Player.Frame(1f / 30f);
+            Assert.Equal("2", test.count.text);
+
+            // the first flies at the tenth tick, the next one tick later
+            Frames(delegate { return mag.listPlayerBetData.Count < 2; }, 20);
+            Assert.Equal(1, mag.listPlayerBetData.Count);
+            Player.Frame(1f / 30f);
+            Assert.Empty(mag.listPlayerBetData);
+            Player.Frame(1f / 30f);
+            Assert.Equal("0", test.count.text);
+
+            test.onClickShow();
+            Assert.False(test.go.activeSelf);
         }
     }
 }
