@@ -1619,4 +1619,78 @@ namespace Games.Tests
             Assert.Equal(string.Format(Utility.RentetiaUtility.GetSystemMsg(21194), "bob"), m_Box.m_Message.text);
         }
     }
+
+    // J14: the news bulletin (pages from the portal, here files)
+    public class LobbyBulletinTests : LobbyTests
+    {
+        // a system message as the client holds it (the bulletin's page addresses)
+        private static void SetMsg(int id, string text)
+        {
+            Utility.RentetiaUtility.GetSystemMsg(id);
+            System.Reflection.FieldInfo table = typeof(Utility.RentetiaUtility).GetField("m_SystemMsg", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+            ((Dictionary<string, string>)table.GetValue(null))[id.ToString()] = text;
+        }
+
+        [Fact]
+        public void J14_Bulletin_TitlesFromTheNewsPages_UnreachablePageTellsThePlayer()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            GameObject go = Child(lobby.gameObject, "PanelBulletin");
+            go.SetActive(false);
+            PanelBulletin bulletin = go.AddComponent<PanelBulletin>();
+            bulletin.systemGrid = Child(go, "SystemGrid").AddComponent<UIBetterGrid>();
+            bulletin.promotionGrid = Child(go, "PromotionGrid").AddComponent<UIBetterGrid>();
+            GameObject row = Prefab("BulletinRow");
+            row.AddComponent<BulletinPromotionClick>();
+            Label(row, "Title");
+            bulletin.systemPrefab = row;
+            bulletin.promotionPrefab = row;
+            lobby.panelBulletin = go;
+            GameObject news = Child(lobby.gameObject, "News");
+            Sprite(news, "Icon");
+            lobby.launchBar.btnNews = news;
+
+            string marker = Utility.RentetiaUtility.GetSystemMsg(25903);
+            string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "games-lobby-" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(dir);
+            string list = System.IO.Path.Combine(dir, "list.html");
+            string events = System.IO.Path.Combine(dir, "event.html");
+            System.IO.File.WriteAllText(list, "<ul><li>" + marker + "1\">Maintenance</a></li><li>" + marker + "2\">New game</a></li></ul>");
+            System.IO.File.WriteAllText(events, "<ul><li>" + marker + "3\">Double coins</a></li></ul>");
+            string listUrl = Utility.RentetiaUtility.GetSystemMsg(25902);
+            string eventUrl = Utility.RentetiaUtility.GetSystemMsg(25904);
+            try
+            {
+                SetMsg(25902, new Uri(list).AbsoluteUri);
+                SetMsg(25904, new Uri(events).AbsoluteUri);
+                Click(lobby.launchBar.btnNews);
+                Assert.True(go.activeSelf);
+                Assert.True(RunUntil(delegate { return bulletin.promotionGrid.transform.childCount > 0 && !m_Main.isLoadingShowing(); }, 3000));
+                List<string> titles = new List<string>();
+                foreach (Transform t in bulletin.systemGrid.transform)
+                {
+                    titles.Add(t.GetComponentInChildren<UILabel>().text);
+                    Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(25910), t.GetComponent<BulletinPromotionClick>().url);
+                }
+                Assert.Equal(new[] { "Maintenance", "New game" }, titles);
+                UILabel promotion = bulletin.promotionGrid.transform.GetChild(0).GetComponentInChildren<UILabel>();
+                Assert.Equal("Double coins", promotion.text);
+                Assert.Equal(Color.green, promotion.color);
+
+                // the portal out of reach (no network here): the player is told (12053)
+                SetMsg(25902, listUrl);
+                Click(lobby.launchBar.btnNews);
+                Assert.False(go.activeSelf);
+                Click(lobby.launchBar.btnNews);
+                Assert.True(RunUntil(delegate { return UIMsgBox.IsShow(); }, 3000));
+                Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(12053), m_Box.m_Message.text);
+            }
+            finally
+            {
+                SetMsg(25902, listUrl);
+                SetMsg(25904, eventUrl);
+                System.IO.Directory.Delete(dir, true);
+            }
+        }
+    }
 }
