@@ -56,8 +56,12 @@ public class Game32FrameUnit : MonoBehaviour
 		stopCount = 0f;
 	}
 
+	// called each frame once the result is in: the first call sets the delay
 	public void AutoStop ()
 	{
+		if (stopAsk) {
+			return;
+		}
 		stopAsk = true;
 		stopCount = stopTime;
 	}
