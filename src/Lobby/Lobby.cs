@@ -63,6 +63,11 @@ namespace Lobby
             if (!XMain.isDestroy)
             {
                 XMain.instance.lobby = this;
+                // the lobby's main-service packets: missions and achievements (11)
+                if (XMain.instance.mainService != null)
+                {
+                    XMain.instance.mainService.addPacketProcessor(11, MissionAchieveNetwork.RcvMissionAchieveData);
+                }
             }
             DontDestroyOnLoad(gameObject);
         }

@@ -9,7 +9,7 @@ using static Games.Tests.Scene;
 namespace Games.Tests
 {
     /// <summary>
-    /// G1 login jobs (J6-J12): the login screen (Login.LoginMainProcess) as XMain brings it up, its buttons
+    /// G1 login jobs (J6-J13, and the missions J16 after a login): the login screen (Login.LoginMainProcess) as XMain brings it up, its buttons
     /// clicked, its requests reaching the server stand-in and its answers coming back as main-service bodies.
     /// </summary>
     public class LoginJobsTests : ServerTests
@@ -560,6 +560,59 @@ namespace Games.Tests
             shown.OnCreateBtnClick();
             Assert.True(WaitBody(0, 0xE9));
             Assert.Equal("Annie\tA1", Text(FindBody(0, 0xE9), 2));
+        }
+
+        // a mission as the server sends it: [0,11,op] + id(2) + caption and content (length(2) + UTF-16) + game
+        private void MissionAnswer(int op, int id, string caption, string content, int game)
+        {
+            byte[] c = Encoding.Unicode.GetBytes(caption);
+            byte[] t = Encoding.Unicode.GetBytes(content);
+            m_Server.Send(MAIN, ServiceHardSocket.mergeArray(new byte[][] { new byte[] { 0, 11, (byte)op, (byte)(id >> 8), (byte)id, 0, (byte)c.Length },
+                c, new byte[] { 0, (byte)t.Length }, t, new byte[] { (byte)game } }));
+        }
+
+        [Fact]
+        public void J16_Missions_ListedAcceptedAndSettled_UnknownMissionIgnored()
+        {
+            XMain main = StartXMain();
+            BuildLogin(main);
+            MissionAchieveNetwork.m_AllMission.Clear();
+            Assert.True(main.Login("alice", "secret", string.Empty));
+            MainService.loginType = MainService.LoginType.LoginByOldAccount;
+            Assert.True(WaitBody(0, 1));
+
+            // a mission that comes before the lobby waits for it; the login's answer loads the lobby
+            MissionAnswer(1, 0x0102, "Spin 10", "Spin ten times", 3);
+            m_Server.Send(MAIN, new byte[] { 0, 1, 1, 2, 3, 4, 5, 6, 7, 8 });
+            Assert.True(RunUntil(delegate { return Application.loadedLevelName == "Lobby"; }, 3000));
+            Lobby.Lobby lobby = new GameObject("LobbyPanel").AddComponent<Lobby.Lobby>();
+            GameObject bar = Child(lobby.gameObject, "LaunchBar");
+            bar.SetActive(false);
+            lobby.launchBar = bar.AddComponent<Lobby.LaunchBar>();
+            lobby.launchBar.m_MissionTip = Child(bar, "MissionTip").AddComponent<UILabel>();
+            lobby.launchBar.m_MissionTipBG = Child(bar, "MissionTipBG");
+            Assert.True(RunUntil(delegate { return MissionAchieveNetwork.m_AllMission.Count == 1; }, 3000));
+            MissionAchieveNetwork.MissionInfo mission = MissionAchieveNetwork.m_AllMission[0];
+            Assert.Equal(0x0102, mission.ID);
+            Assert.Equal("Spin 10", mission.Caption);
+            Assert.Equal("Spin ten times", mission.Content);
+            Assert.Equal(3, mission.GameNo);
+            Assert.Equal(MissionAchieveNetwork.MissionStatus.Acceptable, mission.Status);
+            Assert.Equal("1", lobby.launchBar.m_MissionTip.text);
+
+            // accept: [0,11,4,id]; the server's 4 makes it running; a 4 for an unknown mission changes nothing
+            MissionAchieveNetwork.OnSendeMission(0, 0x0102);
+            Assert.True(WaitBody(0, 11, 4, 1, 2));
+            m_Server.Send(MAIN, new byte[] { 0, 11, 4, 0x09, 0x09 });
+            m_Server.Send(MAIN, new byte[] { 0, 11, 4, 1, 2 });
+            Assert.True(RunUntil(delegate { return MissionAchieveNetwork.m_AllMission[0].Status == MissionAchieveNetwork.MissionStatus.Running; }, 3000));
+            Assert.Single(MissionAchieveNetwork.m_AllMission);
+
+            // settled (7): the mission leaves the list and the tip shows 0
+            m_Server.Send(MAIN, new byte[] { 0, 11, 7, 1, 2 });
+            Assert.True(RunUntil(delegate { return MissionAchieveNetwork.m_AllMission.Count == 0; }, 3000));
+            Assert.Equal("0", lobby.launchBar.m_MissionTip.text);
+            Assert.False(lobby.launchBar.m_MissionTipBG.activeSelf);
         }
 
         [Fact]
