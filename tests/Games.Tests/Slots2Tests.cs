@@ -359,5 +359,90 @@ namespace Games.Tests
             Assert.Equal(0, game.m_GameControl.scoreValue);
             Assert.Equal(9000, global::Lobby.BasicInfo.Money);
         }
+
+        [Fact]
+        public void J20_Dalnetia_AttackEvents_FlySwords_ThenTheFinalBlowEnds()
+        {
+            GameObject go = new GameObject("Animators");
+            go.SetActive(false);
+            Dalnetia.CAnimatorMgr mgr = go.AddComponent<Dalnetia.CAnimatorMgr>();
+            mgr.m_aniMan = Child(go, "Man").AddComponent<Animator>();
+            CAniEventListener man = mgr.m_aniMan.gameObject.AddComponent<CAniEventListener>();
+            mgr.m_aniWoman = Child(go, "Woman").AddComponent<Animator>();
+            mgr.m_aniWoman.gameObject.AddComponent<CAniEventListener>();
+            mgr.m_aniSword = Child(go, "Sword").AddComponent<Animator>();
+            mgr.m_aniWood = Child(go, "Wood").AddComponent<Animator>();
+            mgr.m_aniWoodHit = Child(go, "WoodHit").AddComponent<Animator>();
+            mgr.m_goAttackEffect = Child(go, "AttackEffect");
+            mgr.m_goBigAttackEffect = Child(go, "BigAttackEffect");
+            mgr.m_goBigHitEffect = Child(go, "BigHitEffect");
+            mgr.m_goHitEffect = Child(go, "HitEffect");
+            mgr.m_aryGoSwordOut = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                mgr.m_aryGoSwordOut[i] = Child(go, "Sword" + i);
+                mgr.m_aryGoSwordOut[i].SetActive(false);
+            }
+            int ended = 0;
+            mgr.m_funEndEvent += delegate { ended++; };
+            go.SetActive(true);
+            SlotsAScene.Frames(1);
+
+            // the animation's "fire3" event: each sword flies out after 10-50 ticks, and hides at x 25
+            man.onAniEvent("fire3");
+            bool[] seen = new bool[3];
+            for (int f = 0; f < 80; f++)
+            {
+                SlotsAScene.Frames(1);
+                for (int i = 0; i < 3; i++)
+                {
+                    seen[i] |= mgr.m_aryGoSwordOut[i].activeSelf;
+                }
+            }
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.True(seen[i]);
+                Assert.False(mgr.m_aryGoSwordOut[i].activeSelf);
+                Assert.True(mgr.m_aryGoSwordOut[i].transform.localPosition.x >= 25f);
+            }
+
+            // "final": the big hit, the woman falls when the player wins, the end event fires
+            mgr._bWin = true;
+            man.onAniEvent("final");
+            Assert.Equal(1, ended);
+            Assert.True(mgr.m_goBigHitEffect.activeSelf);
+            Assert.False(mgr.m_aniWoman.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void J21_Dalnetia_HelpPages_OneVisible_CyclingBothWays()
+        {
+            GameObject go = new GameObject("Help");
+            go.SetActive(false);
+            Dalnetia.CHelpPage help = go.AddComponent<Dalnetia.CHelpPage>();
+            help.m_aryTexPage = new UITexture[3];
+            for (int i = 0; i < 3; i++)
+            {
+                help.m_aryTexPage[i] = Child(go, "Page" + i).AddComponent<UITexture>();
+                help.m_aryTexPage[i].alpha = 0;
+            }
+            go.SetActive(true);
+            // woken: page 0 shown, the panel closed
+            Assert.False(go.activeSelf);
+            Assert.Equal(1f, help.m_aryTexPage[0].alpha);
+
+            help.onClickSwitchHelp();
+            Assert.True(go.activeSelf);
+            help.onClickMinusPage();
+            Assert.Equal(1f, help.m_aryTexPage[2].alpha);
+            Assert.Equal(0f, help.m_aryTexPage[0].alpha);
+            help.onClickAddPage();
+            help.onClickAddPage();
+            help.onClickAddPage();
+            Assert.Equal(1f, help.m_aryTexPage[2].alpha);
+            Assert.Equal(0f, help.m_aryTexPage[1].alpha);
+            help.setClose();
+            Assert.False(go.activeSelf);
+        }
     }
 }
