@@ -1,0 +1,267 @@
+using System.Collections.Generic;
+using Game14;
+using UnityEngine;
+using Xunit;
+using static Games.Tests.Scene;
+using static Games.Tests.G7Scene;
+using static Games.Tests.SlotsAScene;
+
+namespace Games.Tests
+{
+    // G4 Game14, the 7x7 gem cascade (jobs J9-J12): Game14Main with its slot manager (slot and run-slot prefabs,
+    // 7 panels), scenes, combo, round and JP managers as the scene holds them; bytes go to service 5014.
+    public class Game14Tests : ServerTests
+    {
+        private static T Widget<T>(GameObject parent, string name) where T : Component
+        {
+            return Child(parent, name).AddComponent<T>();
+        }
+
+        private static CTexNumber TexNumber(GameObject parent, string name, GameObject unit)
+        {
+            GameObject go = Child(parent, name);
+            go.AddComponent<CSpriteAni>();
+            CTexNumber number = go.AddComponent<CTexNumber>();
+            number.m_prefabScoreUnit = unit;
+            number.m_sNumName = "num_";
+            number.m_iWidth = 20;
+            return number;
+        }
+
+        private static CUGUITexNumber UguiNumber(GameObject parent, string name, GameObject unit, Sprite[] digits)
+        {
+            CUGUITexNumber number = Child(parent, name).AddComponent<CUGUITexNumber>();
+            number.m_prefabNumber = unit;
+            number.m_listSpriteRef.AddRange(digits);
+            number.m_fWidth = 0.25f;
+            return number;
+        }
+
+        internal static Sprite[] Digits()
+        {
+            Sprite[] digits = new Sprite[10];
+            for (int i = 0; i < 10; i++)
+            {
+                digits[i] = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero);
+                digits[i].name = "digit" + i;
+            }
+            return digits;
+        }
+
+        // the game's root as the scene holds it
+        internal static Game14Main Game(bool testMode)
+        {
+            GameObject root = new GameObject("Game14");
+            root.SetActive(false);
+            Game14Main main = root.AddComponent<Game14Main>();
+            main.m_bTestMode = testMode;
+            main.m_arySound = Sounds(18);
+            main.m_GameControler = Control(root);
+            main.m_HistoricalInfo = History(root);
+            main.m_WinShow = WinShow(root);
+            main.m_3DCamera = Widget<Camera>(root, "Camera3D");
+            main.m_3DCameraRT = Widget<Camera>(root, "Camera3DRT");
+            main.m_3DRenderTexture = new RenderTexture(256, 256, 16);
+            main.m_picSlotBG = Widget<CSpriteAni>(root, "SlotBG");
+            main.m_goBonusTitle = Child(root, "BonusTitle");
+            GameObject noBonus = Child(Child(Child(Child(root, "2DUI"), "BgStage"), "PicNoBonusBox"), "NoBonusRounds");
+            for (int i = 0; i < 7; i++)
+            {
+                Widget<UILabel>(noBonus, "txtNoBonusRound" + i);
+            }
+
+            // the prefabs (inactive, as assets): a slot with its 5 sprites, a run slot, a score digit, a JP digit
+            GameObject prefabs = Child(root, "Prefabs");
+            prefabs.SetActive(false);
+            GameObject slotGo = Child(prefabs, "Slot");
+            CSlotUnit slot = slotGo.AddComponent<CSlotUnit>();
+            Set(slot, "m_Widget", slotGo.AddComponent<UIWidget>());
+            slot.m_PicSlotIcon = Widget<CSpriteAni>(slotGo, "Icon");
+            slot.m_PicLine = Widget<CSpriteAni>(slotGo, "Line");
+            slot.m_PicGrow = Widget<CSpriteAni>(slotGo, "Grow");
+            slot.m_picShatter = Widget<CSpriteAni>(slotGo, "Shatter");
+            slot.m_picBonus = Widget<CSpriteAni>(slotGo, "Bonus");
+            GameObject runGo = Child(prefabs, "RunSlot");
+            runGo.AddComponent<UIWidget>();
+            CRunSlotUnit run = runGo.AddComponent<CRunSlotUnit>();
+            run.m_spIcon = new UISprite[] { Widget<UISprite>(runGo, "Icon0"), Widget<UISprite>(runGo, "Icon1") };
+            run.m_spBonus = new UISprite[] { Widget<UISprite>(runGo, "Bonus0"), Widget<UISprite>(runGo, "Bonus1") };
+            GameObject scoreUnit = Child(prefabs, "ScoreUnit");
+            scoreUnit.AddComponent<UISprite>();
+            GameObject jpUnit = Child(prefabs, "JPUnit");
+            jpUnit.AddComponent<SpriteRenderer>();
+            Sprite[] digits = Digits();
+
+            GameObject slotsGo = Child(root, "Slots");
+            main.m_SlotMgr = slotsGo.AddComponent<CSlotMgr>();
+            main.m_SlotMgr.m_Main = main;
+            main.m_SlotMgr.m_PrefabSlot = slotGo;
+            main.m_SlotMgr.m_PrefabRunSlot = runGo;
+            main.m_SlotMgr.p_goBonus = Child(prefabs, "BonusRing");
+            main.m_SlotMgr.m_goBonusRoot = Child(root, "BonusRoot");
+            for (int i = 0; i < 7; i++)
+            {
+                main.m_SlotMgr.m_listPanels.Add(Widget<UIPanel>(slotsGo, "Panel" + i));
+            }
+
+            GameObject scenes = Child(root, "Scenes");
+            main.m_SceneMgr = scenes.AddComponent<CSceneMgr>();
+            main.m_SceneMgr.m_Main = main;
+            main.m_SceneMgr.m_goScene_1 = Child(scenes, "Scene1");
+            main.m_SceneMgr.m_goScene_2 = Child(scenes, "Scene2");
+            main.m_SceneMgr.m_goScene_3 = Child(scenes, "Scene3");
+            main.m_SceneMgr.m_goScene_2.SetActive(false);
+            main.m_SceneMgr.m_goScene_3.SetActive(false);
+            main.m_SceneMgr.m_TurnEffect = Widget<ParticleSystem>(scenes, "TurnEffect");
+            main.m_SceneMgr.m_goNormalLight = Child(scenes, "NormalLight");
+            main.m_SceneMgr.m_goBGLight = Child(scenes, "BGLight");
+            main.m_SceneMgr.m_matHeart = new Material((Shader)null);
+            main.m_SceneMgr.m_aTexHeart = new Texture[] { new Texture2D(4, 4), new Texture2D(4, 4) };
+
+            GameObject comboGo = Child(root, "Combo");
+            main.m_ComboMgr = comboGo.AddComponent<CComboMgr>();
+            main.m_ComboMgr.m_spCombo = Widget<CSpriteAni>(comboGo, "Combo");
+            main.m_ComboMgr.m_spStarSet = Widget<CSpriteAni>(comboGo, "StarSet");
+            main.m_ComboMgr.m_aryTmStar = new Transform[4];
+            for (int i = 0; i < 4; i++)
+            {
+                main.m_ComboMgr.m_aryTmStar[i] = Child(comboGo, "Star" + i).transform;
+            }
+            main.m_ComboMgr.m_Number = TexNumber(comboGo, "Number", scoreUnit);
+            main.m_ComboMgr.m_Score = TexNumber(comboGo, "Score", scoreUnit);
+
+            GameObject roundGo = Child(root, "Round");
+            main.m_RoundMgr = roundGo.AddComponent<CRoundMgr>();
+            main.m_RoundMgr.m_Score = TexNumber(roundGo, "Score", scoreUnit);
+            main.m_RoundMgr.m_spGameOver = Widget<CSpriteAni>(roundGo, "GameOver");
+            main.m_RoundMgr.m_RoundNumber = UguiNumber(roundGo, "RoundNumber", jpUnit, digits);
+            main.m_RoundMgr.m_goRound = Child(roundGo, "RoundTitle");
+            main.m_RoundMgr.m_goRound.AddComponent<Animator>();
+            main.m_RoundMgr.m_goRound.AddComponent<CAniEventListener>();
+            main.m_RoundMgr.m_goRoundEffect = Child(roundGo, "RoundEffect");
+
+            GameObject jpGo = Child(root, "JP");
+            main.m_JPMgr = jpGo.AddComponent<CJPMgr>();
+            main.m_JPMgr.m_Main = main;
+            main.m_JPMgr.m_goJPEffect = Child(jpGo, "JPEffect");
+            main.m_JPMgr.m_goJPEffect.AddComponent<Animator>();
+            main.m_JPMgr.m_JPNum = UguiNumber(jpGo, "JPNum", jpUnit, digits);
+            main.m_JPMgr.m_maGems = new Material((Shader)null);
+            main.m_JPMgr.m_JPTex = new Texture2D[] { new Texture2D(4, 4), new Texture2D(4, 4), new Texture2D(4, 4) };
+            main.m_JPMgr.m_goJPFrame = Child(jpGo, "JPFrame");
+
+            GameObject boardGo = Child(root, "JackpotBoard");
+            main.m_UIJpMgr = boardGo.AddComponent<UIJackpotMgr>();
+            for (int i = 0; i < 4; i++)
+            {
+                main.m_UIJpMgr.m_JPUI[i].m_Label = Widget<UILabel>(boardGo, "JP" + i);
+            }
+            root.SetActive(true);
+            Player.Frame(1f / 30f);
+            return main;
+        }
+
+        private Game14Main JoinedGame(int money)
+        {
+            StartXMain();
+            G7Scene.MessageBox();
+            G7Scene.Lobby(money);
+            GameNetworkMgr.InitData(14);
+            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5014); }, 3000));
+            Game14Main main = Game(false);
+            // enter: machine 3, the board
+            List<byte> enter = new List<byte> { 0x0B, 0, 3 };
+            enter.AddRange(Nibbles(Board()));
+            main.gameInitialData(enter.ToArray());
+            return main;
+        }
+
+        // a board without lines: cell x*7+y holds type (x + 2y) % 5 (runs go +1 down a column, +7 across)
+        private static List<int> Board()
+        {
+            List<int> icons = new List<int>();
+            for (int i = 0; i < 49; i++)
+            {
+                icons.Add((i / 7 + 2 * (i % 7)) % 5);
+            }
+            return icons;
+        }
+
+        // icons two to a byte, an odd last one in a byte of its own
+        private static List<byte> Nibbles(List<int> icons)
+        {
+            List<byte> bytes = new List<byte>();
+            for (int i = 0; i + 1 < icons.Count; i += 2)
+            {
+                bytes.Add((byte)(icons[i] << 4 | icons[i + 1]));
+            }
+            if (icons.Count % 2 != 0)
+            {
+                bytes.Add((byte)icons[icons.Count - 1]);
+            }
+            return bytes;
+        }
+
+        private static byte[] Result(int money, int score, List<int> icons, params List<int>[] bonusBoards)
+        {
+            List<byte> body = new List<byte> { 20 };
+            body.AddRange(Int(money, 4));
+            body.AddRange(Int(score, 4));
+            body.AddRange(Int(icons.Count, 2));
+            body.AddRange(Nibbles(icons));
+            foreach (List<int> board in bonusBoards)
+            {
+                body.AddRange(Nibbles(board));
+            }
+            return body.ToArray();
+        }
+
+        private void Play(Game14Main main, int bet)
+        {
+            main.m_GameControler.totalBetValue = bet;
+            main.OnBtnPlayClick();
+            Assert.True(m_Server.Expect(5014, new byte[] { 20, (byte)(bet / 100) }, 3000));
+        }
+
+        [Fact]
+        public void J9_CascadeRound_NoMoneyRefused_LineBoomsWithNeighbours_RefillScored_MoneyFromServer()
+        {
+            Game14Main main = JoinedGame(500);
+            Assert.Equal(3, main.m_GameControler.machineNo);
+
+            // a bet of 1000 with 500: message 32, nothing sent
+            main.m_GameControler.totalBetValue = 1000;
+            main.OnBtnPlayClick();
+            Player.Frame(1f / 30f);
+            Assert.True(UIMsgBox.IsShow());
+            Assert.Equal(500, global::Lobby.BasicInfo.Money);
+            global::Lobby.BasicInfo.Money = 10000;
+            Play(main, 1000);
+
+            // cells 0-3 (column 0, rows 0-3) of type 1: a line of 4; its cells and neighbours 4, 7-10 boom and
+            // are refilled (in cell order) with the plain board's icons: no more lines
+            List<int> icons = Board();
+            for (int i = 0; i < 4; i++)
+            {
+                icons[i] = 1;
+            }
+            List<int> plain = Board();
+            foreach (int cell in new int[] { 0, 1, 2, 3, 4, 7, 8, 9, 10 })
+            {
+                icons.Add(plain[cell]);
+            }
+            // the server's purse (9200) differs from the client's (9150): the server's wins at the end
+            byte[] result = Result(9200, 150, icons);
+            main.NetworkHandle(ref result);
+            Assert.Single(main._CurrentData.m_listLineData);
+            Assert.Equal(150, main._CurrentData.GetScore());
+
+            // combo 1 with its score, then the refill, then the score run and the server's money
+            Assert.True(RunUntil(delegate { return main.m_GameControler.scoreEndValue == 150; }, 5000));
+            Assert.True(RunUntil(delegate { return HistoryText(main.m_HistoricalInfo, "Score/txtScore0") == "150"; }, 5000));
+            Assert.Empty(main._CurrentData.m_listLineData);
+            Assert.Equal(9200, global::Lobby.BasicInfo.Money);
+            Assert.Equal("1000", HistoryText(main.m_HistoricalInfo, "TotalBet/txtTotalBet0"));
+        }
+    }
+}
