@@ -257,11 +257,155 @@ namespace Games.Tests
             Assert.Equal(150, main._CurrentData.GetScore());
 
             // combo 1 with its score, then the refill, then the score run and the server's money
-            Assert.True(RunUntil(delegate { return main.m_GameControler.scoreEndValue == 150; }, 5000));
-            Assert.True(RunUntil(delegate { return HistoryText(main.m_HistoricalInfo, "Score/txtScore0") == "150"; }, 5000));
+            Assert.True(FramesUntil(delegate { return main.m_GameControler.scoreEndValue == 150; }, 1000));
+            Assert.True(FramesUntil(delegate { return HistoryText(main.m_HistoricalInfo, "Score/txtScore0") == "150"; }, 1000));
             Assert.Empty(main._CurrentData.m_listLineData);
             Assert.Equal(9200, global::Lobby.BasicInfo.Money);
             Assert.Equal("1000", HistoryText(main.m_HistoricalInfo, "TotalBet/txtTotalBet0"));
+        }
+
+        // CGameData as the main hands it the icons: the control bar's bet, the minimum line of 4
+        private static CGameData Data(List<int> icons, int bet, bool bonus)
+        {
+            GameObject root = new GameObject("Game14");
+            root.SetActive(false);
+            Game14Main main = root.AddComponent<Game14Main>();
+            main.m_GameControler = Control(root);
+            main.m_GameControler.totalBetValue = bet;
+            CGameData data = new CGameData(icons, main, bonus);
+            data.CheckNewGame();
+            return data;
+        }
+
+        [Fact]
+        public void J10_Lines_SevenOfAKindIsAJackpot_WildJoinsARun_BonusGemStartsTheBonus_RefillClearsTheLines()
+        {
+            List<int> icons = Board();
+            // column 0 all type 1: a line of 7 (odds 27) and JP type 4 - 1 = 3
+            for (int i = 0; i < 7; i++)
+            {
+                icons[i] = 1;
+            }
+            // column 3: type 2, 2, wild 6, red bonus gem of type 2 (2 + 8): a line of 4 (odds 0.2) that starts the bonus
+            icons[22] = 2;
+            icons[23] = 2;
+            icons[24] = 6;
+            icons[25] = 10;
+            List<int> plain = Board();
+            foreach (int cell in new int[] { 0, 1, 2, 3, 4, 5, 6, 22, 23, 24, 25 })
+            {
+                icons.Add(plain[cell]);
+            }
+            CGameData data = Data(icons, 100, false);
+
+            Assert.Equal(2, data.m_listLineData.Count);
+            Assert.Equal(7, data.m_listLineData[0].listIndex.Count);
+            Assert.Equal(2700, data.m_listLineData[0].iScore);
+            Assert.Equal(new List<int> { 22, 23, 24, 25 }, data.m_listLineData[1].listIndex);
+            Assert.Equal(2, data.m_listLineData[1].iconType);
+            Assert.Equal(20, data.m_listLineData[1].iScore);
+            Assert.Equal(2720, data.GetScore());
+            Assert.Equal(3, data.m_iJPType);
+            Assert.True(data.m_bBonus);
+
+            // the cleared cells take the next icons, in cell order: no lines remain
+            data.CheckNext();
+            Assert.Empty(data.m_listLineData);
+            Assert.Equal(plain[25], data.m_listPoint[25].m_iconType);
+
+            // in the bonus game 5 is the wild and the bonus odds apply: 0, 0, 5, 0 is a line of 4 paying 0.1 x bet
+            List<int> bonus = Board();
+            bonus[0] = 0;
+            bonus[1] = 0;
+            bonus[2] = 5;
+            bonus[3] = 0;
+            CGameData bonusData = Data(bonus, 100, true);
+            SLineData line = Assert.Single(bonusData.m_listLineData);
+            Assert.Equal(10, line.iScore);
+            Assert.Equal(-1, bonusData.m_iJPType);
+        }
+
+        [Fact]
+        public void J11_BonusGem_TurnsToTheBonusScene_RoundsScoredUntilABoardWithoutLines_ThenBackAndEndSent()
+        {
+            Game14Main main = JoinedGame(10000);
+            Play(main, 1000);
+
+            // normal board: cells 0-3 type 1, cell 0 the red bonus gem (1 + 8): a line of 4 (150)
+            List<int> icons = Board();
+            icons[0] = 9;
+            for (int i = 1; i < 4; i++)
+            {
+                icons[i] = 1;
+            }
+            List<int> plain = Board();
+            foreach (int cell in new int[] { 0, 1, 2, 3, 4, 7, 8, 9, 10 })
+            {
+                icons.Add(plain[cell]);
+            }
+            // bonus round 1: cells 0-3 type 0, a line of 4 at bonus odds 0.1 (100); round 2: no line
+            List<int> round1 = Board();
+            for (int i = 0; i < 4; i++)
+            {
+                round1[i] = 0;
+            }
+            byte[] result = Result(10250, 250, icons, round1, Board());
+            main.NetworkHandle(ref result);
+
+            // the bonus title, the bonus scene and the bonus icons
+            Assert.True(FramesUntil(delegate { return main.m_goBonusTitle.activeSelf; }, 1000));
+            Assert.True(FramesUntil(delegate { return main.m_SceneMgr.m_goScene_3.activeSelf; }, 200));
+            // round 1 is shown with its score, and added
+            Assert.True(FramesUntil(delegate { return main.m_RoundMgr.m_goRound.activeSelf; }, 1000));
+            Assert.Equal("iconBonus_", main.m_SlotMgr.m_sPreName);
+            Assert.True(FramesUntil(delegate { return main.m_GameControler.scoreEndValue == 100; }, 200));
+            // round 2 has no line: game over, back to the normal board, whose line is then paid
+            Assert.True(FramesUntil(delegate { return main.m_SlotMgr.m_sPreName == "icon_"; }, 1000));
+            Assert.False(main.m_goBonusTitle.activeSelf);
+            Assert.True(FramesUntil(delegate { return main.m_GameControler.scoreEndValue == 250; }, 1000));
+
+            // the end of the big award: [23, 1], and the history counts a bonus
+            Assert.True(RunUntil(delegate { return HistoryText(main.m_HistoricalInfo, "Score/txtScore0") == "250"; }, 5000));
+            Assert.True(m_Server.Expect(5014, new byte[] { 23, 1 }, 3000));
+            Assert.Equal("1", HistoryText(main.m_HistoricalInfo, "Bonus/txtBonus0"));
+        }
+
+        [Fact]
+        public void J12_SevenOfAKind_JackpotCountsUpTheAnnouncedPrize_AddedToTheScore_EndSent()
+        {
+            Game14Main main = JoinedGame(10000);
+            Play(main, 100);
+
+            // the lobby's jackpot notice (GameFramework, 0x13): 500 for this machine
+            main.m_UIJpMgr.GetJP(14, 500, 1, 77);
+            // column 0 all type 3: a line of 7 (odds 45: 4500) and JP type 1
+            List<int> icons = Board();
+            for (int i = 0; i < 7; i++)
+            {
+                icons[i] = 3;
+            }
+            List<int> plain = Board();
+            for (int cell = 0; cell < 14; cell++)
+            {
+                icons.Add(plain[cell]);
+            }
+            byte[] result = Result(14900, 5000, icons);
+            main.NetworkHandle(ref result);
+            Assert.Equal(1, main._CurrentData.m_iJPType);
+
+            // the jackpot: gem texture 0, the amount counts up to 500, then fades out
+            Assert.True(FramesUntil(delegate { return main.m_JPMgr.IsRun(); }, 1000));
+            Assert.Same(main.m_JPMgr.m_JPTex[0], main.m_JPMgr.m_maGems.mainTexture);
+            Assert.True(FramesUntil(delegate { return !main.m_JPMgr.IsRun(); }, 1000));
+            Transform digits = main.m_JPMgr.m_JPNum.transform;
+            Assert.Equal(3, digits.childCount);
+            Assert.Equal("digit5", digits.GetChild(0).GetComponent<SpriteRenderer>().sprite.name);
+            Assert.Equal("digit0", digits.GetChild(2).GetComponent<SpriteRenderer>().sprite.name);
+
+            // the JP and the line are paid; the end of the big award: [23, 2]
+            Assert.True(FramesUntil(delegate { return main.m_GameControler.scoreEndValue == 5000; }, 1000));
+            Assert.True(RunUntil(delegate { return HistoryText(main.m_HistoricalInfo, "Score/txtScore0") == "5000"; }, 5000));
+            Assert.True(m_Server.Expect(5014, new byte[] { 23, 2 }, 3000));
         }
     }
 }

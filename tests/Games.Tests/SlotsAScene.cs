@@ -59,6 +59,20 @@ namespace Games.Tests
             }
         }
 
+        // runs frames (no waiting) until done() or maxFrames
+        public static bool FramesUntil(System.Func<bool> done, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames; i++)
+            {
+                if (done())
+                {
+                    return true;
+                }
+                Player.Frame(1f / 30f);
+            }
+            return done();
+        }
+
         // big-endian bytes of an int, as ByteArray / ServiceHardSocket read them
         public static byte[] Int(int value, int length)
         {
