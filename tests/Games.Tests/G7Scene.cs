@@ -13,7 +13,7 @@ namespace Games.Tests
         }
 
         // XMain.instance.lobby with its player info (inactive: only the money label is read)
-        public static void Lobby(int money)
+        public static void Lobby(int money, int level = 1)
         {
             GameObject go = new GameObject("Lobby");
             go.SetActive(false);
@@ -21,6 +21,8 @@ namespace Games.Tests
             lobby.basicInfo = go.AddComponent<global::Lobby.BasicInfo>();
             lobby.basicInfo.PlayerMoney = Child(go, "PlayerMoney").AddComponent<UILabel>();
             lobby.basicInfo.PlayerSilver = Child(go, "PlayerSilver").AddComponent<UILabel>();
+            lobby.basicInfo.PlayerLevel = Child(go, "PlayerLevel").AddComponent<UILabel>();
+            lobby.basicInfo.PlayerLevel.text = level.ToString();
             lobby.basicInfo.btnBack = Child(go, "BtnBack");
             lobby.basicInfo.btnBack.AddComponent<BoxCollider>();
             XMain.instance.lobby = lobby;
@@ -42,6 +44,22 @@ namespace Games.Tests
             return box;
         }
 
+        // the score history (CHistoricalInfo) with its 6 rows of bonus, total bet and score
+        public static Public.CHistoricalInfo History(GameObject parent, string name)
+        {
+            GameObject go = Child(parent, name);
+            foreach (string column in new[] { "Bonus/txtBonus", "TotalBet/txtTotalBet", "Score/txtScore" })
+            {
+                string[] parts = column.Split('/');
+                GameObject col = Child(go, parts[0]);
+                for (int i = 0; i < 6; i++)
+                {
+                    Child(col, parts[1] + i).AddComponent<UILabel>();
+                }
+            }
+            return go.AddComponent<Public.CHistoricalInfo>();
+        }
+
         public static AudioClip[] Sounds(int count)
         {
             AudioClip[] clips = new AudioClip[count];
@@ -60,7 +78,7 @@ namespace Games.Tests
         }
 
         // the game control bar (CGameControlMgr) with its auto-bet and score prefabs and its buttons
-        public static Public.CGameControlMgr Control(GameObject parent)
+        public static Public.CGameControlMgr Control(GameObject parent, string name = "GameControl")
         {
             GameObject prefabs = Child(parent, "Prefabs");
             prefabs.SetActive(false);
@@ -82,7 +100,7 @@ namespace Games.Tests
             Public.CScoreMgr score = scoreGo.AddComponent<Public.CScoreMgr>();
             Set(score, "m_txtScore", Child(scoreGo, "Text").AddComponent<UILabel>());
 
-            GameObject go = Child(parent, "GameControl");
+            GameObject go = Child(parent, name);
             go.SetActive(false);
             Public.CGameControlMgr control = go.AddComponent<Public.CGameControlMgr>();
             Set(control, "p_AutoBet", autoGo);

@@ -43,7 +43,7 @@ namespace Games.Tests
             game.sounds = Sounds(15);
             game.hitler = Child(root, "Hitler").AddComponent<Hitler>();
             game.controler = Control(root);
-            game.history = Child(root, "History").AddComponent<Public.CHistoricalInfo>();
+            game.history = History(root, "History");
 
             GameObject machineGo = Child(root, "MainMachine");
             MainMachine machine = machineGo.AddComponent<MainMachine>();
