@@ -444,5 +444,154 @@ namespace Games.Tests
             help.setClose();
             Assert.False(go.activeSelf);
         }
+
+        // a Dalnetia reel side: the manager with 5 bars of 4 (left) or 12 (right) cells and their effects
+        private static Dalnetia.CBarManager BarSide(GameObject parent, string name, bool right, GameObject prefabs)
+        {
+            GameObject go = Child(parent, name);
+            Dalnetia.CBarManager mgr = go.AddComponent<Dalnetia.CBarManager>();
+            mgr.m_atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+            mgr.m_arySName = new string[12];
+            for (int i = 0; i < 12; i++)
+            {
+                mgr.m_arySName[i] = "s" + i;
+            }
+            mgr.m_arySLineName = new string[24];
+            for (int i = 0; i < 24; i++)
+            {
+                mgr.m_arySLineName[i] = "line" + i / 12 + "_" + i % 12;
+            }
+            mgr.m_tmEffectPanel = Child(go, "EffectPanel").transform;
+            mgr.m_prefabSlotEffect = prefabs.transform.Find("SlotEffect").gameObject;
+            for (int i = 0; i < 5; i++)
+            {
+                GameObject barGo = Child(go, "Bar" + i);
+                Dalnetia.CBarUnit bar = barGo.AddComponent<Dalnetia.CBarUnit>();
+                bar.m_prefabsSlotUnit = prefabs.transform.Find("SlotUnit").gameObject;
+                bar.m_iUnitConut = right ? 12 : 4;
+                bar.m_iWidth = 100;
+                bar.m_iHeight = 100;
+                bar.m_fRunSpeed = 60;
+                bar.m_fSpeedUp = 1.5f;
+                bar.m_fSlowDown = 0.5f;
+                bar.m_fPowerDown = 0.8f;
+                bar.m_bRight = right;
+                bar.m_goFlash = Child(barGo, "Flash");
+                bar.m_goFlash.AddComponent<UISprite>();
+                mgr.m_listBarUnit.Add(bar);
+            }
+            return mgr;
+        }
+
+        private static GameObject DalnetiaPrefabs()
+        {
+            GameObject prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            GameObject unit = Child(prefabs, "SlotUnit");
+            unit.AddComponent<UISprite>();
+            unit.AddComponent<Dalnetia.CSlotUnit>();
+            GameObject effect = Child(prefabs, "SlotEffect");
+            Dalnetia.CSlotEffect se = effect.AddComponent<Dalnetia.CSlotEffect>();
+            foreach (string n in new string[] { "WildA", "WildB", "Free", "Bonus" })
+            {
+                GameObject a = Child(effect, n);
+                a.AddComponent<UISprite>();
+                Dalnetia.CSpriteAni ani = a.AddComponent<Dalnetia.CSpriteAni>();
+                ani.m_strName = n + "_";
+                ani.m_iFrameCount = 4;
+            }
+            se.m_aniWildA = effect.transform.Find("WildA").GetComponent<Dalnetia.CSpriteAni>();
+            se.m_aniWildB = effect.transform.Find("WildB").GetComponent<Dalnetia.CSpriteAni>();
+            se.m_aniFreeGame = effect.transform.Find("Free").GetComponent<Dalnetia.CSpriteAni>();
+            se.m_aniBonusGame = effect.transform.Find("Bonus").GetComponent<Dalnetia.CSpriteAni>();
+            return prefabs;
+        }
+
+        // the sprite a stopped bar shows on a row (cells lie 100 apart, row 0 at 0)
+        private static string CellSprite(Public.CBarUnit bar, int row)
+        {
+            foreach (Transform cell in bar.transform)
+            {
+                if (cell.GetComponent<Dalnetia.CSlotUnit>() != null && System.Math.Abs(cell.localPosition.y + row * 100) < 0.5f)
+                {
+                    return cell.GetComponent<UISprite>().spriteName;
+                }
+            }
+            return null;
+        }
+
+        [Fact]
+        public void J18_Dalnetia_DualReels_StopOnTheTargets_ThenFinish()
+        {
+            new GameObject("Sound").AddComponent<Dalnetia.CSoundPlayer>();
+            GameObject prefabs = DalnetiaPrefabs();
+            GameObject go = new GameObject("Machine");
+            go.SetActive(false);
+            Dalnetia.CSlotBarMachine machine = go.AddComponent<Dalnetia.CSlotBarMachine>();
+            machine.m_barMgrLeft = BarSide(go, "Left", false, prefabs);
+            machine.m_barMgrRight = BarSide(go, "Right", true, prefabs);
+            int finished = 0;
+            machine.m_funFinish += delegate { finished++; };
+            go.SetActive(true);
+            SlotsAScene.Frames(1);
+
+            // 20 left cells (bar by bar, 4 each), then 60 right cells (12 each); no wild, no line picture
+            int[] targets = new int[80];
+            for (int i = 0; i < 80; i++)
+            {
+                targets[i] = 3 + i % 7;
+            }
+            machine.play(targets);
+            machine.setAutoStopTick(10);
+            for (int f = 0; f < 600 && finished == 0; f++)
+            {
+                SlotsAScene.Frames(1);
+            }
+
+            Assert.Equal(1, finished);
+            for (int i = 0; i < 80; i++)
+            {
+                Public.CBarManager side = i < 20 ? (Public.CBarManager)machine.m_barMgrLeft : machine.m_barMgrRight;
+                int cell = i < 20 ? i : i - 20;
+                int count = i < 20 ? 4 : 12;
+                Assert.Equal("s" + targets[i], CellSprite(side.m_listBarUnit[cell / count], cell % count));
+            }
+        }
+
+        [Fact]
+        public void J18_Dalnetia_AllWildLeftBar_TurnsTheMatchingRightBarWild()
+        {
+            new GameObject("Sound").AddComponent<Dalnetia.CSoundPlayer>();
+            GameObject prefabs = DalnetiaPrefabs();
+            GameObject go = new GameObject("Machine");
+            go.SetActive(false);
+            Dalnetia.CSlotBarMachine machine = go.AddComponent<Dalnetia.CSlotBarMachine>();
+            machine.m_barMgrLeft = BarSide(go, "Left", false, prefabs);
+            machine.m_barMgrRight = BarSide(go, "Right", true, prefabs);
+            int finished = 0;
+            machine.m_funFinish += delegate { finished++; };
+            go.SetActive(true);
+            SlotsAScene.Frames(1);
+
+            // left bar 1 is all wild (icon 2)
+            int[] targets = new int[80];
+            for (int i = 0; i < 80; i++)
+            {
+                targets[i] = (i >= 4 && i < 8) ? 2 : 3 + i % 7;
+            }
+            machine.play(targets);
+            machine.setAutoStopTick(10);
+            for (int f = 0; f < 900 && finished == 0; f++)
+            {
+                SlotsAScene.Frames(1);
+            }
+
+            Assert.Equal(1, finished);
+            for (int row = 0; row < 12; row++)
+            {
+                Assert.Equal("s2", CellSprite(machine.m_barMgrRight.m_listBarUnit[1], row));
+                Assert.Equal("s" + targets[20 + row], CellSprite(machine.m_barMgrRight.m_listBarUnit[0], row));
+            }
+        }
     }
 }
