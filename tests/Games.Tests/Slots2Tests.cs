@@ -234,16 +234,10 @@ namespace Games.Tests
             Assert.True(nums.localPosition.y < 0);
         }
 
-        // Evrolia's root as the scene holds it: 5 reel bars of 3 icons, control bar, win animations and counters
-        private static Evrolia.GameRoot Evrolia()
+        // Evrolia's reels: 5 bars of 3 icons (an icon and its base badge), 150 apart
+        private static SlotMgr Slot(GameObject parent)
         {
-            GameObject go = new GameObject("Evrolia");
-            go.SetActive(false);
-            Evrolia.GameRoot game = go.AddComponent<Evrolia.GameRoot>();
-            game.m_GameControl = Control(go);
-            game.SlotStopTick = 5;
-
-            GameObject slotGo = Child(go, "Slot");
+            GameObject slotGo = Child(parent, "Slot");
             SlotMgr slot = slotGo.AddComponent<SlotMgr>();
             slot.BarCount = 5;
             slot.IconCount = 3;
@@ -256,12 +250,25 @@ namespace Games.Tests
             Child(icon, "Icon").AddComponent<UISprite>();
             Child(icon, "Base").AddComponent<UISprite>();
             slot.m_Icon = icon;
-            game.m_Slot = slot;
+            return slot;
+        }
+
+        // Evrolia's root as the scene holds it: 5 reel bars of 3 icons, control bar, win animations and counters
+        private static Evrolia.GameRoot Evrolia()
+        {
+            GameObject go = new GameObject("Evrolia");
+            go.SetActive(false);
+            Evrolia.GameRoot game = go.AddComponent<Evrolia.GameRoot>();
+            game.m_GameControl = Control(go);
+            game.SlotStopTick = 5;
+
+            game.m_Slot = Slot(go);
 
             GameObject aniGo = Child(go, "GameAni");
             game.m_GameAni = aniGo.AddComponent<Public.GameAni>();
             GameObject frameGo = Child(go, "FrameAni");
             game.m_FrameAni = frameGo.AddComponent<Evrolia.FrameAni>();
+            game.m_Slot.m_FrameAni = game.m_FrameAni;
             game.m_SlotBarFrame = new GameObject[5];
             game.m_LinePoint = new GameObject[15];
             for (int i = 0; i < 15; i++)
@@ -591,6 +598,121 @@ namespace Games.Tests
             {
                 Assert.Equal("s2", CellSprite(machine.m_barMgrRight.m_listBarUnit[1], row));
                 Assert.Equal("s" + targets[20 + row], CellSprite(machine.m_barMgrRight.m_listBarUnit[0], row));
+            }
+        }
+
+        // a reel cell's base badge sprite (its alpha shows it)
+        private static UISprite ReelBase(SlotMgr slot, int column, int row)
+        {
+            foreach (Transform cell in slot.m_BarList[column].transform)
+            {
+                if (System.Math.Abs(cell.localPosition.y - (150 - row * 150)) < 0.5f)
+                {
+                    return cell.Find("Base").GetComponent<UISprite>();
+                }
+            }
+            return null;
+        }
+
+        [Fact]
+        public void J23_Evrolia_BonusRespin_ScoresTheLine_ExplodesDown_ThenEnds()
+        {
+            EvroliaSounds();
+            GameObject go = new GameObject("Bonus");
+            go.SetActive(false);
+            Evrolia.BonusGame bonus = go.AddComponent<Evrolia.BonusGame>();
+            bonus.SlotStopTick = 5;
+            bonus.m_Slot = Slot(go);
+            bonus.m_GameControl = Control(go);
+            GameObject aniGo = Child(go, "GameAni");
+            bonus.m_GameAni = aniGo.AddComponent<Public.GameAni>();
+            GameObject frameGo = Child(go, "FrameAni");
+            bonus.m_FrameAni = frameGo.AddComponent<Evrolia.FrameAni>();
+            bonus.m_Slot.m_FrameAni = bonus.m_FrameAni;
+            GameObject itemsGo = Child(go, "BounsAni");
+            bonus.m_BounsAni = itemsGo.AddComponent<NewGameData.BounsAni>();
+            for (int i = 0; i < 15; i++)
+            {
+                bonus.m_GameAni.m_Icons[i] = Child(aniGo, "Icon" + i).AddComponent<UISprite>();
+                bonus.m_FrameAni.m_Masks[i] = Child(frameGo, "Mask" + i);
+                bonus.m_FrameAni.m_Frames[i] = Child(frameGo, "Frame" + i).AddComponent<UISprite>();
+                GameObject item = Child(itemsGo, "Item" + i);
+                item.AddComponent<UISprite>();
+                bonus.m_BounsAni.m_Items[i] = item.AddComponent<Evrolia.BonusIconAni>();
+            }
+            bonus.m_MsgInto = Child(go, "MsgInto").AddComponent<TweenAlpha>();
+            bonus.m_MsgGameOver = Child(go, "MsgGameOver").AddComponent<TweenAlpha>();
+            bonus.m_Score = ScoreCounter(go);
+            GameObject particleGo = Child(go, "Particle");
+            bonus.m_ParticleEffect = particleGo.AddComponent<Evrolia.ParticleMgr>();
+            bonus.m_ParticleEffect.m_ParticleSys = particleGo.AddComponent<ParticleSystem>();
+            bonus.m_ParticleEffect.m_Particle = Child(particleGo, "Coins");
+            bonus.m_ParticleEffect.m_Plane = Child(particleGo, "Plane");
+            bonus.m_ParticleEffect.m_tmTarget = Child(particleGo, "Target").transform;
+            GameObject comboGo = Child(go, "Combo");
+            bonus.m_Combo = comboGo.AddComponent<Evrolia.ComboMgr>();
+            bonus.m_Combo.m_Number = Child(comboGo, "Number").AddComponent<UILabel>();
+            GameObject roundGo = Child(go, "Round");
+            bonus.m_BonusRound = roundGo.AddComponent<Evrolia.BonusRoundMgr>();
+            bonus.m_BonusRound.m_NumberPrefab = Child(new GameObject("Prefabs"), "Number");
+            bonus.m_BonusRound.m_NumberPrefab.AddComponent<UISprite>().width = 40;
+            bonus.m_BonusRound.NumberName = "round_";
+            bonus.m_BonusRound.m_FreeSpin = Child(roundGo, "FreeSpin").AddComponent<UISprite>();
+            GameObject baseGo = Child(go, "IconBase");
+            bonus.m_BonusIconBase = baseGo.AddComponent<Evrolia.BonusIconBase>();
+            GameObject baseUnit = Child(new GameObject("Prefabs"), "BaseUnit");
+            Child(baseUnit, "Base").AddComponent<UISprite>();
+            Child(baseUnit, "Shine");
+            bonus.m_BonusIconBase.m_BaseUnit = baseUnit;
+            bonus.m_BG = new UISprite[3];
+            bonus.m_BonusBG = new UISprite[3];
+            for (int i = 0; i < 3; i++)
+            {
+                bonus.m_BG[i] = Child(go, "BG" + i).AddComponent<UISprite>();
+                bonus.m_BonusBG[i] = Child(go, "BonusBG" + i).AddComponent<UISprite>();
+            }
+            bonus.m_IntoEffect = Child(go, "IntoEffect");
+            bonus.m_FireEffect = Child(go, "FireEffect");
+            bonus.m_RoundEffect = Child(go, "RoundEffect");
+            bonus.m_GameOverEffect = Child(go, "GameOverEffect");
+            bonus.m_3DFire = Child(go, "3DFire");
+            int ended = 0;
+            int iconsBack = 0;
+            bonus.onBonusEnd = delegate { ended++; };
+            bonus.onIconsBack = delegate { iconsBack++; };
+            go.SetActive(true);
+            SlotsAScene.Frames(1);
+
+            // one respin: a line of three 0s in the middle row (cell 6 with base x2), refilled without a line
+            int[] lineBoard = { 1, 2, 3, 4, 5, 0, 0, 0, 4, 5, 2, 3, 4, 5, 1 };
+            int[] refill = { 1, 2, 3, 4, 5, 2, 3, 4, 4, 5, 2, 3, 4, 5, 1 };
+            int[] extra = new int[15];
+            extra[6] = 2;
+            NewGameData.BonusRound respin = new NewGameData.BonusRound();
+            respin.m_Round.Add(new Evrolia.NewGameData.LineResult(lineBoard, extra, 10));
+            respin.m_Round.Add(new Evrolia.NewGameData.LineResult(refill, null, 10));
+            Assert.Equal(100, respin.m_Round[0].m_iScore);
+            bool[] bonusCells = new bool[15];
+            bonusCells[0] = bonusCells[7] = bonusCells[14] = true;
+            bonus.SetBonus(new List<NewGameData.BonusRound> { respin }, bonusCells, 1);
+
+            int frames = 0;
+            bool badge = false;
+            while (ended == 0 && frames < 2000)
+            {
+                SlotsAScene.Frames(1);
+                frames++;
+                UISprite b = ReelBase(bonus.m_Slot, 1, 1);
+                badge |= b != null && b.spriteName == "BaseX2" && b.alpha == 1f;
+            }
+
+            Assert.Equal(1, ended);
+            Assert.Equal(1, iconsBack);
+            Assert.True(badge);
+            Assert.Equal(100, bonus.m_GameControl.scoreValue);
+            for (int i = 0; i < 15; i++)
+            {
+                Assert.Equal("icon_" + refill[i].ToString("00"), ReelIcon(bonus.m_Slot, i % 5, i / 5));
             }
         }
     }
