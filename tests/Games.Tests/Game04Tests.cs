@@ -197,5 +197,38 @@ namespace Games.Tests
             Assert.Equal("400", HistoryText(main.m_HistoricalInfo, "Score/txtScore0"));
             Assert.Equal("10", HistoryText(main.m_HistoricalInfo, "TotalBet/txtTotalBet0"));
         }
+
+        [Fact]
+        public void J8_StarJackpot_TwoStarLightsShootThenTheJPFlashes_PaidAnd45Sent()
+        {
+            Game04Main main = JoinedGame(1000, 3);
+            Click(main.m_aryBtnBet[0].gameObject);
+            main.onBtnStartClick();
+            Assert.True(m_Server.Expect(5004, new byte[] { 20, 1 }, 3000));
+
+            // result "mm" (light 12 twice): the star JP of 60000; the second light is shot after the fate animation
+            List<byte> result = new List<byte> { 20 };
+            result.AddRange(Int(60000, 4));
+            result.AddRange(Int(60990, 4));
+            result.AddRange(Int(100, 4));
+            result.AddRange(Int(3000, 3));
+            result.AddRange(Int(2000, 3));
+            result.AddRange(Int(1000, 3));
+            result.AddRange(Int(0, 3));
+            result.AddRange(new byte[] { 30, 15, 0, 13, 13 });
+            byte[] data = result.ToArray();
+            main.NetworkHandle(ref data);
+            Assert.Equal(Game04Main.enuJPKind.RentetiaStar, main.m_eJPKind);
+            Assert.True(FramesUntil(delegate { return main.m_FateAniObj.GetComponent<UI2DSprite>().alpha == 1; }, 600));
+
+            // the JP label shows the win and flashes; then the win is added to the score and [45] is sent
+            Assert.True(FramesUntil(delegate { return main.m_aryJPNum[0].m_label.text == "60000"; }, 1000));
+            Assert.True(FramesUntil(delegate { return main.m_GameControler.scoreEndValue == 60000; }, 600));
+            Assert.True(m_Server.Expect(5004, new byte[] { 45 }, 3000));
+            Assert.True(RunUntil(delegate { return main.m_btnStart.isEnabled; }, 5000));
+            Assert.Equal(60990, global::Lobby.BasicInfo.Money);
+            // the new game shows the JP values of the result
+            Assert.Equal("100", main.m_aryJPNum[0].m_label.text);
+        }
     }
 }
