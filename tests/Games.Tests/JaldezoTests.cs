@@ -123,11 +123,13 @@ namespace Games.Tests
             game.normalGame = Normal(root);
             game.normalGame.mother = game; // the reels' "all stopped" callback, wired in the scene (catalogue slip b1)
             game.bonusGame = Plate(root);
-            game.rateMachina = game.gameObject.AddComponent<RateMachina>();
+            game.bonusGame.gameObject.SetActive(false);
+            GameObject ratesGo = Child(root, "RateMachina");
+            game.rateMachina = ratesGo.AddComponent<RateMachina>();
             game.rateMachina.rates = new UILabel[8];
             for (int i = 0; i < 8; i++)
             {
-                game.rateMachina.rates[i] = Child(root, "rate" + i).AddComponent<UILabel>();
+                game.rateMachina.rates[i] = Child(ratesGo, "rate" + i).AddComponent<UILabel>();
             }
             game.shower = Shower(root);
             root.SetActive(true);
@@ -415,6 +417,44 @@ namespace Games.Tests
             history.updateHistoricalData(false, 100, 0, 1);
             Assert.Equal("6", HistoryText(history, "NoBonusRounds/txtNoBonusRound0"));
             Assert.Equal("11", HistoryText(history, "Rounds/txtRounds0"));
+        }
+
+        [Fact]
+        public void J1_BonusRound_ThreeSevensOpenThePlate_PinsSpinPerWheelEntry_ScorePaid_BackToTheReels()
+        {
+            StartXMain();
+            G7Scene.MessageBox();
+            G7Scene.Lobby(10000);
+            GameNetworkMgr.InitData(45);
+            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5045); }, 3000));
+            GameControler game = Game();
+            game.gameInitialData(Packet(new byte[] { 0x0B, 0, 7, 3 }, Icons(NoLine)));
+            game.controlPanel.totalBetValue = 1000;
+            game.buttonAct();
+            Assert.True(m_Server.Expect(5045, new byte[] { 20, 10 }, 3000));
+
+            // step 1: 7s in columns 1, 2, 3 (cells 1, 2, 3) and no line; step 2 refills them; the wheel: outer 2 x inner 3, exit
+            int[] sevens = (int[])NoLine.Clone();
+            sevens[1] = sevens[2] = sevens[3] = 7;
+            byte[] result = Packet(new byte[] { 20 }, Int(18000, 4), Int(9000, 4), Icons(sevens), Ratios1, Icons(NoLine), Ratios1, new byte[] { 255, 2, 3, 9, 0 });
+            game.NetworkHandle(ref result);
+
+            // the plate replaces the reels; the pins go to sector 2 (72 degrees) of the outer ring
+            Assert.True(FramesUntil(delegate { return game.bonusGame.gameObject.activeSelf; }, 600));
+            Assert.False(game.normalGame.gameObject.activeSelf);
+            Assert.Equal("1", game.bonusGame.levelLabel.text);
+            Assert.True(FramesUntil(delegate { return game.shower.score.gameObject.activeSelf; }, 1000));
+            Assert.True(System.Math.Abs(game.bonusGame.outerPin.pin.transform.localEulerAngles.z % 360 - 72) < 0.5f);
+            // 3 x 3 x 1000 is shown and added; after the exit sector the reels come back
+            Assert.True(FramesUntil(delegate { return game.controlPanel.scoreEndValue == 9000; }, 200));
+            Assert.True(FramesUntil(delegate { return game.normalGame.gameObject.activeSelf; }, 1000));
+            Assert.False(game.bonusGame.gameObject.activeSelf);
+
+            // the sevens are refilled, the round ends: history counts a bonus, [23], the server's money
+            Assert.True(FramesUntil(delegate { return HistoryText(game.shower.recorder, "Bonus/txtBonus0") == "1"; }, 1000));
+            Assert.Equal("9000", HistoryText(game.shower.recorder, "Score/txtScore0"));
+            Assert.True(RunUntil(delegate { return m_Server.ReceivedBodies(5045).Exists(delegate (byte[] b) { return b[0] == 23; }); }, 5000));
+            Assert.Equal(18000, global::Lobby.BasicInfo.Money);
         }
     }
 }
