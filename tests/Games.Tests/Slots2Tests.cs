@@ -359,5 +359,239 @@ namespace Games.Tests
             Assert.Equal(0, game.m_GameControl.scoreValue);
             Assert.Equal(9000, global::Lobby.BasicInfo.Money);
         }
+
+        [Fact]
+        public void J20_Dalnetia_AttackEvents_FlySwords_ThenTheFinalBlowEnds()
+        {
+            GameObject go = new GameObject("Animators");
+            go.SetActive(false);
+            Dalnetia.CAnimatorMgr mgr = go.AddComponent<Dalnetia.CAnimatorMgr>();
+            mgr.m_aniMan = Child(go, "Man").AddComponent<Animator>();
+            CAniEventListener man = mgr.m_aniMan.gameObject.AddComponent<CAniEventListener>();
+            mgr.m_aniWoman = Child(go, "Woman").AddComponent<Animator>();
+            mgr.m_aniWoman.gameObject.AddComponent<CAniEventListener>();
+            mgr.m_aniSword = Child(go, "Sword").AddComponent<Animator>();
+            mgr.m_aniWood = Child(go, "Wood").AddComponent<Animator>();
+            mgr.m_aniWoodHit = Child(go, "WoodHit").AddComponent<Animator>();
+            mgr.m_goAttackEffect = Child(go, "AttackEffect");
+            mgr.m_goBigAttackEffect = Child(go, "BigAttackEffect");
+            mgr.m_goBigHitEffect = Child(go, "BigHitEffect");
+            mgr.m_goHitEffect = Child(go, "HitEffect");
+            mgr.m_aryGoSwordOut = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                mgr.m_aryGoSwordOut[i] = Child(go, "Sword" + i);
+                mgr.m_aryGoSwordOut[i].SetActive(false);
+            }
+            int ended = 0;
+            mgr.m_funEndEvent += delegate { ended++; };
+            go.SetActive(true);
+            SlotsAScene.Frames(1);
+
+            // the animation's "fire3" event: each sword flies out after 10-50 ticks, and hides at x 25
+            man.onAniEvent("fire3");
+            bool[] seen = new bool[3];
+            for (int f = 0; f < 80; f++)
+            {
+                SlotsAScene.Frames(1);
+                for (int i = 0; i < 3; i++)
+                {
+                    seen[i] |= mgr.m_aryGoSwordOut[i].activeSelf;
+                }
+            }
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.True(seen[i]);
+                Assert.False(mgr.m_aryGoSwordOut[i].activeSelf);
+                Assert.True(mgr.m_aryGoSwordOut[i].transform.localPosition.x >= 25f);
+            }
+
+            // "final": the big hit, the woman falls when the player wins, the end event fires
+            mgr._bWin = true;
+            man.onAniEvent("final");
+            Assert.Equal(1, ended);
+            Assert.True(mgr.m_goBigHitEffect.activeSelf);
+            Assert.False(mgr.m_aniWoman.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void J21_Dalnetia_HelpPages_OneVisible_CyclingBothWays()
+        {
+            GameObject go = new GameObject("Help");
+            go.SetActive(false);
+            Dalnetia.CHelpPage help = go.AddComponent<Dalnetia.CHelpPage>();
+            help.m_aryTexPage = new UITexture[3];
+            for (int i = 0; i < 3; i++)
+            {
+                help.m_aryTexPage[i] = Child(go, "Page" + i).AddComponent<UITexture>();
+                help.m_aryTexPage[i].alpha = 0;
+            }
+            go.SetActive(true);
+            // woken: page 0 shown, the panel closed
+            Assert.False(go.activeSelf);
+            Assert.Equal(1f, help.m_aryTexPage[0].alpha);
+
+            help.onClickSwitchHelp();
+            Assert.True(go.activeSelf);
+            help.onClickMinusPage();
+            Assert.Equal(1f, help.m_aryTexPage[2].alpha);
+            Assert.Equal(0f, help.m_aryTexPage[0].alpha);
+            help.onClickAddPage();
+            help.onClickAddPage();
+            help.onClickAddPage();
+            Assert.Equal(1f, help.m_aryTexPage[2].alpha);
+            Assert.Equal(0f, help.m_aryTexPage[1].alpha);
+            help.setClose();
+            Assert.False(go.activeSelf);
+        }
+
+        // a Dalnetia reel side: the manager with 5 bars of 4 (left) or 12 (right) cells and their effects
+        private static Dalnetia.CBarManager BarSide(GameObject parent, string name, bool right, GameObject prefabs)
+        {
+            GameObject go = Child(parent, name);
+            Dalnetia.CBarManager mgr = go.AddComponent<Dalnetia.CBarManager>();
+            mgr.m_atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+            mgr.m_arySName = new string[12];
+            for (int i = 0; i < 12; i++)
+            {
+                mgr.m_arySName[i] = "s" + i;
+            }
+            mgr.m_arySLineName = new string[24];
+            for (int i = 0; i < 24; i++)
+            {
+                mgr.m_arySLineName[i] = "line" + i / 12 + "_" + i % 12;
+            }
+            mgr.m_tmEffectPanel = Child(go, "EffectPanel").transform;
+            mgr.m_prefabSlotEffect = prefabs.transform.Find("SlotEffect").gameObject;
+            for (int i = 0; i < 5; i++)
+            {
+                GameObject barGo = Child(go, "Bar" + i);
+                Dalnetia.CBarUnit bar = barGo.AddComponent<Dalnetia.CBarUnit>();
+                bar.m_prefabsSlotUnit = prefabs.transform.Find("SlotUnit").gameObject;
+                bar.m_iUnitConut = right ? 12 : 4;
+                bar.m_iWidth = 100;
+                bar.m_iHeight = 100;
+                bar.m_fRunSpeed = 60;
+                bar.m_fSpeedUp = 1.5f;
+                bar.m_fSlowDown = 0.5f;
+                bar.m_fPowerDown = 0.8f;
+                bar.m_bRight = right;
+                bar.m_goFlash = Child(barGo, "Flash");
+                bar.m_goFlash.AddComponent<UISprite>();
+                mgr.m_listBarUnit.Add(bar);
+            }
+            return mgr;
+        }
+
+        private static GameObject DalnetiaPrefabs()
+        {
+            GameObject prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            GameObject unit = Child(prefabs, "SlotUnit");
+            unit.AddComponent<UISprite>();
+            unit.AddComponent<Dalnetia.CSlotUnit>();
+            GameObject effect = Child(prefabs, "SlotEffect");
+            Dalnetia.CSlotEffect se = effect.AddComponent<Dalnetia.CSlotEffect>();
+            foreach (string n in new string[] { "WildA", "WildB", "Free", "Bonus" })
+            {
+                GameObject a = Child(effect, n);
+                a.AddComponent<UISprite>();
+                Dalnetia.CSpriteAni ani = a.AddComponent<Dalnetia.CSpriteAni>();
+                ani.m_strName = n + "_";
+                ani.m_iFrameCount = 4;
+            }
+            se.m_aniWildA = effect.transform.Find("WildA").GetComponent<Dalnetia.CSpriteAni>();
+            se.m_aniWildB = effect.transform.Find("WildB").GetComponent<Dalnetia.CSpriteAni>();
+            se.m_aniFreeGame = effect.transform.Find("Free").GetComponent<Dalnetia.CSpriteAni>();
+            se.m_aniBonusGame = effect.transform.Find("Bonus").GetComponent<Dalnetia.CSpriteAni>();
+            return prefabs;
+        }
+
+        // the sprite a stopped bar shows on a row (cells lie 100 apart, row 0 at 0)
+        private static string CellSprite(Public.CBarUnit bar, int row)
+        {
+            foreach (Transform cell in bar.transform)
+            {
+                if (cell.GetComponent<Dalnetia.CSlotUnit>() != null && System.Math.Abs(cell.localPosition.y + row * 100) < 0.5f)
+                {
+                    return cell.GetComponent<UISprite>().spriteName;
+                }
+            }
+            return null;
+        }
+
+        [Fact]
+        public void J18_Dalnetia_DualReels_StopOnTheTargets_ThenFinish()
+        {
+            new GameObject("Sound").AddComponent<Dalnetia.CSoundPlayer>();
+            GameObject prefabs = DalnetiaPrefabs();
+            GameObject go = new GameObject("Machine");
+            go.SetActive(false);
+            Dalnetia.CSlotBarMachine machine = go.AddComponent<Dalnetia.CSlotBarMachine>();
+            machine.m_barMgrLeft = BarSide(go, "Left", false, prefabs);
+            machine.m_barMgrRight = BarSide(go, "Right", true, prefabs);
+            int finished = 0;
+            machine.m_funFinish += delegate { finished++; };
+            go.SetActive(true);
+            SlotsAScene.Frames(1);
+
+            // 20 left cells (bar by bar, 4 each), then 60 right cells (12 each); no wild, no line picture
+            int[] targets = new int[80];
+            for (int i = 0; i < 80; i++)
+            {
+                targets[i] = 3 + i % 7;
+            }
+            machine.play(targets);
+            machine.setAutoStopTick(10);
+            for (int f = 0; f < 600 && finished == 0; f++)
+            {
+                SlotsAScene.Frames(1);
+            }
+
+            Assert.Equal(1, finished);
+            for (int i = 0; i < 80; i++)
+            {
+                Public.CBarManager side = i < 20 ? (Public.CBarManager)machine.m_barMgrLeft : machine.m_barMgrRight;
+                int cell = i < 20 ? i : i - 20;
+                int count = i < 20 ? 4 : 12;
+                Assert.Equal("s" + targets[i], CellSprite(side.m_listBarUnit[cell / count], cell % count));
+            }
+        }
+
+        [Fact]
+        public void J18_Dalnetia_AllWildLeftBar_TurnsTheMatchingRightBarWild()
+        {
+            new GameObject("Sound").AddComponent<Dalnetia.CSoundPlayer>();
+            GameObject prefabs = DalnetiaPrefabs();
+            GameObject go = new GameObject("Machine");
+            go.SetActive(false);
+            Dalnetia.CSlotBarMachine machine = go.AddComponent<Dalnetia.CSlotBarMachine>();
+            machine.m_barMgrLeft = BarSide(go, "Left", false, prefabs);
+            machine.m_barMgrRight = BarSide(go, "Right", true, prefabs);
+            int finished = 0;
+            machine.m_funFinish += delegate { finished++; };
+            go.SetActive(true);
+            SlotsAScene.Frames(1);
+
+            // left bar 1 is all wild (icon 2)
+            int[] targets = new int[80];
+            for (int i = 0; i < 80; i++)
+            {
+                targets[i] = (i >= 4 && i < 8) ? 2 : 3 + i % 7;
+            }
+            machine.play(targets);
+            machine.setAutoStopTick(10);
+            for (int f = 0; f < 900 && finished == 0; f++)
+            {
+                SlotsAScene.Frames(1);
+            }
+
+            Assert.Equal(1, finished);
+            for (int row = 0; row < 12; row++)
+            {
+                Assert.Equal("s2", CellSprite(machine.m_barMgrRight.m_listBarUnit[1], row));
+                Assert.Equal("s" + targets[20 + row], CellSprite(machine.m_barMgrRight.m_listBarUnit[0], row));
+            }
+        }
     }
 }
