@@ -407,5 +407,54 @@ namespace Games.Tests
             Assert.True(RunUntil(delegate { return HistoryText(main.m_HistoricalInfo, "Score/txtScore0") == "5000"; }, 5000));
             Assert.True(m_Server.Expect(5014, new byte[] { 23, 2 }, 3000));
         }
+
+        // history rows as packets 183/184 carry them: bonus, rounds (2 bytes), total bet, score (4 bytes) x 6
+        private static List<byte> Rows(int bonus)
+        {
+            List<byte> rows = new List<byte>();
+            for (int i = 0; i < 6; i++) rows.AddRange(Int(bonus + i, 2));
+            for (int i = 0; i < 6; i++) rows.AddRange(Int(20 + i, 2));
+            for (int i = 0; i < 6; i++) rows.AddRange(Int(5000, 4));
+            for (int i = 0; i < 6; i++) rows.AddRange(Int(700 + i, 4));
+            return rows;
+        }
+
+        [Fact]
+        public void J25_History_Game14ReadsCountersThenRows_Game04RowsOnly_NextDayDuringARoundWaitsForItsEnd()
+        {
+            Game14Main game14 = Game(false);
+            List<byte> body = new List<byte> { 183 };
+            for (int i = 0; i < 7; i++)
+            {
+                body.AddRange(Int(3 + i, 2));
+            }
+            body.AddRange(Rows(1));
+            byte[] data = body.ToArray();
+            game14.NetworkHandle(ref data);
+            Assert.Equal("3", HistoryText(game14.m_HistoricalInfo, "NoBonusRounds/txtNoBonusRound0"));
+            Assert.Equal("9", HistoryText(game14.m_HistoricalInfo, "NoBonusRounds/txtNoBonusRound6"));
+            Assert.Equal("1", HistoryText(game14.m_HistoricalInfo, "Bonus/txtBonus0"));
+            Assert.Equal("705", HistoryText(game14.m_HistoricalInfo, "Score/txtScore5"));
+
+            // Game04: 183 holds the rows from byte 1
+            Game04.Game04Main game04 = Game04Tests.Game();
+            body = new List<byte> { 183 };
+            body.AddRange(Rows(4));
+            data = body.ToArray();
+            game04.NetworkHandle(ref data);
+            Assert.Equal("4", HistoryText(game04.m_HistoricalInfo, "Bonus/txtBonus0"));
+            Assert.Equal("20", HistoryText(game04.m_HistoricalInfo, "Rounds/txtRounds0"));
+
+            // 184 (the next day) during a round is kept until the round ends, then replaces the rows
+            game04.m_HistoricalInfo._bPlaying = true;
+            body = new List<byte> { 184 };
+            body.AddRange(Rows(0));
+            data = body.ToArray();
+            game04.NetworkHandle(ref data);
+            Assert.Equal("4", HistoryText(game04.m_HistoricalInfo, "Bonus/txtBonus0"));
+            game04.m_HistoricalInfo.updateHistoricalData(false, 100, 50, 1);
+            Assert.Equal("0", HistoryText(game04.m_HistoricalInfo, "Bonus/txtBonus0"));
+            Assert.Equal("700", HistoryText(game04.m_HistoricalInfo, "Score/txtScore0"));
+        }
     }
 }
