@@ -67,6 +67,7 @@ namespace Lobby
                 if (XMain.instance.mainService != null)
                 {
                     XMain.instance.mainService.addPacketProcessor(11, MissionAchieveNetwork.RcvMissionAchieveData);
+                    addPanelPacketProcessors(XMain.instance.mainService);
                 }
             }
             DontDestroyOnLoad(gameObject);

@@ -18,7 +18,7 @@ namespace Games.Tests
         protected UIMsgBox m_Box;
 
         // logs in (the server answers [0,1]+8 bytes: XMain loads "Lobby"), then builds the lobby root
-        protected Lobby.Lobby EnterLobby()
+        protected Lobby.Lobby EnterLobby(Action beforeLobby = null)
         {
             Public.BundleLoader.bundles.Clear();
             m_Main = StartXMain();
@@ -36,6 +36,10 @@ namespace Games.Tests
             m_Server.Send(Main5000, new byte[] { 0, 1, 1, 2, 3, 4, 5, 6, 7, 8 });
             Assert.True(RunUntil(delegate { return Application.loadedLevelName == "Lobby"; }, 3000));
             Player.Frame(1f / 30f);
+            if (beforeLobby != null)
+            {
+                beforeLobby();
+            }
 
             GameObject root = new GameObject("LobbyPanel");
             Lobby.Lobby lobby = root.AddComponent<Lobby.Lobby>();
@@ -605,7 +609,7 @@ namespace Games.Tests
         }
 
         // the chat room (hidden) as the lobby holds it, and the bubbles over the lobby (JSNewsShowFast)
-        private static ChatControler Chat(Lobby.Lobby lobby)
+        internal static ChatControler Chat(Lobby.Lobby lobby)
         {
             GameObject news = Child(lobby.gameObject, "News");
             JSNewsShowFast bubbles = news.AddComponent<JSNewsShowFast>();
@@ -1691,6 +1695,38 @@ namespace Games.Tests
                 SetMsg(25904, eventUrl);
                 System.IO.Directory.Delete(dir, true);
             }
+        }
+    }
+
+    // the lobby's main-service packets from the server stand-in: kept until the lobby exists, then handed to its panels
+    public class LobbyPacketTests : LobbyTests
+    {
+        [Fact]
+        public void LobbyPackets_EarlyBodyKeptForTheLobby_LaterBodiesReachTheFollowPanelAndTheChat()
+        {
+            // a mission sent while the lobby scene is still loading waits for the lobby
+            MissionAchieveNetwork.m_AllMission.Clear();
+            byte[] cap = Encoding.Unicode.GetBytes("Spin");
+            Lobby.Lobby lobby = EnterLobby(delegate
+            {
+                m_Server.Send(Main5000, ServiceHardSocket.mergeArray(new byte[] { 0, 11, 1, 0, 7, 0, (byte)cap.Length }, cap, new byte[] { 0, (byte)cap.Length }, cap, new byte[] { 3 }));
+                RunUntil(delegate { return false; }, 200);
+                Assert.Empty(MissionAchieveNetwork.m_AllMission);
+            });
+            Assert.True(RunUntil(delegate { return lobby.launchBar.m_MissionTip.text == "1"; }, 3000));
+
+            Friends(lobby);
+            FollowPanel follow = Follow(lobby);
+            ChatControler chat = LobbyChatTests.Chat(lobby);
+            chat.m_PlayerListMgr.SetVisibile(true);
+            m_Server.Send(Main5000, Body(new byte[] { 0, 0x79, 1, 1, 3, 0, 0, 120, 0, 0, 0x03, 0xE8 }, "bob"));
+            m_Server.Send(Main5000, Body(new byte[] { 0, 21, 1, 1, 6 }, "amy"));
+            m_Server.Send(Main5000, Body(new byte[] { 0, 20 }, "1amy：hi"));
+            FollowUnit unit = follow.followPanel.GetComponentsInChildren<FollowUnit>()[0];
+            Assert.True(RunUntil(delegate { return Rows(chat.m_ChatTextMgr.m_List).Count == 1; }, 3000));
+            Assert.EndsWith("：hi", Rows(chat.m_ChatTextMgr.m_List)[0].GetComponent<UILabel>().text);
+            Assert.Equal("bob", unit.unitName.text);
+            Assert.Equal("amy", Rows(chat.m_PlayerListMgr.m_List)[0].transform.Find("Name").GetComponent<UILabel>().text);
         }
     }
 }
