@@ -585,5 +585,86 @@ namespace Games.Tests
             UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
             Assert.True(Sent(ServiceHardSocket.mergeArray(new byte[] { 2, 127 }, System.BitConverter.GetBytes(77L))));
         }
+
+        // the partner list: title, search box, and a slider list of rows (name, icons, gender)
+        private GameObject PlayerListPrefab()
+        {
+            GameObject page = Prefab("TransactionPlayerListPage");
+            TransactionPlayerListPage list = page.AddComponent<TransactionPlayerListPage>();
+            page.AddComponent<TitlePage>();
+            list.m_Title = Child(page, "Title").AddComponent<UILabel>();
+            GameObject search = Child(page, "SerachEditBox");
+            search.AddComponent<UIInput>();
+            search.AddComponent<BoxCollider>();
+            GameObject sliderRoot = Child(page, "PlayerList");
+            GameObject panelGo = Child(sliderRoot, "Scroll View");
+            UIPanel panel = panelGo.AddComponent<UIPanel>();
+            panel.SetRect(0f, 0f, 300f, 180f);
+            GameObject row = Child(sliderRoot, "PlayerItem");
+            row.AddComponent<UIWidget>();
+            Child(row, "Name").AddComponent<UILabel>();
+            Child(row, "Tip").AddComponent<UISprite>();
+            Child(row, "Exchange").AddComponent<UISprite>();
+            Child(row, "GenderFB").AddComponent<UITexture>();
+            Child(row, "Gender").AddComponent<UISprite>();
+            row.SetActive(false);
+            GameObject sliderGo = Child(sliderRoot, "Slider");
+            UISlider slider = sliderGo.AddComponent<UISlider>();
+            slider.backgroundWidget = Child(sliderGo, "Background").AddComponent<UIWidget>();
+            slider.thumb = Child(sliderGo, "Thumb").transform;
+            SliderPanel sliderPanel = sliderRoot.AddComponent<SliderPanel>();
+            sliderPanel.m_Panel = panel;
+            sliderPanel.m_ScrollView = panelGo.AddComponent<UIScrollView>();
+            sliderPanel.m_SliderBar = slider;
+            sliderPanel.m_Container = Child(panelGo, "Container").AddComponent<UIWidget>();
+            sliderPanel.m_ItemPrefab = row;
+            list.m_SliderPanel = sliderPanel;
+            return page;
+        }
+
+        [Fact]
+        public void J12_TradePartners_ListedFromThePacket_EmptyNameRefused_RowClickThenSureAsksToTrade()
+        {
+            XMain main = LoggedIn();
+            // alice is an online friend (the lobby's friend list)
+            GameObject friends = Child(main.lobby.gameObject, "Friends");
+            friends.SetActive(false);
+            main.lobby.m_FriendsMgr = friends.AddComponent<Lobby.FriendsMgr>();
+            main.lobby.m_FriendsMgr.m_FriendsList = friends.AddComponent<Lobby.FriendsListMgr>();
+            main.lobby.m_FriendsMgr.m_FriendsList.m_FriendsListData.Add(new Lobby.FriendInfo { m_Name = "alice", m_Gender = "1" });
+            main.lobby.basicInfo.PlayerLevel.text = "60";
+            Game02.Game02 bank = Bank();
+            bank.m_TransactionMgr.m_TransactionRoomPagePrefab = TradeRoomPrefab();
+            bank.m_TransactionMgr.m_TransPlayerListPrefab = PlayerListPrefab();
+            bank.gameObject.SetActive(true);
+            Reply(new byte[] { 2, 5, 13 });
+            Assert.True(RunUntil(delegate { return bank.m_UsePswType == 13; }, 3000));
+            bank.m_TransactionMgr.OnOpenTransactionRoomPageClick();
+            Player.Frame(0.03f);
+            TransactionRoomPage room = Object.FindObjectOfType<TransactionRoomPage>();
+            UICamera.Notify(room.transform.Find("TransactionTypeBG/NormanTransBtn").gameObject, "OnClick", null);
+
+            // [2,2] + UTF-16 "<gender><name>,...": alice can trade, bob is not a friend
+            Reply(new byte[] { 2, 2 }, U16("1alice,0bob"));
+            TransactionPlayerListPage page = null;
+            Assert.True(RunUntil(delegate { page = Object.FindObjectOfType<TransactionPlayerListPage>(); return page != null; }, 3000));
+            Player.Frame(0.03f);
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(102052), page.m_Title.text);
+            Transform alice = page.m_SliderPanel.m_Container.transform.Find("alice");
+            Transform bob = page.m_SliderPanel.m_Container.transform.Find("bob");
+            Assert.Equal("girl", alice.Find("Gender").GetComponent<UISprite>().spriteName);
+            Assert.True(alice.Find("Exchange").gameObject.activeSelf);
+            Assert.False(bob.Find("Tip").gameObject.activeSelf);
+
+            // no name yet
+            page.OnSureTradeClick();
+            Assert.True(Shows(102044));
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+
+            UICamera.Notify(alice.gameObject, "OnClick", null);
+            Assert.Equal("alice", page.transform.Find("SerachEditBox").GetComponent<UIInput>().value);
+            page.OnSureTradeClick();
+            Assert.True(Sent(ServiceHardSocket.mergeArray(new byte[] { 2, 23 }, U16("alice"))));
+        }
 }
 }
