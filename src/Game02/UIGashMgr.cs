@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Newtonsoft.Json;
 
 /// <summary>
-/// GASH 點數卡儲值畫面 (uGUI, StorePointMgr.m_UIGASH): 開啟時以 GASHAPI 取商品資訊與橫幅圖,
+/// GASH 點數卡儲值畫面 (uGUI, StorePointMgr.m_UIGASH): 開啟時以 GASHAPI 取商品資訊 (列在商品頁) 與橫幅圖,
 /// 一般頁有橫幅圖與卡片密碼欄; 購買結果以 GASH 的訊息框顯示
 /// </summary>
 public class UIGashMgr : MonoBehaviour
@@ -20,6 +20,7 @@ public class UIGashMgr : MonoBehaviour
 
     public NormalPage m_NormalPage = new NormalPage();
     public Button m_CloseBtn;
+    public UIProductPage m_ProductPage;
 
     // GASH 帳號設定 (場景設定)
     public string m_CPID = string.Empty;
@@ -44,6 +45,21 @@ public class UIGashMgr : MonoBehaviour
     private void OnInfoSuccess(string Message)
     {
         GASHAPI.Info Info = JsonConvert.DeserializeObject<GASHAPI.Info>(Message);
+        if (m_ProductPage != null)
+        {
+            // 商品頁: 名稱, 價格, 幣別, 數量, 說明
+            if (Info.Get_Res == null || Info.Get_Res.Length == 0)
+            {
+                m_ProductPage.NoItem();
+            }
+            else
+            {
+                foreach (GASHAPI.Res Res in Info.Get_Res)
+                {
+                    m_ProductPage.AddItem(Res.Item, Res.Name + "\t" + Res.Price + "\t" + Res.Currency + "\t" + Res.Count + "\t" + Res.About);
+                }
+            }
+        }
         if (!string.IsNullOrEmpty(Info.Get_BannerImgURL))
         {
             StartCoroutine(LoadBanner(Info.Get_BannerImgURL));

@@ -1,7 +1,8 @@
 // Stand-in for the game server (the server is not rebuilt): the command line around GameServer.Server.
 //
-//   dotnet run --project stubs/GameServer -- [--port N | N] [script-file]
+//   dotnet run --project stubs/GameServer -- [--port N | N] [--gash N] [script-file]
 //
+// --gash N also starts the GASH payment stand-in (GashServer) on 127.0.0.1:N.
 // Port: the argument, else the environment variable GAMES_SERVER_PORT, else 9580. It listens on 127.0.0.1.
 // Script: the file named, else standard input; one command a line, run in order; "#" starts a comment:
 //   5000 00 01 02 ...        send a body on service 5000 as a 30 frame with the service's next seq number
@@ -32,12 +33,18 @@ namespace GameServer
                 port = int.Parse(env);
             }
             string script = null;
+            GashServer gash = null;
             for (int i = 0; i < args.Length; i++)
             {
                 int n;
                 if (args[i] == "--port" && i + 1 < args.Length)
                 {
                     port = int.Parse(args[++i]);
+                }
+                else if (args[i] == "--gash" && i + 1 < args.Length)
+                {
+                    gash = new GashServer();
+                    gash.Start(int.Parse(args[++i]));
                 }
                 else if (int.TryParse(args[i], out n))
                 {
@@ -75,6 +82,10 @@ namespace GameServer
                 stop.WaitOne();
             }
             server.Stop();
+            if (gash != null)
+            {
+                gash.Stop();
+            }
             return 0;
         }
     }

@@ -296,7 +296,7 @@ namespace UnityEngine
         {
             m_url = url;
             Uri uri;
-            if (!Uri.TryCreate(url, UriKind.Absolute, out uri))
+            if (!Uri.TryCreate(Redirect(url), UriKind.Absolute, out uri))
             {
                 Fail("malformed URL");
             }
@@ -318,6 +318,34 @@ namespace UnityEngine
         {
             m_error = error;
             m_done = true;
+        }
+
+        // The setting GAMES_HOSTS ("from=to,...", each host or host:port) points fixed addresses that the
+        // scripts name at this machine; by default GASH's test server goes to 127.0.0.1:40005.
+        static string Redirect(string url)
+        {
+            string map = Environment.GetEnvironmentVariable("GAMES_HOSTS");
+            if (string.IsNullOrEmpty(map))
+                map = "203.0.113.10:40005=127.0.0.1:40005";
+            Uri uri;
+            if (!Uri.TryCreate(url, UriKind.Absolute, out uri))
+                return url;
+            foreach (string pair in map.Split(','))
+            {
+                string[] fromTo = pair.Split('=');
+                if (fromTo.Length != 2)
+                    continue;
+                string from = fromTo[0].Trim();
+                if (!string.Equals(from, uri.Authority, StringComparison.OrdinalIgnoreCase) && !string.Equals(from, uri.Host, StringComparison.OrdinalIgnoreCase))
+                    continue;
+                string[] to = fromTo[1].Trim().Split(':');
+                UriBuilder b = new UriBuilder(uri);
+                b.Host = to[0];
+                if (to.Length > 1)
+                    b.Port = int.Parse(to[1]);
+                return b.Uri.ToString();
+            }
+            return url;
         }
 
         void LoadFile(string path)

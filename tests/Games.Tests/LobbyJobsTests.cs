@@ -316,5 +316,112 @@ namespace Games.Tests
             UICamera.Notify(board.CloseObject, "OnClick", null);
             Assert.False(boardGo.activeSelf);
         }
+    
+
+        [Fact]
+        public void J17_GashStore_ProductsListed_PurchaseOpensThePaymentPageOnlyWhenPaid_CardUnpaid()
+        {
+            UnityEngine.Player.Reset();
+            GameServer.GashServer gash = new GameServer.GashServer();
+            int port = gash.Start(0);
+            string hosts = System.Environment.GetEnvironmentVariable("GAMES_HOSTS");
+            System.Environment.SetEnvironmentVariable("GAMES_HOSTS", "203.0.113.10:40005=127.0.0.1:" + port);
+            try
+            {
+                gash.Products = "[{\"Item\":\"A\",\"Name\":\"Gold 100\",\"Currency\":\"TWD\",\"Price\":30,\"About\":\"100 gold\",\"Count\":1}]";
+                // the GASH screen: its API, the message box prefab, the close button and the product page with its list
+                GameObject ui = new GameObject("UIGASH");
+                ui.SetActive(false);
+                UIGashMgr mgr = ui.AddComponent<UIGashMgr>();
+                GASHAPI api = ui.AddComponent<GASHAPI>();
+                mgr.m_CPID = "C1";
+                mgr.m_GameID = "G1";
+                mgr.m_Currency = "TWD";
+                mgr.m_SrvType = GASHAPI.GashSrvType.Test;
+                mgr.m_CloseBtn = Child(ui, "Close").AddComponent<UnityEngine.UI.Button>();
+                int closed = 0;
+                mgr.m_CloseBtn.onClick.AddListener(delegate { closed++; });
+                GameObject boxPrefab = new GameObject("MsgBox");
+                boxPrefab.SetActive(false);
+                MsgBox box = boxPrefab.AddComponent<MsgBox>();
+                box.m_Content = Child(boxPrefab, "Content").AddComponent<UnityEngine.UI.Text>();
+                box.m_SureBtn = Child(boxPrefab, "Sure").AddComponent<UnityEngine.UI.Button>();
+                box.m_CancelBtn = Child(boxPrefab, "Cancel").AddComponent<UnityEngine.UI.Button>();
+                api.m_MsgBoxPrefab = boxPrefab;
+                GameObject pageGo = Child(ui, "ProductPage");
+                UIProductPage page = pageGo.AddComponent<UIProductPage>();
+                page.m_UIGashMgr = mgr;
+                page.Message = Child(pageGo, "Message").AddComponent<UnityEngine.UI.Text>();
+                UIItemsList list = Child(pageGo, "List").AddComponent<UIItemsList>();
+                GameObject item = new GameObject("Item");
+                item.SetActive(false);
+                item.AddComponent<UnityEngine.UI.Button>();
+                foreach (string name in new[] { "Name", "Prize", "Description" })
+                {
+                    Child(item, name).AddComponent<UnityEngine.UI.Text>();
+                }
+                list.m_ItemTemplate = item;
+                page.m_ItemList = list;
+                mgr.m_ProductPage = page;
+                ui.SetActive(true);
+
+                // the products from /Info: one row per item, named by its code
+                mgr.InitGashAPI();
+                Assert.True(RunFrames(delegate { return list.transform.Find("A") != null; }));
+                Transform row = list.transform.Find("A");
+                Assert.Equal("Gold 100", row.Find("Name").GetComponent<UnityEngine.UI.Text>().text);
+                Assert.Equal("30 TWD", row.Find("Prize").GetComponent<UnityEngine.UI.Text>().text);
+                Assert.Equal("100 gold", row.Find("Description").GetComponent<UnityEngine.UI.Text>().text);
+                Assert.Equal("A", api.GetResItemData()[0].Item);
+                Assert.Contains(gash.Requests, r => r.StartsWith("/Info ") && r.Contains("\"Set_CPID\":\"C1\""));
+
+                // a click on the row buys it (/ResBuy): unpaid, nothing opens
+                Application.openedURLs.Clear();
+                row.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Assert.True(RunFrames(delegate { return gash.Requests.Exists(r => r.StartsWith("/ResBuy ")); }));
+                for (int i = 0; i < 10; i++)
+                {
+                    UnityEngine.Player.Frame(0.02f);
+                }
+                Assert.Empty(Application.openedURLs);
+                Assert.Equal(0, closed);
+
+                // paid: the payment page opens, the box tells the success and the screen closes
+                gash.PayNextBuyForTest();
+                row.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Assert.True(RunFrames(delegate { return closed == 1; }));
+                Assert.Equal(new[] { "http://127.0.0.1:" + port + "/Paid" }, Application.openedURLs);
+                Assert.StartsWith("Buy Item Success = ", MsgBox.Instance.m_Content.text);
+
+                // a point card: no player name is refused at once; with one the unpaid card fails
+                List<string> failed = new List<string>();
+                api.Authority("PIN", new List<string> { "" }, null, m => failed.Add(m));
+                Assert.Equal(new[] { "暱稱取得失敗" }, failed);
+                api.Authority("PIN", new List<string> { "alice" }, null, m => failed.Add(m));
+                Assert.True(RunFrames(delegate { return failed.Count == 2; }));
+                Assert.Equal("unpaid_U", failed[1]);
+            }
+            finally
+            {
+                UnityEngine.Player.Reset();
+                gash.Stop();
+                System.Environment.SetEnvironmentVariable("GAMES_HOSTS", hosts);
+            }
+        }
+
+        // frames until done() (at most about 5 s: the HTTP answers come from another thread)
+        private static bool RunFrames(System.Func<bool> done)
+        {
+            for (int i = 0; i < 1000; i++)
+            {
+                UnityEngine.Player.Frame(0.02f);
+                if (done())
+                {
+                    return true;
+                }
+                System.Threading.Thread.Sleep(5);
+            }
+            return false;
+        }
     }
 }
