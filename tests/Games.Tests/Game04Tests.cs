@@ -230,5 +230,37 @@ namespace Games.Tests
             // the new game shows the JP values of the result
             Assert.Equal("100", main.m_aryJPNum[0].m_label.text);
         }
+
+        [Fact]
+        public void J8_Train_RunsToTheTarget_ScoresItAndTheFiveLightsBehindIt()
+        {
+            Game04Main main = JoinedGame(1000, 3);
+            Click(main.m_aryBtnBet[1].gameObject);
+            Click(main.m_aryBtnBet[7].gameObject);
+            main.onBtnStartClick();
+            Assert.True(m_Server.Expect(5004, new byte[] { 20, 0, 1, 0, 0, 0, 0, 0, 1 }, 3000));
+
+            // kind 96 to light 8: lights 3-8 pay: big red 7 (40 x 10), W red 7 (2 x 10), the 7 of spot 7 (5 x 10)
+            List<byte> result = new List<byte> { 20 };
+            result.AddRange(Int(0, 4));
+            result.AddRange(Int(1450, 4));
+            result.AddRange(Int(50100, 4));
+            result.AddRange(Int(3000, 3));
+            result.AddRange(Int(2000, 3));
+            result.AddRange(Int(1000, 3));
+            result.AddRange(Int(470, 3));
+            result.AddRange(new byte[] { 40, 20, 96, 9 });
+            byte[] data = result.ToArray();
+            main.NetworkHandle(ref data);
+            Assert.True(FramesUntil(delegate { return main.m_GameControler.scoreEndValue == 470; }, 1000));
+            Assert.True(FramesUntil(delegate { return !main.m_barStageMg.isRun(); }, 200));
+            for (int i = 0; i < 24; i++)
+            {
+                string name = main.m_barStageMg.m_aryBarLight[i].GetComponent<UISprite>().spriteName;
+                Assert.True((i >= 3 && i <= 8) == (name == "light_1"), "light " + i + " " + name);
+            }
+            Assert.True(RunUntil(delegate { return main.m_btnStart.isEnabled; }, 5000));
+            Assert.Equal(1450, global::Lobby.BasicInfo.Money);
+        }
     }
 }

@@ -10,6 +10,7 @@ namespace Jaldezo
         public RotatePin innerPin;
         public UILabel levelLabel;
         public UILabel topRoundLabel;
+        public AudioClip rollingSound;
         public AudioSource rollingbg;
         public int topRoundData;
         public int outerCount = 10;
@@ -33,7 +34,7 @@ namespace Jaldezo
         public void playOneScene(int outSide, int inSide, int level)
         {
             changeLevel(level);
-            rollingbg = grandmom.playSound(11, true); // the wheel's rolling sound
+            rollingbg = SoundPlayer.PlaySound(rollingSound, true); // the wheel rolls until the pin stops
             outerPin.startRotate(outSide * 360f / outerCount);
             innerPin.startRotate(inSide * 360f / innerCount);
             counter = 0;
