@@ -556,6 +556,39 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void J8_FacebookFriends_SignedInAnswerListsThem_RefusedAnswerAddsNone()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            GameObject go = Child(lobby.gameObject, "FBFriends");
+            go.SetActive(false);
+            JSFBFriendsMgr fb = go.AddComponent<JSFBFriendsMgr>();
+            Label(Child(Child(go, "BG"), "CloseBtn"), "Label");
+            GameObject row = new GameObject("FriendItem");
+            Label(row, "Name");
+            Child(row, "PhotoFB").AddComponent<UITexture>();
+            Sprite(row, "Photo");
+            GameObject listGo = Child(go, "List");
+            fb.m_FriendsList = listGo.AddComponent<FriendsListMgr>();
+            fb.m_FriendsList.m_List = SliderList(listGo, "List", row);
+            lobby.fbFriendsMgr = fb;
+            lobby.launchBar.SwitchFBFriendsView();
+            Frames(1);
+            Assert.True(go.activeSelf);
+
+            // the SDK's answer without a sign-in is an error: no rows
+            fb.GetFBFriends(new FBResult(string.Empty, "not signed in"));
+            Assert.Empty(Rows(fb.m_FriendsList.m_List));
+            // signed in: {data:[{id,name}]} lists each friend with the Facebook mark until the picture comes
+            fb.GetFBFriends(new FBResult("{\"data\":[{\"id\":\"123\",\"name\":\"Ann Lee\"},{\"id\":\"456\",\"name\":\"Bo\"}]}", null));
+            List<GameObject> rows = Rows(fb.m_FriendsList.m_List);
+            Assert.Equal(new[] { "Ann Lee", "Bo" }, rows.ConvertAll(r => r.transform.Find("Name").GetComponent<UILabel>().text));
+            Assert.Equal("fb", rows[0].transform.Find("Photo").GetComponent<UISprite>().spriteName);
+            Assert.Equal("456", fb.m_FriendsList.m_FriendsListData[1].FBID);
+            lobby.launchBar.SwitchFBFriendsView();
+            Assert.False(go.activeSelf);
+        }
+
+        [Fact]
         public void J9_Follow_AddedPlayerShown_FollowAndStopSendTheirPackets()
         {
             Lobby.Lobby lobby = EnterLobby();
@@ -1187,6 +1220,8 @@ namespace Games.Tests
             ItemPanel.Destroy();
             LaunchBar.clearUpCardData();
             UpCardBundle();
+            // the puzzle panel is open when the card comes
+            lobby.panelPuzzle = Child(lobby.functionPanel, "PanelPuzzle");
 
             // [0B][100][kind 2][number 3]: MissionAchieveNetwork queues the card, the launch bar loads the wheel
             byte[] data = new byte[] { 0, 11, 100, 0xC3, 0x59, 0, 0, 1 };
@@ -1230,6 +1265,7 @@ namespace Games.Tests
             Assert.Equal(1, ItemPanel.getItemNumber(50009));
             Assert.Null(lobby.upCardMsgBox);
             Assert.True(BasicInfo.BackEnabled);
+            Assert.True(lobby.panelPuzzle != null && lobby.panelPuzzle.activeSelf);
         }
 
         // the item bag's bundle: the card grid, a row prefab (a card sprite with its count), the card page

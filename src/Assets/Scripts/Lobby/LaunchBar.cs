@@ -338,7 +338,7 @@ namespace Lobby
         public void DestroyUpCardMsg()
         {
             Public.BundleLoader.Delete(root.upCardMsgBox);
-            DestroyImmediate(root.panelPuzzle);
+            DestroyImmediate(root.upCardMsgBox);
             if (root.upCardMsgBox != null)
                 Destroy(root.upCardMsgBox);
 
