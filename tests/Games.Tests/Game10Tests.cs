@@ -189,11 +189,11 @@ namespace Games.Tests
             game.NetworkHandle(ref result);
 
             bool lineShown = false;
-            Assert.True(RunUntil(delegate
+            Assert.True(FramesUntil(delegate
             {
                 lineShown |= game.m_LinePoint[0].activeSelf;
                 return game.m_GameStatus == GameRoot.enuGameStatus.NO_ACTION;
-            }, 8000));
+            }, 2000));
             Assert.True(m_Server.Expect(5010, new byte[] { 23 }, 3000));
             for (int i = 0; i < 5; i++)
             {
@@ -204,6 +204,40 @@ namespace Games.Tests
             Assert.Equal(9000, global::Lobby.BasicInfo.Money);
             Assert.Equal("1000", SlotsAScene.HistoryText(game.m_HistoricalInfo, "Score/txtScore0"));
             Assert.Equal("2000", SlotsAScene.HistoryText(game.m_HistoricalInfo, "TotalBet/txtTotalBet0"));
+        }
+
+        [Fact]
+        public void J4_BonusRound_ThreeBonusIconsGiveFreeSpins_TheFreeRoundPlaysInTheBonusScene()
+        {
+            GameRoot game = JoinedGame(10000);
+            game.gameInitialData(Enter(3, MiddleRow));
+            game.m_GameControl.totalBetValue = 100;
+            game.OnClickSpin();
+            Assert.True(m_Server.Expect(5010, new byte[] { 20, 1 }, 3000));
+            // round 1: three bonus icons, no line; round 2 (the free spin): the middle row of icon 0
+            int[] bonus = { 12, 1, 12, 2, 12, 3, 4, 5, 6, 7, 1, 2, 3, 4, 5 };
+            byte[] result = Result(9950, 50, bonus, MiddleRow);
+            game.NetworkHandle(ref result);
+
+            bool bonusScene = false;
+            int freeSpins = -1;
+            Assert.True(FramesUntil(delegate
+            {
+                bonusScene |= game.m_BonusBG1.alpha == 1f && game.m_BonusEffect1.activeSelf;
+                if (game.m_GameStatus == GameRoot.enuGameStatus.START && freeSpins < 0)
+                {
+                    freeSpins = game.m_NewFreeSpin.GetComponentsInChildren<UISprite>().Length;
+                }
+                return game.m_GameStatus == GameRoot.enuGameStatus.NO_ACTION;
+            }, 2000));
+            Assert.True(bonusScene);
+            Assert.True(m_Server.Expect(5010, new byte[] { 23 }, 3000));
+            Assert.Equal("icon_0", Cell(game.m_SlotBar[2], 1));
+            // back in the base scene, the free-spin banner gone
+            Assert.Equal(1f, game.m_BG1.alpha);
+            Assert.False(game.m_NewFreeSpin.gameObject.activeSelf);
+            Assert.Equal("1", SlotsAScene.HistoryText(game.m_HistoricalInfo, "Bonus/txtBonus0"));
+            Assert.Equal(9950, global::Lobby.BasicInfo.Money);
         }
 
         [Fact]

@@ -203,7 +203,7 @@ namespace Games.Tests
             game.NetworkHandle(ref result);
             Assert.Equal(9800, global::Lobby.BasicInfo.Money);
 
-            Assert.True(RunUntil(delegate { return global::Lobby.BasicInfo.Money == 10800; }, 8000));
+            Assert.True(FramesUntil(delegate { return global::Lobby.BasicInfo.Money == 10800; }, 2000));
             Assert.True(m_Server.Expect(5020, new byte[] { 22 }, 3000));
             for (int i = 0; i < 18; i++)
             {
