@@ -666,5 +666,146 @@ namespace Games.Tests
             page.OnSureTradeClick();
             Assert.True(Sent(ServiceHardSocket.mergeArray(new byte[] { 2, 23 }, U16("alice"))));
         }
+
+        // a card slot of a trade page: the sprite with its amount badge
+        private static UISprite CardSlot(GameObject parent, string name)
+        {
+            UISprite slot = Child(parent, name).AddComponent<UISprite>();
+            slot.gameObject.AddComponent<BoxCollider>();
+            GameObject amountBg = Child(slot.gameObject, "AmountBG");
+            amountBg.AddComponent<UISprite>();
+            Child(amountBg, "Amount").AddComponent<UILabel>();
+            return slot;
+        }
+
+        private static Transform Digits(GameObject parent)
+        {
+            GameObject table = Child(parent, "NumericTable");
+            for (int i = 0; i < 10; i++)
+            {
+                Scene.Button(table, i.ToString()).gameObject.AddComponent<BoxCollider>();
+            }
+            return table.transform;
+        }
+
+        // Game02 with its bag page (not shown), logged in, in the bank
+        private Game02.Game02 TradeBank()
+        {
+            LoggedIn();
+            Game02.Game02 bank = Bank();
+            GameObject bag = Child(bank.gameObject, "SimpleItemPage");
+            bag.SetActive(false);
+            bank.m_SimpleItemPage = bag.AddComponent<SimpleItemPage>();
+            return bank;
+        }
+
+        [Fact]
+        public void J13_NormalTrade_KeysSendDigits_RepliesShowMoneyAndCard_OtherNameLeaves_SureConfirms()
+        {
+            Game02.Game02 bank = TradeBank();
+            GameObject prefab = Prefab("TransactionPage");
+            TransactionPage page = prefab.AddComponent<TransactionPage>();
+            page.m_NumericTable = Digits(prefab);
+            page.m_PlayerMoneyLb = Child(prefab, "PlayerMoney").AddComponent<UILabel>();
+            page.m_TradePlayerNameLb = Child(prefab, "TradePlayerName").AddComponent<UILabel>();
+            page.m_TradePlayerMoneyLb = Child(prefab, "TradePlayerMoney").AddComponent<UILabel>();
+            page.m_SureBtn = Scene.Button(prefab, "SureBtn");
+            page.m_SureBtn.gameObject.AddComponent<BoxCollider>();
+            page.m_PlayerItem = CardSlot(Child(prefab, "PlayerItemBG"), "PlayerItem");
+            page.m_TradePlayerItem = CardSlot(prefab, "TradePlayerItem");
+            page.m_TradCardCountInput = Child(prefab, "TradeCardICountInput");
+            page.m_StatusWidget = Child(prefab, "Status").AddComponent<UISprite>();
+            bank.m_TransactionMgr.m_TransactionPrefab = prefab;
+            bank.gameObject.SetActive(true);
+
+            // [2,23,0] + 15 bytes, the partner's name from byte 18
+            Reply(new byte[] { 2, 23, 0 }, new byte[15], U16("bob"));
+            Assert.True(RunUntil(delegate { return Object.FindObjectOfType<TransactionPage>() != null; }, 3000));
+            page = Object.FindObjectOfType<TransactionPage>();
+            Player.Frame(0.03f);
+            Assert.Equal("Trading with bob.", page.m_TradePlayerNameLb.text);
+
+            UICamera.Notify(page.m_NumericTable.Find("5").gameObject, "OnClick", null);
+            Assert.True(Sent(new byte[] { 2, 24, 5 }));
+            // [2,24,who,money 4] + name; the partner's card [2,25,1] + "sprite,count,name"
+            Reply(new byte[] { 2, 24, 0, 0, 0, 0, 50 }, U16("bob"));
+            Reply(new byte[] { 2, 24, 1, 0, 0, 0x01, 0x2C }, U16("bob"));
+            Reply(new byte[] { 2, 25, 1 }, U16("z5,2,bob"));
+            Assert.True(RunUntil(delegate { return page.m_TradePlayerItem.spriteName == "z5"; }, 3000));
+            Assert.Equal("50", page.m_PlayerMoneyLb.text);
+            Assert.Equal("300", page.m_TradePlayerMoneyLb.text);
+            Assert.Equal("2", page.m_TradePlayerItem.transform.Find("AmountBG/Amount").GetComponent<UILabel>().text);
+
+            // money for another partner: the trade is left
+            Reply(new byte[] { 2, 24, 1, 0, 0, 0, 9 }, U16("eve"));
+            Assert.True(Sent(new byte[] { 2, 29 }));
+            Assert.Equal("300", page.m_TradePlayerMoneyLb.text);
+
+            page.OnSureBtnClick();
+            Assert.True(Shows(102041));
+            UICamera.Notify(m_Box.m_OkBtn.gameObject, "OnClick", null);
+            Assert.True(Sent(new byte[] { 2, 26 }));
+            // [2,26,0]: locked until the end; [2,26,1]: done
+            Reply(new byte[] { 2, 26, 0 });
+            Assert.True(RunUntil(delegate { return !page.m_SureBtn.GetComponent<BoxCollider>().enabled; }, 3000));
+            Assert.False(page.m_NumericTable.Find("5").GetComponent<BoxCollider>().enabled);
+            Reply(new byte[] { 2, 26, 1 });
+            Assert.True(RunUntil(delegate { return page.m_StatusWidget.spriteName == "icon_exchange"; }, 3000));
+        }
+
+        [Fact]
+        public void J14_SafeTrade_TooLittleMoneyLeftRefused_LockBothThenSureCompletes()
+        {
+            Game02.Game02 bank = TradeBank();
+            GameObject prefab = Prefab("SafeTransactionPage");
+            SafeTransactionPage page = prefab.AddComponent<SafeTransactionPage>();
+            page.m_NumericTable = Digits(prefab);
+            page.m_PlayerMoneyLb = Child(prefab, "PlayerMoney").AddComponent<UILabel>();
+            page.m_SafeTradeStatusLb = Child(prefab, "Status").AddComponent<UILabel>();
+            page.m_TradePlayerMoneyLb = Child(prefab, "TradePlayerMoney").AddComponent<UILabel>();
+            page.m_PlayerLockedMoneyLb = Child(prefab, "LockedMoney").AddComponent<UILabel>();
+            page.m_PlayerItem = CardSlot(prefab, "PlayerItem");
+            page.m_TradePlayerItem = CardSlot(prefab, "TradePlayerItem");
+            page.m_PlayerLockedItem = CardSlot(prefab, "PlayerLockedItem");
+            page.m_LockedMask = Child(prefab, "LockedMask").AddComponent<UISprite>();
+            page.m_TradCardCountInput = Child(prefab, "TradeCardICountInput");
+            foreach (string name in new[] { "SureBtn", "ExitBtn", "ClearBtn" })
+            {
+                Scene.Button(prefab, name).gameObject.AddComponent<BoxCollider>();
+            }
+            Child(prefab, "TradeStatus").AddComponent<UISprite>();
+            Child(Child(prefab, "TradePlayerItemBG"), "TradePlayerName").AddComponent<UILabel>();
+            bank.m_TransactionMgr.m_SafeTransactionPagePrefab = prefab;
+            bank.gameObject.SetActive(true);
+
+            // [2,123,2,...] + "\t"-separated "safe value\tname" from byte 7
+            Reply(new byte[] { 2, 123, 2, 0, 0, 0, 0 }, U16("9\tbob"));
+            Assert.True(RunUntil(delegate { return Object.FindObjectOfType<SafeTransactionPage>() != null; }, 3000));
+            page = Object.FindObjectOfType<SafeTransactionPage>();
+            Assert.True(Shows(102161));
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            Assert.Equal("bob", page.transform.Find("TradePlayerItemBG/TradePlayerName").GetComponent<UILabel>().text);
+
+            // 10000 money cannot keep 30000 back
+            UICamera.Notify(page.m_NumericTable.Find("5").gameObject, "OnClick", null);
+            Assert.True(Shows(288));
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            Assert.Equal("0", page.m_PlayerMoneyLb.text);
+            Lobby.BasicInfo.Money = 100000;
+            page.m_PlayerMoneyLb.text = string.Empty;
+            UICamera.Notify(page.m_NumericTable.Find("5").gameObject, "OnClick", null);
+            Assert.Equal("5", page.m_PlayerMoneyLb.text);
+
+            // lock: [2,124, money 4 (reversed), item u16, count u16]
+            UICamera.Notify(page.transform.Find("SureBtn").gameObject, "OnClick", null);
+            Assert.True(Sent(ServiceHardSocket.mergeArray(new byte[] { 2, 124 }, ServiceHardSocket.intto4BytesR(5), new byte[] { 0, 0, 0, 0 })));
+            Reply(new byte[] { 2, 124, 0, 0, 0, 5, 0, 0, 0, 0 });
+            Reply(new byte[] { 2, 125, 0, 0, 0, 7, 0, 0, 0, 0 });
+            Assert.True(RunUntil(delegate { return page.transform.Find("TradeStatus").GetComponent<UISprite>().spriteName == "lock_1"; }, 3000));
+            Assert.StartsWith("Both locked: you 5,", page.m_SafeTradeStatusLb.text);
+            UICamera.Notify(page.transform.Find("SureBtn").gameObject, "OnClick", null);
+            Assert.True(Sent(new byte[] { 2, 126 }));
+            Assert.False(page.transform.Find("SureBtn").GetComponent<BoxCollider>().enabled);
+        }
 }
 }
