@@ -18,7 +18,7 @@ namespace Games.Tests
         protected UIMsgBox m_Box;
 
         // logs in (the server answers [0,1]+8 bytes: XMain loads "Lobby"), then builds the lobby root
-        protected Lobby.Lobby EnterLobby()
+        protected Lobby.Lobby EnterLobby(Action beforeLobby = null)
         {
             Public.BundleLoader.bundles.Clear();
             m_Main = StartXMain();
@@ -36,6 +36,10 @@ namespace Games.Tests
             m_Server.Send(Main5000, new byte[] { 0, 1, 1, 2, 3, 4, 5, 6, 7, 8 });
             Assert.True(RunUntil(delegate { return Application.loadedLevelName == "Lobby"; }, 3000));
             Player.Frame(1f / 30f);
+            if (beforeLobby != null)
+            {
+                beforeLobby();
+            }
 
             GameObject root = new GameObject("LobbyPanel");
             Lobby.Lobby lobby = root.AddComponent<Lobby.Lobby>();
@@ -552,6 +556,39 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void J8_FacebookFriends_SignedInAnswerListsThem_RefusedAnswerAddsNone()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            GameObject go = Child(lobby.gameObject, "FBFriends");
+            go.SetActive(false);
+            JSFBFriendsMgr fb = go.AddComponent<JSFBFriendsMgr>();
+            Label(Child(Child(go, "BG"), "CloseBtn"), "Label");
+            GameObject row = new GameObject("FriendItem");
+            Label(row, "Name");
+            Child(row, "PhotoFB").AddComponent<UITexture>();
+            Sprite(row, "Photo");
+            GameObject listGo = Child(go, "List");
+            fb.m_FriendsList = listGo.AddComponent<FriendsListMgr>();
+            fb.m_FriendsList.m_List = SliderList(listGo, "List", row);
+            lobby.fbFriendsMgr = fb;
+            lobby.launchBar.SwitchFBFriendsView();
+            Frames(1);
+            Assert.True(go.activeSelf);
+
+            // the SDK's answer without a sign-in is an error: no rows
+            fb.GetFBFriends(new FBResult(string.Empty, "not signed in"));
+            Assert.Empty(Rows(fb.m_FriendsList.m_List));
+            // signed in: {data:[{id,name}]} lists each friend with the Facebook mark until the picture comes
+            fb.GetFBFriends(new FBResult("{\"data\":[{\"id\":\"123\",\"name\":\"Ann Lee\"},{\"id\":\"456\",\"name\":\"Bo\"}]}", null));
+            List<GameObject> rows = Rows(fb.m_FriendsList.m_List);
+            Assert.Equal(new[] { "Ann Lee", "Bo" }, rows.ConvertAll(r => r.transform.Find("Name").GetComponent<UILabel>().text));
+            Assert.Equal("fb", rows[0].transform.Find("Photo").GetComponent<UISprite>().spriteName);
+            Assert.Equal("456", fb.m_FriendsList.m_FriendsListData[1].FBID);
+            lobby.launchBar.SwitchFBFriendsView();
+            Assert.False(go.activeSelf);
+        }
+
+        [Fact]
         public void J9_Follow_AddedPlayerShown_FollowAndStopSendTheirPackets()
         {
             Lobby.Lobby lobby = EnterLobby();
@@ -605,7 +642,7 @@ namespace Games.Tests
         }
 
         // the chat room (hidden) as the lobby holds it, and the bubbles over the lobby (JSNewsShowFast)
-        private static ChatControler Chat(Lobby.Lobby lobby)
+        internal static ChatControler Chat(Lobby.Lobby lobby)
         {
             GameObject news = Child(lobby.gameObject, "News");
             JSNewsShowFast bubbles = news.AddComponent<JSNewsShowFast>();
@@ -1183,6 +1220,8 @@ namespace Games.Tests
             ItemPanel.Destroy();
             LaunchBar.clearUpCardData();
             UpCardBundle();
+            // the puzzle panel is open when the card comes
+            lobby.panelPuzzle = Child(lobby.functionPanel, "PanelPuzzle");
 
             // [0B][100][kind 2][number 3]: MissionAchieveNetwork queues the card, the launch bar loads the wheel
             byte[] data = new byte[] { 0, 11, 100, 0xC3, 0x59, 0, 0, 1 };
@@ -1226,6 +1265,7 @@ namespace Games.Tests
             Assert.Equal(1, ItemPanel.getItemNumber(50009));
             Assert.Null(lobby.upCardMsgBox);
             Assert.True(BasicInfo.BackEnabled);
+            Assert.True(lobby.panelPuzzle != null && lobby.panelPuzzle.activeSelf);
         }
 
         // the item bag's bundle: the card grid, a row prefab (a card sprite with its count), the card page
@@ -1691,6 +1731,38 @@ namespace Games.Tests
                 SetMsg(25904, eventUrl);
                 System.IO.Directory.Delete(dir, true);
             }
+        }
+    }
+
+    // the lobby's main-service packets from the server stand-in: kept until the lobby exists, then handed to its panels
+    public class LobbyPacketTests : LobbyTests
+    {
+        [Fact]
+        public void LobbyPackets_EarlyBodyKeptForTheLobby_LaterBodiesReachTheFollowPanelAndTheChat()
+        {
+            // a mission sent while the lobby scene is still loading waits for the lobby
+            MissionAchieveNetwork.m_AllMission.Clear();
+            byte[] cap = Encoding.Unicode.GetBytes("Spin");
+            Lobby.Lobby lobby = EnterLobby(delegate
+            {
+                m_Server.Send(Main5000, ServiceHardSocket.mergeArray(new byte[] { 0, 11, 1, 0, 7, 0, (byte)cap.Length }, cap, new byte[] { 0, (byte)cap.Length }, cap, new byte[] { 3 }));
+                RunUntil(delegate { return false; }, 200);
+                Assert.Empty(MissionAchieveNetwork.m_AllMission);
+            });
+            Assert.True(RunUntil(delegate { return lobby.launchBar.m_MissionTip.text == "1"; }, 3000));
+
+            Friends(lobby);
+            FollowPanel follow = Follow(lobby);
+            ChatControler chat = LobbyChatTests.Chat(lobby);
+            chat.m_PlayerListMgr.SetVisibile(true);
+            m_Server.Send(Main5000, Body(new byte[] { 0, 0x79, 1, 1, 3, 0, 0, 120, 0, 0, 0x03, 0xE8 }, "bob"));
+            m_Server.Send(Main5000, Body(new byte[] { 0, 21, 1, 1, 6 }, "amy"));
+            m_Server.Send(Main5000, Body(new byte[] { 0, 20 }, "1amy：hi"));
+            FollowUnit unit = follow.followPanel.GetComponentsInChildren<FollowUnit>()[0];
+            Assert.True(RunUntil(delegate { return Rows(chat.m_ChatTextMgr.m_List).Count == 1; }, 3000));
+            Assert.EndsWith("：hi", Rows(chat.m_ChatTextMgr.m_List)[0].GetComponent<UILabel>().text);
+            Assert.Equal("bob", unit.unitName.text);
+            Assert.Equal("amy", Rows(chat.m_PlayerListMgr.m_List)[0].transform.Find("Name").GetComponent<UILabel>().text);
         }
     }
 }
