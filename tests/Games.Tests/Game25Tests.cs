@@ -1,0 +1,200 @@
+using System;
+using System.Text;
+using Game25;
+using Public;
+using UnityEngine;
+using Xunit;
+using static Games.Tests.Scene;
+using static Games.Tests.G7Scene;
+
+namespace Games.Tests
+{
+    // G7 Game25 redeem hub (jobs J15-J21): the hub with its managers, page prefabs and sounds as the scene holds
+    // them; its packets (first byte 25) go over the main service of the server stand-in, in a login session.
+    public class Game25Tests : ServerTests
+    {
+        private Game25.Game25 m_Hub;
+        private UIMsgBox m_Box;
+        private GameObject m_Prefabs;
+
+        // XMain in a login session with the lobby, then the hub's scene; the hub has sent its entry {0,101,25}
+        private void Enter(int money)
+        {
+            XMain main = StartXMain();
+            m_Box = MessageBox();
+            main.Login("player", "password", string.Empty);
+            G7Scene.Lobby(money);
+            main.blackTexture = new Texture2D(2, 2);
+            m_Prefabs = new GameObject("Prefabs");
+            m_Prefabs.SetActive(false);
+
+            GameObject root = new GameObject("Game25");
+            root.SetActive(false);
+            RentetiaIOStream io = root.AddComponent<RentetiaIOStream>();
+            io.firstByte = 25;
+            m_Hub = root.AddComponent<Game25.Game25>();
+            m_Hub.m_NetIO = io;
+            root.AddComponent<SoundManager>().AllSounds = Sounds(6);
+            m_Hub.m_BoxMgr = Child(root, "BoxMgr").AddComponent<BoxMgr>();
+            m_Hub.m_BoxMgr.root = m_Hub;
+            m_Hub.m_BoxMgr.BoxPagePrefab = RoulettePage<BoxPage>("BoxPage");
+            m_Hub.m_FuDaiMgr = Child(root, "FuDaiMgr").AddComponent<FuDaiMgr>();
+            m_Hub.m_FuDaiMgr.root = m_Hub;
+            m_Hub.m_FuDaiMgr.FuDaiPagePrefab = RoulettePage<FuDaiPage>("FuDaiPage");
+            m_Hub.m_TrumpTicketMgr = Child(root, "TrumpTicketMgr").AddComponent<TrumpTicketMgr>();
+            m_Hub.m_TrumpTicketMgr.root = m_Hub;
+            m_Hub.m_TrumpTicketMgr.trumpTicketPrefab = RoulettePage<TrumpTicketPage>("TrumpTicketPage");
+            m_Hub.m_SerialNoMgr = Child(root, "SerialNoMgr").AddComponent<SerialNoMgr>();
+            m_Hub.m_SerialNoMgr.root = m_Hub;
+            GameObject serial = Child(m_Prefabs, "SerialNoPage");
+            serial.AddComponent<SerialNoPage>().SerialNoInput = Child(serial, "Input");
+            serial.GetComponent<SerialNoPage>().SerialNoInput.AddComponent<UIInput>();
+            m_Hub.m_SerialNoMgr.SerialNoPagePrefab = serial;
+            m_Hub.m_FlipCardMgr = Child(root, "FlipCardMgr").AddComponent<CFlipCardMgr>();
+            m_Hub.m_FlipCardMgr.root = m_Hub;
+            root.SetActive(true);
+            Assert.True(RunUntil(delegate { return Sent(0, 101, 25); }, 3000));
+        }
+
+        // a roulette page prefab: background with needle, the wheel with its 20 lights, the item list,
+        // the exchange button and the count label, the item prefab
+        private GameObject RoulettePage<T>(string name) where T : MonoBehaviour
+        {
+            GameObject go = Child(m_Prefabs, name);
+            GameObject bg = Child(go, "BG");
+            Child(bg, "blackBG").AddComponent<UITexture>();
+            Child(bg, "needle");
+            GameObject wheel = Child(go, "Roultte");
+            GameObject lights = Child(wheel, "RoulettePanel");
+            for (int i = 0; i < 20; i++)
+            {
+                Child(lights, i.ToString()).SetActive(false);
+            }
+            GameObject list = Child(go, "ItemList");
+            GameObject exchange = Child(go, "ExchangeBtn");
+            exchange.AddComponent<UIButton>();
+            GameObject number = Child(go, "NumberLabel");
+            number.AddComponent<UISprite>();
+            Child(number, "Caption").AddComponent<UILabel>();
+            GameObject item = Child(go, "Item");
+            item.AddComponent<UISprite>();
+            T page = go.AddComponent<T>();
+            foreach (string[] field in new[] {
+                new[] { "Roultte", "Roultte" }, new[] { "ItemList", "ItemList" },
+                new[] { "BoxExchangeBtn", "ExchangeBtn" }, new[] { "FuDaiExchangeBtn", "ExchangeBtn" }, new[] { "exchangeBtn", "ExchangeBtn" },
+                new[] { "BoxNumberLabel", "NumberLabel" }, new[] { "FuDaiNumberLabel", "NumberLabel" }, new[] { "numberLabel", "NumberLabel" },
+                new[] { "BoxItemPrefab", "Item" }, new[] { "FuDaiItemPrefab", "Item" }, new[] { "itemPrefab", "Item" } })
+            {
+                if (typeof(T).GetField(field[0]) != null)
+                {
+                    Set(page, field[0], go.transform.Find(field[1]).gameObject);
+                }
+            }
+            return go;
+        }
+
+        // a body on the main service
+        private bool Sent(params byte[] body)
+        {
+            return m_Server.ReceivedBodies(5000).Exists(b => b.Length == body.Length && b[0] == body[0] && b[1] == body[1] && (b.Length < 3 || b[2] == body[2]));
+        }
+
+        // frames (no wall-clock wait) until done, at most count
+        private static bool Frames(Func<bool> done, int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                Player.Frame(1f / 30f);
+                if (done())
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        // the hub's packet from the server, handed to the hub's 0.1 s routing
+        private void Receive(params byte[] body)
+        {
+            m_Server.Send(5000, body);
+        }
+
+        [Fact]
+        public void J15_Hub_InfoPacketRouted_BackClosesTheOpenPageFirst_ThenLeavesForTheLobby()
+        {
+            Enter(1000);
+            Receive(25, 1, 0, 3, 0, 5);
+            Assert.True(RunUntil(delegate { return m_Hub.m_BoxMgr.BoxNumber == 5; }, 3000));
+            Assert.Equal(3, m_Hub.m_FuDaiMgr.FuDaiNumber);
+
+            // back with the serial page open closes it, the hub stays
+            m_Hub.m_SerialNoMgr.OnClickSerialNoBtn();
+            Assert.NotNull(m_Hub.m_SerialNoMgr.m_SerialNoPage);
+            m_Hub.onClickBack();
+            Player.Frame(0.03f);
+            Assert.True(m_Hub.m_SerialNoMgr.m_SerialNoPage == null);
+            Assert.False(Sent(0, 100, 25));
+
+            m_Hub.onClickBack();
+            Assert.Equal("Lobby", XMain._currentLoadSceneName);
+            Assert.True(RunUntil(delegate { return Sent(0, 100, 25); }, 3000));
+        }
+
+        [Fact]
+        public void J16_TreasureBox_NoBoxRefused_ExchangeSpinsToThePrizeAndAddsIt()
+        {
+            Enter(1000);
+            m_Hub.m_BoxMgr.OnClickBoxBtn();
+            BoxPage page = m_Hub.m_BoxMgr.m_BoxPage;
+            Player.Frame(0.03f);
+            // no box: message 125001, nothing sent
+            page.OnClickBoxExchange();
+            Assert.True(UIMsgBox.IsShow());
+            Assert.False(Sent(25, 10));
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+
+            m_Hub.m_BoxMgr.BoxNumber = 5;
+            page.OnClickBoxExchange();
+            Assert.True(RunUntil(delegate { return Sent(25, 10); }, 3000));
+            // 4 boxes left, prize item 50002, one of it
+            Receive(25, 10, 0, 0, 4, 195, 82, 0, 0, 1);
+            Assert.True(RunUntil(delegate { return page.BoxItem[19] != null; }, 3000));
+            string prize = Lobby.ItemInfo.getItemInfo(50002).code;
+            Assert.Contains(page.BoxItem, item => item.GetComponent<UISprite>().spriteName == prize);
+            Assert.Equal(4, Lobby.ItemPanel.getItemNumber(50006));
+
+            // the wheel stops on a prize slot and lights it, then the prize message
+            Assert.True(Frames(delegate { return page.PrizeItem != null && page.Roultte.transform.Find("RoulettePanel/" + page.PrizeItem.name).gameObject.activeSelf; }, 1500));
+            Assert.Equal(prize, page.PrizeItem.GetComponent<UISprite>().spriteName);
+            int before = Lobby.ItemPanel.getItemNumber(50002);
+            Assert.True(Frames(delegate { return UIMsgBox.IsShow(); }, 60));
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            Assert.Equal(before + 1, Lobby.ItemPanel.getItemNumber(50002));
+        }
+
+        [Fact]
+        public void J19_SerialNumber_EmptyAndShortRefused_SixteenCharsSentAsUtf16_ReplyShown()
+        {
+            Enter(1000);
+            m_Hub.m_SerialNoMgr.OnClickSerialNoBtn();
+            SerialNoPage page = m_Hub.m_SerialNoMgr.m_SerialNoPage;
+            UIInput input = page.SerialNoInput.GetComponent<UIInput>();
+            page.OnClickSerialNoOK();
+            Assert.True(UIMsgBox.IsShow());
+            input.value = "ABCD1234";
+            page.OnClickSerialNoOK();
+            Player.Frame(0.03f);
+            Assert.NotNull(m_Hub.m_SerialNoMgr.m_SerialNoPage);
+
+            input.value = "ABCDEFGH12345678";
+            page.OnClickSerialNoOK();
+            Player.Frame(0.03f);
+            Assert.True(m_Hub.m_SerialNoMgr.m_SerialNoPage == null);
+            byte[] expected = new byte[34];
+            expected[0] = 25;
+            expected[1] = 11;
+            Encoding.Unicode.GetBytes("ABCDEFGH12345678").CopyTo(expected, 2);
+            Assert.True(RunUntil(delegate { return m_Server.ReceivedBodies(5000).Exists(b => Convert.ToBase64String(b) == Convert.ToBase64String(expected)); }, 3000));
+        }
+    }
+}
