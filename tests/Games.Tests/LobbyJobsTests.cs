@@ -318,6 +318,55 @@ namespace Games.Tests
         }
     
 
+        // a click of the left button at a screen point, for one frame
+        private static void ClickAt(float x, float y)
+        {
+            Input.mousePosition = new Vector3(x, y, 0f);
+            Input.SetMouseButton(0, true);
+            UnityEngine.Player.Frame(0.02f);
+            Input.SetMouseButton(0, false);
+            UnityEngine.Player.Frame(0.02f);
+        }
+
+        [Fact]
+        public void J34_ClickOutside_HidesThePopup_InsideAndSkippedWidgetsKeepIt_EventReplacesHiding()
+        {
+            UnityEngine.Player.Reset();
+            // the UI camera: one world unit a pixel, the screen's centre at the origin
+            Camera cam = new GameObject("UICamera").AddComponent<Camera>();
+            cam.orthographic = true;
+            cam.orthographicSize = Screen.height / 2f;
+            float cx = Screen.width / 2f, cy = Screen.height / 2f;
+
+            // a popup (200 x 100 at the centre) and a button beside it (80 x 40 at x 300) that does not close it
+            GameObject popup = new GameObject("Popup");
+            popup.SetActive(false);
+            ClickOutsideDeactiveObject outside = popup.AddComponent<ClickOutsideDeactiveObject>();
+            outside.m_InsideRect = Child(popup, "BG").AddComponent<UIWidget>();
+            outside.m_InsideRect.SetDimensions(200, 100);
+            UIWidget button = new GameObject("OpenBtn").AddComponent<UIWidget>();
+            button.SetDimensions(80, 40);
+            button.transform.localPosition = new Vector3(300f, 0f, 0f);
+            outside.m_SkipRect.Add(button);
+            popup.SetActive(true);
+            UnityEngine.Player.Frame(0.02f);
+
+            ClickAt(cx + 90f, cy - 40f);
+            Assert.True(popup.activeSelf);
+            ClickAt(cx + 330f, cy + 15f);
+            Assert.True(popup.activeSelf);
+            ClickAt(cx + 110f, cy);
+            Assert.False(popup.activeSelf);
+
+            // with an outside event, the event runs and the popup stays
+            int events = 0;
+            outside.m_OutsideEvent += delegate { events++; };
+            popup.SetActive(true);
+            ClickAt(cx, cy + 60f);
+            Assert.Equal(1, events);
+            Assert.True(popup.activeSelf);
+        }
+
         [Fact]
         public void J17_GashStore_ProductsListed_PurchaseOpensThePaymentPageOnlyWhenPaid_CardUnpaid()
         {

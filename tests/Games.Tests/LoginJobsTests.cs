@@ -123,6 +123,18 @@ namespace Games.Tests
             login.createCharPanel.inputOldAccount = Child(create, "OldAccount").AddComponent<UIInput>();
             login.createCharPanel.inputOldPassword = Child(create, "OldPassword").AddComponent<UIInput>();
 
+            GameObject red = Panel(root, "09moLoCreateCharRed");
+            login.createCharRedPanel = red.AddComponent<moLoCreateCharRed>();
+            login.createCharRedPanel.createContainer = Child(red, "Create");
+            login.createCharRedPanel.connectContainer = Child(red, "Connect");
+            login.createCharRedPanel.inputNickName = Child(red, "NickName").AddComponent<UIInput>();
+            login.createCharRedPanel.inputActiveCode = Child(red, "ActiveCode").AddComponent<UIInput>();
+            login.createCharRedPanel.inputActiveCode.gameObject.AddComponent<BoxCollider>();
+            login.createCharRedPanel.checkBoy = Child(red, "CheckBoy");
+            login.createCharRedPanel.checkGirl = Child(red, "CheckGirl");
+            login.createCharRedPanel.iconBoy = Child(red, "IconBoy");
+            login.createCharRedPanel.iconGirl = Child(red, "IconGirl");
+
             GameObject id = Panel(root, "08moLoID");
             login.moloIDPanel = id.AddComponent<moLoID>();
             login.moloIDPanel.inputID = Child(id, "ID").AddComponent<UIInput>();
@@ -291,7 +303,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J7_MoloLogin_NoAppOpensTheStore_KeyLogsIn_ServerAnswer3LogsInTheCharacter()
+        public void J7_MoloLogin_NoAppOpensTheStore_SiteUnreachableRefused_KeyLogsIn_ServerAnswer3LogsInTheCharacter()
         {
             LoginScene scene = StartLogin();
 
@@ -299,6 +311,12 @@ namespace Games.Tests
             Application.openedURLs.Clear();
             scene.login.onClickMoloLogin();
             Assert.Equal(new[] { Sys(25499) }, Application.openedURLs);
+
+            // the code login through the moLo site: the site is not reached; after its retries, message 1035
+            scene.login.onClickMobileLogin();
+            Assert.Equal(MainService.LoginType.LoginByMobile, MainService.loginType);
+            Assert.Equal(Sys(1035), TakeMessage(scene));
+            Assert.Null(FindBody(0, 0xFA));
 
             // the app's key: [0,FA,3] + "guid\t520\tandroid-<8 digits>\totp"
             MoloLogin(scene);
@@ -360,6 +378,38 @@ namespace Games.Tests
             Assert.True(WaitBody(0, 0xFE));
             Assert.Equal("520,android-,Ann", Text(FindBody(0, 0xFE), 2));
             Assert.False(XMain.instance.isMale);
+        }
+
+        [Fact]
+        public void J8_MoloRedCode_CharacterSentOnlyWithTheServersOkAndTheSmsCode()
+        {
+            LoginScene scene = StartLogin();
+            MoloLogin(scene);
+            moLoCreateCharRed red = scene.login.createCharRedPanel;
+            red.ShowCreatePanel();
+            Player.Frame(1f / 30f);
+            Assert.True(red.gameObject.activeSelf);
+
+            // the typed code goes to the server [0,EC] + "code\tdevice"; 236/0 refuses it: a message, no character
+            red.inputNickName.value = "Neo";
+            red.inputActiveCode.value = "R123";
+            red.onClickCreate();
+            Assert.True(WaitBody(0, 0xEC));
+            Assert.Equal("R123\t" + Utility.RentetiaUtility.GetDeviceID(), Text(FindBody(0, 0xEC), 2));
+            Answer(236, new byte[] { 0 }, "bad code");
+            TakeMessage(scene);
+            Assert.False(red.checkCount);
+
+            // again: 236/1, and the SMS brings the red code: [0,FC,0] + "nick,,code"
+            red.onClickCreate();
+            Answer(236, new byte[] { 1 }, null);
+            Assert.True(RunUntil(delegate { return red.isRecvServerCheck; }, 3000));
+            Player.Frame(1f / 30f);
+            Assert.Null(FindBody(0, 0xFC));
+            Utility.SmsManager.redCode = "777";
+            Assert.True(WaitBody(0, 0xFC, 0));
+            Assert.Equal("Neo,,777", Text(FindBody(0, 0xFC, 0), 3));
+            Assert.True(red.isUse);
         }
 
         [Fact]
