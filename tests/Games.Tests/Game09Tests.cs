@@ -147,6 +147,23 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void J2_CarRound_SixGridsCountDownFromTheStartGridAndWrapTo29()
+        {
+            Game09Main game = JoinedGame(100000, 3);
+            game.gameInitialData(Enter(3, 0));
+            game.DownBet();
+            game.ButtonStart();
+            Assert.True(m_Server.Expect(5009, new byte[] { 20, 0, 50 }, 3000));
+            // icons 1,2,3, stop grid 'W' (23: the car) starting at grid 'B' (2): grids 2, 1, 29, 28, 27, 26;
+            // on the lamp board grid 2 holds icon 2 (30), grid 1 icon 1 (50), grid 26 icon 3 (20)
+            byte[] round = { 20, 0, 0, 0, 7, 165, 0, 0, 234, 96, 0, 39, 16, 0, 0, 19, 136, 0, 1, 138, 136, 49, 0, 50, 0, 51, 0, 87, 0, 66, 0 };
+            game.NetworkHandle(ref round);
+            Assert.True(G5Scene.FramesUntil(delegate { return global::Lobby.BasicInfo.Money == 101000; }, 600));
+            Assert.Equal(100 * 50, game.m_GameControl.scoreValue);
+            Assert.Equal("5000", SlotsAScene.HistoryText(game.m_HistoricalInfo, "Score/txtScore0"));
+        }
+
+        [Fact]
         public void J3_Enter_History_BonusBanner()
         {
             Game09Main game = JoinedGame(1000, 5);

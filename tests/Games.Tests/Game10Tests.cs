@@ -194,7 +194,7 @@ namespace Games.Tests
                 lineShown |= game.m_LinePoint[0].activeSelf;
                 return game.m_GameStatus == GameRoot.enuGameStatus.NO_ACTION;
             }, 2000));
-            Assert.True(m_Server.Expect(5010, new byte[] { 23 }, 3000));
+            Assert.True(RunUntil(delegate { return m_Server.Expect(5010, new byte[] { 23 }, 10); }, 3000));
             for (int i = 0; i < 5; i++)
             {
                 Assert.Equal("icon_0", Cell(game.m_SlotBar[i], 1));
@@ -231,7 +231,7 @@ namespace Games.Tests
                 return game.m_GameStatus == GameRoot.enuGameStatus.NO_ACTION;
             }, 2000));
             Assert.True(bonusScene);
-            Assert.True(m_Server.Expect(5010, new byte[] { 23 }, 3000));
+            Assert.True(RunUntil(delegate { return m_Server.Expect(5010, new byte[] { 23 }, 10); }, 3000));
             Assert.Equal("icon_0", Cell(game.m_SlotBar[2], 1));
             // back in the base scene, the free-spin banner gone
             Assert.Equal(1f, game.m_BG1.alpha);

@@ -204,7 +204,7 @@ namespace Games.Tests
             Assert.Equal(9800, global::Lobby.BasicInfo.Money);
 
             Assert.True(FramesUntil(delegate { return global::Lobby.BasicInfo.Money == 10800; }, 2000));
-            Assert.True(m_Server.Expect(5020, new byte[] { 22 }, 3000));
+            Assert.True(RunUntil(delegate { return m_Server.Expect(5020, new byte[] { 22 }, 10); }, 3000));
             for (int i = 0; i < 18; i++)
             {
                 Assert.Equal("10", Unit(game, i).m_spriteIcon.spriteName);
@@ -250,6 +250,21 @@ namespace Games.Tests
             }
             missions.setGrid(grid, 10, new ByteArray(), 0);
             Assert.Equal(20 * (1000 + 2) * 10, missions.GetTotalWinMoney());
+
+            // all stars: no line, 18 stars pay 1200; a bonus block then turns every cell to icon 1 at rate 2
+            // (the lines double, the frame colours' 2 x bet does not)
+            ByteArray stars = new ByteArray();
+            ByteArray bonus = new ByteArray();
+            bonus.writeByte(254);
+            bonus.writeByte(1);
+            bonus.writeByte(1);
+            for (int i = 0; i < 18; i++)
+            {
+                stars.writeByte(0);
+                bonus.writeByte(1);
+            }
+            missions.setGrid(stars, 10, bonus, 0);
+            Assert.Equal((20 * 2 + 1200 + 20 * 1000 * 2 + 20 * 2) * 10, missions.GetTotalWinMoney());
         }
     }
 }

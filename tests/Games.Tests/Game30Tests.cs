@@ -198,5 +198,34 @@ namespace Games.Tests
             Assert.Equal("2640", SlotsAScene.HistoryText(game.HistoricalInfo, "Score/txtScore0"));
             Assert.Equal(0, game.transform.Find("LineShower").childCount);
         }
+
+        [Fact]
+        public void J23_BonusRounds_BlastInTheBonus_GameOverRestoresThePlate_AccumulateStartsAgain()
+        {
+            Game30Main game = JoinedGame(10000, 1);
+            game.gameInitialData(Enter());
+            // [21][bet 200/10][no bonus 0][total win 7920][credit 17720]: a green plate, a bonus round of
+            // purple (2), an empty bonus round (game over), then the empty refill of the base game
+            List<byte> data = new List<byte> { 21, 20, 0, 0, 0, 0, 30, 240, 0, 0, 69, 56 };
+            Plate(data, 0, 1);
+            Plate(data, 255, 2);
+            Plate(data, 255, 0);
+            Plate(data, 1, 0);
+            byte[] result = data.ToArray();
+            game.NetworkHandle(ref result);
+
+            bool gameOver = false;
+            Assert.True(G5Scene.FramesUntil(delegate
+            {
+                gameOver |= game.transform.Find("Message/aText").gameObject.activeSelf
+                    && game.transform.Find("Message/aText").GetComponent<UISprite>().spriteName == "GameOver";
+                return global::Lobby.BasicInfo.Money == 17720;
+            }, 800));
+            Assert.True(gameOver);
+            Assert.True(RunUntil(delegate { return m_Server.Expect(5030, new byte[] { 22 }, 10); }, 3000));
+            Assert.Equal("0", Text(game, "txtAccumulateBonus"));
+            Assert.Equal("1", SlotsAScene.HistoryText(game.HistoricalInfo, "Bonus/txtBonus0"));
+            Assert.Equal("7920", SlotsAScene.HistoryText(game.HistoricalInfo, "Score/txtScore0"));
+        }
     }
 }
