@@ -264,6 +264,41 @@ namespace Games.Tests
             Assert.Equal("1000", HistoryText(main.m_HistoricalInfo, "TotalBet/txtTotalBet0"));
         }
 
+        [Fact]
+        public void J9_ThreeCombos_EachRefillMakesTheNextLine_ThirdComboTurnsTheScene()
+        {
+            Game14Main main = JoinedGame(10000);
+            Play(main, 1000);
+
+            // cells 0-3 of type 1, then refilled as type 2, then as type 4, then plain: lines paying 0.15, 0.2, 1 x bet
+            List<int> icons = Board();
+            for (int i = 0; i < 4; i++)
+            {
+                icons[i] = 1;
+            }
+            List<int> plain = Board();
+            foreach (int type in new int[] { 2, 4, -1 })
+            {
+                foreach (int cell in new int[] { 0, 1, 2, 3, 4, 7, 8, 9, 10 })
+                {
+                    icons.Add(cell < 4 && type >= 0 ? type : plain[cell]);
+                }
+            }
+            byte[] result = Result(10350, 1350, icons);
+            main.NetworkHandle(ref result);
+
+            Assert.True(FramesUntil(delegate { return main.m_GameControler.scoreEndValue == 150; }, 1000));
+            Assert.False(main.m_SceneMgr.m_goScene_2.activeSelf);
+            Assert.True(FramesUntil(delegate { return main.m_GameControler.scoreEndValue == 350; }, 1000));
+            Assert.False(main.m_SceneMgr.m_goScene_2.activeSelf);
+            // combo 3: its number, and the second scene
+            Assert.True(FramesUntil(delegate { return main.m_SceneMgr.m_goScene_2.activeSelf; }, 1000));
+            Assert.Equal("num_3", main.m_ComboMgr.m_Number.transform.GetChild(0).GetComponent<UISprite>().spriteName);
+            Assert.True(FramesUntil(delegate { return main.m_GameControler.scoreEndValue == 1350; }, 1000));
+            Assert.True(RunUntil(delegate { return HistoryText(main.m_HistoricalInfo, "Score/txtScore0") == "1350"; }, 5000));
+            Assert.Equal(10350, global::Lobby.BasicInfo.Money);
+        }
+
         // CGameData as the main hands it the icons: the control bar's bet, the minimum line of 4
         private static CGameData Data(List<int> icons, int bet, bool bonus)
         {
