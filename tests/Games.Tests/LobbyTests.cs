@@ -589,6 +589,25 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void FollowRefusals_OneselfAndAFollowedPlayer()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            Friends(lobby);
+            FollowPanel panel = Follow(lobby);
+            panel.isFristListenEnd = true;
+
+            panel.addFollowPlayer("alice");
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(21160), m_Box.m_Message.text);
+            PressOk();
+            byte[] data = Body(new byte[] { 0, 0x79, 1, 1, 3, 0, 0, 1, 0, 0, 0, 1 }, "bob");
+            panel.recvFollowData(ref data);
+            panel.addFollowPlayer("bob");
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(21161), m_Box.m_Message.text);
+            PressOk();
+            Assert.False(m_Server.ReceivedBodies(Main5000).Exists(b => b.Length > 3 && b[1] == 0x79 && b[2] == 1));
+        }
+
+        [Fact]
         public void J9_Follow_AddedPlayerShown_FollowAndStopSendTheirPackets()
         {
             Lobby.Lobby lobby = EnterLobby();
@@ -762,6 +781,47 @@ namespace Games.Tests
             text.OnChatSubmit();
             Assert.True(Sent(Body(new byte[] { 0, 0x37 }, "amy,yo")));
             Assert.False(m_Server.ReceivedBodies(Main5000).Exists(b => b.Length > 2 && b[1] == 0x37 && Encoding.Unicode.GetString(b, 2, b.Length - 2).StartsWith("bob")));
+        }
+
+        [Fact]
+        public void ChatRules_HiOncePerDay_ChannelFilterHidesLines_FloodBacksToLogin()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            ChatControler chat = Chat(lobby);
+            ChatTextMgr text = chat.m_ChatTextMgr;
+            chat.gameObject.SetActive(true);
+            Frames(1);
+
+            // "hi" claims the day's greeting once: [00 0F 11 62 9E]
+            text.m_ChatInput.value = "hi all";
+            text.OnChatSubmit();
+            text.m_ChatInput.value = "hi again";
+            text.OnChatSubmit();
+            Assert.True(Sent(Body(new byte[] { 0, 0x11 }, "1hi again")));
+            Assert.Single(m_Server.ReceivedBodies(Main5000).FindAll(b => b.Length == 5 && b[1] == 0x0F && b[2] == 0x11 && b[3] == 0x62 && b[4] == 0x9E));
+
+            // the channel button filters the channel lines out (bit 2); system lines stay
+            byte[] data = Body(new byte[] { 0, 20 }, "1amy：hi");
+            chat.RcvChatRoomMessage(ref data);
+            data = Body(new byte[] { 0, 36, 0, 58 }, string.Empty);
+            chat.RcvChatByCode(ref data);
+            Assert.Equal(2, Rows(text.m_List).Count);
+            Click(text.m_ChatSettingMgr.m_ChannelBtn.gameObject);
+            Assert.Equal(5, text.m_ChatSettingType);
+            Assert.Single(Rows(text.m_List));
+            Assert.Equal("btn_unshow", text.m_ChatSettingMgr.m_ChannelBtn.normalSprite);
+            Click(text.m_ChatSettingMgr.m_ChannelBtn.gameObject);
+            Assert.Equal(2, Rows(text.m_List).Count);
+
+            // more than 8 lines within 1.5 s each: back to the login
+            for (int i = 0; i < 8; i++)
+            {
+                text.m_ChatInput.value = "spam " + i;
+                text.OnChatSubmit();
+            }
+            Frames(2);
+            Assert.True(m_Main.isInLogin());
+            Assert.Null(m_Main.lobby);
         }
 
         [Fact]
@@ -941,6 +1001,30 @@ namespace Games.Tests
             PanelLottery.del(1510000001);
             Assert.Equal("1420000002", tickets.text);
             Assert.Equal("2", lobby.launchBar.numLotteryTicket.text);
+        }
+
+        [Fact]
+        public void LotteryDraws_DayInEitherPosition_MinuteTwentyStartsTheNextDraw()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            PanelLottery.clear();
+            PanelLottery.setDate(ServerTime(new DateTime(2026, 4, 15, 20, 0, 0)).ToFileTime());
+            PanelLottery.add(1519999999);
+            PanelLottery.add(1520000000);
+            PanelLottery.add(151000000);
+            PanelLottery.add(1415000000);
+            PanelLottery.add(1600000000);
+            Assert.Equal("5", lobby.launchBar.numLotteryTicket.text);
+
+            GameObject go = Child(lobby.gameObject, "PanelLottery");
+            PanelLottery panel = go.AddComponent<PanelLottery>();
+            panel.lblAward = Label(go, "Award");
+            panel.lblDate = Label(go, "Date");
+            panel.listLog = Label(go, "Log").gameObject.AddComponent<UITextList>();
+            panel.listLottery = Label(go, "Tickets").gameObject.AddComponent<UITextList>();
+            panel.speLotteryLine = new UISprite[0];
+            panel.UpdateToUI();
+            Assert.Equal("0151000000\n1415000000\n1519999999", panel.listLottery.textLabel.text);
         }
 
         // the mission list as its bundle holds it: rows with a logo, captions and a button wired to OnBtnClick
