@@ -807,5 +807,63 @@ namespace Games.Tests
             Assert.True(Sent(new byte[] { 2, 126 }));
             Assert.False(page.transform.Find("SureBtn").GetComponent<BoxCollider>().enabled);
         }
+
+        [Fact]
+        public void J15_TabbedStore_FirstTabShown_ItemTabOpensItsPageOnce()
+        {
+            LoggedIn();
+            Game02.Game02 bank = Bank();
+            GameObject root = Child(bank.gameObject, "NewGame02");
+            root.SetActive(false);
+            JSNewGame02Mgr store = root.AddComponent<JSNewGame02Mgr>();
+            root.AddComponent<UIPanel>();
+            store.pageRoot = Child(root, "Pages");
+            store.tabRoot = Child(root, "Tabs");
+            store.tabRoot.AddComponent<UIGrid>();
+            for (int i = 1; i <= 3; i++)
+            {
+                Child(store.pageRoot, i.ToString());
+                GameObject tab = Child(store.tabRoot, i.ToString());
+                tab.AddComponent<UISprite>();
+                Child(tab, "Label").AddComponent<UILabel>();
+            }
+            store.btnClose = Child(root, "Close");
+            store.pageScrollbar = Child(root, "ScrollBar").AddComponent<UIScrollBar>();
+            GameObject itemPage = Prefab("NewItemStorePage");
+            itemPage.AddComponent<JSNewItemStorePage>();
+            itemPage.AddComponent<UIPanel>();
+            foreach (string name in new[] { "BG", "Title", "GoogleIAPPage_Title", "GoogleIAPPage_Tip" })
+            {
+                Child(itemPage, name);
+            }
+            Child(itemPage, "Scroll View").AddComponent<UIPanel>();
+            store.NewItemStorePagePrefab = itemPage;
+            bank.newGame02Mgr = store;
+            bank.gameObject.SetActive(true);
+            root.SetActive(true);
+
+            store.init(bank);
+            System.Func<string> tabs = delegate
+            {
+                string shown = string.Empty;
+                for (int i = 1; i <= 3; i++)
+                {
+                    shown += store.tabRoot.transform.Find(i.ToString()).GetComponent<UISprite>().spriteName == "tab_1" ? "1" : "2";
+                    shown += store.pageRoot.transform.Find(i.ToString()).gameObject.activeSelf ? "+" : "-";
+                }
+                return shown;
+            };
+            Assert.Equal("1+2-2-", tabs());
+
+            UICamera.Notify(store.tabRoot.transform.Find("2").gameObject, "OnClick", null);
+            Assert.Equal("2-1+2-", tabs());
+            Player.Frame(0.03f);
+            JSNewItemStorePage page = store.pageRoot.transform.Find("2").GetComponentInChildren<JSNewItemStorePage>();
+            Assert.NotNull(page);
+            Assert.False(page.transform.Find("BG").gameObject.activeSelf);
+            // the tab again opens no second page
+            UICamera.Notify(store.tabRoot.transform.Find("2").gameObject, "OnClick", null);
+            Assert.Single(store.pageRoot.transform.Find("2").GetComponentsInChildren<JSNewItemStorePage>());
+        }
 }
 }
