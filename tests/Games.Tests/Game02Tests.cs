@@ -1,6 +1,7 @@
 using System.Text;
 using Communication;
 using Game02;
+using Public;
 using UnityEngine;
 using Xunit;
 using static Games.Tests.Scene;
@@ -864,6 +865,68 @@ namespace Games.Tests
             // the tab again opens no second page
             UICamera.Notify(store.tabRoot.transform.Find("2").gameObject, "OnClick", null);
             Assert.Single(store.pageRoot.transform.Find("2").GetComponentsInChildren<JSNewItemStorePage>());
+        }
+
+        private static void SetField(object target, string name, object value)
+        {
+            target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).SetValue(target, value);
+        }
+
+        // the slot games' control bar (G3 job 21) reads the lobby's level and money and shows its limits in the message box
+        [Fact]
+        public void J21_SlotControlBar_BetGrowsToTheLevelCap_PlayEnabled_HistoryToggles()
+        {
+            XMain main = LoggedIn();
+            main.lobby.basicInfo.PlayerLevel.text = "5";
+            GameObject go = new GameObject("ControlBar");
+            go.SetActive(false);
+            CGameControlMgr bar = go.AddComponent<CGameControlMgr>();
+            bar.m_BetEventType = BetEventType.BetEventType_Game15;
+            AutoBet auto;
+            GameObject autoBet = PublicTests.AutoBetScene(out auto);
+            autoBet.transform.parent = m_Prefabs.transform;
+            autoBet.SetActive(true);
+            SetField(bar, "p_AutoBet", autoBet);
+            GameObject score = Prefab("Score");
+            SetField(score.AddComponent<CScoreMgr>(), "m_txtScore", Child(score, "Text").AddComponent<UILabel>());
+            SetField(bar, "p_Score", score);
+            GameObject total = Prefab("TotalBet");
+            CTotalBetMgr totalBet = total.AddComponent<CTotalBetMgr>();
+            foreach (string label in new[] { "m_txtTotalBetTitle", "m_txtTotalBet", "m_txtLineBetTitle", "m_txtLineBet" })
+            {
+                SetField(totalBet, label, Child(total, label).AddComponent<UILabel>());
+            }
+            SetField(bar, "p_TotalBetMgr", total);
+            foreach (string button in new[] { "m_btnPlay", "m_btnBet", "m_btnInfo", "m_btnHistory" })
+            {
+                UIButton b = Scene.Button(go, button);
+                b.gameObject.AddComponent<UISprite>();
+                SetField(bar, button, b);
+            }
+            bar.m_objHistoricalInfo = Child(go, "History");
+            go.SetActive(true);
+            bar.reset();
+            UIButton play = (UIButton)typeof(CGameControlMgr).GetField("m_btnPlay", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bar);
+            Assert.False(play.isEnabled);
+            bar.setBtnPlayPic(BtnPlayType.BtnPlayType_Spin);
+            Assert.Equal("btn_spin1", play.normalSprite);
+
+            // Game15's bet: unit 100; below level 20 at most 10 units
+            for (int i = 0; i < 10; i++)
+            {
+                bar.onBtnBetClick();
+            }
+            Assert.Equal(1000, bar.totalBetValue);
+            Assert.True(play.isEnabled);
+            bar.onBtnBetClick();
+            Assert.True(RunUntil(delegate { return UIMsgBox.IsShow(); }, 3000));
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(82) + " 1000", m_Box.m_Message.text);
+            Assert.Equal(1000, bar.totalBetValue);
+
+            bar.onBtnHistoryClick();
+            Assert.True(bar.m_objHistoricalInfo.activeSelf);
+            bar.onBtnHistoryClick();
+            Assert.False(bar.m_objHistoricalInfo.activeSelf);
         }
 }
 }

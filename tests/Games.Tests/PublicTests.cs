@@ -237,7 +237,7 @@ namespace Games.Tests
             Assert.Equal(new[] { "b", "c", "d", "a", "b", "c" }, shown);
         }
 
-        private static GameObject AutoBetScene(out AutoBet auto)
+        internal static GameObject AutoBetScene(out AutoBet auto)
         {
             GameObject go = new GameObject("AutoBet");
             go.SetActive(false);
@@ -253,6 +253,7 @@ namespace Games.Tests
             auto.autoNumber.gameObject.AddComponent<BoxCollider>();
             auto.autoBetLabel = Child(go, "Label").AddComponent<UILabel>();
             auto.m_btnTurbo = Button(go, "Turbo");
+            auto.m_spTurboBox = Child(go, "TurboBox").AddComponent<UISprite>();
             return go;
         }
 
