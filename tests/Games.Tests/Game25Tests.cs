@@ -172,6 +172,71 @@ namespace Games.Tests
             Assert.Equal(before + 1, Lobby.ItemPanel.getItemNumber(50002));
         }
 
+        // the index of the lit wheel slot (the stop), or -1
+        private static int Lit(GameObject wheel)
+        {
+            Transform lights = wheel.transform.Find("RoulettePanel");
+            for (int i = 0; i < 20; i++)
+            {
+                if (lights.Find(i.ToString()).gameObject.activeSelf)
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
+        [Fact]
+        public void J17_LuckyBag_NoBagRefused_WheelStopsOnTheStarCoinsAndPaysThem()
+        {
+            Enter(1000);
+            m_Hub.m_FuDaiMgr.OnClickFuDaiBtn();
+            FuDaiPage page = m_Hub.m_FuDaiMgr.m_FuDaiPage;
+            Player.Frame(0.03f);
+            page.OnClickFuDaiExchange();
+            Assert.True(UIMsgBox.IsShow());
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+
+            m_Hub.m_FuDaiMgr.FuDaiNumber = 3;
+            page.OnClickFuDaiExchange();
+            Assert.True(RunUntil(delegate { return Sent(25, 20); }, 3000));
+            // prize kind 3 (10 000 star coins), 2 bags left
+            Receive(25, 20, 3, 0, 0, 2, 0, 0, 39, 16);
+            Assert.True(RunUntil(delegate { return page.FuDaiItem[19] != null; }, 3000));
+            Assert.Equal(2, Lobby.ItemPanel.getItemNumber(50005));
+            Assert.True(Frames(delegate { return Lit(page.Roultte) >= 0; }, 1500));
+            Assert.Equal("rentetia10000", page.FuDaiItem[Lit(page.Roultte)].GetComponent<UISprite>().spriteName);
+            Assert.True(Frames(delegate { return UIMsgBox.IsShow(); }, 60));
+            Assert.EndsWith("10000", m_Box.m_Message.text);
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            Assert.Equal(11000, global::Lobby.BasicInfo.Money);
+        }
+
+        [Fact]
+        public void J18_PokerCards_NoCardRefused_WheelOfTwentyCardsStopsOnThePrizeCard()
+        {
+            Enter(1000);
+            Player.Frame(0.03f);
+            m_Hub.m_TrumpTicketMgr.OnClickTrumpTicketBtn();
+            TrumpTicketPage page = m_Hub.m_TrumpTicketMgr.trumpTicketPage;
+            Player.Frame(0.03f);
+            page.OnBtnExchangeClick();
+            Assert.True(UIMsgBox.IsShow());
+            Assert.False(Sent(25, 21));
+
+            m_Hub.m_TrumpTicketMgr.cardAmount = 2;
+            page.OnBtnExchangeClick();
+            Assert.True(RunUntil(delegate { return Sent(25, 21); }, 3000));
+            // 1 card left, prize card 60005 ("z5")
+            Receive(25, 21, 0, 1, 234, 101);
+            Assert.True(RunUntil(delegate { return page.trumpTicketItem[19] != null; }, 3000));
+            Assert.Equal(1, m_Hub.m_TrumpTicketMgr.cardAmount);
+            Assert.Contains(page.trumpTicketItem, item => item.GetComponent<UISprite>().spriteName == "z5");
+            Assert.Equal(20, new System.Collections.Generic.HashSet<string>(Array.ConvertAll(page.trumpTicketItem, item => item.GetComponent<UISprite>().spriteName)).Count);
+            Assert.True(Frames(delegate { return Lit(page.Roultte) >= 0; }, 1500));
+            Assert.Equal("z5", page.trumpTicketItem[Lit(page.Roultte)].GetComponent<UISprite>().spriteName);
+        }
+
         [Fact]
         public void J19_SerialNumber_EmptyAndShortRefused_SixteenCharsSentAsUtf16_ReplyShown()
         {
