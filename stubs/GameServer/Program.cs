@@ -1,8 +1,9 @@
 // Stand-in for the game server (the server is not rebuilt): the command line around GameServer.Server.
 //
-//   dotnet run --project stubs/GameServer -- [--port N | N] [--gash N] [script-file]
+//   dotnet run --project stubs/GameServer -- [--port N | N] [--gash N] [--pictures N] [script-file]
 //
-// --gash N also starts the GASH payment stand-in (GashServer) on 127.0.0.1:N.
+// --gash N also starts the GASH payment stand-in (GashServer) on 127.0.0.1:N; --pictures N the picture
+// stand-in (PictureServer).
 // Port: the argument, else the environment variable GAMES_SERVER_PORT, else 9580. It listens on 127.0.0.1.
 // Script: the file named, else standard input; one command a line, run in order; "#" starts a comment:
 //   5000 00 01 02 ...        send a body on service 5000 as a 30 frame with the service's next seq number
@@ -45,6 +46,10 @@ namespace GameServer
                 {
                     gash = new GashServer();
                     gash.Start(int.Parse(args[++i]));
+                }
+                else if (args[i] == "--pictures" && i + 1 < args.Length)
+                {
+                    new PictureServer().Start(int.Parse(args[++i]));
                 }
                 else if (int.TryParse(args[i], out n))
                 {

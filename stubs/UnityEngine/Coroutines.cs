@@ -321,7 +321,7 @@ namespace UnityEngine
         }
 
         // The setting GAMES_HOSTS ("from=to,...", each host or host:port) points fixed addresses that the
-        // scripts name at this machine; by default GASH's test server goes to 127.0.0.1:40005.
+        // scripts name at this machine (over plain HTTP); by default GASH's test server goes to 127.0.0.1:40005.
         static string Redirect(string url)
         {
             string map = Environment.GetEnvironmentVariable("GAMES_HOSTS");
@@ -340,6 +340,7 @@ namespace UnityEngine
                     continue;
                 string[] to = fromTo[1].Trim().Split(':');
                 UriBuilder b = new UriBuilder(uri);
+                b.Scheme = "http"; // the stand-ins on this machine speak plain HTTP
                 b.Host = to[0];
                 if (to.Length > 1)
                     b.Port = int.Parse(to[1]);

@@ -8,11 +8,11 @@ using static Games.Tests.Scene;
 
 namespace Games.Tests
 {
-    // The bank and store screen (G3 jobs 1-15): Game02 and its managers as the bank scene holds them,
-    // with XMain logged in on the server stand-in; the replies come through MainService and RentetiaIOStream.
-    public class Game02Tests : ServerTests
+    // XMain logged in on the server stand-in with the lobby's basic info and the message box, and the bank
+    // screen (Game02 and its managers) as its scene holds them; replies come through MainService and RentetiaIOStream.
+    public abstract class BankScene : ServerTests
     {
-        private static readonly int Main5000 = CConnectManager.SERVICE_MAIN;
+        protected static readonly int Main5000 = CConnectManager.SERVICE_MAIN;
         protected UIMsgBox m_Box;
         protected GameObject m_Prefabs;
 
@@ -109,6 +109,11 @@ namespace Games.Tests
             return Encoding.Unicode.GetBytes(s);
         }
 
+    }
+
+    // The bank and store screen (G3 jobs 1-15) and the slot control bar (21), which reads the lobby's level and money.
+    public class Game02Tests : BankScene
+    {
         [Fact]
         public void J1_EnterBank_BankInfoShowsPanel_LoginOkAddsBack_BackLeaves()
         {

@@ -243,7 +243,7 @@ public class ImagePicker : MonoBehaviour
 
         uploadData Data;
         Data.type = "UpLoadHeadIMG";
-        Data.aes = UITextureWithUserPhoto.getAESCode(md5, "AES_KEY_PLACEHOLDER", curTime.ToString("HHmmssdd"));
+        Data.aes = UITextureWithUserPhoto.getAESCode(md5, "AES_KEY_", curTime.ToString("HHmmssdd"));
         Data.nickMD5 = md5;
         Data.crc = RentetiaUtility.getCRC32(getPhotoFile(a_fileName));
         Data.GameName = "TW";
