@@ -241,6 +241,35 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void J4_TwoBonusIconsInTheFirstColumns_TheLastColumnsWaitBehindTheirFrames()
+        {
+            GameRoot game = JoinedGame(10000);
+            game.gameInitialData(Enter(3, MiddleRow));
+            game.m_GameControl.totalBetValue = 100;
+            game.OnClickSpin();
+            // bonus icons at cells 0 and 6 (columns 0 and 1): the expect pause after column 1
+            int[] expect = { 12, 1, 2, 3, 4, 5, 12, 7, 8, 1, 2, 3, 4, 5, 6 };
+            byte[] result = Result(9900, 0, expect);
+            game.NetworkHandle(ref result);
+
+            bool framesShown = false;
+            bool stoppedBefore = false;
+            Assert.True(FramesUntil(delegate
+            {
+                if (game.m_GameStatus == GameRoot.enuGameStatus.EXPECT && game.m_SlotBarFrame[2].activeSelf)
+                {
+                    framesShown = !game.m_SlotBarFrame[1].activeSelf && game.m_SlotBarFrame[4].activeSelf;
+                    stoppedBefore = game.m_SlotBar[1].m_enuStatus == SlotBar.enuStatus.STOP && game.m_SlotBar[2].m_enuStatus != SlotBar.enuStatus.STOP;
+                }
+                return game.m_GameStatus == GameRoot.enuGameStatus.NO_ACTION;
+            }, 2000));
+            Assert.True(framesShown);
+            Assert.True(stoppedBefore);
+            Assert.False(game.m_SlotBarFrame[2].activeSelf);
+            Assert.Equal("icon_12", Cell(game.m_SlotBar[1], 1));
+        }
+
+        [Fact]
         public void J5_GameData_LinesFromTheLeft_WildMultiplies_BonusIconsGiveFreeSpins()
         {
             // round 1: line 1 of icon 0 (50) and three bonus icons on the top row (10 free spins);

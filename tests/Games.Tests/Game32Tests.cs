@@ -115,6 +115,32 @@ namespace Games.Tests
             Assert.True(ani.bIsPlayEnd);
         }
 
+        [Fact]
+        public void J24_Turbo_AllReelsStopAtOnce48FramesAfterTheResult()
+        {
+            Player.Reset();
+            GameObject main, page2;
+            Game32Root root = Root(out main, out page2);
+            Game32FrameMachine machine = Machine(main);
+            Game32Main game = main.GetComponent<Game32Main>();
+            game.StartShowBtnStop(true);
+            Player.Frame(1f / 30f);
+            root.cGameControlMgr.m_AutoBet.OnTurboBtnClick();
+            Assert.True(game.GetIsTurbo());
+
+            machine.Reset();
+            machine.start(0);
+            SlotsAScene.Frames(20);
+            machine.SetResult(new int[] { 9, 8, 7, 6, 5, 4, 3, 2, 1, 9, 8, 7, 6, 5, 4 });
+            SlotsAScene.Frames(48);
+            Assert.False(machine.singleFields[0].GetSlotDone());
+            Player.Frame(1f / 30f);
+            Assert.True(machine.singleFields[14].GetSlotDone());
+            Assert.Equal("icon3_1", Icon(machine, 14));
+            Assert.False(root.isReceiveResult);
+            Assert.False(game.btnStops[0].gameObject.activeSelf);
+        }
+
         // the double-up page as the scene holds it
         private static Game32Page2 Page2(GameObject page)
         {
