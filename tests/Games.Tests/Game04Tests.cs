@@ -88,9 +88,7 @@ namespace Games.Tests
         {
             StartXMain();
             G7Scene.MessageBox();
-            G7Scene.Lobby(money);
-            XMain.instance.lobby.basicInfo.PlayerLevel = Child(XMain.instance.lobby.gameObject, "PlayerLevel").AddComponent<UILabel>();
-            XMain.instance.lobby.basicInfo.PlayerLevel.text = level.ToString();
+            SlotsAScene.Lobby(money, level);
             GameNetworkMgr.InitData(4);
             Assert.True(RunUntil(delegate { return m_Server.IsJoined(5004); }, 3000));
             Game04Main main = Game();

@@ -214,6 +214,27 @@ namespace Games.Tests
             Assert.Equal(9060, global::Lobby.BasicInfo.Money);
         }
         [Fact]
+        public void J2_ResultWhoseTotalDiffersFromTheServers_IsReported_GameServiceLeft_ReelsKeepSpinning()
+        {
+            StartXMain();
+            SlotsAScene.Lobby(10000, 1);
+            GameNetworkMgr.InitData(45);
+            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5045); }, 3000));
+            XMain.instance.stage = XMain.MainStage.StageGame;
+            GameControler game = Game();
+            game.gameInitialData(Packet(new byte[] { 0x0B, 0, 7, 3 }, Icons(NoLine)));
+            game.controlPanel.totalBetValue = 1000;
+            game.buttonAct();
+            Assert.True(m_Server.Expect(5045, new byte[] { 20, 10 }, 3000));
+
+            // the line pays 60, the server says 70: the packet is an error
+            byte[] result = Packet(new byte[] { 20 }, Int(9070, 4), Int(70, 4), Icons(LineOf0), Ratios3, Icons(NoLine), Ratios1, new byte[] { 255 });
+            game.NetworkHandle(ref result);
+            Assert.True(RunUntil(delegate { return !m_Server.IsJoined(5045); }, 3000));
+            Assert.Equal(1, game.normalGame.m_AllSlotMgr[0].GridStatus);
+        }
+
+        [Fact]
         public void J2_ResultPacket_RightToLeftLineWithCellRatios_BonusWheelScoresUntilExit()
         {
             // icon 1 in columns 4 (cells 4, 9), 3 and 2: a right-to-left line of 3; three 7s in columns 1-3

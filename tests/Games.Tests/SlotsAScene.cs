@@ -31,6 +31,17 @@ namespace Games.Tests
             return history;
         }
 
+        // the lobby (G7Scene) with the player's name and level labels
+        public static void Lobby(int money, int level)
+        {
+            G7Scene.Lobby(money);
+            global::Lobby.BasicInfo info = XMain.instance.lobby.basicInfo;
+            info.PlayerName = Child(info.gameObject, "PlayerName").AddComponent<UILabel>();
+            info.PlayerName.text = "robin";
+            info.PlayerLevel = Child(info.gameObject, "PlayerLevel").AddComponent<UILabel>();
+            info.PlayerLevel.text = level.ToString();
+        }
+
         public static string HistoryText(Public.CHistoricalInfo history, string path)
         {
             return history.transform.Find(path).GetComponent<UILabel>().text;
