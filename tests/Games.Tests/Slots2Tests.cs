@@ -715,5 +715,85 @@ namespace Games.Tests
                 Assert.Equal("icon_" + refill[i].ToString("00"), ReelIcon(bonus.m_Slot, i % 5, i / 5));
             }
         }
+
+        private static UISprite SpriteChild(GameObject parent, string name)
+        {
+            return Child(parent, name).AddComponent<UISprite>();
+        }
+
+        [Fact]
+        public void J16_Game29_BonusWheel_PaysTheSector_ThenGameOverEndsTheBonus()
+        {
+            Game29.GameRoot root = Game29Root(true);
+            root.m_MainGame.m_Lines = Child(root.gameObject, "Lines").AddComponent<UIWidget>();
+            root.m_MainGame.m_3DPanel = Child(root.gameObject, "3DPanel");
+            root.m_MainGame.m_Spine = Child(root.gameObject, "Spine").AddComponent<Game29.CSpine>();
+            Game29.SoundManager sounds = new GameObject("SoundManager").AddComponent<Game29.SoundManager>();
+            sounds.AllSounds = Sounds(50);
+
+            GameObject go = new GameObject("Bonus");
+            go.SetActive(false);
+            Game29.CBonusGame bonus = go.AddComponent<Game29.CBonusGame>();
+            bonus.m_mother = root.m_MainGame;
+            bonus.m_GameControlMgr = root.m_GameControlMgr;
+            bonus.bonus_light = Child(go, "BonusLight");
+            bonus.bonus_in = Child(go, "BonusIn");
+            bonus.m_BonusInAnimation = bonus.bonus_in.AddComponent<Animation>();
+            bonus.m_LightAnimation = bonus.bonus_light.AddComponent<Animation>();
+            bonus.m_BonusInMsg = Child(go, "BonusInMsg").AddComponent<UIWidget>();
+            bonus.m_Nobet = SpriteChild(go, "Nobet");
+            bonus.m_Light_Light = SpriteChild(go, "LightLight");
+            bonus.m_Dark_Light = SpriteChild(go, "DarkLight");
+            bonus.m_wheelLight = Child(go, "WheelLight").AddComponent<Game29.CObjAlpha>();
+            bonus.m_wheelLight.m_Widget = bonus.m_wheelLight.gameObject.AddComponent<UIWidget>();
+            bonus.maskAlpha = Child(go, "Mask").AddComponent<Game29.CObjAlpha>();
+            bonus.maskAlpha.m_Widget = bonus.maskAlpha.gameObject.AddComponent<UIWidget>();
+            bonus.maskAlpha.m_fAlpha = 0.1f;
+            GameObject wheel = Child(go, "Wheel");
+            bonus.LightTurnTable = wheel.AddComponent<Game29.TurnTable>();
+            bonus.LightTurnTable.m_TurnTable = SpriteChild(wheel, "Table").gameObject;
+            bonus.LightTurnTable.m_Needle = SpriteChild(wheel, "Needle").gameObject;
+            GameObject choose = Child(go, "Choose");
+            bonus.m_ChooseTurnTable = choose.AddComponent<Game29.CBonusTurnTable>();
+            bonus.m_ChooseTurnTable.pin = Child(choose, "Pin");
+            bonus.m_GameOverAni = Child(go, "GameOver").AddComponent<Game29.CWordAni>();
+            bonus.m_GameOverAni.m_Sprite = bonus.m_GameOverAni.gameObject.AddComponent<UISprite>();
+            GameObject scoreGo = Child(go, "Score");
+            bonus.Score = scoreGo.AddComponent<Game29.CRunScore>();
+            bonus.Score.m_Label = scoreGo.AddComponent<UILabel>();
+            bonus.Score.m_tmTarget = Child(go, "ScoreBox").transform;
+            GameObject particleGo = Child(go, "Particle");
+            bonus.ParticleEffect = particleGo.AddComponent<Game29.CParticleEffect>();
+            bonus.ParticleEffect.m_ParticleSys = particleGo.AddComponent<ParticleSystem>();
+            bonus.ParticleEffect.m_Particle = Child(particleGo, "Coins");
+            bonus.ParticleEffect.m_Plane = Child(particleGo, "Plane");
+            bonus.ParticleEffect.m_tmTarget = Child(particleGo, "Target").transform;
+            GameObject msg = Child(go, "BonusMsg");
+            bonus.m_bonus_Msg = msg.AddComponent<Game29.CFreeGameWordAni>();
+            bonus.m_bonus_Msg.m_NumWidgetNor = Child(msg, "Num").AddComponent<UIWidget>();
+            bonus.m_bonus_Msg.m_NumNor = msg.AddComponent<Game29.NumberDisplayer>();
+            int finishType = -1;
+            bonus.BonusGameFinish = delegate (int type, int free) { finishType = type; };
+            go.SetActive(true);
+            SlotsAScene.Frames(1);
+
+            // sector 1 pays x2 of the bet of 100; sector 4 is game over
+            root.m_GameControlMgr.scoreValue = 0;
+            bonus.OpenBonus(new List<int> { 1, 4 }, new List<int> { 1 }, 100, 0, 100, root.m_MainGame.gameObject);
+            bool shown = false;
+            for (int f = 0; f < 3000 && finishType == -1; f++)
+            {
+                SlotsAScene.Frames(1);
+                bonus.tick();
+                shown |= bonus.Score.m_Label.text == "200";
+            }
+
+            Assert.True(shown);
+            Assert.Equal(200, root.m_GameControlMgr.scoreValue);
+            Assert.Equal(4, finishType);
+            Assert.False(bonus.bonus_light.activeSelf);
+            // the mask covered the board: its lines are hidden
+            Assert.False(root.m_MainGame.m_Lines.gameObject.activeSelf);
+        }
     }
 }
