@@ -1674,6 +1674,12 @@ namespace Games.Tests
             ItemPanel.addItem(50001, 1);
             Click(card.m_FirecrackerBtn.gameObject);
             Assert.True(Sent(Body(new byte[] { 0, 0x1B, 0xC3, 0x51 }, "bob")));
+
+            // the own picture on the info bar opens the card on oneself: no friend, follow or whisper buttons
+            Click(lobby.launchBar.btnSelfInfo = Child(lobby.gameObject, "SelfInfo"));
+            Assert.Equal("alice", info.m_PlayerName.text);
+            Assert.False(card.m_AddFriendBtn.isEnabled || card.m_WatchBtn.isEnabled || card.m_WhisperBtn.isEnabled);
+            Assert.False(card.m_DelFriendBtn.gameObject.activeSelf);
         }
 
         // the scam report's bundle: the date and time fields, the target drop list (an input), the free text
