@@ -194,7 +194,7 @@ namespace Games.Tests
                 lineShown |= game.m_LinePoint[0].activeSelf;
                 return game.m_GameStatus == GameRoot.enuGameStatus.NO_ACTION;
             }, 2000));
-            Assert.True(m_Server.Expect(5010, new byte[] { 23 }, 3000));
+            Assert.True(RunUntil(delegate { return m_Server.Expect(5010, new byte[] { 23 }, 10); }, 3000));
             for (int i = 0; i < 5; i++)
             {
                 Assert.Equal("icon_0", Cell(game.m_SlotBar[i], 1));
@@ -231,13 +231,42 @@ namespace Games.Tests
                 return game.m_GameStatus == GameRoot.enuGameStatus.NO_ACTION;
             }, 2000));
             Assert.True(bonusScene);
-            Assert.True(m_Server.Expect(5010, new byte[] { 23 }, 3000));
+            Assert.True(RunUntil(delegate { return m_Server.Expect(5010, new byte[] { 23 }, 10); }, 3000));
             Assert.Equal("icon_0", Cell(game.m_SlotBar[2], 1));
             // back in the base scene, the free-spin banner gone
             Assert.Equal(1f, game.m_BG1.alpha);
             Assert.False(game.m_NewFreeSpin.gameObject.activeSelf);
             Assert.Equal("1", SlotsAScene.HistoryText(game.m_HistoricalInfo, "Bonus/txtBonus0"));
             Assert.Equal(9950, global::Lobby.BasicInfo.Money);
+        }
+
+        [Fact]
+        public void J4_TwoBonusIconsInTheFirstColumns_TheLastColumnsWaitBehindTheirFrames()
+        {
+            GameRoot game = JoinedGame(10000);
+            game.gameInitialData(Enter(3, MiddleRow));
+            game.m_GameControl.totalBetValue = 100;
+            game.OnClickSpin();
+            // bonus icons at cells 0 and 6 (columns 0 and 1): the expect pause after column 1
+            int[] expect = { 12, 1, 2, 3, 4, 5, 12, 7, 8, 1, 2, 3, 4, 5, 6 };
+            byte[] result = Result(9900, 0, expect);
+            game.NetworkHandle(ref result);
+
+            bool framesShown = false;
+            bool stoppedBefore = false;
+            Assert.True(FramesUntil(delegate
+            {
+                if (game.m_GameStatus == GameRoot.enuGameStatus.EXPECT && game.m_SlotBarFrame[2].activeSelf)
+                {
+                    framesShown = !game.m_SlotBarFrame[1].activeSelf && game.m_SlotBarFrame[4].activeSelf;
+                    stoppedBefore = game.m_SlotBar[1].m_enuStatus == SlotBar.enuStatus.STOP && game.m_SlotBar[2].m_enuStatus != SlotBar.enuStatus.STOP;
+                }
+                return game.m_GameStatus == GameRoot.enuGameStatus.NO_ACTION;
+            }, 2000));
+            Assert.True(framesShown);
+            Assert.True(stoppedBefore);
+            Assert.False(game.m_SlotBarFrame[2].activeSelf);
+            Assert.Equal("icon_12", Cell(game.m_SlotBar[1], 1));
         }
 
         [Fact]
