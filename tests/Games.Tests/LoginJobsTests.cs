@@ -207,7 +207,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J6_LoginScreen_NormalAccountNeedsBothInputs_InstantPlaySendsDeviceLogin()
+        public void J6_LoginScreen_NormalAccountNeedsBothInputs_InstantPlayAndGuestLogins()
         {
             LoginScene scene = StartLogin();
             LoginMainProcess login = scene.login;
@@ -256,6 +256,13 @@ namespace Games.Tests
             Assert.Equal(MainService.LoginType.LoginByInstantPlay, MainService.loginType);
             Assert.True(WaitBody(0, 0xF9, 3));
             Assert.StartsWith("4\t520\t", Text(FindBody(0, 0xF9, 3), 3));
+
+            // guest: a made-up account [0,1,3] + encrypted "New-NNNN,[MobiNNNN,520,android_NNNN,5,3"
+            login.onClickGuestLogin();
+            Assert.Equal(MainService.LoginType.LoginByGuest, MainService.loginType);
+            Assert.True(RunUntil(delegate { return m_Server.ReceivedBodies(MAIN).FindAll(b => b.Length > 3 && b[0] == 0 && b[1] == 1).Count == 2; }, 5000));
+            body = m_Server.ReceivedBodies(MAIN).FindLast(b => b.Length > 3 && b[0] == 0 && b[1] == 1);
+            Assert.Matches("^New-([0-9]{4}),\\[Mobi\\1,520,android_\\1,5,3$", new CConnectManager().decrypt(new ByteArray(ServiceHardSocket.cutArray(body, 3, body.Length - 3))));
         }
     
 
