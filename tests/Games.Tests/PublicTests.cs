@@ -485,5 +485,72 @@ namespace Games.Tests
                 Assert.Equal(sp.spriteName == "c" ? 1f : 0.3f, sp.alpha, 2);
             }
         }
+
+        [Fact]
+        public void J25_HelpBook_OnePagePerTab_RightShowsTheNextPageFromItsListedFile_CloseLeaves()
+        {
+            string doc = Utility.RentetiaUtility.GetDocFileName(string.Empty);
+            string version = Utility.RentetiaUtility.GetDocFileName("version.txt");
+            string kept = System.IO.File.Exists(version) ? System.IO.File.ReadAllText(version) : null;
+            string page = System.IO.Path.Combine(doc, "GameHelp", "Game06Help01.png");
+            try
+            {
+                // the second page is on the disk with the CRC the version list has: nothing is downloaded
+                byte[] picture = new Texture2D(8, 8).EncodeToPNG();
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(page));
+                System.IO.File.WriteAllBytes(page, picture);
+                System.IO.File.WriteAllText(version, "Game06Help01.png," + Utility.RentetiaUtility.getCRC32(picture) + "\n");
+
+                GameObject root = new GameObject("Game06Help");
+                root.SetActive(false);
+                GameHelp help = root.AddComponent<GameHelp>();
+                help.tabs = new UISprite[3];
+                for (int i = 0; i < 3; i++)
+                {
+                    help.tabs[i] = Child(root, "Tab" + i).AddComponent<UISprite>();
+                }
+                GameObject panel = Child(root, "Panel");
+                panel.AddComponent<UIPanel>();
+                help.grid = Child(panel, "Grid").AddComponent<UIGrid>();
+                help.center = help.grid.gameObject.AddComponent<UICenterOnChild>();
+                help.btnLeft = Child(root, "BtnLeft");
+                help.btnRight = Child(root, "BtnRight");
+                help.btnClose = Child(root, "BtnClose");
+                GameObject prefabs = new GameObject("Prefabs");
+                prefabs.SetActive(false);
+                GameObject item = Child(prefabs, "Item");
+                item.AddComponent<UITexture>();
+                item.AddComponent<GameHelpItem>();
+                help.prefabItem = item;
+                List<string> clicks = new List<string>();
+                help.onClickRight = delegate (GameObject go) { clicks.Add(go.name); };
+                help.onClickClose = delegate (GameObject go) { clicks.Add(go.name); };
+                root.SetActive(true);
+                Frames(1);
+
+                Assert.Equal(new[] { "00", "01", "02" }, new[] { help.grid.transform.GetChild(0).name, help.grid.transform.GetChild(1).name, help.grid.transform.GetChild(2).name });
+                Assert.Equal("tab01", help.tabs[0].spriteName);
+                UICamera.Notify(help.btnRight, "OnClick", null);
+                Assert.Equal(new[] { "tab00", "tab01", "tab00" }, new[] { help.tabs[0].spriteName, help.tabs[1].spriteName, help.tabs[2].spriteName });
+                UITexture shown = help.grid.transform.Find("01").GetComponent<UITexture>();
+                for (int n = 0; n < 100 && shown.mainTexture == null; n++)
+                {
+                    Frames(1);
+                    System.Threading.Thread.Sleep(2);
+                }
+                Assert.Equal(picture, ((Texture2D)shown.mainTexture).EncodeToPNG());
+                Assert.Null(help.grid.transform.Find("00").GetComponent<UITexture>().mainTexture);
+
+                UICamera.Notify(help.btnClose, "OnClick", null);
+                Frames(1);
+                Assert.Equal(new[] { "BtnRight", "BtnClose" }, clicks);
+                Assert.True(root == null);
+            }
+            finally
+            {
+                if (kept != null) System.IO.File.WriteAllText(version, kept); else System.IO.File.Delete(version);
+                System.IO.File.Delete(page);
+            }
+        }
 }
 }
