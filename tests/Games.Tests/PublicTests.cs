@@ -552,5 +552,37 @@ namespace Games.Tests
                 System.IO.File.Delete(page);
             }
         }
+
+        [Fact]
+        public void J37_ActEngine_ObjectWithAnActIsDrawnAsASprite_ActNotMadeRefused()
+        {
+            UIAtlas atlas = new GameObject("ActAtlas").AddComponent<UIAtlas>();
+            atlas.spriteList.Add(new UISpriteData { name = "frame0", width = 20, height = 20 });
+            atlas.spriteList.Add(new UISpriteData { name = "frame1", width = 20, height = 20 });
+            GameObject go = new GameObject("Act");
+            go.AddComponent<UIWidget>();
+            Z_ACT act = go.AddComponent<Z_ACT>();
+            Frames(1);
+            act.INIT(4, 16);
+
+            // the public call only fills frames that the act has
+            Assert.Equal(-2, act.CREATE_ACT_DRAW(0x10000, 0, "ActAtlas", "frame0", 0, 0, 1));
+            System.Reflection.MethodInfo make = typeof(Z_ACT).GetMethod("CREATE_ACT_DRAW", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new[] { typeof(int), typeof(int), typeof(int) }, null);
+            make.Invoke(act, new object[] { 0x10000, -1, 0 });
+            make.Invoke(act, new object[] { 0x10000, -1, 0 });
+            Assert.Equal(0, act.CREATE_ACT_DRAW(0x10000, 0, "ActAtlas", "frame0", 0, 0, 1));
+            Assert.Equal(0, act.CREATE_ACT_DRAW(0x10000, 1, "ActAtlas", "frame1", 0, 0, 1));
+            act.CREATE_OBJ(1);
+            act.SET_OBJ_SD(1, -1, 0x10000);
+            Frames(1, 0.01f);
+            Assert.Equal(1, act.ALL_UISPRITE);
+            Assert.Equal("frame0", act.UISPRITE[0].spriteName);
+            Assert.Same(atlas, act.UISPRITE[0].atlas);
+            // a frame lasts 1/30 s: the next frame is drawn once it has passed
+            Frames(1, 0.03f);
+            Assert.Equal("frame0", act.UISPRITE[0].spriteName);
+            Frames(1, 0.01f);
+            Assert.Equal("frame1", act.UISPRITE[0].spriteName);
+        }
 }
 }
