@@ -317,5 +317,93 @@ namespace Games.Tests
             Assert.Equal("1000", s.main.m_txtTotalBet.text);
             Assert.Equal("c3", s.area.m_BetUnits[48].m_TotalChip.transform.Find("chip0").GetComponent<UISprite>().spriteName);
         }
+
+        private SicBo AtTable()
+        {
+            SicBo s = InHall();
+            s.hall.m_Tables[0].click();
+            m_Server.Send(Service, new byte[] { 11, 0, 20, 0 });
+            Assert.True(RunUntil(delegate { return s.main.gameObject.activeSelf; }, 3000));
+            return s;
+        }
+
+        private static bool Frames(Func<bool> done, int max)
+        {
+            for (int i = 0; i < max; i++)
+            {
+                Player.Frame(1f / 30f);
+                if (done())
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        [Fact]
+        public void J14_J15_J16_Result_DiceShaken_SmallSix_WinsSettled_HistoryRow()
+        {
+            SicBo s = AtTable();
+            // own bets confirmed: 1000 on small (48), 500 on the single 2 (43)
+            m_Server.Send(Service, Join(new byte[] { 33 }, Bets(48, 1000, 43, 500)));
+            Assert.True(RunUntil(delegate { return s.area.getSelfTotalBet() == 1500; }, 3000));
+
+            // [27] bets close: "wait for the result"
+            m_Server.Send(Service, new byte[] { 27 });
+            Assert.True(RunUntil(delegate { return s.main.m_nState == GameState.waitOpen; }, 3000));
+            Assert.Equal(1f, s.main.m_Message.m_sprWaitResult.alpha);
+
+            // [28][1 2 3][win 2020]: the dealer rings, shakes, throws; then the dice and the result show
+            m_Server.Send(Service, new byte[] { 28, 1, 2, 3, 0, 0, 0x07, 0xE4 });
+            Assert.True(RunUntil(delegate { return s.main.m_Dealer.m_eState != Dealer.eState.eIdle; }, 3000));
+            Assert.True(Frames(delegate { return s.area.m_nWinItems[48] != 0; }, 600));
+            Assert.StartsWith("dice_", s.main.m_Dealer.m_sprSi[0].spriteName);
+            Assert.Equal("Msg_small", s.main.m_Message.m_sprResultSum.spriteName);
+            Assert.Equal("Msg_6", s.main.m_Message.m_sprResultPoint1_1.spriteName);
+
+            // winning ids: total 6 (15), pairs 1-2 (27), 1-3 (28), 2-3 (32), singles 42-44, small 48 with own bet
+            List<int> won = new List<int>();
+            for (int i = 0; i < 50; i++)
+            {
+                if (s.area.m_nWinItems[i] > 0)
+                {
+                    won.Add(i);
+                }
+            }
+            Assert.Equal(new List<int> { 15, 27, 28, 32, 42, 43, 44, 48 }, won);
+            Assert.Equal(2, s.area.m_nWinItems[43]);
+            Assert.Equal(2, s.area.m_nWinItems[48]);
+
+            // balance: small pays 2.02 (2020), a single 2 once pays 2 (1000); total win 3020
+            Assert.Equal("2020", s.area.m_BalanceResult.m_txtWins[12].text);
+            Assert.Equal("1000", s.area.m_BalanceResult.m_txtWins[11].text);
+            Assert.Equal("3020", s.main.m_txtSelfTotalWin.text);
+
+            // history: newest row first, dice, total, "small" in orange
+            ResultUnit row = s.main.m_ResultList.m_ScrollViewl.transform.Find("Grid").GetChild(0).GetComponent<ResultUnit>();
+            Assert.Equal(new[] { "si1", "si2", "si3" }, Array.ConvertAll(row.m_sprSi, x => x.spriteName));
+            Assert.Equal("6", row.m_txtTotalPoint.text);
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(996), row.m_txtResult.text);
+        }
+
+        [Fact]
+        public void J17_Players_Packets30And31_OneRowEach_NoDoubles()
+        {
+            SicBo s = AtTable();
+            PlayerList list = s.main.m_PlayerList;
+            m_Server.Send(Service, Join(new byte[] { 30 }, System.Text.Encoding.Unicode.GetBytes("Ann")));
+            m_Server.Send(Service, Join(new byte[] { 30 }, System.Text.Encoding.Unicode.GetBytes("Bob")));
+            m_Server.Send(Service, Join(new byte[] { 30 }, System.Text.Encoding.Unicode.GetBytes("Ann")));
+            Assert.True(RunUntil(delegate { return list.m_dicPlayerInfos.Count == 2; }, 3000));
+            Assert.Equal(2, list.m_Grid.transform.childCount);
+            Assert.Equal("Ann", list.m_dicPlayerInfos["Ann"].m_txtPlayerName.text);
+            // up to 6 rows no scrolling
+            Assert.False(list.m_UIScrollView.enabled);
+
+            m_Server.Send(Service, Join(new byte[] { 31 }, System.Text.Encoding.Unicode.GetBytes("Ann")));
+            Assert.True(RunUntil(delegate { return list.m_dicPlayerInfos.Count == 1; }, 3000));
+            Assert.Equal(1, list.m_Grid.transform.childCount);
+            Assert.Equal("Bob", list.m_Grid.transform.GetChild(0).GetComponent<PlayerUnit>().m_txtPlayerName.text);
+        }
     }
 }
