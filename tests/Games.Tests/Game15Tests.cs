@@ -171,7 +171,7 @@ namespace Games.Tests
             Assert.True(m_Server.Expect(5015, new byte[] { 21, 1, 6 }, 3000));
             // the server's destination for ball 1: hole 10
             m_Server.Send(5015, new byte[] { 21, 1, 0, 0, 0, 0, 10 });
-            RunUntil(delegate { return false; }, 300);
+            Assert.True(RunUntil(delegate { return NormalGameMgr.m_sGameLog.Contains("21,1,0,0,0,0,10,"); }, 3000));
 
             game.buttonAct();
             for (int i = 0; i < 10; i++)

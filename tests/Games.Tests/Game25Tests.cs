@@ -52,6 +52,7 @@ namespace Games.Tests
             m_Hub.m_SerialNoMgr.SerialNoPagePrefab = serial;
             m_Hub.m_FlipCardMgr = Child(root, "FlipCardMgr").AddComponent<CFlipCardMgr>();
             m_Hub.m_FlipCardMgr.root = m_Hub;
+            m_Hub.m_FlipCardMgr.FlipCardPagePrefab = FlipPage();
             root.SetActive(true);
             Assert.True(RunUntil(delegate { return Sent(0, 101, 25); }, 3000));
         }
@@ -90,6 +91,32 @@ namespace Games.Tests
                     Set(page, field[0], go.transform.Find(field[1]).gameObject);
                 }
             }
+            return go;
+        }
+
+        // the flip-card page prefab: ticket count, award text, buttons, card root and the card prefab
+        // (CFlipCard with its sprite and frame), the batch-flip manager
+        private GameObject FlipPage()
+        {
+            GameObject go = Child(m_Prefabs, "FlipCardPage");
+            CFlipCardPage page = go.AddComponent<CFlipCardPage>();
+            page.m_txtNumber = Child(go, "Number").AddComponent<UILabel>();
+            page.m_txtNumber.text = "0";
+            page.m_txtAward = Child(go, "Award").AddComponent<UILabel>();
+            page.m_btnExchange = Child(go, "BtnExchange").AddComponent<UIButton>();
+            page.m_btnAutoExchange = Child(go, "BtnAutoExchange").AddComponent<UIButton>();
+            page.m_AtlasFlipCard = Child(go, "AtlasFlipCard").AddComponent<UIAtlas>();
+            page.m_AtlasCardItem = Child(go, "AtlasCardItem").AddComponent<UIAtlas>();
+            page.m_goCardRoot = Child(go, "Cards");
+            GameObject card = Child(m_Prefabs, "FlipCard");
+            card.AddComponent<UIWidget>();
+            card.AddComponent<BoxCollider>();
+            CFlipCard flip = card.AddComponent<CFlipCard>();
+            flip.m_Sprite = Child(card, "Sprite").AddComponent<UISprite>();
+            flip.m_SpFrame = Child(card, "Frame").AddComponent<UISprite>();
+            page.p_prefabFlipCardItem = card;
+            page.m_FastFlipMgr = Child(go, "FastFlipMgr").AddComponent<CFastFlipMgr>();
+            page.m_FastFlipMgr.m_Mother = page;
             return go;
         }
 
@@ -235,6 +262,53 @@ namespace Games.Tests
             Assert.Equal(20, new System.Collections.Generic.HashSet<string>(Array.ConvertAll(page.trumpTicketItem, item => item.GetComponent<UISprite>().spriteName)).Count);
             Assert.True(Frames(delegate { return Lit(page.Roultte) >= 0; }, 1500));
             Assert.Equal("z5", page.trumpTicketItem[Lit(page.Roultte)].GetComponent<UISprite>().spriteName);
+        }
+
+        [Fact]
+        public void J20_FlipCard_NoTicketRefused_PickedCardShowsThePrize_RestFlipToTheAwards()
+        {
+            Enter(1000);
+            Player.Frame(0.03f);
+            m_Hub.m_FlipCardMgr.OnClickFlipBtn();
+            CFlipCardPage page = m_Hub.m_FlipCardMgr.m_FlipCardPage;
+            Player.Frame(0.03f);
+            // no ticket: message 294, nothing sent
+            page.OnBtnExchangeClick();
+            Assert.True(UIMsgBox.IsShow());
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            page.OnClickBack();
+            Player.Frame(0.03f);
+
+            Lobby.ItemPanel.addItem(50019, 2);
+            m_Hub.m_FlipCardMgr.OnClickFlipBtn();
+            page = m_Hub.m_FlipCardMgr.m_FlipCardPage;
+            Player.Frame(0.03f);
+            Assert.Equal(36, page.m_goCardRoot.transform.childCount);
+            Assert.Equal("2", page.m_txtNumber.text);
+            page.OnBtnExchangeClick();
+            Assert.True(RunUntil(delegate { return Sent(25, 12); }, 3000));
+
+            // result 1: target card 60005, two awards 500 and 1000 for the other cards
+            Receive(25, 12, 1, 0, 0, 234, 101, 2, 0, 0, 1, 244, 0, 0, 3, 232);
+            Assert.True(RunUntil(delegate { return page.m_txtNumber.text == "1"; }, 3000));
+            CFlipCard picked = page.m_goCardRoot.transform.Find("5").GetComponent<CFlipCard>();
+            Assert.True(Frames(delegate { return picked.GetComponent<BoxCollider>().enabled; }, 200));
+            UICamera.Notify(picked.gameObject, "OnClick", null);
+            Assert.True(Frames(delegate { return picked.m_Sprite.spriteName == "z5"; }, 60));
+            Assert.Equal(page.m_AtlasCardItem, picked.m_Sprite.atlas);
+            Assert.Equal(1f, picked.m_SpFrame.alpha);
+
+            // the others flip after a second: two show the awards, the rest 0; then the end {25,13}
+            Assert.True(RunUntil(delegate { return Sent(25, 13); }, 5000));
+            int shown500 = 0, shown1000 = 0, shown0 = 0;
+            foreach (CFlipCard card in page.m_goCardRoot.GetComponentsInChildren<CFlipCard>())
+            {
+                string name = card.m_Sprite.spriteName;
+                shown500 += name == "500" ? 1 : 0;
+                shown1000 += name == "1000" ? 1 : 0;
+                shown0 += name == "0" ? 1 : 0;
+            }
+            Assert.Equal(new[] { 1, 1, 33 }, new[] { shown500, shown1000, shown0 });
         }
 
         [Fact]
