@@ -514,12 +514,12 @@ namespace Games.Tests
             return prefabs;
         }
 
-        // the sprite a stopped bar shows on a row (cells lie 100 apart, row 0 at 0)
-        private static string CellSprite(Public.CBarUnit bar, int row)
+        // the sprite a stopped bar shows on a row (row 0 at 0)
+        private static string CellSprite(Public.CBarUnit bar, int row, int height = 100)
         {
             foreach (Transform cell in bar.transform)
             {
-                if (cell.GetComponent<Dalnetia.CSlotUnit>() != null && System.Math.Abs(cell.localPosition.y + row * 100) < 0.5f)
+                if (cell.GetComponent<Public.CSlotUnit>() != null && System.Math.Abs(cell.localPosition.y + row * height) < 0.5f)
                 {
                     return cell.GetComponent<UISprite>().spriteName;
                 }
@@ -794,6 +794,184 @@ namespace Games.Tests
             Assert.False(bonus.bonus_light.activeSelf);
             // the mask covered the board: its lines are hidden
             Assert.False(root.m_MainGame.m_Lines.gameObject.activeSelf);
+        }
+
+        private static Dalnetia.CSpriteAni SpriteAni(GameObject parent, string name)
+        {
+            GameObject go = Child(parent, name);
+            go.AddComponent<UISprite>();
+            return go.AddComponent<Dalnetia.CSpriteAni>();
+        }
+
+        [Fact]
+        public void J19_Dalnetia_BonusGame_MonstersFillAStage_NumberReelPays_ThenTheBossFightWins()
+        {
+            new GameObject("Sound").AddComponent<Dalnetia.CSoundPlayer>();
+            GameObject prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            GameObject slotUnit = Child(prefabs, "SlotUnit");
+            slotUnit.AddComponent<UISprite>();
+            slotUnit.AddComponent<Public.CSlotUnit>();
+            GameObject numberUnit = Child(prefabs, "NumberUnit");
+            numberUnit.AddComponent<UILabel>();
+            numberUnit.AddComponent<Dalnetia.CNumberSlot>();
+            GameObject monsGroup = Child(prefabs, "MonsGroup");
+            for (int i = 0; i < 5; i++)
+            {
+                Child(monsGroup, "Mons" + i);
+            }
+            GameObject monsUnit = Child(prefabs, "MonsUnit");
+            monsUnit.AddComponent<UIWidget>();
+            TweenTransform tween = monsUnit.AddComponent<TweenTransform>();
+            tween.duration = 0.2f;
+            Child(monsUnit, "Shadow");
+            Child(monsUnit, "Icon").AddComponent<UISprite>();
+
+            GameObject rootGo = new GameObject("Dalnetia");
+            Dalnetia.GameRoot root = rootGo.AddComponent<Dalnetia.GameRoot>();
+            root.m_GameControl = Control(rootGo);
+            for (int l = 0; l < 25; l++)
+            {
+                root.m_GameMapData.BonusLineMapData[l] = new int[] { 1, 5, 9, 13, 17 };
+            }
+
+            GameObject go = new GameObject("BonusGame");
+            go.SetActive(false);
+            go.AddComponent<UIWidget>();
+            Dalnetia.CBonusGame bonus = go.AddComponent<Dalnetia.CBonusGame>();
+            bonus.p_GameRoot = root;
+            // the 3 bonus bars of 4 cells
+            GameObject barsGo = Child(go, "Bars");
+            bonus.m_barMgr = barsGo.AddComponent<Public.CBarManager>();
+            bonus.m_barMgr.m_arySName = new string[16];
+            for (int i = 0; i < 16; i++)
+            {
+                bonus.m_barMgr.m_arySName[i] = "b" + i;
+            }
+            for (int i = 0; i < 3; i++)
+            {
+                Public.CBarUnit bar = Child(barsGo, "Bar" + i).AddComponent<Public.CBarUnit>();
+                bar.m_prefabsSlotUnit = slotUnit;
+                bar.m_iUnitConut = 4;
+                bar.m_iWidth = 132;
+                bar.m_iHeight = 132;
+                bar.m_fRunSpeed = 60;
+                bar.m_fSpeedUp = 1.5f;
+                bar.m_fSlowDown = 0.5f;
+                bar.m_fPowerDown = 0.8f;
+                bonus.m_barMgr.m_listBarUnit.Add(bar);
+            }
+            // the 8 stages' number reels (2^level x 10), running until stopped
+            GameObject numbersGo = Child(go, "Numbers");
+            bonus.m_NumSlotMgr = numbersGo.AddComponent<Dalnetia.CNumberSlotManger>();
+            for (int i = 0; i < 8; i++)
+            {
+                Dalnetia.CNumberSlotBar bar = Child(numbersGo, "Number" + i).AddComponent<Dalnetia.CNumberSlotBar>();
+                bar.m_prefabsSlotUnit = numberUnit;
+                bar.m_iUnitConut = 3;
+                bar.m_iWidth = 80;
+                bar.m_iHeight = 40;
+                bar.m_iAutoStopTick = -1;
+                bar.m_iBASE_BONUS = 10;
+                bar.m_fRunSpeed = 30;
+                bar.m_fSpeedUp = 1.5f;
+                bar.m_fSlowDown = 0.5f;
+                bar.m_fPowerDown = 0.8f;
+                bonus.m_NumSlotMgr.m_listBarUnit.Add(bar);
+            }
+            bonus.m_aryGoStageUnit = new GameObject[8];
+            bonus.m_arySpriteBurst = new Dalnetia.CSpriteAni[8];
+            for (int i = 0; i < 8; i++)
+            {
+                GameObject stage = Child(go, "Stage" + i);
+                SpriteAni(stage, "SpriteReel");
+                GameObject num = Child(stage, "StageNum");
+                num.AddComponent<UIWidget>();
+                SpriteChild(num, "SpriteNum0");
+                SpriteChild(num, "SpriteNum1");
+                bonus.m_aryGoStageUnit[i] = stage;
+                bonus.m_arySpriteBurst[i] = SpriteAni(go, "Burst" + i);
+            }
+            GameObject lineGo = Child(go, "BonusLine");
+            for (int l = 0; l < 25; l++)
+            {
+                Child(lineGo, "Line" + l).SetActive(false);
+            }
+            bonus.m_bonusLine = lineGo.AddComponent<Dalnetia.CBonusLine>();
+            bonus.m_bonusLine.m_prefabFuZhou = Child(prefabs, "FuZhou");
+            bonus.m_penalEffect = Child(go, "Effect");
+            GameObject scoreGo = Child(go, "ScoreNumber");
+            bonus.m_scoreNumber = scoreGo.AddComponent<Dalnetia.CScoreNumber>();
+            bonus.m_scoreNumber.m_label = scoreGo.AddComponent<UILabel>();
+            bonus.m_scoreNumber.m_iShowTick = 10;
+            bonus.m_aryGoVSUnit = new GameObject[12];
+            for (int i = 0; i < 12; i++)
+            {
+                GameObject vs = Child(go, "VS" + i);
+                vs.AddComponent<UIWidget>();
+                Child(vs, "SpriteOrb").AddComponent<UIWidget>();
+                SpriteAni(vs, "SpriteIcon");
+                SpriteAni(vs, "SpriteBurst");
+                GameObject lose = Child(vs, "loseFuZhou");
+                lose.AddComponent<UIWidget>();
+                Child(lose, "SpriteFuZhouUp");
+                Child(lose, "SpriteFuZhouDown");
+                bonus.m_aryGoVSUnit[i] = vs;
+            }
+            bonus.m_aniLoseBurst = SpriteAni(go, "LoseBurst");
+            bonus.m_spriteGameOver = SpriteChild(go, "GameOver");
+            bonus.m_spriteWord_VS = SpriteChild(go, "WordVS");
+            bonus.m_spriteUWin = SpriteChild(go, "YouWin");
+            bonus.m_widgetBoss = Child(go, "Boss").AddComponent<UIWidget>();
+            bonus.m_widgetBar = Child(go, "BarWidget").AddComponent<UIWidget>();
+            bonus.m_widgetChar = Child(go, "Char").AddComponent<UIWidget>();
+            bonus.m_tmMan = Child(go, "Man").transform;
+            bonus.m_tmWoman = Child(go, "Woman").transform;
+            bonus.p_prefabMonsGroup = monsGroup;
+            bonus.p_prefabMonsCatchUnit = monsUnit;
+            int ended = -1;
+            bonus.m_funEndEvent += delegate (int money) { ended = money; };
+            go.SetActive(true);
+            SlotsAScene.Frames(1);
+
+            // one round: line 3 carries monsters to stage 1 (level 2: 40), a boss cell at bar cell 5, won over money 500
+            Dalnetia.GameRoot.BonusGameData round = new Dalnetia.GameRoot.BonusGameData();
+            for (int i = 0; i < 16; i++)
+            {
+                round.IconsData[i] = 8 + i % 4;
+            }
+            round.IconsData[4 + 5] = Dalnetia.GameRoot.BonusGameOverIndex;
+            Dalnetia.GameRoot.LineData line = new Dalnetia.GameRoot.LineData();
+            line.LineIndex = 3;
+            line.iLineIcon = 1;
+            line.LineIconsIndexArray = new int[] { 1, 5, 9, 13, 17 };
+            round.m_LineDataList.Add(line);
+            round.m_aryLevelNum[1] = 2;
+            Dalnetia.GameRoot.MainGameData data = new Dalnetia.GameRoot.MainGameData();
+            data.m_BonusGameList.Add(round);
+            data.BonusOverWinMoney = 500;
+            bonus.init(data);
+            bonus.start();
+
+            bool lineShown = false;
+            for (int f = 0; f < 3000 && ended == -1; f++)
+            {
+                SlotsAScene.Frames(1);
+                lineShown |= lineGo.transform.Find("Line3").gameObject.activeSelf;
+            }
+
+            Assert.Equal(0, ended);
+            Assert.True(lineShown);
+            // the bars stopped on the round's cells 4..15
+            for (int i = 0; i < 12; i++)
+            {
+                Assert.Equal("b" + round.IconsData[4 + i], CellSprite(bonus.m_barMgr.m_listBarUnit[i / 4], i % 4, 132));
+            }
+            Assert.Equal(40, bonus.m_NumSlotMgr.getScoreByIndex(1));
+            // 40 x count 1 x bet 1 x 100, then the over money
+            Assert.Equal(4500, root.TotalGameMoney);
+            Assert.Equal(4500, root.m_GameControl.scoreValue);
+            Assert.True(bonus.m_spriteGameOver.gameObject.activeSelf);
         }
     }
 }
