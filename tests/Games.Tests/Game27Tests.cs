@@ -205,7 +205,6 @@ namespace Games.Tests
         {
             StartXMain();
             SolvoviaTests.Money(100000);
-            XMain.instance.lobby.basicInfo.PlayerLevel = Child(XMain.instance.lobby.gameObject, "Level").AddComponent<UILabel>();
             XMain.instance.lobby.basicInfo.PlayerLevel.text = "50";
             Box();
             SicBo s = Build();

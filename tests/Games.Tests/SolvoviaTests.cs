@@ -408,6 +408,8 @@ namespace Games.Tests
             XMain.instance.lobby.basicInfo = go.AddComponent<Lobby.BasicInfo>();
             XMain.instance.lobby.basicInfo.PlayerMoney = Lbl(go, "Money");
             XMain.instance.lobby.basicInfo.PlayerSilver = Lbl(go, "Silver");
+            XMain.instance.lobby.basicInfo.PlayerLevel = Lbl(go, "Level");
+            XMain.instance.lobby.basicInfo.PlayerLevel.text = "1";
             XMain.instance.lobby.basicInfo.btnBack = Child(go, "Back");
             XMain.instance.lobby.basicInfo.btnBack.AddComponent<BoxCollider>();
             Lobby.BasicInfo.Money = money;

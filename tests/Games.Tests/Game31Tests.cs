@@ -1,0 +1,229 @@
+using System;
+using System.Collections.Generic;
+using Game31;
+using UnityEngine;
+using Xunit;
+using static Games.Tests.Scene;
+
+namespace Games.Tests
+{
+    // Game31 blackjack (G6 jobs 19-25): "Game31/GameRoot" with Game31Center, the banker, the four seats,
+    // the chip flights and the control bar as the scene holds them; the packets on service 5031.
+    public class Game31Tests : ServerTests
+    {
+        private const int Service = 5031;
+
+        private static UISprite Spr(GameObject parent, string name)
+        {
+            return Child(parent, name).AddComponent<UISprite>();
+        }
+
+        private static void Chips(GameObject parent, string name, int count)
+        {
+            GameObject go = Child(parent, name);
+            for (int i = 1; i <= count; i++)
+            {
+                Spr(go, "Chip" + i);
+            }
+        }
+
+        // a hand's cards "Cards/Card1..8" with their open anims, its send and win points, its labels
+        private static void Hand(GameObject go)
+        {
+            GameObject cards = Child(go, "Cards");
+            for (int i = 1; i <= 8; i++)
+            {
+                GameObject card = Child(cards, "Card" + i);
+                card.AddComponent<UISprite>();
+                Game31CardAnim anim = card.AddComponent<Game31CardAnim>();
+                anim.Speed = 30f;
+            }
+            Child(go, "SendPoint");
+            Child(go, "WinPoint");
+            Auto.Fill(go.AddComponent<Game31LabelShow>());
+        }
+
+        private static Game31PlayerState Seat(GameObject panel, int n)
+        {
+            GameObject go = Child(panel, "Player0" + n);
+            Hand(go);
+            Game31PlayerState seat = go.AddComponent<Game31PlayerState>();
+            seat.StateView = Spr(go, "StateView");
+            Auto.Fill(seat);
+            seat.m_Distance = new Distance();
+            go.AddComponent<Game31CardGroupAnim>().m_Distance = new Distance();
+            foreach (string zone in new[] { "PlayBg", "PlayBgPair" })
+            {
+                GameObject z = Child(go, zone);
+                z.AddComponent<UISprite>();
+                z.AddComponent<UIButton>();
+                Auto.Fill(z.AddComponent<Game31PlayerCircleBGAnim>());
+            }
+            Chips(go, "NormalChips", 10);
+            Chips(go, "N_WinChips", 10);
+            Chips(go, "PairChips", 5);
+            Chips(go, "P_WinChips", 10);
+            for (int i = 1; i <= 8; i++)
+            {
+                go.transform.Find("Cards/Card" + i).GetComponent<Game31CardAnim>().Parent_Player = seat;
+            }
+            if (n == 1)
+            {
+                Chips(go, "InsurChips", 7);
+                Chips(go, "I_WinChips", 9);
+                Game31InsurChipsAnim insur = go.AddComponent<Game31InsurChipsAnim>();
+                insur.m_goInsurChips = go.transform.Find("InsurChips").gameObject;
+                insur.m_goWinChips = go.transform.Find("I_WinChips").gameObject;
+            }
+            return seat;
+        }
+
+        private static GameObject Buttons(GameObject parent, string name, params string[] buttons)
+        {
+            GameObject go = Child(parent, name);
+            foreach (string b in buttons)
+            {
+                Button(go, b);
+            }
+            return go;
+        }
+
+        internal static Game31Center Build(bool testMode)
+        {
+            GameObject game = new GameObject("Game31");
+            game.SetActive(false);
+            GameObject rootGo = Child(game, "GameRoot");
+            GameObject panel = Child(rootGo, "GamePanel");
+
+            GameObject sounds = Child(game, "Sounds");
+            Game31SoundMgr mgr = sounds.AddComponent<Game31SoundMgr>();
+            mgr.Sounds = new AudioClip[60];
+            for (int i = 0; i < mgr.Sounds.Length; i++)
+            {
+                mgr.Sounds[i] = new AudioClip();
+            }
+
+            Game31Center center = rootGo.AddComponent<Game31Center>();
+            center.m_bIsTestMode = testMode;
+            center.m_CursorObject = Spr(panel, "Cursor").gameObject;
+            GameObject board = Buttons(panel, "BetArea", "btn1000", "btn5000", "btn10000", "btn50000");
+            center.m_BetArea = board.AddComponent<Common.Game31CoinAnim>();
+            center.m_PanelMove = Child(panel, "PanelMove").AddComponent<Common.Game31PanelMove>();
+            center.MessageBox = Child(panel, "MessageBox");
+            Spr(center.MessageBox, "MessageLabel");
+            center.NextStepBtn = Buttons(panel, "NextStepBtn", "Capitulate", "Double", "GetOne", "Stop", "Separate");
+            center.Bet = Buttons(panel, "Bet", "ClearBet", "StartGame", "KeepBet");
+            center.m_Jackpot = Child(panel, "Jackpot");
+            center.StraightFlush = Child(panel, "StraightFlush").AddComponent<UILabel>();
+            center.ThreeofSeven = Child(panel, "ThreeofSeven").AddComponent<UILabel>();
+
+            GameObject banker = Child(panel, "Banker");
+            Hand(banker);
+            center.BankerState_m = banker.AddComponent<Game31BankerState>();
+            for (int i = 1; i <= 8; i++)
+            {
+                banker.transform.Find("Cards/Card" + i).GetComponent<Game31CardAnim>().Parent_Banker = center.BankerState_m;
+            }
+            for (int n = 1; n <= 4; n++)
+            {
+                center.PlayerState[n - 1] = Seat(panel, n);
+            }
+            GameObject moves = Child(panel, "MoveChips");
+            for (int i = 0; i < 20; i++)
+            {
+                GameObject chip = Child(moves, "moveChip_" + i);
+                chip.AddComponent<UISprite>();
+                Game31ChipsAnim_Unit unit = chip.AddComponent<Game31ChipsAnim_Unit>();
+                unit.m_Distance = new Distance();
+                unit.RunTime = 10;
+            }
+            moves.AddComponent<Game31ChipsAnim>();
+
+            // the record: two columns "1".."20"
+            GameObject record = Child(panel, "RecordView");
+            Game31RecordView view = record.AddComponent<Game31RecordView>();
+            view.m_Self = record;
+            view.TxTArray_B = Child(record, "B");
+            view.TxTArray_P = Child(record, "P");
+            for (int i = 1; i <= 20; i++)
+            {
+                Child(view.TxTArray_B, i.ToString()).AddComponent<UILabel>();
+                Child(view.TxTArray_P, i.ToString()).AddComponent<UILabel>();
+            }
+            view.m_ScrollViewl = Child(record, "ScrollView").AddComponent<UIScrollView>();
+            view.m_SpeUIScrollBar = Child(record, "ScrollBar").AddComponent<UIScrollBar>();
+            center.RecordView = view;
+
+            center.m_GameControl = G7Scene.Control(rootGo);
+            game.SetActive(true);
+            return center;
+        }
+
+        private static UIMsgBox Box()
+        {
+            GameObject loading = new GameObject("_loading");
+            Public.Loading screen = loading.AddComponent<Public.Loading>();
+            screen.enabled = false;
+            XMain.instance._loading = screen;
+            return MessageBox(loading);
+        }
+
+        private static bool Frames(Func<bool> done, int max)
+        {
+            for (int i = 0; i < max; i++)
+            {
+                Player.Frame(1f / 30f);
+                if (done())
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        // XMain on the server, the game's service joined, machine 5 entered
+        private Game31Center AtMachine(int money)
+        {
+            StartXMain();
+            SolvoviaTests.Money(money);
+            Box();
+            Game31Center center = Build(false);
+            GameNetworkMgr.InitData(31);
+            center.setupCommunication();
+            Assert.True(RunUntil(delegate { return m_Server.IsJoined(Service); }, 3000));
+            center.gameInitialData(new byte[] { 0x0B, 0, 5 });
+            Frames(delegate { return center.m_PanelMove.IsAnimOver(); }, 20);
+            return center;
+        }
+
+        private static GameObject Find(Component c, string path)
+        {
+            return c.transform.Find(path).gameObject;
+        }
+
+        [Fact]
+        public void J19_Enter_Chip1000OnNormal_SecondOverMoneyRefused_StartSends20()
+        {
+            Game31Center center = AtMachine(1500);
+            Assert.Equal(5, center.m_GameControl.machineNo);
+
+            // chip 1000 on the normal zone; a second is more than the money (32)
+            center.OnBetClick(Find(center.m_BetArea, "btn1000"));
+            center.OnBetClick(Find(center.PlayerState[0], "PlayBg"));
+            Assert.Equal(1000, center.m_GameControl.totalBetValue);
+            Assert.False(UIMsgBox.IsShow());
+            center.OnBetClick(Find(center.PlayerState[0], "PlayBg"));
+            Assert.True(UIMsgBox.IsShow());
+            Assert.Equal(1000, center.m_GameControl.totalBetValue);
+
+            // the chips land: the zone shows 1000
+            Frames(delegate { return false; }, 30);
+            Assert.Equal("1000", center.PlayerState[0].GetComponent<Game31LabelShow>().BetTotal_Normal.text);
+
+            // start: [20][normal/1000][pair/1000] once the panel has moved
+            center.OnButtonClick(Find(center.Bet.GetComponent<Transform>(), "StartGame"));
+            Frames(delegate { return false; }, 30);
+            Assert.True(m_Server.Expect(Service, new byte[] { 20, 1, 0 }, 3000));
+        }
+    }
+}
