@@ -1531,6 +1531,7 @@ namespace Games.Tests
             GameSelectHandler.isRecvGameEnable = true;
             GameSelectHandler.enabledGameNumber = new List<int> { 3, 6, 10 };
             PlayerPrefs.SetString("10ActivityCode", "RED%2D42");
+            PlayerPrefs.SetInt(Utility.RentetiaUtility.getRedCodeKey(), 2);
             GameSelect select = Games(lobby);
             select.gameObject.SetActive(true);
             Assert.True(RunUntil(delegate { return select.gameTable2.transform.childCount >= 16; }, 3000));
@@ -1553,6 +1554,12 @@ namespace Games.Tests
             Assert.True(select.btnActivityCode.activeSelf);
             Assert.False(select.btnACode.GetComponent<UIButton>().isEnabled);
 
+            // the newbie step 2 (red code key 2): its hint (21156), then its layer
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(21156), m_Box.m_Message.text);
+            Assert.False(select.Layer03.activeSelf);
+            PressOk();
+            Assert.True(select.Layer03.activeSelf);
+
             // the red envelope code page shows the code the player came with; its close button removes it
             GameObject page = Bundle("PanelRedEnvelopeCode");
             Child(page, "Code").AddComponent<UIInput>();
@@ -1563,6 +1570,8 @@ namespace Games.Tests
             Assert.Equal("RED-42", lobby.panelRedEnvelopeCode.GetComponentInChildren<UIInput>().value);
             Click(lobby.panelRedEnvelopeCode.transform.Find("btnClose").gameObject);
             Assert.Null(lobby.panelRedEnvelopeCode);
+            Assert.False(select.Layer03.activeSelf);
+            Assert.Equal(3, PlayerPrefs.GetInt(Utility.RentetiaUtility.getRedCodeKey()));
 
             select.btnMallClick();
             Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(25301), Application.openedURLs[Application.openedURLs.Count - 1]);
