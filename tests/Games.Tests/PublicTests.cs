@@ -485,5 +485,104 @@ namespace Games.Tests
                 Assert.Equal(sp.spriteName == "c" ? 1f : 0.3f, sp.alpha, 2);
             }
         }
+
+        [Fact]
+        public void J25_HelpBook_OnePagePerTab_RightShowsTheNextPageFromItsListedFile_CloseLeaves()
+        {
+            string doc = Utility.RentetiaUtility.GetDocFileName(string.Empty);
+            string version = Utility.RentetiaUtility.GetDocFileName("version.txt");
+            string kept = System.IO.File.Exists(version) ? System.IO.File.ReadAllText(version) : null;
+            string page = System.IO.Path.Combine(doc, "GameHelp", "Game06Help01.png");
+            try
+            {
+                // the second page is on the disk with the CRC the version list has: nothing is downloaded
+                byte[] picture = new Texture2D(8, 8).EncodeToPNG();
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(page));
+                System.IO.File.WriteAllBytes(page, picture);
+                System.IO.File.WriteAllText(version, "Game06Help01.png," + Utility.RentetiaUtility.getCRC32(picture) + "\n");
+
+                GameObject root = new GameObject("Game06Help");
+                root.SetActive(false);
+                GameHelp help = root.AddComponent<GameHelp>();
+                help.tabs = new UISprite[3];
+                for (int i = 0; i < 3; i++)
+                {
+                    help.tabs[i] = Child(root, "Tab" + i).AddComponent<UISprite>();
+                }
+                GameObject panel = Child(root, "Panel");
+                panel.AddComponent<UIPanel>();
+                help.grid = Child(panel, "Grid").AddComponent<UIGrid>();
+                help.center = help.grid.gameObject.AddComponent<UICenterOnChild>();
+                help.btnLeft = Child(root, "BtnLeft");
+                help.btnRight = Child(root, "BtnRight");
+                help.btnClose = Child(root, "BtnClose");
+                GameObject prefabs = new GameObject("Prefabs");
+                prefabs.SetActive(false);
+                GameObject item = Child(prefabs, "Item");
+                item.AddComponent<UITexture>();
+                item.AddComponent<GameHelpItem>();
+                help.prefabItem = item;
+                List<string> clicks = new List<string>();
+                help.onClickRight = delegate (GameObject go) { clicks.Add(go.name); };
+                help.onClickClose = delegate (GameObject go) { clicks.Add(go.name); };
+                root.SetActive(true);
+                Frames(1);
+
+                Assert.Equal(new[] { "00", "01", "02" }, new[] { help.grid.transform.GetChild(0).name, help.grid.transform.GetChild(1).name, help.grid.transform.GetChild(2).name });
+                Assert.Equal("tab01", help.tabs[0].spriteName);
+                UICamera.Notify(help.btnRight, "OnClick", null);
+                Assert.Equal(new[] { "tab00", "tab01", "tab00" }, new[] { help.tabs[0].spriteName, help.tabs[1].spriteName, help.tabs[2].spriteName });
+                UITexture shown = help.grid.transform.Find("01").GetComponent<UITexture>();
+                for (int n = 0; n < 100 && shown.mainTexture == null; n++)
+                {
+                    Frames(1);
+                    System.Threading.Thread.Sleep(2);
+                }
+                Assert.Equal(picture, ((Texture2D)shown.mainTexture).EncodeToPNG());
+                Assert.Null(help.grid.transform.Find("00").GetComponent<UITexture>().mainTexture);
+
+                UICamera.Notify(help.btnClose, "OnClick", null);
+                Frames(1);
+                Assert.Equal(new[] { "BtnRight", "BtnClose" }, clicks);
+                Assert.True(root == null);
+            }
+            finally
+            {
+                if (kept != null) System.IO.File.WriteAllText(version, kept); else System.IO.File.Delete(version);
+                System.IO.File.Delete(page);
+            }
+        }
+
+        [Fact]
+        public void J37_ActEngine_ObjectWithAnActIsDrawnAsASprite_ActNotMadeRefused()
+        {
+            UIAtlas atlas = new GameObject("ActAtlas").AddComponent<UIAtlas>();
+            atlas.spriteList.Add(new UISpriteData { name = "frame0", width = 20, height = 20 });
+            atlas.spriteList.Add(new UISpriteData { name = "frame1", width = 20, height = 20 });
+            GameObject go = new GameObject("Act");
+            go.AddComponent<UIWidget>();
+            Z_ACT act = go.AddComponent<Z_ACT>();
+            Frames(1);
+            act.INIT(4, 16);
+
+            // the public call only fills frames that the act has
+            Assert.Equal(-2, act.CREATE_ACT_DRAW(0x10000, 0, "ActAtlas", "frame0", 0, 0, 1));
+            System.Reflection.MethodInfo make = typeof(Z_ACT).GetMethod("CREATE_ACT_DRAW", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new[] { typeof(int), typeof(int), typeof(int) }, null);
+            make.Invoke(act, new object[] { 0x10000, -1, 0 });
+            make.Invoke(act, new object[] { 0x10000, -1, 0 });
+            Assert.Equal(0, act.CREATE_ACT_DRAW(0x10000, 0, "ActAtlas", "frame0", 0, 0, 1));
+            Assert.Equal(0, act.CREATE_ACT_DRAW(0x10000, 1, "ActAtlas", "frame1", 0, 0, 1));
+            act.CREATE_OBJ(1);
+            act.SET_OBJ_SD(1, -1, 0x10000);
+            Frames(1, 0.01f);
+            Assert.Equal(1, act.ALL_UISPRITE);
+            Assert.Equal("frame0", act.UISPRITE[0].spriteName);
+            Assert.Same(atlas, act.UISPRITE[0].atlas);
+            // a frame lasts 1/30 s: the next frame is drawn once it has passed
+            Frames(1, 0.03f);
+            Assert.Equal("frame0", act.UISPRITE[0].spriteName);
+            Frames(1, 0.01f);
+            Assert.Equal("frame1", act.UISPRITE[0].spriteName);
+        }
 }
 }
