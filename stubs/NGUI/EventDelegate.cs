@@ -1,7 +1,7 @@
 // Stand-in for NGUI's EventDelegate (NGUI, the UI kit, can't be had): a callback that the
 // widgets keep in lists (UIButton.onClick, UITweener.onFinished, UIInput.onChange ...) and run
 // with Execute. It holds either a C# callback or a target script and the name of one of its
-// methods without parameters, found by reflection when it runs.
+// methods, found by reflection when it runs (parameters it has get their defaults, as NGUI passes them unset).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -52,11 +52,22 @@ public class EventDelegate
         {
             MethodInfo mi = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public |
                 BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+            object[] args = null;
+            if (mi == null)
+            {
+                // a method with parameters gets their defaults (NGUI passes the unset parameters as null)
+                mi = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public |
+                    BindingFlags.NonPublic | BindingFlags.DeclaredOnly), m => m.Name == mMethodName);
+                if (mi != null)
+                {
+                    args = Array.ConvertAll(mi.GetParameters(), p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null);
+                }
+            }
             if (mi != null)
             {
                 try
                 {
-                    mi.Invoke(mi.IsStatic ? null : mTarget, null);
+                    mi.Invoke(mi.IsStatic ? null : mTarget, args);
                 }
                 catch (TargetInvocationException e)
                 {

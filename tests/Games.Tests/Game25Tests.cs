@@ -25,6 +25,11 @@ namespace Games.Tests
             main.Login("player", "password", string.Empty);
             G7Scene.Lobby(money);
             main.blackTexture = new Texture2D(2, 2);
+            // the bag (static, as after a login) holds none of the hub's tickets and prizes
+            foreach (int item in new[] { 50002, 50005, 50006, 50019, 50021 })
+            {
+                Lobby.ItemPanel.addItem(item, 0);
+            }
             m_Prefabs = new GameObject("Prefabs");
             m_Prefabs.SetActive(false);
 
@@ -117,13 +122,66 @@ namespace Games.Tests
             page.p_prefabFlipCardItem = card;
             page.m_FastFlipMgr = Child(go, "FastFlipMgr").AddComponent<CFastFlipMgr>();
             page.m_FastFlipMgr.m_Mother = page;
+            page.m_FastFlipMgr.m_prefabFastList = FastList(page.m_AtlasFlipCard);
             return go;
+        }
+
+        // the batch-flip list prefab: a horizontal slider list (5 rows a page) of CFastFlipCard rows, mask, buttons
+        private GameObject FastList(UIAtlas atlas)
+        {
+            GameObject go = Child(m_Prefabs, "FastFlipList");
+            CFastFlipList list = go.AddComponent<CFastFlipList>();
+            GameObject sliderRoot = Child(go, "List");
+            GameObject panelGo = Child(sliderRoot, "Panel");
+            UIPanel panel = panelGo.AddComponent<UIPanel>();
+            panel.SetRect(0f, 0f, 600f, 200f);
+            GameObject row = Child(m_Prefabs, "FastFlipRow");
+            row.AddComponent<UISprite>();
+            CFastFlipCard card = row.AddComponent<CFastFlipCard>();
+            card.m_tmSpot = Child(row, "Spot").transform;
+            card.m_picCard = Child(row, "Card").AddComponent<UISprite>();
+            card.m_txtInfo = Child(row, "Info").AddComponent<UILabel>();
+            card.p_atlasFlipCard = atlas;
+            SliderPanelH slider = sliderRoot.AddComponent<SliderPanelH>();
+            slider.m_Panel = panel;
+            slider.m_ScrollView = panelGo.AddComponent<UIScrollView>();
+            slider.m_Container = Child(panelGo, "Container").AddComponent<UIWidget>();
+            slider.m_ItemPrefab = row;
+            slider.m_ItemPerPage = 5;
+            slider.m_ItemSize = 120;
+            GameObject bar = Child(go, "Slider");
+            slider.m_SliderBar = bar.AddComponent<UISlider>();
+            slider.m_SliderBar.backgroundWidget = Child(bar, "Background").AddComponent<UIWidget>();
+            sliderRoot.AddComponent<UIDragScrollView>();
+            list.m_List = slider;
+            list.m_maskCollider = Child(go, "Mask").AddComponent<BoxCollider>();
+            list.m_btnSlider = Child(go, "BtnSlider").AddComponent<UIButton>();
+            list.m_btnClose = Child(go, "BtnClose").AddComponent<UIButton>();
+            return go;
+        }
+
+        // the count prompt under the loading screen (woken, then hidden)
+        private static UIInputMsgBox InputBox(GameObject loading)
+        {
+            GameObject go = Child(loading, "UIInputMsgBox");
+            go.SetActive(false);
+            UIInputMsgBox input = go.AddComponent<UIInputMsgBox>();
+            input.m_Message = Child(go, "Message").AddComponent<UILabel>();
+            input.m_MessageWidget = input.m_Message;
+            input.m_BGWidget = go.AddComponent<UIWidget>();
+            input.m_Input = Child(go, "Input").AddComponent<UIInput>();
+            input.m_OkBtn = Button(go, "OkBtn");
+            input.m_CancelBtn = Button(go, "CancelBtn");
+            go.SetActive(true);
+            Player.Frame(0.03f);
+            go.SetActive(false);
+            return input;
         }
 
         // a body on the main service
         private bool Sent(params byte[] body)
         {
-            return m_Server.ReceivedBodies(5000).Exists(b => b.Length == body.Length && b[0] == body[0] && b[1] == body[1] && (b.Length < 3 || b[2] == body[2]));
+            return m_Server.ReceivedBodies(5000).Exists(b => Convert.ToBase64String(b) == Convert.ToBase64String(body));
         }
 
         // frames (no wall-clock wait) until done, at most count
@@ -309,6 +367,55 @@ namespace Games.Tests
                 shown0 += name == "0" ? 1 : 0;
             }
             Assert.Equal(new[] { 1, 1, 33 }, new[] { shown500, shown1000, shown0 });
+        }
+
+        [Fact]
+        public void J21_BatchFlip_CountOverTheTicketsRefused_ListRowsFadeInThenClose()
+        {
+            Enter(1000);
+            XMain._currentLoadSceneName = "Game25";
+            UIInputMsgBox input = InputBox(m_Box.transform.parent.gameObject);
+            Lobby.ItemPanel.addItem(50019, 3);
+            Player.Frame(0.03f);
+            m_Hub.m_FlipCardMgr.OnClickFlipBtn();
+            CFlipCardPage page = m_Hub.m_FlipCardMgr.m_FlipCardPage;
+            Player.Frame(0.03f);
+
+            // 9 with 3 tickets: refused, the page is back to its first game
+            page.OnBtnAutoExchangeClick();
+            Assert.True(input.gameObject.activeSelf);
+            input.m_Input.value = "9";
+            UICamera.Notify(input.m_OkBtn.gameObject, "OnClick", null);
+            Assert.True(UIMsgBox.IsShow());
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            Assert.True(page.m_btnAutoExchange.isEnabled);
+
+            page.OnBtnAutoExchangeClick();
+            input.m_Input.value = "2";
+            UICamera.Notify(input.m_OkBtn.gameObject, "OnClick", null);
+            Assert.True(RunUntil(delegate { return Sent(0x19, 0x0C, 0, 0, 2); }, 3000));
+            // result 2: nothing x1 and 500 star coins x1
+            Receive(25, 12, 2, 0, 0, 1, 244, 0, 1, 0, 0, 0, 0, 0, 1);
+            Assert.True(RunUntil(delegate { return page.m_FastFlipMgr.m_List != null; }, 3000));
+            CFastFlipList list = page.m_FastFlipMgr.m_List;
+            Assert.Equal(0, page.m_FastFlipMgr.m_listCardInfo[0].iCardID);
+            // the rows fade in one by one, then the close button is enabled
+            Player.Frame(0.03f);
+            Assert.False(list.m_btnClose.isEnabled);
+            System.Collections.Generic.List<string> rows = new System.Collections.Generic.List<string>();
+            Assert.True(Frames(delegate { return list.m_btnClose.isEnabled; }, 100));
+            Frames(delegate { return false; }, 10);
+            foreach (CFastFlipCard row in list.m_List.m_Container.GetComponentsInChildren<CFastFlipCard>())
+            {
+                rows.Add(row.m_txtInfo.text + "|" + row.m_txtInfo.alpha);
+            }
+            Assert.Contains("銘謝惠顧\n x1|1", rows);
+            Assert.Contains("星幣獎\n5百 x1|1", rows);
+
+            UICamera.Notify(list.m_btnClose.gameObject, "OnClick", null);
+            Player.Frame(0.03f);
+            Assert.True(page.m_FastFlipMgr.m_List == null);
+            Assert.True(page.m_btnAutoExchange.isEnabled);
         }
 
         [Fact]
