@@ -553,8 +553,8 @@ namespace Games.Tests
             Assert.Equal(MainService.LoginType.LoginByFB, MainService.loginType);
             Assert.True(scene.login.m_FBLoginMgr.m_bSendCreateFB);
 
-            // 249: no account yet: the create page with the Facebook name
-            Answer(249, new byte[] { 0 }, "1001\tAnn");
+            // 249 for Facebook (2): no account yet: the create page with the Facebook name
+            Answer(249, new byte[] { 2 }, "1001\tAnn");
             Assert.True(RunUntil(delegate { return scene.root.GetComponentInChildren<FBCreateMgr>() != null; }, 3000));
             FBCreateMgr shown = scene.root.GetComponentInChildren<FBCreateMgr>();
             Assert.Equal("1001", XMain.instance.m_FacebookID);
@@ -606,7 +606,10 @@ namespace Games.Tests
             Assert.True(twitter.m_bSendCreateTwitter);
 
             // the create page: an ID with a space is refused (message 12068); a good one sends [0,E9] + "name\tid"
-            twitter.OpenTwitterCreatePage();
+            // 249 for Twitter (5): no account yet: the create page
+            Answer(249, new byte[] { 5 }, "2002\tBob");
+            Assert.True(RunUntil(delegate { return scene.root.GetComponentInChildren<TwitterCreateMgr>(true) != null; }, 3000));
+            Assert.Equal("2002", XMain.instance.m_TwitterID);
             TwitterCreateMgr shown = scene.root.GetComponentInChildren<TwitterCreateMgr>(true);
             shown.gameObject.SetActive(true);
             shown.m_NameInput.value = "Annie";

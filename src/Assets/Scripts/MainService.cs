@@ -1125,7 +1125,7 @@ public class MainService : ServiceUser
         packetProcessor[233] = RcvFBCreateFail;          // 建立號碼錯誤回應
         packetProcessor[235] = recvVerifyIDResult;
         packetProcessor[236] = recvNewsSendResult;
-        packetProcessor[249] = RcvFBLoginResutl;
+        packetProcessor[249] = RceThirdLoginResult;
         packetProcessor[250] = recvMoloLogin;
         packetProcessor[251] = recvMoloID;           // 使用此身份可以進行註冊或登入
         packetProcessor[252] = recvMoloCreateChar;       // 創建角色
