@@ -253,6 +253,32 @@ namespace Games.Tests
             return slot;
         }
 
+        // the 15 pay lines drawn over the reels (no direction arrows)
+        private static Public.UILinesMgr Lines(GameObject parent)
+        {
+            GameObject go = Child(parent, "Lines");
+            go.SetActive(false);
+            Child(go, "DirPanel").AddComponent<UIPanel>();
+            GameObject prefabs = Child(go, "LinePrefabs");
+            prefabs.SetActive(false);
+            GameObject panel = Child(prefabs, "Panel");
+            panel.AddComponent<UIPanel>().baseClipRegion = new Vector4(0, 0, 750, 450);
+            Public.UILinesMgr lines = go.AddComponent<Public.UILinesMgr>();
+            Set(lines, "m_Unit", Child(prefabs, "Unit"));
+            Set(lines, "m_Panel", panel);
+            lines.m_LineAtlas = new GameObject("LineAtlas").AddComponent<UIAtlas>();
+            lines.m_LineData = new TextAsset[15];
+            for (int i = 0; i < 15; i++)
+            {
+                lines.m_LineData[i] = new TextAsset(System.Text.Encoding.UTF8.GetBytes("1,1,1,1,1"));
+                lines.m_LineData[i].name = "Line" + (i + 1).ToString("00");
+            }
+            lines.m_LineData_R = new TextAsset[0];
+            lines.m_sLinesName = "line";
+            go.SetActive(true);
+            return lines;
+        }
+
         // Evrolia's root as the scene holds it: 5 reel bars of 3 icons, control bar, win animations and counters
         private static Evrolia.GameRoot Evrolia()
         {
@@ -285,7 +311,7 @@ namespace Games.Tests
             GameObject idle = Child(go, "Idle");
             idle.SetActive(false);
             game.m_BonusGame = idle.AddComponent<Evrolia.BonusGame>();
-            game.m_LinesMgr = idle.AddComponent<Public.UILinesMgr>();
+            game.m_LinesMgr = Lines(go);
             game.m_WinShow = WinShow(go);
             game.m_Score = ScoreCounter(go);
             GameObject particleGo = Child(go, "Particle");
@@ -972,6 +998,52 @@ namespace Games.Tests
             Assert.Equal(4500, root.TotalGameMoney);
             Assert.Equal(4500, root.m_GameControl.scoreValue);
             Assert.True(bonus.m_spriteGameOver.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void J22_Evrolia_CascadeRound_LineScores_ExplodesDown_ThenTheNextBoardStands()
+        {
+            StartXMain();
+            MessageBox();
+            G7Scene.Lobby(10000);
+            GameNetworkMgr.InitData(17);
+            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5017); }, 3000));
+            EvroliaSounds();
+            Evrolia.GameRoot game = Evrolia();
+            SlotsAScene.Frames(1);
+            game.gameInitialData(Bytes(new byte[] { 0x0B, 0, 7 }, new byte[15]));
+            game.m_GameControl.totalBetValue = 1000;
+            game.OnClickSpin();
+            Assert.True(m_Server.Expect(5017, new byte[] { 20, 10 }, 3000));
+
+            // round 1: three 0s on the middle line (5 x bet 10); round 2: the refilled board, no line
+            byte[] first = { 1, 2, 3, 4, 5, 0, 0, 0, 4, 5, 2, 3, 4, 5, 1 };
+            byte[] second = { 1, 2, 3, 4, 5, 2, 3, 4, 4, 5, 2, 3, 4, 5, 1 };
+            byte[] result = Bytes(new byte[] { 20 }, Int(9050, 4), Int(50, 4), first, second);
+            game.NetworkHandle(ref result);
+            bool masked = false;
+            bool combo = false;
+            bool lineDrawn = false;
+            bool scored = false;
+            Assert.True(RunUntil(delegate
+            {
+                scored |= game.m_GameControl.scoreValue == 50;
+                masked |= game.m_FrameAni.m_Masks[0].activeSelf && !game.m_FrameAni.m_Masks[6].activeSelf;
+                combo |= game.m_Combo.gameObject.activeSelf && game.m_Combo.m_Number.text == "1";
+                lineDrawn |= game.m_LinePoint[0].activeSelf;
+                return m_Server.ReceivedBodies(5017).Exists(delegate (byte[] b) { return b[0] == 23; });
+            }, 10000));
+
+            Assert.True(masked);
+            Assert.True(combo);
+            Assert.True(lineDrawn);
+            // the round's score went to the score box, then ran into the purse
+            Assert.True(scored);
+            for (int i = 0; i < 15; i++)
+            {
+                Assert.Equal("icon_" + second[i].ToString("00"), ReelIcon(game.m_Slot, i % 5, i / 5));
+            }
+            Assert.Equal(9050, global::Lobby.BasicInfo.Money);
         }
     }
 }
