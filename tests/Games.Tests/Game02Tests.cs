@@ -471,8 +471,8 @@ namespace Games.Tests
             return page;
         }
 
-        [Fact]
-        public void J10_BankLottery_WaitsForTheExchange_SpinsToThePrize_OkLeaves()
+        // the bank with the wheel's page and the bank's sounds
+        private Game02.Game02 LotteryBank()
         {
             LoggedIn();
             Game02.Game02 bank = Bank();
@@ -487,6 +487,22 @@ namespace Games.Tests
             }
             sounds.SetActive(true);
             bank.gameObject.SetActive(true);
+            return bank;
+        }
+
+        // runs frames (no waiting) until the wheel's prize message shows
+        private static void SpinUntilThePrize()
+        {
+            for (int n = 0; n < 1200 && !UIMsgBox.IsShow(); n++)
+            {
+                Player.Frame(1f / 30f);
+            }
+        }
+
+        [Fact]
+        public void J10_BankLottery_WaitsForTheExchange_SpinsToThePrize_OkLeaves()
+        {
+            Game02.Game02 bank = LotteryBank();
 
             // [2,80,0] + UTF-16 "list no,prize,card,count,card,card,prize values": prize 3 is the third value
             Reply(new byte[] { 2, 80, 0 }, U16("20100001,3,z5,300,z1,z2,50000,20000,10000,6000,5000"));
@@ -496,10 +512,7 @@ namespace Games.Tests
             bank.StartRouttle();
             BankPage page = bank.m_BankMgr.m_BankPage;
             Assert.Equal("gooods", page.transform.Find("BG/Title/Image").GetComponent<UISprite>().spriteName);
-            for (int n = 0; n < 1200 && !UIMsgBox.IsShow(); n++)
-            {
-                Player.Frame(1f / 30f);
-            }
+            SpinUntilThePrize();
             Assert.Equal(20, page.ItemList.transform.childCount);
             Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(247) + Utility.RentetiaUtility.GetSystemMsg(252) + "1000000", m_Box.m_Message.text);
             int lit = 0;
@@ -514,6 +527,32 @@ namespace Games.Tests
             Assert.True(Sent(new byte[] { 2, 80, 0, 0, 100 }));
             Assert.True(Sent(new byte[] { 2, 81, 0, 0, 100 }));
             Assert.True(bank.m_BankMgr.m_BankPage == null);
+        }
+
+        [Fact]
+        public void J10_CafeLottery_ShowsTheCafeName_WaitsForTheFirst_ThenTheBufferedOneRuns()
+        {
+            Game02.Game02 bank = LotteryBank();
+            bank.isExchangePointSuccess = true;
+            // [2,81,prize,card 2,4 bytes] + the café's name from byte 9: prize 1 is 6000; a second one waits
+            Reply(new byte[] { 2, 81, 1, 0, 0, 0, 0, 0, 0 }, U16("Net Cafe"));
+            Assert.True(RunUntil(delegate { return bank.m_BankMgr.m_BankPage != null; }, 3000));
+            Reply(new byte[] { 2, 81, 2, 0, 0, 0, 0, 0, 0 }, U16("Net Cafe"));
+            Assert.True(RunUntil(delegate { return bank.m_BufferData.Count == 1; }, 3000));
+            BankPage page = bank.m_BankMgr.m_BankPage;
+            Assert.Equal("cafe_300", page.transform.Find("BG/Title/Image").GetComponent<UISprite>().spriteName);
+            Transform cafe = page.transform.Find("InternetCaffe");
+            Assert.True(cafe.gameObject.activeSelf);
+            Assert.Equal("Net Cafe", cafe.Find("InternetCaffeName").GetComponent<UILabel>().text);
+            SpinUntilThePrize();
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(247) + Utility.RentetiaUtility.GetSystemMsg(252) + "600000", m_Box.m_Message.text);
+
+            // OK: the buffered one runs on the same page (3000), nothing is sent yet
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            Assert.Empty(bank.m_BufferData);
+            SpinUntilThePrize();
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(247) + Utility.RentetiaUtility.GetSystemMsg(252) + "300000", m_Box.m_Message.text);
+            Assert.False(m_Server.Expect(Main5000, new byte[] { 2, 80 }, 0));
         }
 
         // the trade room: the two trade buttons, the record list and its detail page (hidden)

@@ -51,6 +51,9 @@ namespace Game02
 			SoundManager.GetInstance.PlayBGMusic ();
 			blackBG = gameObject.transform.FindChild ("BG/blackBG").GetComponent <UITexture> ();
 			blackBG.mainTexture = XMain.instance.blackTexture;
+			internetCaffe = transform.Find ("InternetCaffe").gameObject;
+			internetCaffeName = internetCaffe.transform.FindChild ("InternetCaffeName").GetComponent <UILabel> ();
+			internetCaffe.SetActive (false);
 		}
 
 		#region 啟動播放轉盤 
@@ -62,9 +65,6 @@ namespace Game02
 			StartRotate = false;
 			step = -1;
 
-			internetCaffe = transform.Find ("InternetCaffe").gameObject;
-			internetCaffeName = internetCaffe.transform.FindChild ("InternetCaffeName").GetComponent <UILabel> ();
-			internetCaffe.SetActive (false);
 
 			BasicInfo.BackEnabled = false;
 		}
