@@ -225,5 +225,67 @@ namespace Games.Tests
             Frames(delegate { return false; }, 30);
             Assert.True(m_Server.Expect(Service, new byte[] { 20, 1, 0 }, 3000));
         }
+
+        private Game31Center Started()
+        {
+            Game31Center center = AtMachine(100000);
+            center.OnBetClick(Find(center.m_BetArea, "btn1000"));
+            center.OnBetClick(Find(center.PlayerState[0], "PlayBg"));
+            Frames(delegate { return false; }, 30);
+            center.OnButtonClick(Find(center.Bet.GetComponent<Transform>(), "StartGame"));
+            Frames(delegate { return false; }, 30);
+            Assert.True(m_Server.Expect(Service, new byte[] { 20, 1, 0 }, 3000));
+            return center;
+        }
+
+        private static UIButton Btn(Game31Center center, string name)
+        {
+            return center.NextStepBtn.transform.Find(name).GetComponent<UIButton>();
+        }
+
+        [Fact]
+        public void J20_Hand_Packet31_CardsFlyAndOpen_Total10_ChoicesOffered_HitSends21()
+        {
+            Game31Center center = Started();
+
+            // [31][5 and 5][banker J][normal 1][pair 0][money 99000]
+            m_Server.Send(Service, new byte[] { 31, 17, 18, 41, 1, 0, 0, 1, 0x82, 0xB8 });
+            Assert.True(RunUntil(delegate { return center.NextStepBtn.activeSelf; }, 5000));
+            Transform cards = center.PlayerState[0].transform.Find("Cards");
+            Assert.Equal("17", cards.Find("Card1").GetComponent<UISprite>().spriteName);
+            Assert.Equal("18", cards.Find("Card2").GetComponent<UISprite>().spriteName);
+            Assert.Equal("10", center.PlayerState[0].GetComponent<Game31LabelShow>().CardNumTotal.text);
+            Assert.Equal("41", center.BankerState_m.transform.Find("Cards/Card1").GetComponent<UISprite>().spriteName);
+            Assert.Equal("99000", XMain.instance.lobby.basicInfo.PlayerMoney.text);
+
+            // ten: double; two fives: split; hit and stand
+            Assert.True(Btn(center, "Double").isEnabled);
+            Assert.True(Btn(center, "Separate").isEnabled);
+            Assert.True(Btn(center, "GetOne").isEnabled);
+            Assert.True(Btn(center, "Stop").isEnabled);
+
+            // hit: [21][hand 1]
+            center.OnButtonClick(Btn(center, "GetOne").gameObject);
+            Assert.True(m_Server.Expect(Service, new byte[] { 21, 1 }, 3000));
+            Assert.False(center.NextStepBtn.activeSelf);
+        }
+
+        [Fact]
+        public void J21_Settle_StandOn10_BankerDrawsAndBusts_Pays2x()
+        {
+            Game31Center center = Started();
+            m_Server.Send(Service, new byte[] { 31, 17, 18, 41, 1, 0, 0, 1, 0x82, 0xB8 });
+            Assert.True(RunUntil(delegate { return center.NextStepBtn.activeSelf; }, 5000));
+
+            // stand: [22][hand 1]
+            center.OnButtonClick(Btn(center, "Stop").gameObject);
+            Assert.True(m_Server.Expect(Service, new byte[] { 22, 1 }, 3000));
+
+            // [39][record: player won, banker 26][money 101000][-][banker 6, K]: J 6 K = 26, bust
+            m_Server.Send(Service, new byte[] { 39, (1 << 5) | 26, 0, 1, 0x8A, 0x88, 0, 21, 49 });
+            Assert.True(RunUntil(delegate { return center.m_GameControl.scoreValue > 0; }, 8000));
+            Assert.Equal(2000, center.m_GameControl.scoreValue);
+            Assert.Equal("49", center.BankerState_m.transform.Find("Cards/Card3").GetComponent<UISprite>().spriteName);
+        }
     }
 }
