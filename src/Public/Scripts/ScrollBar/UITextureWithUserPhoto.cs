@@ -476,6 +476,7 @@ namespace Public
         //save a photo to local disk
         public IEnumerator saveFile(byte[] bytes, string a_userName)
         {
+            CreateDir();
             string _docFileDir = RentetiaUtility.GetDocFileName(string.Empty) + "/Photo";
             System.IO.DirectoryInfo inf = new DirectoryInfo(_docFileDir);
 
