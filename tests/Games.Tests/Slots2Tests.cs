@@ -747,13 +747,20 @@ namespace Games.Tests
             return Child(parent, name).AddComponent<UISprite>();
         }
 
-        [Fact]
-        public void J16_Game29_BonusWheel_PaysTheSector_ThenGameOverEndsTheBonus()
+        // Game29's bonus wheel as the scene holds it, with its screen (mother) and the root
+        private static Game29.CBonusGame Game29Bonus(out Game29.GameRoot root)
         {
-            Game29.GameRoot root = Game29Root(true);
+            root = Game29Root(true);
             root.m_MainGame.m_Lines = Child(root.gameObject, "Lines").AddComponent<UIWidget>();
             root.m_MainGame.m_3DPanel = Child(root.gameObject, "3DPanel");
             root.m_MainGame.m_Spine = Child(root.gameObject, "Spine").AddComponent<Game29.CSpine>();
+            GameObject freeBg = Child(root.gameObject, "FreeBgNum");
+            freeBg.AddComponent<UIWidget>();
+            root.m_MainGame.m_FreebgNum = freeBg.AddComponent<UISprite>();
+            root.m_MainGame.m_freeGameBg = SpriteChild(root.gameObject, "FreeGameBg");
+            root.m_MainGame.m_FreeNum = root.m_MainGame.gameObject.AddComponent<Game29.NumberDisplayer>();
+            root.m_MainGame.m_Spine.m_LightAni = Child(root.m_MainGame.m_Spine.gameObject, "Light").AddComponent<Animation>();
+            root.m_MainGame.m_Spine.m_DarkAni = Child(root.m_MainGame.m_Spine.gameObject, "Dark").AddComponent<Animation>();
             Game29.SoundManager sounds = new GameObject("SoundManager").AddComponent<Game29.SoundManager>();
             sounds.AllSounds = Sounds(50);
 
@@ -798,9 +805,17 @@ namespace Games.Tests
             bonus.m_bonus_Msg = msg.AddComponent<Game29.CFreeGameWordAni>();
             bonus.m_bonus_Msg.m_NumWidgetNor = Child(msg, "Num").AddComponent<UIWidget>();
             bonus.m_bonus_Msg.m_NumNor = msg.AddComponent<Game29.NumberDisplayer>();
+            return bonus;
+        }
+
+        [Fact]
+        public void J16_Game29_BonusWheel_PaysTheSector_ThenGameOverEndsTheBonus()
+        {
+            Game29.GameRoot root;
+            Game29.CBonusGame bonus = Game29Bonus(out root);
             int finishType = -1;
             bonus.BonusGameFinish = delegate (int type, int free) { finishType = type; };
-            go.SetActive(true);
+            bonus.gameObject.SetActive(true);
             SlotsAScene.Frames(1);
 
             // sector 1 pays x2 of the bet of 100; sector 4 is game over
@@ -1044,6 +1059,36 @@ namespace Games.Tests
                 Assert.Equal("icon_" + second[i].ToString("00"), ReelIcon(game.m_Slot, i % 5, i / 5));
             }
             Assert.Equal(9050, global::Lobby.BasicInfo.Money);
+        }
+
+        [Fact]
+        public void J16_Game29_BonusWheel_FreeSector_OnASideWithoutBet_ShowsNobet_AndStillGivesTheFreeGames()
+        {
+            Game29.GameRoot root;
+            Game29.CBonusGame bonus = Game29Bonus(out root);
+            int finishType = -1;
+            int freeGames = -1;
+            bonus.BonusGameFinish = delegate (int type, int free) { finishType = type; freeGames = free; };
+            bonus.gameObject.SetActive(true);
+            SlotsAScene.Frames(1);
+
+            // sector 8 gives 5 free games on the chosen side: light, where nothing was bet
+            bonus.OpenBonus(new List<int> { 8 }, new List<int> { 1 }, 0, 100, 100, root.m_MainGame.gameObject);
+            bool nobet = false;
+            bool win = false;
+            for (int f = 0; f < 3000 && finishType == -1; f++)
+            {
+                SlotsAScene.Frames(1);
+                bonus.tick();
+                nobet |= root.m_MainGame.m_Spine.m_LightAni.IsPlaying("nobet");
+                win |= root.m_MainGame.m_Spine.m_LightAni.IsPlaying("ani05_win");
+            }
+
+            Assert.True(nobet);
+            Assert.False(win);
+            Assert.Equal(2, finishType);
+            Assert.Equal(5, freeGames);
+            Assert.Equal(0, root.m_GameControlMgr.scoreValue);
         }
     }
 }

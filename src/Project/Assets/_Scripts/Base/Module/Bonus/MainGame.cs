@@ -16,6 +16,15 @@ namespace Game29
         public UIWidget m_BonusWidget;
         public CSpine m_Spine;
 
+        void Start()
+        {
+            // the free-game count on the free board, 2 digits centred
+            if (m_FreeNum != null)
+            {
+                m_FreeNum.initNumberDisplayer(m_FreebgNum.gameObject, "freeNum", string.Empty, 2, 100, 50, 1);
+            }
+        }
+
         // light + dark bet of the round
         public int getTotlaBet
         {
