@@ -217,6 +217,31 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void J3_ExchangeInput_EmptyAndZeroRefused_TextIgnored_NothingSent()
+        {
+            LoggedIn();
+            Game02.Game02 bank = Bank();
+            bank.m_ExchangePointMgr.m_ExchangePointPrefab = ExchangePrefab();
+            bank.gameObject.SetActive(true);
+            bank.m_ExchangePointMgr.UpdatePlayerPoint(500, false);
+            foreach (string typed in new[] { "", "0", "abc" })
+            {
+                bank.m_ExchangePointMgr.onClickExchangePoint();
+                ExchangePointPage page = Object.FindObjectOfType<ExchangePointPage>();
+                page.transform.Find("ExchangeEditBox").GetComponent<UIInput>().value = typed;
+                page.OnExchangePointClick();
+                if (typed != "abc")
+                {
+                    Assert.True(Shows(typed == "" ? 102003 : 102005));
+                    UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+                }
+                Player.Frame(0.03f);
+                Assert.True(Object.FindObjectOfType<ExchangePointPage>() == null);
+            }
+            Assert.False(m_Server.Expect(Main5000, new byte[] { 2, 40 }, 0));
+        }
+
+        [Fact]
         public void J7_SafeBox_LevelTooLowRefused_DepositAndWithdrawUpdateTheBox()
         {
             XMain main = LoggedIn();
@@ -255,6 +280,40 @@ namespace Games.Tests
             Reply(new byte[] { 2, 30, 0, 0, 0x04, 0x4C });
             Assert.True(RunUntil(delegate { return bank.m_SecurityBoxMgr.m_SecurityBoxMoney == 0; }, 3000));
             Assert.Equal("0", page.m_CoinLb.text);
+        }
+
+        [Fact]
+        public void J7_SafeBoxWithdraw_PasswordWindowWhenAsked_EmptyPasswordRefused_PasswordSent()
+        {
+            LoggedIn();
+            Game02.Game02 bank = Bank();
+            bank.m_SecurityBoxMgr.m_SecurityBoxPrefab = SafeBoxPrefab();
+            GameObject psw = Prefab("SecurityBoxPswPage");
+            psw.AddComponent<TitlePage>();
+            Child(Child(psw, "PswInput"), "Label").AddComponent<UILabel>();
+            psw.transform.Find("PswInput").gameObject.AddComponent<UIInput>();
+            Child(psw, "Title").AddComponent<UILabel>();
+            Scene.Button(psw, "SureBtn");
+            bank.m_SecurityBoxMgr.m_SecurityBoxPswPrefab = psw;
+            bank.gameObject.SetActive(true);
+            bank.m_SecurityBoxMgr.UpdateSecurityBoxMoney(1000, false);
+            // [2,5,14,1]: the trade password is typed in its window
+            Reply(new byte[] { 2, 5, 14, 1 });
+            Assert.True(RunUntil(delegate { return bank.打開輸入交易密碼視窗; }, 3000));
+
+            bank.m_SecurityBoxMgr.OnOpenSecurityBoxPage(null);
+            SecurityBoxPage page = Object.FindObjectOfType<SecurityBoxPage>();
+            page.m_WithdrawInput.value = "50";
+            page.OpenPW();
+            GameObject window = bank.m_SecurityBoxMgr.m_SecurityBoxPswPage.gameObject;
+            GameObject sure = window.transform.Find("SureBtn").gameObject;
+            UICamera.Notify(sure, "OnClick", null);
+            Assert.True(Shows(102035));
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+
+            window.transform.Find("PswInput").GetComponent<UIInput>().value = "pw";
+            UICamera.Notify(sure, "OnClick", null);
+            Assert.True(Sent(ServiceHardSocket.mergeArray(new byte[] { 2, 30 }, ServiceHardSocket.longtoBytes5(50), U16("pw"))));
         }
 
         [Fact]
