@@ -129,5 +129,115 @@ namespace Games.Tests
             Assert.Equal(4, charge.getThreeCardsDis(0).m_iPoint);
             Assert.Equal(1, charge.getThreeCardsDis(0).m_iFlower);
         }
+        [Fact]
+        public void J24_StateBanners_WinBlinksOnTheTicks_LossShowsGameOver_BigPrizeWord()
+        {
+            Game18Main main = Main();
+            GameObject banners = Child(main.gameObject, "Main");
+            foreach (string name in new[] { "SprTime1", "SprTime2", "SprTime3", "SprGameOver", "SprWin", "SprBigCard", "SprSmallCard", "SprFrontSixCard", "SprBet", "SprReveal", "SprReserve", "SprGiveUp" })
+            {
+                Child(banners, name).AddComponent<UISprite>();
+            }
+            Child(Child(banners, "chooseBigOrSmall"), "SprRate").AddComponent<UISprite>();
+            GameObject word = Child(m_Prefabs, "Word");
+            Child(word, "nword").AddComponent<UITexture>();
+            Child(word, "word01").AddComponent<UITexture>();
+            CMessageShower shower = Child(main.transform.parent.gameObject, "MessageShower").AddComponent<CMessageShower>();
+            shower.m_prefabWord = word;
+            shower.m_aryNWord = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
+            shower.m_aryWord = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
+            shower.initMessageShower(main.transform.parent.gameObject);
+
+            // a loss: game over, no win banner
+            shower.toStateNone();
+            shower.toStateContinueWL(false);
+            Assert.True(shower.m_GameOver.gameObject.activeSelf);
+            Assert.False(shower.m_Win.gameObject.activeSelf);
+
+            // a win: the banner is on, off after 18 ticks, on again after 32 (the main ticks at double speed)
+            shower.toStateNone();
+            shower.toStateContinueWL(true);
+            Assert.True(shower.m_Win.gameObject.activeSelf);
+            Assert.False(shower.m_GameOver.gameObject.activeSelf);
+            for (int i = 0; i < 18; i++)
+            {
+                shower.tick();
+            }
+            Assert.False(shower.m_Win.gameObject.activeSelf);
+            for (int i = 18; i < 32; i++)
+            {
+                shower.tick();
+            }
+            Assert.True(shower.m_Win.gameObject.activeSelf);
+
+            // the big prize of level 1 at stage 2: its words and two stage marks
+            main.m_iCurrentStage = 2;
+            shower.toStateWinBigBounty(1);
+            Assert.True(shower.m_word.activeSelf);
+            Assert.Same(shower.m_aryWord[1], shower.m_word.transform.Find("word01").GetComponent<UITexture>().mainTexture);
+            Assert.Equal(2, shower.m_aryScene.FindAll(s => s.gameObject.activeSelf).Count);
+        }
+
+        [Fact]
+        public void J25_HelpRules_AwardShowsItsWordAndCards_OnlyWhileItsPageIsCentred()
+        {
+            Game18Main main = Main();
+            GameObject help = new GameObject("Game18Help");
+            UIPanel helpPanel = help.AddComponent<UIPanel>();
+            for (int i = 1; i <= 5; i++)
+            {
+                Child(help, "BtnTab" + i).AddComponent<UISprite>();
+            }
+            Child(help, "infoBg").AddComponent<UISprite>();
+            Child(help, "Panel");
+            GameObject view = Child(help, "Scroll View");
+            view.AddComponent<UIPanel>();
+            view.AddComponent<UIScrollView>();
+            GameObject grid = Child(view, "Grid");
+            grid.AddComponent<UICenterOnChild>();
+            for (int i = 0; i < 5; i++)
+            {
+                GameObject page = Child(grid, "0" + i);
+                page.AddComponent<UISprite>();
+                page.AddComponent<BoxCollider>();
+            }
+            GameObject rules = grid.transform.Find("03").gameObject;
+            GameObject poker = Child(rules, "poker");
+            poker.AddComponent<UIWidget>();
+            for (int i = 1; i <= 5; i++)
+            {
+                Child(poker, "card" + i).AddComponent<UISprite>();
+            }
+            Child(rules, "word").AddComponent<UISprite>();
+            GameObject explain = Child(rules, "explain");
+            explain.AddComponent<UIWidget>();
+            for (int i = 0; i < 10; i++)
+            {
+                GameObject award = Child(explain, "awardPanel" + i);
+                award.AddComponent<UIWidget>();
+                Child(award, "award" + i).AddComponent<UISprite>();
+            }
+            CInfo info = Child(main.gameObject, "Info").AddComponent<CInfo>();
+            info.m_infoPanel = view.GetComponent<UIPanel>();
+            info.ScrollView = view.GetComponent<UIScrollView>();
+            info.initInfo(main.transform.parent.gameObject, helpPanel);
+            main.m_InfoPanel.gameObject.SetActive(false);
+            info.reSet();
+            Assert.True(main.m_InfoPanel.gameObject.activeSelf);
+
+            // an award click while the rules page is not centred does nothing
+            GameObject straight = explain.transform.Find("awardPanel2").gameObject;
+            UICamera.Notify(straight, "OnClick", null);
+            Assert.Equal("cdd_01", info.m_message.spriteName);
+
+            // the rules tab (BtnTab4) centred: the award shows its marker, word and five sample cards
+            help.transform.Find("BtnTab4").GetComponent<UISprite>().spriteName = "tab01";
+            info.onGridCallBack();
+            UICamera.Notify(straight, "OnClick", null);
+            Assert.Equal("cdd_03", info.m_message.spriteName);
+            Assert.True(straight.transform.Find("award2").gameObject.activeSelf);
+            Assert.False(explain.transform.Find("awardPanel0/award0").gameObject.activeSelf);
+            Assert.Equal(new[] { "02", "06", "10", "14", "18" }, new[] { 1, 2, 3, 4, 5 }.Select(i => poker.transform.Find("card" + i).GetComponent<UISprite>().spriteName).ToArray());
+        }
     }
 }
