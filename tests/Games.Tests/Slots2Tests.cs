@@ -1090,5 +1090,30 @@ namespace Games.Tests
             Assert.Equal(5, freeGames);
             Assert.Equal(0, root.m_GameControlMgr.scoreValue);
         }
+
+        [Fact]
+        public void J15_Game29_WildX3Cell_PlaysTheWildAnimationAndFrame()
+        {
+            GameObject go = new GameObject("IconAni");
+            Game29.CIconAni ani = go.AddComponent<Game29.CIconAni>();
+            for (int i = 0; i < 15; i++)
+            {
+                ani.arySprite[i] = Child(go, "icon" + i).AddComponent<UISprite>();
+                ani.aryFrame[i] = Child(go, "frame" + i).AddComponent<UISprite>();
+            }
+            Frames(1);
+
+            // icons 10..14 are the wilds x1..x5 (as the reels show them)
+            int[] icons = new int[15];
+            icons[3] = 12;
+            ani.SetIconList(icons);
+            bool[] win = new bool[15];
+            win[3] = true;
+            ani.setAniPlay(win, 0, null, null);
+            ani.tick();
+
+            Assert.Equal("wildEff_0001", ani.arySprite[3].spriteName);
+            Assert.Equal("frame_wild_01", ani.aryFrame[3].spriteName);
+        }
     }
 }

@@ -136,7 +136,7 @@ namespace Game29
                     arySprite[i].atlas = GameAni4;
                 }
 
-                aryGameAnimate[i].setPicStr(m_listPicName[ary[i]]);
+                aryGameAnimate[i].setPicStr(m_listPicName[Mathf.Min(ary[i], 10)]);
                 if (ary[i] == 0 || ary[i] == 2 || ary[i] == 3 || ary[i] == 5 || ary[i] == 7) 
                 {
                     aryFrameAnimate[i].setPicStr(m_listFrameName[0]);
@@ -149,7 +149,7 @@ namespace Game29
                 {
                     aryFrameAnimate[i].setPicStr(m_listFrameName[2]);
                 }
-                else if (ary[i] == 10)
+                else if (ary[i] >= 10)
                 {
                     aryFrameAnimate[i].setPicStr(m_listFrameName[3]);
                 }
