@@ -64,6 +64,26 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void J17_RemovedHandler_NotCalled_OtherHandlerOfTheTypeStays()
+        {
+            GameObject go = new GameObject("Offline");
+            go.AddComponent<RentetiaIOStream>();
+            VirtualPacket canned = go.AddComponent<VirtualPacket>();
+            canned.InitialData = new byte[] { 2, 11, 5 };
+            GamePacketDispatcher dispatcher = go.AddComponent<GamePacketDispatcher>();
+            List<string> got = new List<string>();
+            Handler first = delegate (ref byte[] data) { got.Add("first " + data[0]); };
+            Handler second = delegate (ref byte[] data) { got.Add("second " + data[0]); };
+            dispatcher.AddHandler(new byte[] { 2, 11 }, first);
+            dispatcher.AddHandler(new byte[] { 2, 11 }, second);
+            dispatcher.RemoveHandler(new byte[] { 2, 11 }, first);
+            Frames(1);
+            canned.ProducceVitualIninitailData();
+            Frames(4, 0.05f);
+            Assert.Equal(new[] { "second 5" }, got);
+        }
+
+        [Fact]
         public void J18_Paylines_SetLineShowsAndWipes_FinishAfterThePlayTicks_ResetHides()
         {
             GameObject go = new GameObject("Lines");
@@ -108,6 +128,46 @@ namespace Games.Tests
 
             lines.ResetLines();
             Assert.False(line.activeSelf);
+        }
+
+        [Fact]
+        public void J18_RightPaylines_WipeFromTheRight_MarkerEndsAtTheLeftEdge()
+        {
+            GameObject go = new GameObject("Lines");
+            go.SetActive(false);
+            Child(go, "DirPanel").AddComponent<UIPanel>();
+            GameObject prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            GameObject panel = Child(prefabs, "Panel");
+            panel.AddComponent<UIPanel>().baseClipRegion = new Vector4(0, 0, 500, 300);
+            GameObject dir = Child(prefabs, "Dir");
+            dir.AddComponent<UISprite>().height = 20;
+            UILinesMgr lines = go.AddComponent<UILinesMgr>();
+            typeof(UILinesMgr).GetField("m_Unit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(lines, Child(prefabs, "Unit"));
+            typeof(UILinesMgr).GetField("m_Panel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(lines, panel);
+            lines.m_LineAtlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+            TextAsset data = new TextAsset(Encoding.UTF8.GetBytes("0,1,2,1,0"));
+            data.name = "LineR01";
+            lines.m_LineData = new TextAsset[0];
+            lines.m_LineData_R = new[] { data };
+            lines.m_sLinesName_R = "liner";
+            lines.m_Dir_R = dir;
+            go.SetActive(true);
+            int finished = 0;
+            lines.LinesFinish_R = delegate { finished++; };
+            UIPanel right = go.transform.Find("LinePanel_R").GetComponent<UIPanel>();
+            // shut: the clip starts a width to the right
+            Assert.Equal(1000f, right.baseClipRegion.x, 1);
+
+            lines.SetLine_R(new List<int> { 0 });
+            Frames(10);
+            Transform marker = go.transform.Find("DirPanel/Dir");
+            Assert.True(marker.gameObject.activeSelf);
+            Assert.True(right.baseClipRegion.x > 0f && right.baseClipRegion.x < 500f, right.baseClipRegion.x.ToString());
+            Frames(12);
+            Assert.Equal(1, finished);
+            Assert.Equal(0f, right.baseClipRegion.x, 1);
+            Assert.Equal(-250f, marker.localPosition.x, 1);
         }
 
         [Fact]
