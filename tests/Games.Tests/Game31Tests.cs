@@ -287,5 +287,38 @@ namespace Games.Tests
             Assert.Equal(2000, center.m_GameControl.scoreValue);
             Assert.Equal("49", center.BankerState_m.transform.Find("Cards/Card3").GetComponent<UISprite>().spriteName);
         }
+
+        [Fact]
+        public void J22_Record_Packet11_PoolsAndTwentyRows_ColoursByResult_ZeroBlank()
+        {
+            Game31Center center = AtMachine(100000);
+            Game31RecordView view = center.RecordView;
+
+            // [11][-][-][777 pool 551528][straight-flush pool 1123730][20 records]
+            byte[] data = new byte[31];
+            data[0] = 11;
+            byte[] pools = { 0, 0x08, 0x6A, 0x68, 0, 0x11, 0x25, 0x92 };
+            Array.Copy(pools, 0, data, 3, 8);
+            data[11] = (2 << 5) | 23;   // banker 23 (bust), no result
+            data[12] = 0x80;            // blackjack
+            data[13] = (1 << 5) | 18;   // banker 18, result 1
+            data[14] = 0;               // no round
+            m_Server.Send(Service, data);
+            Assert.True(RunUntil(delegate { return center.ThreeofSeven.text == "551528"; }, 3000));
+            Assert.Equal("1123730", center.StraightFlush.text);
+
+            UILabel b1 = view.TxTArray_B.transform.Find("1").GetComponent<UILabel>();
+            UILabel p1 = view.TxTArray_P.transform.Find("1").GetComponent<UILabel>();
+            Assert.Equal("23", b1.text);
+            Assert.Equal(new Color(1f, 0.6078f, 0.2549f), b1.color);
+            Assert.Equal("-", p1.text);
+            Assert.Equal("BlackJack", view.TxTArray_B.transform.Find("2").GetComponent<UILabel>().text);
+            UILabel p3 = view.TxTArray_P.transform.Find("3").GetComponent<UILabel>();
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(25474), p3.text);
+            Assert.Equal(new Color(1f, 0f, 0f), p3.color);
+            Assert.Equal("18", view.TxTArray_B.transform.Find("3").GetComponent<UILabel>().text);
+            Assert.Equal(string.Empty, view.TxTArray_B.transform.Find("4").GetComponent<UILabel>().text);
+            Assert.Equal(string.Empty, view.TxTArray_P.transform.Find("4").GetComponent<UILabel>().text);
+        }
     }
 }
