@@ -320,5 +320,38 @@ namespace Games.Tests
             Assert.Equal(string.Empty, view.TxTArray_B.transform.Find("4").GetComponent<UILabel>().text);
             Assert.Equal(string.Empty, view.TxTArray_P.transform.Find("4").GetComponent<UILabel>().text);
         }
+
+        [Fact]
+        public void J25_ResultList_NewestFirst_ColouredByCode_TwentyKept()
+        {
+            Player.Reset();
+            GameObject root = new GameObject("Game31");
+            Game31ResultList list = Auto.Add<Game31ResultList>(root, "ResultList");
+            list.m_prefabResultUnit = Auto.Add<Game31ResultUnit>(root, "ResultUnit").gameObject;
+            Child(list.m_ScrollViewl.gameObject, "Grid");
+            list.init();
+            Transform grid = list.m_ScrollViewl.transform.Find("Grid");
+            Assert.Equal(20, grid.childCount);
+
+            list.add(12, 1);
+            list.add(18, 2);
+            Game31ResultUnit first = grid.GetChild(0).GetComponent<Game31ResultUnit>();
+            Game31ResultUnit second = grid.GetChild(1).GetComponent<Game31ResultUnit>();
+            Assert.Equal("18", first.m_txtDealerPoint.text);
+            Assert.Equal("豹子", first.m_txtPlayerResult.text);
+            Assert.Equal((Color)new Color32(255, 0, 0, 255), first.m_txtPlayerResult.color);
+            Assert.Equal("12", second.m_txtDealerPoint.text);
+            Assert.Equal("大", second.m_txtPlayerResult.text);
+            Assert.Equal((Color)new Color32(0, 255, 0, 255), second.m_txtPlayerResult.color);
+            Assert.Equal(string.Empty, grid.GetChild(2).GetComponent<Game31ResultUnit>().m_txtDealerPoint.text);
+
+            // the 21st round pushes the oldest out
+            for (int i = 0; i < 19; i++)
+            {
+                list.add(5, 0);
+            }
+            Assert.Equal("18", grid.GetChild(19).GetComponent<Game31ResultUnit>().m_txtDealerPoint.text);
+            Assert.Equal("小", grid.GetChild(0).GetComponent<Game31ResultUnit>().m_txtPlayerResult.text);
+        }
     }
 }
