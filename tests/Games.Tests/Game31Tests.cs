@@ -353,5 +353,45 @@ namespace Games.Tests
             Assert.Equal("18", grid.GetChild(19).GetComponent<Game31ResultUnit>().m_txtDealerPoint.text);
             Assert.Equal("小", grid.GetChild(0).GetComponent<Game31ResultUnit>().m_txtPlayerResult.text);
         }
+
+        [Fact]
+        public void J23_TestMode_PickPreset3_StartsOfflineWithItsCannedHand()
+        {
+            Player.Reset();
+            Game31Center center = Build(true);
+            GameObject test = new GameObject("TestMod");
+            test.SetActive(false);
+            Game31TestModData mod = Auto.Fill(test.AddComponent<Game31TestModData>());
+            mod.GameCenter = center.transform.parent.gameObject;
+            test.SetActive(true);
+            Assert.False(mod.GameCenter.activeSelf);
+            Assert.Equal("6", mod.uDefaultState.text);
+
+            // three to the right from preset 6 wraps to 3; "GameState" loads it
+            GameObject right = Child(test, "Right_State");
+            for (int i = 0; i < 3; i++)
+            {
+                mod.SetState(right);
+            }
+            Assert.Equal("3", mod.uDefaultState.text);
+            mod.SetState(Child(test, "Setting_GameState"));
+            Assert.Equal(new byte[] { 31, 25, 26, 2, 1, 1, 0, 118, 114, 148 }, mod.GetFirstStartGame());
+
+            // "GameStart" shows the game: machine 123, the canned record
+            mod.SetState(Child(test, "Setting_GameStart"));
+            Assert.True(mod.GameCenter.activeSelf);
+            Frames(delegate { return false; }, 2);
+            Assert.Equal(123, center.m_GameControl.machineNo);
+
+            // a bet and Start deal preset 3 without the server: player 7 and 7
+            center.OnBetClick(Find(center.m_BetArea, "btn1000"));
+            center.OnBetClick(Find(center.PlayerState[0], "PlayBg"));
+            Frames(delegate { return false; }, 30);
+            center.OnButtonClick(Find(center.Bet.GetComponent<Transform>(), "StartGame"));
+            Transform cards = center.PlayerState[0].transform.Find("Cards");
+            Assert.True(Frames(delegate { return cards.Find("Card2").GetComponent<UISprite>().spriteName == "26"; }, 600));
+            Assert.Equal("25", cards.Find("Card1").GetComponent<UISprite>().spriteName);
+            Assert.True(Frames(delegate { return center.PlayerState[0].GetComponent<Game31LabelShow>().CardNumTotal.text == "14"; }, 300));
+        }
     }
 }
