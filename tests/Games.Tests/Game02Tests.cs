@@ -217,6 +217,31 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void J3_ExchangeInput_EmptyAndZeroRefused_TextIgnored_NothingSent()
+        {
+            LoggedIn();
+            Game02.Game02 bank = Bank();
+            bank.m_ExchangePointMgr.m_ExchangePointPrefab = ExchangePrefab();
+            bank.gameObject.SetActive(true);
+            bank.m_ExchangePointMgr.UpdatePlayerPoint(500, false);
+            foreach (string typed in new[] { "", "0", "abc" })
+            {
+                bank.m_ExchangePointMgr.onClickExchangePoint();
+                ExchangePointPage page = Object.FindObjectOfType<ExchangePointPage>();
+                page.transform.Find("ExchangeEditBox").GetComponent<UIInput>().value = typed;
+                page.OnExchangePointClick();
+                if (typed != "abc")
+                {
+                    Assert.True(Shows(typed == "" ? 102003 : 102005));
+                    UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+                }
+                Player.Frame(0.03f);
+                Assert.True(Object.FindObjectOfType<ExchangePointPage>() == null);
+            }
+            Assert.False(m_Server.Expect(Main5000, new byte[] { 2, 40 }, 0));
+        }
+
+        [Fact]
         public void J7_SafeBox_LevelTooLowRefused_DepositAndWithdrawUpdateTheBox()
         {
             XMain main = LoggedIn();
@@ -255,6 +280,40 @@ namespace Games.Tests
             Reply(new byte[] { 2, 30, 0, 0, 0x04, 0x4C });
             Assert.True(RunUntil(delegate { return bank.m_SecurityBoxMgr.m_SecurityBoxMoney == 0; }, 3000));
             Assert.Equal("0", page.m_CoinLb.text);
+        }
+
+        [Fact]
+        public void J7_SafeBoxWithdraw_PasswordWindowWhenAsked_EmptyPasswordRefused_PasswordSent()
+        {
+            LoggedIn();
+            Game02.Game02 bank = Bank();
+            bank.m_SecurityBoxMgr.m_SecurityBoxPrefab = SafeBoxPrefab();
+            GameObject psw = Prefab("SecurityBoxPswPage");
+            psw.AddComponent<TitlePage>();
+            Child(Child(psw, "PswInput"), "Label").AddComponent<UILabel>();
+            psw.transform.Find("PswInput").gameObject.AddComponent<UIInput>();
+            Child(psw, "Title").AddComponent<UILabel>();
+            Scene.Button(psw, "SureBtn");
+            bank.m_SecurityBoxMgr.m_SecurityBoxPswPrefab = psw;
+            bank.gameObject.SetActive(true);
+            bank.m_SecurityBoxMgr.UpdateSecurityBoxMoney(1000, false);
+            // [2,5,14,1]: the trade password is typed in its window
+            Reply(new byte[] { 2, 5, 14, 1 });
+            Assert.True(RunUntil(delegate { return bank.打開輸入交易密碼視窗; }, 3000));
+
+            bank.m_SecurityBoxMgr.OnOpenSecurityBoxPage(null);
+            SecurityBoxPage page = Object.FindObjectOfType<SecurityBoxPage>();
+            page.m_WithdrawInput.value = "50";
+            page.OpenPW();
+            GameObject window = bank.m_SecurityBoxMgr.m_SecurityBoxPswPage.gameObject;
+            GameObject sure = window.transform.Find("SureBtn").gameObject;
+            UICamera.Notify(sure, "OnClick", null);
+            Assert.True(Shows(102035));
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+
+            window.transform.Find("PswInput").GetComponent<UIInput>().value = "pw";
+            UICamera.Notify(sure, "OnClick", null);
+            Assert.True(Sent(ServiceHardSocket.mergeArray(new byte[] { 2, 30 }, ServiceHardSocket.longtoBytes5(50), U16("pw"))));
         }
 
         [Fact]
@@ -471,8 +530,8 @@ namespace Games.Tests
             return page;
         }
 
-        [Fact]
-        public void J10_BankLottery_WaitsForTheExchange_SpinsToThePrize_OkLeaves()
+        // the bank with the wheel's page and the bank's sounds
+        private Game02.Game02 LotteryBank()
         {
             LoggedIn();
             Game02.Game02 bank = Bank();
@@ -487,6 +546,22 @@ namespace Games.Tests
             }
             sounds.SetActive(true);
             bank.gameObject.SetActive(true);
+            return bank;
+        }
+
+        // runs frames (no waiting) until the wheel's prize message shows
+        private static void SpinUntilThePrize()
+        {
+            for (int n = 0; n < 1200 && !UIMsgBox.IsShow(); n++)
+            {
+                Player.Frame(1f / 30f);
+            }
+        }
+
+        [Fact]
+        public void J10_BankLottery_WaitsForTheExchange_SpinsToThePrize_OkLeaves()
+        {
+            Game02.Game02 bank = LotteryBank();
 
             // [2,80,0] + UTF-16 "list no,prize,card,count,card,card,prize values": prize 3 is the third value
             Reply(new byte[] { 2, 80, 0 }, U16("20100001,3,z5,300,z1,z2,50000,20000,10000,6000,5000"));
@@ -496,10 +571,7 @@ namespace Games.Tests
             bank.StartRouttle();
             BankPage page = bank.m_BankMgr.m_BankPage;
             Assert.Equal("gooods", page.transform.Find("BG/Title/Image").GetComponent<UISprite>().spriteName);
-            for (int n = 0; n < 1200 && !UIMsgBox.IsShow(); n++)
-            {
-                Player.Frame(1f / 30f);
-            }
+            SpinUntilThePrize();
             Assert.Equal(20, page.ItemList.transform.childCount);
             Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(247) + Utility.RentetiaUtility.GetSystemMsg(252) + "1000000", m_Box.m_Message.text);
             int lit = 0;
@@ -514,6 +586,32 @@ namespace Games.Tests
             Assert.True(Sent(new byte[] { 2, 80, 0, 0, 100 }));
             Assert.True(Sent(new byte[] { 2, 81, 0, 0, 100 }));
             Assert.True(bank.m_BankMgr.m_BankPage == null);
+        }
+
+        [Fact]
+        public void J10_CafeLottery_ShowsTheCafeName_WaitsForTheFirst_ThenTheBufferedOneRuns()
+        {
+            Game02.Game02 bank = LotteryBank();
+            bank.isExchangePointSuccess = true;
+            // [2,81,prize,card 2,4 bytes] + the café's name from byte 9: prize 1 is 6000; a second one waits
+            Reply(new byte[] { 2, 81, 1, 0, 0, 0, 0, 0, 0 }, U16("Net Cafe"));
+            Assert.True(RunUntil(delegate { return bank.m_BankMgr.m_BankPage != null; }, 3000));
+            Reply(new byte[] { 2, 81, 2, 0, 0, 0, 0, 0, 0 }, U16("Net Cafe"));
+            Assert.True(RunUntil(delegate { return bank.m_BufferData.Count == 1; }, 3000));
+            BankPage page = bank.m_BankMgr.m_BankPage;
+            Assert.Equal("cafe_300", page.transform.Find("BG/Title/Image").GetComponent<UISprite>().spriteName);
+            Transform cafe = page.transform.Find("InternetCaffe");
+            Assert.True(cafe.gameObject.activeSelf);
+            Assert.Equal("Net Cafe", cafe.Find("InternetCaffeName").GetComponent<UILabel>().text);
+            SpinUntilThePrize();
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(247) + Utility.RentetiaUtility.GetSystemMsg(252) + "600000", m_Box.m_Message.text);
+
+            // OK: the buffered one runs on the same page (3000), nothing is sent yet
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            Assert.Empty(bank.m_BufferData);
+            SpinUntilThePrize();
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(247) + Utility.RentetiaUtility.GetSystemMsg(252) + "300000", m_Box.m_Message.text);
+            Assert.False(m_Server.Expect(Main5000, new byte[] { 2, 80 }, 0));
         }
 
         // the trade room: the two trade buttons, the record list and its detail page (hidden)
