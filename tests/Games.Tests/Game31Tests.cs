@@ -287,5 +287,111 @@ namespace Games.Tests
             Assert.Equal(2000, center.m_GameControl.scoreValue);
             Assert.Equal("49", center.BankerState_m.transform.Find("Cards/Card3").GetComponent<UISprite>().spriteName);
         }
+
+        [Fact]
+        public void J22_Record_Packet11_PoolsAndTwentyRows_ColoursByResult_ZeroBlank()
+        {
+            Game31Center center = AtMachine(100000);
+            Game31RecordView view = center.RecordView;
+
+            // [11][-][-][777 pool 551528][straight-flush pool 1123730][20 records]
+            byte[] data = new byte[31];
+            data[0] = 11;
+            byte[] pools = { 0, 0x08, 0x6A, 0x68, 0, 0x11, 0x25, 0x92 };
+            Array.Copy(pools, 0, data, 3, 8);
+            data[11] = (2 << 5) | 23;   // banker 23 (bust), no result
+            data[12] = 0x80;            // blackjack
+            data[13] = (1 << 5) | 18;   // banker 18, result 1
+            data[14] = 0;               // no round
+            m_Server.Send(Service, data);
+            Assert.True(RunUntil(delegate { return center.ThreeofSeven.text == "551528"; }, 3000));
+            Assert.Equal("1123730", center.StraightFlush.text);
+
+            UILabel b1 = view.TxTArray_B.transform.Find("1").GetComponent<UILabel>();
+            UILabel p1 = view.TxTArray_P.transform.Find("1").GetComponent<UILabel>();
+            Assert.Equal("23", b1.text);
+            Assert.Equal(new Color(1f, 0.6078f, 0.2549f), b1.color);
+            Assert.Equal("-", p1.text);
+            Assert.Equal("BlackJack", view.TxTArray_B.transform.Find("2").GetComponent<UILabel>().text);
+            UILabel p3 = view.TxTArray_P.transform.Find("3").GetComponent<UILabel>();
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(25474), p3.text);
+            Assert.Equal(new Color(1f, 0f, 0f), p3.color);
+            Assert.Equal("18", view.TxTArray_B.transform.Find("3").GetComponent<UILabel>().text);
+            Assert.Equal(string.Empty, view.TxTArray_B.transform.Find("4").GetComponent<UILabel>().text);
+            Assert.Equal(string.Empty, view.TxTArray_P.transform.Find("4").GetComponent<UILabel>().text);
+        }
+
+        [Fact]
+        public void J25_ResultList_NewestFirst_ColouredByCode_TwentyKept()
+        {
+            Player.Reset();
+            GameObject root = new GameObject("Game31");
+            Game31ResultList list = Auto.Add<Game31ResultList>(root, "ResultList");
+            list.m_prefabResultUnit = Auto.Add<Game31ResultUnit>(root, "ResultUnit").gameObject;
+            Child(list.m_ScrollViewl.gameObject, "Grid");
+            list.init();
+            Transform grid = list.m_ScrollViewl.transform.Find("Grid");
+            Assert.Equal(20, grid.childCount);
+
+            list.add(12, 1);
+            list.add(18, 2);
+            Game31ResultUnit first = grid.GetChild(0).GetComponent<Game31ResultUnit>();
+            Game31ResultUnit second = grid.GetChild(1).GetComponent<Game31ResultUnit>();
+            Assert.Equal("18", first.m_txtDealerPoint.text);
+            Assert.Equal("豹子", first.m_txtPlayerResult.text);
+            Assert.Equal((Color)new Color32(255, 0, 0, 255), first.m_txtPlayerResult.color);
+            Assert.Equal("12", second.m_txtDealerPoint.text);
+            Assert.Equal("大", second.m_txtPlayerResult.text);
+            Assert.Equal((Color)new Color32(0, 255, 0, 255), second.m_txtPlayerResult.color);
+            Assert.Equal(string.Empty, grid.GetChild(2).GetComponent<Game31ResultUnit>().m_txtDealerPoint.text);
+
+            // the 21st round pushes the oldest out
+            for (int i = 0; i < 19; i++)
+            {
+                list.add(5, 0);
+            }
+            Assert.Equal("18", grid.GetChild(19).GetComponent<Game31ResultUnit>().m_txtDealerPoint.text);
+            Assert.Equal("小", grid.GetChild(0).GetComponent<Game31ResultUnit>().m_txtPlayerResult.text);
+        }
+
+        [Fact]
+        public void J23_TestMode_PickPreset3_StartsOfflineWithItsCannedHand()
+        {
+            Player.Reset();
+            Game31Center center = Build(true);
+            GameObject test = new GameObject("TestMod");
+            test.SetActive(false);
+            Game31TestModData mod = Auto.Fill(test.AddComponent<Game31TestModData>());
+            mod.GameCenter = center.transform.parent.gameObject;
+            test.SetActive(true);
+            Assert.False(mod.GameCenter.activeSelf);
+            Assert.Equal("6", mod.uDefaultState.text);
+
+            // three to the right from preset 6 wraps to 3; "GameState" loads it
+            GameObject right = Child(test, "Right_State");
+            for (int i = 0; i < 3; i++)
+            {
+                mod.SetState(right);
+            }
+            Assert.Equal("3", mod.uDefaultState.text);
+            mod.SetState(Child(test, "Setting_GameState"));
+            Assert.Equal(new byte[] { 31, 25, 26, 2, 1, 1, 0, 118, 114, 148 }, mod.GetFirstStartGame());
+
+            // "GameStart" shows the game: machine 123, the canned record
+            mod.SetState(Child(test, "Setting_GameStart"));
+            Assert.True(mod.GameCenter.activeSelf);
+            Frames(delegate { return false; }, 2);
+            Assert.Equal(123, center.m_GameControl.machineNo);
+
+            // a bet and Start deal preset 3 without the server: player 7 and 7
+            center.OnBetClick(Find(center.m_BetArea, "btn1000"));
+            center.OnBetClick(Find(center.PlayerState[0], "PlayBg"));
+            Frames(delegate { return false; }, 30);
+            center.OnButtonClick(Find(center.Bet.GetComponent<Transform>(), "StartGame"));
+            Transform cards = center.PlayerState[0].transform.Find("Cards");
+            Assert.True(Frames(delegate { return cards.Find("Card2").GetComponent<UISprite>().spriteName == "26"; }, 600));
+            Assert.Equal("25", cards.Find("Card1").GetComponent<UISprite>().spriteName);
+            Assert.True(Frames(delegate { return center.PlayerState[0].GetComponent<Game31LabelShow>().CardNumTotal.text == "14"; }, 300));
+        }
     }
 }
