@@ -75,7 +75,7 @@ namespace Game19
             }
         }
 
-        // [2] type; fruit: 9 x (prize u32, item u8); WuKong: lucky numbers A, B, then cells of (number u8, prize u32)
+        // [2] type; fruit: cells of (prize u32, item u8); WuKong: lucky numbers A, B (cell 0), then cells 1.. of (number u8, prize u32)
         void RcvLotteryCard(byte[] data)
         {
             int type = data[2];
@@ -92,7 +92,7 @@ namespace Game19
             {
                 m_GamePageMgr.SetWuKongLuckyNum(data[3], data[4]);
                 pos = 5;
-                for (int i = 0; pos + 5 <= data.Length; i++, pos += 5)
+                for (int i = 1; pos + 5 <= data.Length; i++, pos += 5)
                 {
                     WuKongData cell = new WuKongData();
                     cell.Number = data[pos];
