@@ -568,12 +568,15 @@ namespace Games.Tests
             go.SetActive(true);
             SlotsAScene.Frames(1);
 
-            // 20 left cells (bar by bar, 4 each), then 60 right cells (12 each); no wild, no line picture
+            // 20 left cells (bar by bar, 4 each), then 60 right cells (12 each); no wild, no line picture;
+            // a free icon at left cell 0, a bonus icon at right cell 5
             int[] targets = new int[80];
             for (int i = 0; i < 80; i++)
             {
                 targets[i] = 3 + i % 7;
             }
+            targets[0] = Dalnetia.GameRoot.FreeIconIndex;
+            targets[25] = Dalnetia.GameRoot.BonusIconIndex;
             machine.play(targets);
             machine.setAutoStopTick(10);
             for (int f = 0; f < 600 && finished == 0; f++)
@@ -589,6 +592,18 @@ namespace Games.Tests
                 int count = i < 20 ? 4 : 12;
                 Assert.Equal("s" + targets[i], CellSprite(side.m_listBarUnit[cell / count], cell % count));
             }
+
+            // the free and bonus icons get their effects over the cell
+            machine.setFreeIcon();
+            machine.setBonusIcon();
+            SlotsAScene.Frames(2);
+            Transform free = machine.m_barMgrLeft.m_tmEffectPanel.GetChild(0);
+            Assert.True(free.gameObject.activeSelf);
+            Assert.True(free.Find("Free").gameObject.activeSelf);
+            Assert.False(machine.m_barMgrLeft.m_tmEffectPanel.GetChild(1).gameObject.activeSelf);
+            Transform bonusCell = machine.m_barMgrRight.m_tmEffectPanel.GetChild(5);
+            Assert.True(bonusCell.gameObject.activeSelf);
+            Assert.True(bonusCell.Find("Bonus").GetComponent<UISprite>().alpha > 0);
         }
 
         [Fact]
