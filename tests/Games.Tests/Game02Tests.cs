@@ -975,12 +975,9 @@ namespace Games.Tests
             target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).SetValue(target, value);
         }
 
-        // the slot games' control bar (G3 job 21) reads the lobby's level and money and shows its limits in the message box
-        [Fact]
-        public void J21_SlotControlBar_BetGrowsToTheLevelCap_PlayEnabled_HistoryToggles()
+        // the slot games' control bar (G3 job 21) with its prefabs and buttons; it reads the lobby's level and money
+        private CGameControlMgr ControlBar()
         {
-            XMain main = LoggedIn();
-            main.lobby.basicInfo.PlayerLevel.text = "5";
             GameObject go = new GameObject("ControlBar");
             go.SetActive(false);
             CGameControlMgr bar = go.AddComponent<CGameControlMgr>();
@@ -1009,6 +1006,15 @@ namespace Games.Tests
             bar.m_objHistoricalInfo = Child(go, "History");
             go.SetActive(true);
             bar.reset();
+            return bar;
+        }
+
+        [Fact]
+        public void J21_SlotControlBar_BetGrowsToTheLevelCap_PlayEnabled_HistoryToggles()
+        {
+            XMain main = LoggedIn();
+            main.lobby.basicInfo.PlayerLevel.text = "5";
+            CGameControlMgr bar = ControlBar();
             UIButton play = (UIButton)typeof(CGameControlMgr).GetField("m_btnPlay", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bar);
             Assert.False(play.isEnabled);
             bar.setBtnPlayPic(BtnPlayType.BtnPlayType_Spin);
@@ -1030,6 +1036,30 @@ namespace Games.Tests
             Assert.True(bar.m_objHistoricalInfo.activeSelf);
             bar.onBtnHistoryClick();
             Assert.False(bar.m_objHistoricalInfo.activeSelf);
+        }
+
+        [Fact]
+        public void J21_HeldBet_RepeatsAfterHalfASecond_StopsAtTheCapMessage()
+        {
+            XMain main = LoggedIn();
+            main.lobby.basicInfo.PlayerLevel.text = "5";
+            CGameControlMgr bar = ControlBar();
+            GameObject bet = bar.transform.Find("m_btnBet").gameObject;
+            UICamera.Notify(bet, "OnPress", true);
+            for (int n = 0; n < 12; n++)
+            {
+                Player.Frame(0.03f);
+            }
+            Assert.Equal(0, bar.totalBetValue);
+            for (int n = 0; n < 10; n++)
+            {
+                Player.Frame(0.03f);
+            }
+            Assert.True(bar.totalBetValue > 0 && bar.totalBetValue < 1000, bar.totalBetValue.ToString());
+            Assert.True(RunUntil(delegate { return UIMsgBox.IsShow(); }, 5000));
+            Player.Frame(0.03f);
+            Assert.False(CGameControlMgr.m_bBtnBetPress);
+            Assert.Equal(1000, bar.totalBetValue);
         }
 }
 }
