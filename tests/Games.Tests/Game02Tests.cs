@@ -501,10 +501,14 @@ namespace Games.Tests
             OnePF.OpenIAB.PayNextPurchaseForTest(new OnePF.Purchase { OrderId = "o1", OriginalJson = "{}", Signature = "AQI=" });
             UICamera.Notify(buy, "OnClick", null);
             Assert.True(Sent(new byte[] { 2, 52, 0, 2, (byte)'{', (byte)'}', 0, 2, 1, 2 }));
+            // the receipt is kept until the server has given the points
+            string receipt = Utility.RentetiaUtility.GetDocFileName("alice.receipt");
+            Assert.True(PlayerPrefs.HasKey(receipt));
 
             // [2,52,1]: consumed, the page closes
             Reply(new byte[] { 2, 52, 1 });
             Assert.True(RunUntil(delegate { return Object.FindObjectOfType<GooglePlayPage>() == null; }, 3000));
+            PlayerPrefs.DeleteKey(receipt);
         }
 
         // the lottery wheel's page: background, needle, title, café name, 20 lights and the item ring
