@@ -404,5 +404,74 @@ namespace Games.Tests
             Assert.Equal(1, list.m_Grid.transform.childCount);
             Assert.Equal("Bob", list.m_Grid.transform.GetChild(0).GetComponent<PlayerUnit>().m_txtPlayerName.text);
         }
+
+        [Fact]
+        public void J18_Help_TabsCenterPages_LeftWraps_BetAreaHelpShowsOnePage_CloseRemoves()
+        {
+            Player.Reset();
+            // the help prefab: "Scroll View/Grid/00..02" pages ("02" with title, contents, buttons), "bg", tabs, arrows
+            GameObject go = new GameObject("Game27Help");
+            go.SetActive(false);
+            Game27Help help = go.AddComponent<Game27Help>();
+            GameObject view = Child(go, "Scroll View");
+            view.AddComponent<UIPanel>();
+            GameObject grid = Child(view, "Grid");
+            help.grid = grid.AddComponent<UIGrid>();
+            help.center = grid.AddComponent<UICenterOnChild>();
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject page = Child(grid, "0" + i);
+                page.AddComponent<BoxCollider>();
+                page.AddComponent<UISprite>();
+                page.AddComponent<Public.GameHelpItem>();
+            }
+            GameObject third = grid.transform.Find("02").gameObject;
+            Child(third, "title").AddComponent<UISprite>();
+            Child(third, "contents");
+            Child(third, "buttons");
+            Child(go, "bg").AddComponent<UISprite>();
+            help.tabs = new UISprite[3];
+            for (int i = 0; i < 3; i++)
+            {
+                help.tabs[i] = Child(go, "tab" + i).AddComponent<UISprite>();
+            }
+            help.btnLeft = Child(go, "left");
+            help.btnRight = Child(go, "right");
+            help.btnClose = Child(go, "close");
+
+            // the bet-area help page with its 8 buttons
+            GameObject betHelp = Child(third, "BetAreaHelp");
+            Game27HelpBetArea bet = Auto.Fill(betHelp.AddComponent<Game27HelpBetArea>());
+            for (int i = 0; i < 8; i++)
+            {
+                bet.m_goButtons[i].name = "button" + (i + 1);
+            }
+            bet.Sounds = new AudioClip[] { new AudioClip() };
+            go.SetActive(true);
+            Player.Frame(1f / 30f);
+
+            // the first page is centered; the third tab centers page 2
+            Assert.Equal(new[] { "tab01", "tab00", "tab00" }, Array.ConvertAll(help.tabs, t => t.spriteName));
+            UICamera.Notify(help.tabs[2].gameObject, "OnClick", null);
+            Assert.Equal(new[] { "tab00", "tab00", "tab01" }, Array.ConvertAll(help.tabs, t => t.spriteName));
+            Assert.Equal("02", help.center.centeredObject.name);
+
+            // right from the last page wraps to the first; left from the first wraps to the last
+            UICamera.Notify(help.btnRight, "OnClick", null);
+            Assert.Equal("00", help.center.centeredObject.name);
+            UICamera.Notify(help.btnLeft, "OnClick", null);
+            Assert.Equal("tab01", help.tabs[2].spriteName);
+
+            // the bet-area help: one of eight pages, the first by default, the clicked one after
+            Assert.True(bet.m_goContents[0].activeSelf);
+            UICamera.Notify(bet.m_goButtons[4], "OnClick", null);
+            Assert.True(bet.m_goContents[4].activeSelf);
+            Assert.False(bet.m_goContents[0].activeSelf);
+
+            // close removes the help
+            help.clickClose(help.btnClose);
+            Player.Frame(1f / 30f);
+            Assert.True(go == null);
+        }
     }
 }
