@@ -179,27 +179,41 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J25_HelpRules_AwardShowsItsWordAndCards_OnlyWhileItsPageIsCentred()
+        public void J25_HelpPages_TabsCentre_AwardShowsItsWordAndCardsOnlyOnTheRulesPage_CloseHidesInfo()
         {
             Game18Main main = Main();
+            main.m_GameControl = Control(main.gameObject);
+            GameObject infoGo = Child(Child(main.gameObject, "GameControlPanel"), "Info");
+            infoGo.AddComponent<UIWidget>();
+            infoGo.AddComponent<CInfo>();
+
+            // the help page as its bundle holds it: tabs, the scroll view's 5 pages, the rules page's awards and cards
             GameObject help = new GameObject("Game18Help");
-            UIPanel helpPanel = help.AddComponent<UIPanel>();
+            help.SetActive(false);
+            help.AddComponent<UIPanel>();
+            Game18Help page = help.AddComponent<Game18Help>();
+            page.tabs = new UISprite[5];
             for (int i = 1; i <= 5; i++)
             {
-                Child(help, "BtnTab" + i).AddComponent<UISprite>();
+                page.tabs[i - 1] = Child(help, "BtnTab" + i).AddComponent<UISprite>();
             }
             Child(help, "infoBg").AddComponent<UISprite>();
             Child(help, "Panel");
+            page.btnLeft = Child(help, "BtnLeft");
+            page.btnRight = Child(help, "BtnRight");
+            page.btnClose = Child(help, "BtnClose");
             GameObject view = Child(help, "Scroll View");
-            view.AddComponent<UIPanel>();
+            UIPanel viewPanel = view.AddComponent<UIPanel>();
+            viewPanel.SetRect(0f, 0f, 900f, 600f);
             view.AddComponent<UIScrollView>();
             GameObject grid = Child(view, "Grid");
-            grid.AddComponent<UICenterOnChild>();
+            page.grid = grid.AddComponent<UIGrid>();
+            page.center = grid.AddComponent<UICenterOnChild>();
             for (int i = 0; i < 5; i++)
             {
-                GameObject page = Child(grid, "0" + i);
-                page.AddComponent<UISprite>();
-                page.AddComponent<BoxCollider>();
+                GameObject pageGo = Child(grid, "0" + i);
+                pageGo.AddComponent<UISprite>();
+                pageGo.AddComponent<BoxCollider>();
             }
             GameObject rules = grid.transform.Find("03").gameObject;
             GameObject poker = Child(rules, "poker");
@@ -217,27 +231,44 @@ namespace Games.Tests
                 award.AddComponent<UIWidget>();
                 Child(award, "award" + i).AddComponent<UISprite>();
             }
-            CInfo info = Child(main.gameObject, "Info").AddComponent<CInfo>();
-            info.m_infoPanel = view.GetComponent<UIPanel>();
-            info.ScrollView = view.GetComponent<UIScrollView>();
-            info.initInfo(main.transform.parent.gameObject, helpPanel);
+            help.SetActive(true);
             main.m_InfoPanel.gameObject.SetActive(false);
-            info.reSet();
+            Player.Frame(0.03f);
+            CInfo info = main.m_Info;
+            Assert.NotNull(info);
             Assert.True(main.m_InfoPanel.gameObject.activeSelf);
+            Assert.Equal("tab01", page.tabs[0].spriteName);
 
-            // an award click while the rules page is not centred does nothing
+            // an award click while the first page is centred does nothing
             GameObject straight = explain.transform.Find("awardPanel2").gameObject;
+            Frames(30);
             UICamera.Notify(straight, "OnClick", null);
             Assert.Equal("cdd_01", info.m_message.spriteName);
 
-            // the rules tab (BtnTab4) centred: the award shows its marker, word and five sample cards
-            help.transform.Find("BtnTab4").GetComponent<UISprite>().spriteName = "tab01";
-            info.onGridCallBack();
+            // the rules tab: its page slides to the centre, then the award shows its marker, word and five cards
+            UICamera.Notify(page.tabs[3].gameObject, "OnClick", null);
+            Assert.Equal(new[] { "tab00", "tab00", "tab00", "tab01", "tab00" }, page.tabs.Select(t => t.spriteName).ToArray());
+            Frames(60);
             UICamera.Notify(straight, "OnClick", null);
             Assert.Equal("cdd_03", info.m_message.spriteName);
             Assert.True(straight.transform.Find("award2").gameObject.activeSelf);
             Assert.False(explain.transform.Find("awardPanel0/award0").gameObject.activeSelf);
             Assert.Equal(new[] { "02", "06", "10", "14", "18" }, new[] { 1, 2, 3, 4, 5 }.Select(i => poker.transform.Find("card" + i).GetComponent<UISprite>().spriteName).ToArray());
+
+            // close: the info is hidden and the page is gone
+            UICamera.Notify(page.btnClose, "OnClick", null);
+            Player.Frame(0.03f);
+            Assert.False(main.m_InfoPanel.gameObject.activeSelf);
+            Assert.False(main.m_InfoSprite.gameObject.activeSelf);
+            Assert.True(page == null);
+        }
+
+        private static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                Player.Frame(1f / 30f);
+            }
         }
     }
 }
