@@ -807,10 +807,9 @@ namespace Games.Tests
             return bank;
         }
 
-        [Fact]
-        public void J13_NormalTrade_KeysSendDigits_RepliesShowMoneyAndCard_OtherNameLeaves_SureConfirms()
+        // the normal trade's page: digit keys, money labels, the two card slots, the count window, Sure
+        private void TradePagePrefab(Game02.Game02 bank)
         {
-            Game02.Game02 bank = TradeBank();
             GameObject prefab = Prefab("TransactionPage");
             TransactionPage page = prefab.AddComponent<TransactionPage>();
             page.m_NumericTable = Digits(prefab);
@@ -823,13 +822,23 @@ namespace Games.Tests
             page.m_TradePlayerItem = CardSlot(prefab, "TradePlayerItem");
             page.m_TradCardCountInput = Child(prefab, "TradeCardICountInput");
             page.m_StatusWidget = Child(prefab, "Status").AddComponent<UISprite>();
+            GameObject count = page.m_TradCardCountInput;
+            Child(count, "CardSprite").AddComponent<UISprite>();
+            Child(count, "EditBox").AddComponent<UIInput>().value = "1";
             bank.m_TransactionMgr.m_TransactionPrefab = prefab;
+        }
+
+        [Fact]
+        public void J13_NormalTrade_KeysSendDigits_RepliesShowMoneyAndCard_OtherNameLeaves_SureConfirms()
+        {
+            Game02.Game02 bank = TradeBank();
+            TradePagePrefab(bank);
             bank.gameObject.SetActive(true);
 
             // [2,23,0] + 15 bytes, the partner's name from byte 18
             Reply(new byte[] { 2, 23, 0 }, new byte[15], U16("bob"));
             Assert.True(RunUntil(delegate { return Object.FindObjectOfType<TransactionPage>() != null; }, 3000));
-            page = Object.FindObjectOfType<TransactionPage>();
+            TransactionPage page = Object.FindObjectOfType<TransactionPage>();
             Player.Frame(0.03f);
             Assert.Equal("Trading with bob.", page.m_TradePlayerNameLb.text);
 
@@ -859,6 +868,58 @@ namespace Games.Tests
             Assert.False(page.m_NumericTable.Find("5").GetComponent<BoxCollider>().enabled);
             Reply(new byte[] { 2, 26, 1 });
             Assert.True(RunUntil(delegate { return page.m_StatusWidget.spriteName == "icon_exchange"; }, 3000));
+        }
+
+        [Fact]
+        public void J13_TradeCard_FromTheBagWithItsCount_BlankCardRefused()
+        {
+            Game02.Game02 bank = TradeBank();
+            TradePagePrefab(bank);
+            SimpleItemPage bag = bank.m_SimpleItemPage;
+            bag.itemGrid = Child(bag.gameObject, "Grid").AddComponent<UIGrid>();
+            GameObject item = Prefab("Item");
+            Child(Child(item, "Card"), "Count").AddComponent<UILabel>();
+            item.transform.Find("Card").gameObject.AddComponent<UISprite>();
+            bag.prefabItem = item;
+            bank.gameObject.SetActive(true);
+            Lobby.ItemPanel.addItem(60005, 3);
+            Lobby.ItemPanel.addItem(60027, 1);
+            try
+            {
+                Reply(new byte[] { 2, 23, 0 }, new byte[15], U16("bob"));
+                TransactionPage page = null;
+                Assert.True(RunUntil(delegate { page = Object.FindObjectOfType<TransactionPage>(); return page != null; }, 3000));
+                Player.Frame(0.03f);
+
+                // the bag shows the cards; a click opens the count window for it
+                UICamera.Notify(page.m_PlayerItem.gameObject, "OnClick", null);
+                Assert.True(bag.gameObject.activeSelf);
+                UISprite z5 = null;
+                foreach (UISprite card in bag.itemGrid.GetComponentsInChildren<UISprite>())
+                {
+                    if (card.spriteName == "z5") z5 = card;
+                }
+                UICamera.Notify(z5.gameObject, "OnClick", null);
+                Assert.True(page.m_TradCardCountInput.activeSelf);
+                Assert.False(bag.gameObject.activeSelf);
+                page.OnAddCount();
+                page.OnAddCount();
+                page.OnAddCount();
+                Assert.Equal("3", page.m_TradCardCountInput.transform.Find("EditBox").GetComponent<UIInput>().value);
+                page.onCardSureBtnClick();
+                Assert.True(Sent(ServiceHardSocket.mergeArray(new byte[] { 2, 25 }, U16("z5,3"))));
+
+                // the blank card is not traded
+                page.m_TradCardCountInput.transform.Find("CardSprite").GetComponent<UISprite>().spriteName = "z27";
+                page.onCardSureBtnClick();
+                Assert.True(Shows(102043));
+                Assert.False(m_Server.Expect(Main5000, new byte[] { 2, 25 }, 0));
+            }
+            finally
+            {
+                Lobby.ItemPanel.addItem(60005, 0);
+                Lobby.ItemPanel.addItem(60027, 0);
+            }
         }
 
         [Fact]
