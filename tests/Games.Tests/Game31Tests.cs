@@ -393,5 +393,57 @@ namespace Games.Tests
             Assert.Equal("25", cards.Find("Card1").GetComponent<UISprite>().spriteName);
             Assert.True(Frames(delegate { return center.PlayerState[0].GetComponent<Game31LabelShow>().CardNumTotal.text == "14"; }, 300));
         }
+
+        [Fact]
+        public void J24_ControlBar_TestMode_BetStepsToTheMax_ScoreRunsDownToZero()
+        {
+            Player.Reset();
+            // the bar: "LabelSet" labels, "AutoBet", "BtnStart", "BtnBet", the bet label prefab
+            GameObject go = new GameObject("Game31Control");
+            go.SetActive(false);
+            Game31CGameControlMgr bar = go.AddComponent<Game31CGameControlMgr>();
+            GameObject labels = Child(go, "LabelSet");
+            foreach (string name in new[] { "txtScore", "txtMachine", "txtWayTitle", "txtWay" })
+            {
+                Child(labels, name).AddComponent<UILabel>();
+            }
+            GameObject autoGo = Child(go, "AutoBet");
+            Public.AutoBet auto = autoGo.AddComponent<Public.AutoBet>();
+            auto.panelAutoBet = Child(autoGo, "Panel");
+            auto.panelAutoBet.AddComponent<UISprite>();
+            auto.btnAdd = Child(autoGo, "Add");
+            auto.btnMinus = Child(autoGo, "Minus");
+            auto.btnAutoBet = Button(autoGo, "Auto");
+            auto.autoNumber = Child(autoGo, "Number").AddComponent<UIInput>();
+            auto.autoNumber.value = "0";
+            auto.autoBetLabel = Child(autoGo, "Label").AddComponent<UILabel>();
+            auto.m_btnTurbo = Button(autoGo, "Turbo");
+            auto.m_spTurboBox = Child(autoGo, "TurboBox").AddComponent<UISprite>();
+            Button(go, "BtnStart");
+            Button(go, "BtnBet");
+            bar.m_objLabelBet = Child(go, "LabelBet");
+            bar.m_objLabelBet.AddComponent<UILabel>();
+            go.SetActive(true);
+
+            bar.init(31, Public.TextBetType.TextBetType_TotalBet, true);
+            bar.initBtnBet(100, 3, 5);
+            bar.setMachineNo(7);
+            Assert.Equal("7", bar.m_txtMachineNo.text);
+
+            // each press adds the unit; past the max (3 units) the total stays
+            for (int i = 0; i < 4; i++)
+            {
+                bar.playSoundBet();
+            }
+            Assert.Equal(300, bar.getTotalBet());
+
+            // the score runs down to 0, then onRunEnd
+            bool ended = false;
+            bar.onRunEnd = delegate { ended = true; };
+            bar.setScore(50);
+            bar.runScore();
+            Assert.True(Frames(delegate { return ended; }, 300));
+            Assert.Equal("0", bar.m_txtScore.text);
+        }
     }
 }
