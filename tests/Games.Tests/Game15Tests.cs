@@ -223,6 +223,43 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void LineRates_FiveLinesWithBothDiagonalsPayFifteen_FullBoardPaysHundred()
+        {
+            // holes hit (16 balls) -> banner and bet x rate: rows 0,1 + column 0 + both diagonals need 3,6,9,12
+            int[][] boards =
+            {
+                new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 12, 10, 15, 9, 3, 6, 0 },
+                new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15 },
+                new[] { 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3 },
+            };
+            string[] banners = { "5lineX", "full_light", null };
+            int[] scores = { 150, 1000, 0 };
+            for (int b = 0; b < boards.Length; b++)
+            {
+                Player.Reset();
+                NormalGameMgr game = Game();
+                game.controler.totalBetValue = 10;
+                game.mainMachine.lightMachina.gameInitial(null, 14, 15);
+                for (int i = 0; i < 16; i++)
+                {
+                    game.mainMachine.ballInHole(i, boards[b][i]);
+                }
+                // the server's hit map agrees with the lamps'
+                game.mainMachine.serverHitHole = game.mainMachine.lightMachina.holeHited;
+                for (int f = 0; f < 60; f++)
+                {
+                    Player.Frame(0.03f);
+                }
+                Assert.Equal(banners[b] != null, game.mainMachine.lightMachina.lineAnimate.gameObject.activeSelf);
+                if (banners[b] != null)
+                {
+                    Assert.Equal(banners[b], game.mainMachine.lightMachina.lineAnimate.messagePic.spriteName);
+                }
+                Assert.Equal(scores[b], game.m_iFinalScore);
+            }
+        }
+
+        [Fact]
         public void J4_BarReels_ThreeEqualIcons_ReelsSettleAnimationPlays_PaysRateTimesBet()
         {
             NormalGameMgr game = Game();
