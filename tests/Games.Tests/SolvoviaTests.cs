@@ -807,5 +807,56 @@ namespace Games.Tests
             test.onClickShow();
             Assert.False(test.go.activeSelf);
         }
+
+        private int BetsSent()
+        {
+            int n = 0;
+            foreach (byte[] body in m_Server.ReceivedBodies(Service))
+            {
+                if (body.Length == 6 && body[0] == 21)
+                {
+                    n++;
+                }
+            }
+            return n;
+        }
+
+        [Fact]
+        public void J2_AutoBet_NextRoundRepeatsLastBetsByItself_CancelWithNothingBetSendsNothing()
+        {
+            Baccarat b = AtTable(100000);
+            BetArea area = b.panel.betArea;
+            Controller ctl = b.panel.controller;
+
+            // round 1: 2 chips on player, sent and accepted
+            m_Server.Send(Service, new byte[] { 81, 20 });
+            Assert.True(RunUntil(delegate { return b.panel.m_bCanBet; }, 3000));
+            Assert.False(ctl.btnBetAgain.isEnabled);
+            UICamera.Notify(area.betAreas[1], "OnClick", null);
+            UICamera.Notify(area.betAreas[1], "OnClick", null);
+            UICamera.Notify(b.buttons["btnBet"], "OnClick", null);
+            Assert.True(m_Server.Expect(Service, new byte[] { 21, 0, 2, 0, 0, 0 }, 3000));
+            m_Server.Send(Service, new byte[] { 22, 0, 2, 0, 0, 0 });
+            Assert.True(RunUntil(delegate { return b.panel.isBet; }, 3000));
+            Assert.Equal("1", b.panel.earnPanel.Labels[6].text);
+
+            // auto on: the next round bets the same by itself
+            Assert.True(ctl.btnBetAuto.isEnabled);
+            ctl.onClickBetAuto();
+            Assert.Equal("btn_stopauto_1", ctl.btnBetAuto.normalSprite);
+            m_Server.Send(Service, new byte[] { 81, 20 });
+            Assert.True(RunUntil(delegate { return BetsSent() == 2; }, 3000));
+            Assert.Equal(new byte[] { 21, 0, 2, 0, 0, 0 }, m_Server.ReceivedBodies(Service).FindLast(x => x[0] == 21));
+
+            // auto off, round 3: a cancel with nothing bet clears nothing and sends nothing
+            ctl.onClickBetAuto();
+            m_Server.Send(Service, new byte[] { 81, 20 });
+            Assert.True(RunUntil(delegate { return b.panel.m_bCanBet; }, 3000));
+            Assert.True(ctl.btnBetAgain.isEnabled);
+            UICamera.Notify(b.buttons["btnCancel"], "OnClick", null);
+            Assert.Equal("0", b.panel.m_txtTotalBet.text);
+            RunUntil(delegate { return false; }, 100);
+            Assert.Equal(2, BetsSent());
+        }
     }
 }
