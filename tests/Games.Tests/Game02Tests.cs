@@ -646,6 +646,10 @@ namespace Games.Tests
             }
             Scene.Button(item, "DetailBtn");
             page.m_TradeRecItemPrefab = item;
+            GameObject view = Child(room, "Scroll View");
+            view.AddComponent<UIPanel>();
+            page.m_ScrollView = view.AddComponent<UIScrollView>();
+            page.m_ScrollView.verticalScrollBar = Child(room, "ScrollBar").AddComponent<UIScrollBar>();
             return room;
         }
 
@@ -672,11 +676,8 @@ namespace Games.Tests
             UICamera.Notify(normal, "OnClick", null);
             Assert.True(Sent(ServiceHardSocket.mergeArray(new byte[] { 2, 2 }, U16("㍿"))));
 
-            // [2,103] a waiting safe trade: RecNo, FILETIME, own money/item/count/status, the partner's, spare, name
-            byte[] rec = ServiceHardSocket.mergeArray(new byte[] { 2, 103 }, System.BitConverter.GetBytes(77L),
-                System.BitConverter.GetBytes(new System.DateTime(2026, 12, 1, 8, 30, 0).ToFileTime()),
-                new byte[] { 0, 0, 0x03, 0xE8, 0, 0, 0, 0, 0 }, new byte[] { 0, 0, 0x07, 0xD0, 0, 0, 0, 0, 0 }, new byte[] { 0 }, U16("bob"));
-            Reply(rec);
+            // a waiting safe trade, neither side has answered
+            Reply(TradeRecord(77, 0, 0, "bob"));
             Assert.True(RunUntil(delegate { return room.m_TradeRecGrid.transform.Find("999999") != null; }, 3000));
             Transform row = room.m_TradeRecGrid.transform.Find("999999");
             Assert.Equal("bob", row.Find("Name").GetComponent<UILabel>().text);
@@ -692,6 +693,48 @@ namespace Games.Tests
             Assert.True(Shows(102103));
             UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
             Assert.True(Sent(ServiceHardSocket.mergeArray(new byte[] { 2, 127 }, System.BitConverter.GetBytes(77L))));
+        }
+
+        // [2,103] a waiting safe trade: RecNo, FILETIME, own money/item/count/status, the partner's, spare, name
+        private static byte[] TradeRecord(long recNo, byte selfStatus, byte partnerStatus, string name)
+        {
+            return ServiceHardSocket.mergeArray(new byte[] { 2, 103 }, System.BitConverter.GetBytes(recNo),
+                System.BitConverter.GetBytes(new System.DateTime(2026, 12, 1, 8, 30, 0).ToFileTime()),
+                new byte[] { 0, 0, 0x03, 0xE8, 0, 0, 0, 0, selfStatus }, new byte[] { 0, 0, 0x07, 0xD0, 0, 0, 0, 0, partnerStatus }, new byte[] { 0 }, U16(name));
+        }
+
+        [Fact]
+        public void J11_TradeRecords_AgreedByBothRemovedOnSure_OtherAborted_NewestFirst()
+        {
+            LoggedIn();
+            Game02.Game02 bank = Bank();
+            bank.m_TransactionMgr.m_TransactionRoomPagePrefab = TradeRoomPrefab();
+            bank.gameObject.SetActive(true);
+            bank.m_TransactionMgr.OnOpenTransactionRoomPageClick();
+            Player.Frame(0.03f);
+            TransactionRoomPage room = Object.FindObjectOfType<TransactionRoomPage>();
+            Reply(TradeRecord(77, 1, 1, "bob"));
+            Reply(TradeRecord(78, 0, 0, "eve"));
+            Assert.True(RunUntil(delegate { return room.m_TradeRecGrid.transform.childCount == 2; }, 3000));
+            Assert.Equal(78, bank.m_TransactionMgr.m_AllTradeRecordData[0].m_RecNo);
+            Transform bob = room.m_TradeRecGrid.transform.Find("999999");
+            Transform eve = room.m_TradeRecGrid.transform.Find("999998");
+            Assert.Equal("eve", eve.Find("Name").GetComponent<UILabel>().text);
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(102073), bob.Find("SelfStatus").GetComponent<UILabel>().text);
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(102075), bob.Find("TradePlayerStatus").GetComponent<UILabel>().text);
+
+            // both agreed: Sure takes the row away and tells the server [2,129,RecNo]
+            UICamera.Notify(bob.GetComponentInChildren<UIButton>().gameObject, "OnClick", null);
+            room.m_TradeRecPage.OnSureBtnClick();
+            Assert.True(Sent(ServiceHardSocket.mergeArray(new byte[] { 2, 129 }, System.BitConverter.GetBytes(77L))));
+            Assert.Null(room.m_TradeRecGrid.transform.Find("999999"));
+            Assert.False(room.m_TradeRecPage.gameObject.activeSelf);
+
+            UICamera.Notify(eve.GetComponentInChildren<UIButton>().gameObject, "OnClick", null);
+            room.m_TradeRecPage.OnAbortBtnClick();
+            Assert.True(Shows(102104));
+            UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
+            Assert.True(Sent(ServiceHardSocket.mergeArray(new byte[] { 2, 128 }, System.BitConverter.GetBytes(78L))));
         }
 
         // the partner list: title, search box, and a slider list of rows (name, icons, gender)
