@@ -163,6 +163,41 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void RoundEnd_ServersMoneyWins_WinReported_HistoryUpdated_ReadyForTheNextRound()
+        {
+            NormalGameMgr game = JoinedGame(1000);
+            game.gameInitialData(Enter(0));
+            game.controler.totalBetValue = 100;
+            game.buttonAct();
+            Assert.True(m_Server.Expect(5015, new byte[] { 20, 0, 100 }, 3000));
+            m_Server.Send(5015, new byte[] { 20, 0, 0, 0, 0, 0, 0, 0, 3, 4 });
+            Assert.True(RunUntil(delegate { return game.currentGameStatus == 3; }, 3000));
+
+            // ball 16's result, long form: hole 10, the holes' counts, score 200, money 1150 (the client counts 900)
+            byte[] result = new byte[33];
+            result[0] = 21;
+            result[1] = 16;
+            result[6] = 10;
+            result[7 + 9] = 16;
+            result[25] = 200;
+            result[28] = 4;
+            result[29] = 126;
+            result[30] = 1;
+            result[31] = 2;
+            result[32] = 3;
+            m_Server.Send(5015, result);
+            Assert.True(RunUntil(delegate { return game.m_iServerScore == 200; }, 3000));
+            Assert.True(game.mainMachine.serverHitHole[9]);
+
+            game.mainMachine.processEnd();
+            Assert.True(RunUntil(delegate { return game.currentGameStatus == 0; }, 5000));
+            Assert.Equal(1150, global::Lobby.BasicInfo.Money);
+            Assert.True(m_Server.Expect(5015, new byte[] { 45 }, 3000));
+            Assert.Equal("200", game.history.transform.Find("Score/txtScore0").GetComponent<UILabel>().text);
+            Assert.Equal("100", game.history.transform.Find("TotalBet/txtTotalBet0").GetComponent<UILabel>().text);
+        }
+
+        [Fact]
         public void J2_LaunchBall_PlungerForceReachesServersHole_SecondShotWhileFlyingIgnored()
         {
             NormalGameMgr game = JoinedGame(1000);
