@@ -142,6 +142,24 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void J1_JumpToTrade_OpensTheTradeRoomOnce_BusyStatusShowsItsMessage()
+        {
+            XMain main = LoggedIn();
+            Game02.Game02 bank = Bank();
+            bank.m_TransactionMgr.m_TransactionRoomPagePrefab = TradeRoomPrefab();
+            bank.gameObject.SetActive(true);
+            main.openGame02Trans = true;
+            Player.Frame(0.03f);
+            Player.Frame(0.03f);
+            Assert.False(main.openGame02Trans);
+            Assert.Single(bank.m_TransactionMgr.GetComponentsInChildren<TransactionRoomPage>());
+
+            // [2,5,11]: the bank is busy
+            Reply(new byte[] { 2, 5, 11 });
+            Assert.True(Shows(102001));
+        }
+
+        [Fact]
         public void J2_TradePassword_MustBeSetShowsPage_SendsIt_SetHidesPage()
         {
             LoggedIn();
