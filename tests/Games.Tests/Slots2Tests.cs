@@ -76,8 +76,9 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J14_Game29_ReelStrip_SpinsAndStopsOnItsTargets()
+        public void J14_Game29_ReelStrip_SpinsAndStopsOnItsTargets_WildFlashShows()
         {
+            Game29.GameRoot root = Game29Root(true);
             GameObject go = new GameObject("Bar");
             go.SetActive(false);
             Game29.CBar bar = go.AddComponent<Game29.CBar>();
@@ -86,6 +87,15 @@ namespace Games.Tests
             go.SetActive(true);
             int finished = 0;
             bar.Finish = delegate { finished++; };
+            GameObject frameGo = new GameObject("BarFrame");
+            Game29.CBarFrame frame = frameGo.AddComponent<Game29.CBarFrame>();
+            frame.m_Ani = new Animation[] { Child(frameGo, "Flash").AddComponent<Animation>() };
+            frame.m_ParticleSystem = new ParticleSystem[] { Child(frameGo, "Sparks").AddComponent<ParticleSystem>() };
+            // the screen runs the strip and its frame
+            root.m_MainGame.m_Bars = new Game29.CBar[] { bar };
+            root.m_MainGame.m_BarFrames = new Game29.CBarFrame[] { frame };
+            Frames(1);
+            Assert.False(frame.m_Ani[0].gameObject.activeSelf);
 
             int[] target = { 3, 12, 7 };
             for (int i = 0; i < 3; i++)
@@ -93,15 +103,12 @@ namespace Games.Tests
                 bar.SetTarget(i, target[i]);
             }
             bar.SetRun();
-            for (int i = 0; i < 20; i++)
-            {
-                bar.tick();
-            }
+            Frames(20);
             Assert.Equal(Game29.CBar.enuStatus.SPEEDUP, bar.m_enuStatus);
             bar.SetStop();
             for (int i = 0; i < 200 && bar.m_enuStatus != Game29.CBar.enuStatus.NO_ACTION; i++)
             {
-                bar.tick();
+                Frames(1);
             }
 
             Assert.Equal(1, finished);
@@ -110,6 +117,16 @@ namespace Games.Tests
             {
                 Assert.Equal(target[i], bar.getIcon(i));
             }
+
+            // the wild x3 in the middle: the strip's wild flash plays, then its sparks
+            frame.Play();
+            Frames(1);
+            Assert.True(frame.m_Ani[0].gameObject.activeSelf);
+            Assert.False(frame.m_ParticleSystem[0].gameObject.activeSelf);
+            Frames(1);
+            Assert.True(frame.m_ParticleSystem[0].gameObject.activeSelf);
+            frame.Stop();
+            Assert.False(frame.m_Ani[0].gameObject.activeSelf);
         }
 
         [Fact]
@@ -1129,6 +1146,36 @@ namespace Games.Tests
 
             Assert.Equal("wildEff_0001", ani.arySprite[3].spriteName);
             Assert.Equal("frame_wild_01", ani.aryFrame[3].spriteName);
+        }
+
+        [Fact]
+        public void J13_Game29_HoldingLight_BetsAgainAndAgainAfterHalfASecond_UntilReleased()
+        {
+            Game29.GameRoot root = Game29Root(true);
+            GameObject panel = new GameObject("BetPanel");
+            Game29.CBtnBetControl bet = panel.AddComponent<Game29.CBtnBetControl>();
+            bet.m_Lightbtn = Button(panel, "btnLight");
+            bet.m_Centertbtn = Button(panel, "btnBoth");
+            bet.m_Darkbtn = Button(panel, "btnDark");
+            bet.m_btnPlay = Button(panel, "btnPlay");
+            bet.textLabel = new UILabel[] { Child(panel, "Left").AddComponent<UILabel>(), Child(panel, "Right").AddComponent<UILabel>() };
+            bet.textLabel[0].text = "0";
+            bet.textLabel[1].text = "0";
+            root.m_MainGame.m_BetControl = bet;
+            Frames(1);
+
+            UICamera.Notify(bet.m_Lightbtn.gameObject, "OnPress", true);
+            Frames(12);
+            // not yet half a second
+            Assert.Equal("0", bet.textLabel[0].text);
+            Frames(18);
+            int held = int.Parse(bet.textLabel[0].text);
+            Assert.True(held >= 300, "held " + held);
+            Assert.Equal(held, root.m_GameControlMgr.totalBetValue);
+
+            UICamera.Notify(bet.m_Lightbtn.gameObject, "OnPress", false);
+            Frames(30);
+            Assert.Equal(held.ToString(), bet.textLabel[0].text);
         }
     }
 }

@@ -15,6 +15,12 @@ namespace Game29
         public UISprite m_freeGameBg;
         public UIWidget m_BonusWidget;
         public CSpine m_Spine;
+        public CBtnBetControl m_BetControl;
+        public CBar[] m_Bars;
+        public CBarFrame[] m_BarFrames;
+        public CIconAni m_IconAni;
+        public CBonusGame m_BonusGame;
+        public CFreeGame m_FreeGame;
 
         void Start()
         {
@@ -22,6 +28,35 @@ namespace Game29
             if (m_FreeNum != null)
             {
                 m_FreeNum.initNumberDisplayer(m_FreebgNum.gameObject, "freeNum", string.Empty, 2, 100, 50, 1);
+            }
+        }
+
+        // the screen's parts run on its frames
+        void Update()
+        {
+            if (m_BetControl != null)
+            {
+                m_BetControl.tick();
+            }
+            for (int i = 0; m_Bars != null && i < m_Bars.Length; i++)
+            {
+                m_Bars[i].tick();
+            }
+            for (int i = 0; m_BarFrames != null && i < m_BarFrames.Length; i++)
+            {
+                m_BarFrames[i].tick();
+            }
+            if (m_IconAni != null)
+            {
+                m_IconAni.tick();
+            }
+            if (m_BonusGame != null)
+            {
+                m_BonusGame.tick();
+            }
+            if (m_FreeGame != null)
+            {
+                m_FreeGame.tick();
             }
         }
 
