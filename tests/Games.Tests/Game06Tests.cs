@@ -315,6 +315,8 @@ namespace Games.Tests
             GameObject button = new GameObject("Btn_FullHouse");
 
             panel.OnButtonClick(button);
+            // the deal sound plays once
+            Assert.Single(GameObject.Find("SoundPlayer").GetComponents<AudioSource>(), s => s.clip == center.Sounds[1]);
             Assert.True(RunUntil(delegate { return center.m_btnBet.isEnabled && center.cards[1].m_State == Game06MyAnim.Anim_State.IDLE; }, 3000));
             Assert.Equal("113", center.cards[0].GetComponent<UISprite>().spriteName);
             Assert.Equal("112", center.cards[1].GetComponent<UISprite>().spriteName);

@@ -655,7 +655,6 @@ namespace Game06 {
 				BetCount = 1;
 				ReceiveFromServerBet (missionString, 22);
 			}
-			ServerConfirmed ();
 		}
 
 		public void GuiBtnRestart ()
