@@ -325,9 +325,6 @@ namespace Games.Tests
             {
                 game.m_SlotBarFrame[i] = Child(go, "BarFrame" + i);
             }
-            GameObject idle = Child(go, "Idle");
-            idle.SetActive(false);
-            game.m_BonusGame = idle.AddComponent<Evrolia.BonusGame>();
             game.m_LinesMgr = Lines(go);
             game.m_WinShow = WinShow(go);
             game.m_Score = ScoreCounter(go);
@@ -339,9 +336,62 @@ namespace Games.Tests
             GameObject comboGo = Child(go, "Combo");
             game.m_Combo = comboGo.AddComponent<Evrolia.ComboMgr>();
             game.m_Combo.m_Number = Child(comboGo, "Number").AddComponent<UILabel>();
+            game.m_ParticleEffect.m_tmTarget = Child(particleGo, "Target").transform;
             game.m_HistoricalInfo = History(go);
+            game.m_BonusGame = Bonus(go, game.m_Slot, game.m_GameControl, game.m_GameAni, game.m_FrameAni, game.m_Score, game.m_ParticleEffect, game.m_Combo);
             go.SetActive(true);
             return game;
+        }
+
+        // the respin bonus over the same reels, animations and counters
+        private static Evrolia.BonusGame Bonus(GameObject parent, SlotMgr slot, Public.CGameControlMgr control, Public.GameAni ani,
+            Evrolia.FrameAni frame, Evrolia.ScoreMgr score, Evrolia.ParticleMgr particle, Evrolia.ComboMgr combo)
+        {
+            GameObject go = Child(parent, "BonusGame");
+            Evrolia.BonusGame bonus = go.AddComponent<Evrolia.BonusGame>();
+            bonus.SlotStopTick = 5;
+            bonus.m_Slot = slot;
+            bonus.m_GameControl = control;
+            bonus.m_GameAni = ani;
+            bonus.m_FrameAni = frame;
+            bonus.m_Score = score;
+            bonus.m_ParticleEffect = particle;
+            bonus.m_Combo = combo;
+            GameObject itemsGo = Child(go, "BounsAni");
+            bonus.m_BounsAni = itemsGo.AddComponent<NewGameData.BounsAni>();
+            for (int i = 0; i < 15; i++)
+            {
+                GameObject item = Child(itemsGo, "Item" + i);
+                item.AddComponent<UISprite>();
+                bonus.m_BounsAni.m_Items[i] = item.AddComponent<Evrolia.BonusIconAni>();
+            }
+            bonus.m_MsgInto = Child(go, "MsgInto").AddComponent<TweenAlpha>();
+            bonus.m_MsgGameOver = Child(go, "MsgGameOver").AddComponent<TweenAlpha>();
+            GameObject roundGo = Child(go, "Round");
+            bonus.m_BonusRound = roundGo.AddComponent<Evrolia.BonusRoundMgr>();
+            bonus.m_BonusRound.m_NumberPrefab = Child(new GameObject("Prefabs"), "Number");
+            bonus.m_BonusRound.m_NumberPrefab.AddComponent<UISprite>().width = 40;
+            bonus.m_BonusRound.NumberName = "round_";
+            bonus.m_BonusRound.m_FreeSpin = Child(roundGo, "FreeSpin").AddComponent<UISprite>();
+            GameObject baseGo = Child(go, "IconBase");
+            bonus.m_BonusIconBase = baseGo.AddComponent<Evrolia.BonusIconBase>();
+            GameObject baseUnit = Child(new GameObject("Prefabs"), "BaseUnit");
+            Child(baseUnit, "Base").AddComponent<UISprite>();
+            Child(baseUnit, "Shine");
+            bonus.m_BonusIconBase.m_BaseUnit = baseUnit;
+            bonus.m_BG = new UISprite[3];
+            bonus.m_BonusBG = new UISprite[3];
+            for (int i = 0; i < 3; i++)
+            {
+                bonus.m_BG[i] = Child(go, "BG" + i).AddComponent<UISprite>();
+                bonus.m_BonusBG[i] = Child(go, "BonusBG" + i).AddComponent<UISprite>();
+            }
+            bonus.m_IntoEffect = Child(go, "IntoEffect");
+            bonus.m_FireEffect = Child(go, "FireEffect");
+            bonus.m_RoundEffect = Child(go, "RoundEffect");
+            bonus.m_GameOverEffect = Child(go, "GameOverEffect");
+            bonus.m_3DFire = Child(go, "3DFire");
+            return bonus;
         }
 
         // the icon a stopped bar shows on a row (rows lie 150 apart, the top row at +150)
@@ -676,70 +726,13 @@ namespace Games.Tests
         public void J23_Evrolia_BonusRespin_ScoresTheLine_ExplodesDown_ThenEnds()
         {
             EvroliaSounds();
-            GameObject go = new GameObject("Bonus");
-            go.SetActive(false);
-            Evrolia.BonusGame bonus = go.AddComponent<Evrolia.BonusGame>();
-            bonus.SlotStopTick = 5;
-            bonus.m_Slot = Slot(go);
-            bonus.m_GameControl = Control(go);
-            GameObject aniGo = Child(go, "GameAni");
-            bonus.m_GameAni = aniGo.AddComponent<Public.GameAni>();
-            GameObject frameGo = Child(go, "FrameAni");
-            bonus.m_FrameAni = frameGo.AddComponent<Evrolia.FrameAni>();
-            bonus.m_Slot.m_FrameAni = bonus.m_FrameAni;
-            GameObject itemsGo = Child(go, "BounsAni");
-            bonus.m_BounsAni = itemsGo.AddComponent<NewGameData.BounsAni>();
-            for (int i = 0; i < 15; i++)
-            {
-                bonus.m_GameAni.m_Icons[i] = Child(aniGo, "Icon" + i).AddComponent<UISprite>();
-                bonus.m_FrameAni.m_Masks[i] = Child(frameGo, "Mask" + i);
-                bonus.m_FrameAni.m_Frames[i] = Child(frameGo, "Frame" + i).AddComponent<UISprite>();
-                GameObject item = Child(itemsGo, "Item" + i);
-                item.AddComponent<UISprite>();
-                bonus.m_BounsAni.m_Items[i] = item.AddComponent<Evrolia.BonusIconAni>();
-            }
-            bonus.m_MsgInto = Child(go, "MsgInto").AddComponent<TweenAlpha>();
-            bonus.m_MsgGameOver = Child(go, "MsgGameOver").AddComponent<TweenAlpha>();
-            bonus.m_Score = ScoreCounter(go);
-            GameObject particleGo = Child(go, "Particle");
-            bonus.m_ParticleEffect = particleGo.AddComponent<Evrolia.ParticleMgr>();
-            bonus.m_ParticleEffect.m_ParticleSys = particleGo.AddComponent<ParticleSystem>();
-            bonus.m_ParticleEffect.m_Particle = Child(particleGo, "Coins");
-            bonus.m_ParticleEffect.m_Plane = Child(particleGo, "Plane");
-            bonus.m_ParticleEffect.m_tmTarget = Child(particleGo, "Target").transform;
-            GameObject comboGo = Child(go, "Combo");
-            bonus.m_Combo = comboGo.AddComponent<Evrolia.ComboMgr>();
-            bonus.m_Combo.m_Number = Child(comboGo, "Number").AddComponent<UILabel>();
-            GameObject roundGo = Child(go, "Round");
-            bonus.m_BonusRound = roundGo.AddComponent<Evrolia.BonusRoundMgr>();
-            bonus.m_BonusRound.m_NumberPrefab = Child(new GameObject("Prefabs"), "Number");
-            bonus.m_BonusRound.m_NumberPrefab.AddComponent<UISprite>().width = 40;
-            bonus.m_BonusRound.NumberName = "round_";
-            bonus.m_BonusRound.m_FreeSpin = Child(roundGo, "FreeSpin").AddComponent<UISprite>();
-            GameObject baseGo = Child(go, "IconBase");
-            bonus.m_BonusIconBase = baseGo.AddComponent<Evrolia.BonusIconBase>();
-            GameObject baseUnit = Child(new GameObject("Prefabs"), "BaseUnit");
-            Child(baseUnit, "Base").AddComponent<UISprite>();
-            Child(baseUnit, "Shine");
-            bonus.m_BonusIconBase.m_BaseUnit = baseUnit;
-            bonus.m_BG = new UISprite[3];
-            bonus.m_BonusBG = new UISprite[3];
-            for (int i = 0; i < 3; i++)
-            {
-                bonus.m_BG[i] = Child(go, "BG" + i).AddComponent<UISprite>();
-                bonus.m_BonusBG[i] = Child(go, "BonusBG" + i).AddComponent<UISprite>();
-            }
-            bonus.m_IntoEffect = Child(go, "IntoEffect");
-            bonus.m_FireEffect = Child(go, "FireEffect");
-            bonus.m_RoundEffect = Child(go, "RoundEffect");
-            bonus.m_GameOverEffect = Child(go, "GameOverEffect");
-            bonus.m_3DFire = Child(go, "3DFire");
+            Evrolia.GameRoot game = Evrolia();
+            Evrolia.BonusGame bonus = game.m_BonusGame;
             int ended = 0;
             int iconsBack = 0;
+            SlotsAScene.Frames(1);
             bonus.onBonusEnd = delegate { ended++; };
             bonus.onIconsBack = delegate { iconsBack++; };
-            go.SetActive(true);
-            SlotsAScene.Frames(1);
 
             // one respin: a line of three 0s in the middle row (cell 6 with base x2), refilled without a line
             int[] lineBoard = { 1, 2, 3, 4, 5, 0, 0, 0, 4, 5, 2, 3, 4, 5, 1 };
@@ -1176,6 +1169,58 @@ namespace Games.Tests
             UICamera.Notify(bet.m_Lightbtn.gameObject, "OnPress", false);
             Frames(30);
             Assert.Equal(held.ToString(), bet.textLabel[0].text);
+        }
+
+        [Fact]
+        public void J23_Evrolia_ThreeBonusIcons_StopWithExpectation_PlayTheRespins_ThenTheRoundEnds()
+        {
+            StartXMain();
+            MessageBox();
+            G7Scene.Lobby(10000);
+            GameNetworkMgr.InitData(17);
+            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5017); }, 3000));
+            EvroliaSounds();
+            Evrolia.GameRoot game = Evrolia();
+            SlotsAScene.Frames(1);
+            game.gameInitialData(Bytes(new byte[] { 0x0B, 0, 7 }, new byte[15]));
+            game.m_GameControl.totalBetValue = 1000;
+            game.OnClickSpin();
+            Assert.True(m_Server.Expect(5017, new byte[] { 20, 10 }, 3000));
+
+            // bonus icons (10) in columns 0, 1 and 2: the reels after column 1 stop with expectation;
+            // one respin: a line of three 0s (100 with the base x2), then the refill; then the board again
+            byte[] board = { 10, 10, 2, 3, 4, 0, 1, 10, 3, 4, 0, 1, 2, 3, 4 };
+            byte[] lineBoard = { 1, 2, 3, 4, 5, 0, 0, 0, 4, 5, 2, 3, 4, 5, 1 };
+            byte[] refill = { 1, 2, 3, 4, 5, 2, 3, 4, 4, 5, 2, 3, 4, 5, 1 };
+            byte[] extra = new byte[15];
+            extra[6] = 2;
+            byte[] result = Bytes(new byte[] { 20 }, Int(9100, 4), Int(100, 4), board, new byte[] { 1, 2 }, lineBoard, extra, refill, new byte[15], board);
+            game.NetworkHandle(ref result);
+
+            bool expectation = false;
+            bool bonusIcons = false;
+            bool scored = false;
+            int ended = 0;
+            game.m_BonusGame.onBonusEnd += delegate { ended++; };
+            for (int f = 0; f < 3000 && ended == 0; f++)
+            {
+                SlotsAScene.Frames(1);
+                expectation |= game.m_SlotBarFrame[2].activeSelf && game.m_SlotBarFrame[4].activeSelf && !game.m_SlotBarFrame[1].activeSelf;
+                bonusIcons |= ReelIcon(game.m_Slot, 0, 0) == "icon_99";
+                scored |= game.m_GameControl.scoreValue == 100;
+            }
+            Assert.True(RunUntil(delegate { return m_Server.ReceivedBodies(5017).Exists(delegate (byte[] b) { return b[0] == 23; }); }, 5000));
+
+            Assert.True(expectation);
+            Assert.True(bonusIcons);
+            Assert.True(scored);
+            Assert.Equal(1, ended);
+            // the spent bonus icons stay on the board (nothing exploded)
+            for (int i = 0; i < 15; i++)
+            {
+                Assert.Equal(board[i] == 10 ? "icon_99" : "icon_" + board[i].ToString("00"), ReelIcon(game.m_Slot, i % 5, i / 5));
+            }
+            Assert.Equal(9100, global::Lobby.BasicInfo.Money);
         }
     }
 }
