@@ -170,6 +170,17 @@ namespace Games.Tests
             }
             Assert.True(shower.m_Win.gameObject.activeSelf);
 
+            // double up or not: the give-up prompt blinks (every 8th tick)
+            shower.toStateChargeOrNot();
+            Assert.True(shower.m_GiveUp.gameObject.activeSelf);
+            bool seenOff = false;
+            for (int i = 0; i < 16; i++)
+            {
+                shower.tick();
+                seenOff |= !shower.m_GiveUp.gameObject.activeSelf;
+            }
+            Assert.True(seenOff);
+
             // the big prize of level 1 at stage 2: its words and two stage marks
             main.m_iCurrentStage = 2;
             shower.toStateWinBigBounty(1);

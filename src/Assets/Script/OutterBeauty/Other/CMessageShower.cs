@@ -503,7 +503,6 @@ namespace Game18
                 }
 
                 m_GiveUp.gameObject.SetActive(!m_GiveUp.isVisible);
-                m_GiveUp.gameObject.SetActive(true);
                 return;
             }
             if (m_iCurrentState == 6)
