@@ -160,6 +160,25 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void J1_FirstBankInfo_GotoBankOpensTheTopUp_LaterInfoDoesNot()
+        {
+            XMain main = LoggedIn();
+            main.lobby.basicInfo.gotoBank = true;
+            Game02.Game02 bank = Bank();
+            bank.gameObject.SetActive(true);
+            Reply(new byte[] { 2, 1 }, U16(",1200,50,30000,-"));
+            Assert.True(Shows((int)ClientSystemMessage.GooglePlayIAPTip));
+            Assert.False(main.lobby.basicInfo.gotoBank);
+            UICamera.Notify(m_Box.m_CancelBtn.gameObject, "OnClick", null);
+
+            main.lobby.basicInfo.gotoBank = true;
+            Reply(new byte[] { 2, 1 }, U16(",1300,50,30000,-"));
+            Assert.True(RunUntil(delegate { return bank.m_ExchangePointMgr.GetPlayerPoint() == 1300; }, 3000));
+            Assert.False(UIMsgBox.IsShow());
+            Assert.True(main.lobby.basicInfo.gotoBank);
+        }
+
+        [Fact]
         public void J2_TradePassword_MustBeSetShowsPage_SendsIt_SetHidesPage()
         {
             LoggedIn();
