@@ -1222,5 +1222,48 @@ namespace Games.Tests
             }
             Assert.Equal(9100, global::Lobby.BasicInfo.Money);
         }
+
+        [Fact]
+        public void J24_Evrolia_CoinParticles_ScaleWithTheWin_ThenFlyToTheTarget()
+        {
+            EvroliaSounds();
+            GameObject go = new GameObject("Particle");
+            go.SetActive(false);
+            Evrolia.ParticleMgr coins = go.AddComponent<Evrolia.ParticleMgr>();
+            coins.m_ParticleSys = go.AddComponent<ParticleSystem>();
+            coins.m_Particle = Child(go, "Coins");
+            coins.m_Plane = Child(go, "Plane");
+            coins.m_tmTarget = Child(go, "Target").transform;
+            coins.m_tmTarget.position = new Vector3(100, -200, 0);
+            coins.m_v2Vector = new Vector2(0.5f, 0.5f);
+            coins.m_fTransTime = 3f;
+            go.SetActive(true);
+            Frames(1);
+
+            // a small win: few slow coins; a big one: many, faster
+            coins.PlayParticle(300);
+            Assert.Equal(10, coins.m_ParticleSys.maxParticles);
+            coins.PlayParticle(30000);
+            Assert.Equal(100, coins.m_ParticleSys.maxParticles);
+            Assert.Equal(100f, coins.m_ParticleSys.emissionRate);
+            Assert.True(coins.m_Particle.activeSelf);
+            coins.m_ParticleSys.Emit(4);
+            Frames(10);
+
+            // the coins gather at the score box
+            coins.MoveToTarget();
+            Assert.Equal(-1000f, coins.m_Plane.transform.localPosition.y);
+            Frames(10);
+            ParticleSystem.Particle[] flying = new ParticleSystem.Particle[4];
+            Assert.Equal(4, coins.m_ParticleSys.GetParticles(flying));
+            foreach (ParticleSystem.Particle coin in flying)
+            {
+                Assert.True(System.Math.Abs(coin.position.x - 100) < 1f && System.Math.Abs(coin.position.y + 200) < 1f, coin.position.ToString());
+            }
+
+            coins.Reset();
+            Assert.False(coins.m_Particle.activeSelf);
+            Assert.Equal(-240f, coins.m_Plane.transform.localPosition.y);
+        }
     }
 }
