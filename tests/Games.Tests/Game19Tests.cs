@@ -52,8 +52,9 @@ namespace Games.Tests
             return cell.m_Scratch.GetComponent<UI2DSprite>().sprite2D.texture.GetPixel(x, y).a;
         }
 
-        [Fact]
-        public void J14_ScratchAndExchange_CursorClearsOnlyItsCell_ExchangeShowsPrizeThenRestores()
+        // XMain in a login session, the cursor, and the lottery scene (2 fruit cells, WuKong: lucky cell + 3 player
+        // cells); the game has sent its entry {0,101,19}
+        private GamePageMgr Enter()
         {
             XMain main = StartXMain();
             MessageBox();
@@ -84,7 +85,8 @@ namespace Games.Tests
             page.m_FruitGame = Child(game.m_GamePage, "Fruit");
             page.m_WuKongGame = Child(game.m_GamePage, "WuKong");
             page.m_AllFruitItem = new[] { Cell(page.m_FruitGame, "Cell0", Vector3.zero), Cell(page.m_FruitGame, "Cell1", new Vector3(100, 0, 0)) };
-            page.m_AllWuKongItem = new[] { Cell(page.m_WuKongGame, "Cell0", Vector3.zero) };
+            page.m_AllWuKongItem = new[] { Cell(page.m_WuKongGame, "Cell0", Vector3.zero), Cell(page.m_WuKongGame, "Cell1", new Vector3(100, 0, 0)),
+                Cell(page.m_WuKongGame, "Cell2", new Vector3(200, 0, 0)), Cell(page.m_WuKongGame, "Cell3", new Vector3(300, 0, 0)) };
             GameObject exchange = Child(game.m_GamePage, "Exchange");
             exchange.AddComponent<BoxCollider>();
             page.m_ExchangeBtn = exchange.AddComponent<UIButton>();
@@ -96,6 +98,16 @@ namespace Games.Tests
             root.SetActive(true);
             Player.Frame(0.03f);
             Assert.True(RunUntil(delegate { return Sent(0, 101, 19); }, 3000));
+
+            return page;
+        }
+
+        [Fact]
+        public void J14_ScratchAndExchange_CursorClearsOnlyItsCell_ExchangeShowsPrizeThenRestores()
+        {
+            GamePageMgr page = Enter();
+            Game19.Game19 game = page.m_Game19;
+            GameObject exchange = page.m_ExchangeBtn.gameObject;
 
             // login ok, then a fruit card: cell 0 hides 500, cell 1 hides 100
             m_Server.Send(5000, new byte[] { 19, 101, 1 });
@@ -126,6 +138,20 @@ namespace Games.Tests
             Assert.Equal(string.Empty, page.m_Message.text);
             Assert.Equal(1f, Alpha(page.m_AllFruitItem[0], 20, 20));
             Assert.True(exchange.GetComponent<BoxCollider>().enabled);
+        }
+        [Fact]
+        public void WuKongCard_LuckyNumbersInCellZero_EveryPlayerCellShown()
+        {
+            GamePageMgr page = Enter();
+            m_Server.Send(5000, new byte[] { 19, 101, 1 });
+            // lucky numbers 7 and 9, then three player cells (number, prize)
+            m_Server.Send(5000, new byte[] { 19, 1, 1, 7, 9, 3, 0, 0, 0, 50, 7, 0, 0, 1, 44, 5, 0, 0, 0, 10 });
+            Assert.True(RunUntil(delegate { return page.m_WuKongGame.activeSelf && page.m_Game19.m_GamePage.activeSelf; }, 3000));
+            Assert.False(page.m_FruitGame.activeSelf);
+            Assert.Equal("7", page.m_AllWuKongItem[0].m_Number.text);
+            Assert.Equal("9", page.m_AllWuKongItem[0].m_Prize.text);
+            Assert.Equal(new[] { "3", "7", "5" }, new[] { page.m_AllWuKongItem[1].m_Number.text, page.m_AllWuKongItem[2].m_Number.text, page.m_AllWuKongItem[3].m_Number.text });
+            Assert.Equal("300", page.m_AllWuKongItem[2].m_Prize.text);
         }
     }
 }

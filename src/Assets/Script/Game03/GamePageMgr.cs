@@ -150,7 +150,7 @@ public class GamePageMgr : MonoBehaviour
 
 	public void SetWuKongPlayerData( int Index, WuKongData Data )
 	{
-		if (Index > 0 && Index < m_AllFruitItem.Length )
+		if (Index > 0 && Index < m_AllWuKongItem.Length )
 			m_AllWuKongItem[ Index ].SetWuKongPlayerNumData( Data );
 	}
 
