@@ -4,10 +4,7 @@ namespace Utility
     using System.Collections.Generic;
     using UnityEngine;
 
-    /// <summary>
-    /// 聊天顏色盤: 頁面下每個色塊 (UISprite) 是一種訊息顏色, 依序編成一個字的色碼 ("1", "2", ...);
-    /// 聊天訊息的第一個字就是這個色碼. 點色塊 → ChoiceColor(顏色, 色碼)
-    /// </summary>
+    // 聊天顏色盤: 頁面下每個色塊 (UISprite) 是一種訊息顏色, 依序編成一個字的色碼 ("1", "2", ...); 聊天訊息的第一個字就是這個色碼. 點色塊 → ChoiceColor(顏色, 色碼)
     public class ChatColor : MonoBehaviour
     {
         private const string Codes = "123456789abcdefghijklmnopqrstuvwxyz";
@@ -18,9 +15,7 @@ namespace Utility
         private List<string> m_CodeList = new List<string>();
         private Dictionary<GameObject, string> m_BlockToCode = new Dictionary<GameObject, string>();
 
-        /// <summary>
-        /// 把頁面下的色塊依序編上色碼, 並接上點擊
-        /// </summary>
+        // 把頁面下的色塊依序編上色碼, 並接上點擊
         public void MakeAllColorData()
         {
             m_CodeToColor.Clear();
@@ -59,9 +54,7 @@ namespace Utility
             }
         }
 
-        /// <summary>
-        /// 隨機選一種顏色 (開聊天室時)
-        /// </summary>
+        // 隨機選一種顏色 (開聊天室時)
         public void SelectRandomColor()
         {
             if (m_CodeList.Count == 0)
@@ -71,9 +64,7 @@ namespace Utility
             Choice(m_CodeList[UnityEngine.Random.Range(0, m_CodeList.Count)]);
         }
 
-        /// <summary>
-        /// 色碼 → NGUI 的顏色標記 "[rrggbb]"; 不認得的色碼沒有標記 (標籤原色)
-        /// </summary>
+        // 色碼 → NGUI 的顏色標記 "[rrggbb]"; 不認得的色碼沒有標記 (標籤原色)
         public string GetColorCode(string code)
         {
             Color c;
@@ -84,9 +75,7 @@ namespace Utility
             return GetColorCodeWithBracket(c);
         }
 
-        /// <summary>
-        /// 顏色 → NGUI 的顏色標記 "[rrggbb]"
-        /// </summary>
+        // 顏色 → NGUI 的顏色標記 "[rrggbb]"
         public string GetColorCodeWithBracket(Color c)
         {
             return "[" + toByte(c.r).ToString("x2") + toByte(c.g).ToString("x2") + toByte(c.b).ToString("x2") + "]";

@@ -1,8 +1,6 @@
 namespace Utility
 {
-    /// <summary>
-    /// 聊天室的一行訊息 (已含色碼), 說話者名稱只記在一則訊息的第一行
-    /// </summary>
+    // 聊天室的一行訊息 (已含色碼), 說話者名稱只記在一則訊息的第一行
     public struct ChatMessage
     {
         public string Message;

@@ -3,9 +3,7 @@ namespace Utility
     using System;
     using UnityEngine;
 
-    /// <summary>
-    /// 聊天表情頁: m_EmotcionRootTrans 下每個表情圖 (UISprite, 名稱即表情名) 可點, 點了 → ChoiceEmoticon(表情圖)
-    /// </summary>
+    // 聊天表情頁: m_EmotcionRootTrans 下每個表情圖 (UISprite, 名稱即表情名) 可點, 點了 → ChoiceEmoticon(表情圖)
     public class MainEmoticon : MonoBehaviour
     {
         public Transform m_EmotcionRootTrans;

@@ -1,8 +1,6 @@
 namespace Utility
 {
-    /// <summary>
-    /// 聊天室訊息的種類 (決定顏色與顯示在哪些分頁)
-    /// </summary>
+    // 聊天室訊息的種類 (決定顏色與顯示在哪些分頁)
     public enum MessageType
     {
         System,

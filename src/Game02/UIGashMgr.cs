@@ -5,10 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Newtonsoft.Json;
 
-/// <summary>
-/// GASH 點數卡儲值畫面 (uGUI, StorePointMgr.m_UIGASH): 開啟時以 GASHAPI 取商品資訊 (列在商品頁) 與橫幅圖,
-/// 一般頁有橫幅圖與卡片密碼欄; 購買結果以 GASH 的訊息框顯示
-/// </summary>
+// GASH 點數卡儲值畫面 (uGUI, StorePointMgr.m_UIGASH): 開啟時以 GASHAPI 取商品資訊 (列在商品頁) 與橫幅圖, 一般頁有橫幅圖與卡片密碼欄; 購買結果以 GASH 的訊息框顯示
 public class UIGashMgr : MonoBehaviour
 {
     [Serializable]
@@ -29,9 +26,7 @@ public class UIGashMgr : MonoBehaviour
     public List<string> m_WebServiceUrls = new List<string>();
     public GASHAPI.GashSrvType m_SrvType;
 
-    /// <summary>
-    /// 向 GASH 取商品資訊; 成功後載入橫幅圖
-    /// </summary>
+    // 向 GASH 取商品資訊; 成功後載入橫幅圖
     public void InitGashAPI()
     {
         if (GASHAPI.Instance == null)
@@ -82,9 +77,7 @@ public class UIGashMgr : MonoBehaviour
         Www.Dispose();
     }
 
-    /// <summary>
-    /// 在 GASH 的訊息框顯示一段訊息
-    /// </summary>
+    // 在 GASH 的訊息框顯示一段訊息
     public void SetMessageText(string Message)
     {
         if (GASHAPI.Instance == null)

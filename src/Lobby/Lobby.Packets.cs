@@ -1,9 +1,6 @@
 namespace Lobby
 {
-    /// <summary>
-    /// The lobby's panels' main-service packets: the lobby hands each one to the panel that reads it
-    /// (the server handle numbers are those the panels' comments name).
-    /// </summary>
+    // The lobby's panels' main-service packets
     public partial class Lobby
     {
         private void addPanelPacketProcessors(MainService service)

@@ -2,10 +2,7 @@ namespace Lobby
 {
     using UnityEngine;
 
-    /// <summary>
-    /// The lobby's panels made of its own scripts (wired in the bundle, or assigned by the scripts that
-    /// load them), and what the lobby answers about players from them.
-    /// </summary>
+    // The lobby's panels made of its own scripts (wired in the bundle, or assigned by the scripts that load them)
     public partial class Lobby
     {
         public BasicInfo basicInfo;
@@ -36,7 +33,7 @@ namespace Lobby
             return m_FriendsMgr != null && m_FriendsMgr.m_BlackList != null && m_FriendsMgr.m_BlackList.IsExist(playerName);
         }
 
-        /// <summary>online: in the channel's player list, or a friend not shown offline (gender "A")</summary>
+        // online: in the channel's player list, or a friend not shown offline (gender "A")
         public bool IsOnlinePlayer(string playerName)
         {
             if (string.IsNullOrEmpty(playerName))
@@ -65,7 +62,7 @@ namespace Lobby
             return false;
         }
 
-        /// <summary>opens the player card (the "PanelPlayerInfo" bundle under functionPanel) for playerName</summary>
+        // opens the player card (the "PanelPlayerInfo" bundle under functionPanel) for playerName
         public void OpenPlayerInfo(string playerName, bool isSelf)
         {
             if (string.IsNullOrEmpty(playerName))
@@ -111,7 +108,7 @@ namespace Lobby
         }
 
 
-        /// <summary>the up-card buff icon is gone (its hide animation ended)</summary>
+        // the up-card buff icon is gone (its hide animation ended)
         public void DeleteUpCardBuff()
         {
             if (upCardBuff != null)

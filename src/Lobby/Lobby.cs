@@ -5,12 +5,7 @@ namespace Lobby
     using UnityEngine;
     using Utility;
 
-    /// <summary>
-    /// The root of the lobby UI (the "LobbyPanel" bundle), kept across the game scenes while logged in:
-    /// XMain.instance.lobby and Lobby.lobby. It holds the lobby's panels (wired in the bundle, or assigned by
-    /// the scripts that load them under functionPanel) and the player lists the lobby asks about.
-    /// Lobby.Panels.cs holds the panels made of the lobby's own scripts.
-    /// </summary>
+    // The root of the lobby UI (the "LobbyPanel" bundle), kept across the game scenes while logged in
     public partial class Lobby : MonoBehaviour
     {
         public static Lobby lobby;
@@ -51,7 +46,7 @@ namespace Lobby
 
         private bool m_bRedEnvelopeCodePageOpen = false;
 
-        /// <summary>the lobby's clock</summary>
+        // the lobby's clock
         public DateTime dateTime
         {
             get { return DateTime.Now; }
@@ -99,7 +94,7 @@ namespace Lobby
             XMain.instance.send(Communication.ServiceHardSocket.mergeArray(new byte[][] { new byte[] { 0, 15, 1 }, System.Text.Encoding.Unicode.GetBytes(playerName) }));
         }
 
-        /// <summary>the rank of a level, as BasicInfo.setRankByLevel draws it: -1 for none, else 1..8</summary>
+        // the rank of a level, as BasicInfo.setRankByLevel draws it: -1 for none, else 1..8
         public int GetRankLv(int level)
         {
             if (level <= 0)
@@ -117,7 +112,7 @@ namespace Lobby
             return limits.Length + 1;
         }
 
-        /// <summary>the title of a position (positionNames of the bundle, system messages)</summary>
+        // the title of a position (positionNames of the bundle, system messages)
         public string GetNameByPosition(int position)
         {
             if (position < 0 || position >= positionNames.Length)
@@ -157,7 +152,7 @@ namespace Lobby
             m_bRedEnvelopeCodePageOpen = open;
         }
 
-        /// <summary>the red envelope code page (panelRedEnvelopeCode) shows the code the player came with</summary>
+        // the red envelope code page (panelRedEnvelopeCode) shows the code the player came with
         public void UpdateRedEnvelopeCode()
         {
             if (panelRedEnvelopeCode == null)
@@ -168,7 +163,7 @@ namespace Lobby
             fillCode(panelRedEnvelopeCode, RentetiaUtility.EscapeURLGetString("10ActivityCode"));
         }
 
-        /// <summary>the referral page (panelReferralsShareCode) shows the share code the player came with</summary>
+        // the referral page (panelReferralsShareCode) shows the share code the player came with
         public void UpdateReferralsShareCode()
         {
             if (panelReferralsShareCode == null)

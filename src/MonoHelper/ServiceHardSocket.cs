@@ -4,12 +4,7 @@ namespace Communication
     using System.Collections.Generic;
     using System.Text;
 
-    /// <summary>
-    /// 封包位元組輔助: the byte helpers that the services and pages call.
-    /// Integers are big-endian, as the callers decode them by hand beside these calls
-    /// (CSocket's 3-byte length, CFarPlayer's s[8]*256+s[9], MainService's {0, d5, d6, d7} level);
-    /// strings are UTF-16LE, as TextTool.safeGetUTF16String and MainService read and write them.
-    /// </summary>
+    // 封包位元組輔助: the byte helpers that the services and pages call.
     public class ServiceHardSocket
     {
         public static int bytetoInt(byte b0, byte b1)
@@ -27,26 +22,19 @@ namespace Communication
             return (b0 << 24) | (b1 << 16) | (b2 << 8) | b3;
         }
 
-        /// <summary>
-        /// 4 bytes at offset, big-endian
-        /// </summary>
+        // 4 bytes at offset, big-endian
         public static int bytesToInt32(byte[] data, int offset)
         {
             return bytetoInt(data[offset], data[offset + 1], data[offset + 2], data[offset + 3]);
         }
 
-        /// <summary>
-        /// 2 bytes at offset, big-endian
-        /// </summary>
+        // 2 bytes at offset, big-endian
         public static short bytetoShort(byte[] data, int offset)
         {
             return (short)bytetoInt(data[offset], data[offset + 1]);
         }
 
-        /// <summary>
-        /// big-endian from offset, up to 8 bytes or the end of the data
-        /// (MainService reads the treasure-password time from byte 4 to the packet's end)
-        /// </summary>
+        // big-endian from offset
         public static long bytetoLong(byte[] data, int offset)
         {
             long value = 0;
@@ -68,19 +56,13 @@ namespace Communication
             return new byte[] { (byte)((value >> 16) & 0xff), (byte)((value >> 8) & 0xff), (byte)(value & 0xff) };
         }
 
-        /// <summary>
-        /// 4 bytes in reversed (little-endian) order: the R of the name against the big-endian
-        /// forms beside it. No code in the client decodes these bytes (only the server reads them:
-        /// SafeTransactionPage's trade money, PanelBulletin's leaderboard code), so the order is the name's.
-        /// </summary>
+        // 4 bytes in reversed (little-endian) order: the R of the name against the big-endian forms beside it.
         public static byte[] intto4BytesR(int value)
         {
             return new byte[] { (byte)(value & 0xff), (byte)((value >> 8) & 0xff), (byte)((value >> 16) & 0xff), (byte)((value >> 24) & 0xff) };
         }
 
-        /// <summary>
-        /// 5 bytes, big-endian (SecurityBoxPage's money)
-        /// </summary>
+        // 5 bytes, big-endian (SecurityBoxPage's money)
         public static byte[] longtoBytes5(long value)
         {
             byte[] bytes = new byte[5];

@@ -1,11 +1,6 @@
 namespace Communication
 {
-    /// <summary>
-    /// 服務使用者: the user of one service (MainService for 5000, a game's for 5000 + game id).
-    /// ServiceConqueror.addService(user, code) wraps it in a Service, which sets myService and hands it
-    /// the service's bodies (receive), group packets (receiveGroup), the frame tick (graphicThreadTick)
-    /// and the link events (startReconnect, endReconnect, distroiedACK).
-    /// </summary>
+    // 服務使用者: the user of one service (MainService for 5000, a game's for 5000 + game id).
     public abstract class ServiceUser
     {
         public Service myService;
@@ -15,9 +10,7 @@ namespace Communication
         {
         }
 
-        /// <summary>
-        /// one body of this service from the server (a 30 frame's body)
-        /// </summary>
+        // one body of this service from the server (a 30 frame's body)
         public abstract void receive(byte[] data);
 
         public virtual void receiveGroup(byte[] data, ServiceGroup group, ServiceOuterPlayer player)
@@ -32,9 +25,7 @@ namespace Communication
         {
         }
 
-        /// <summary>
-        /// the service is gone (server refused or kicked it, or the link ended)
-        /// </summary>
+        // the service is gone (server refused or kicked it, or the link ended)
         public virtual void distroiedACK(string reason)
         {
         }
@@ -47,9 +38,7 @@ namespace Communication
         {
         }
 
-        /// <summary>
-        /// sends a body on this service; false while it is not tied to a Service
-        /// </summary>
+        // sends a body on this service; false while it is not tied to a Service
         public bool send(byte[] data)
         {
             if (this.myService == null)

@@ -2,13 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-/// <summary>
-/// 可增長的位元組緩衝區, 帶讀取位置 (封包的讀寫).
-/// The project's byte buffer, written from its callers (CSocket, CService, CConnectManager, the games):
-/// a List of bytes (Count, indexer, Add, AddRange, ToArray) with a read position.
-/// Integers are big-endian, as the callers decode them by hand beside it
-/// (CSocket's 3-byte frame length, CFarPlayer's s[8]*256+s[9]); strings are UTF-16LE, as TextTool reads them.
-/// </summary>
+// 可增長的位元組緩衝區, 帶讀取位置 (封包的讀寫).
 public class ByteArray : List<byte>
 {
     private int m_Position;
@@ -27,26 +21,20 @@ public class ByteArray : List<byte>
     {
     }
 
-    /// <summary>
-    /// count bytes of src from offset (absolute, not from src.position)
-    /// </summary>
+    // count bytes of src from offset (absolute, not from src.position)
     public ByteArray(List<byte> src, int offset, int count)
         : base(src.GetRange(offset, count))
     {
     }
 
-    /// <summary>
-    /// 讀取位置
-    /// </summary>
+    // 讀取位置
     public int position
     {
         get { return m_Position; }
         set { m_Position = value; }
     }
 
-    /// <summary>
-    /// 剩餘可讀位元組數
-    /// </summary>
+    // 剩餘可讀位元組數
     public int available
     {
         get { return Math.Max(0, Count - m_Position); }
@@ -59,9 +47,7 @@ public class ByteArray : List<byte>
         return b;
     }
 
-    /// <summary>
-    /// reads length bytes as a big-endian integer and moves the position past them
-    /// </summary>
+    // reads length bytes as a big-endian integer and moves the position past them
     public int readInt(int length)
     {
         int value = 0;
@@ -72,9 +58,7 @@ public class ByteArray : List<byte>
         return value;
     }
 
-    /// <summary>
-    /// reads the rest of the buffer as a UTF-16LE string
-    /// </summary>
+    // reads the rest of the buffer as a UTF-16LE string
     public string readString()
     {
         return readString(available);
@@ -106,9 +90,7 @@ public class ByteArray : List<byte>
         return bt.readString(length);
     }
 
-    /// <summary>
-    /// value as length big-endian bytes
-    /// </summary>
+    // value as length big-endian bytes
     public static ByteArray writeInt(int value, int length)
     {
         ByteArray bt = new ByteArray();
@@ -139,9 +121,7 @@ public class ByteArray : List<byte>
         }
     }
 
-    /// <summary>
-    /// writes value as length big-endian bytes
-    /// </summary>
+    // writes value as length big-endian bytes
     public void writeI(int value, int length)
     {
         for (int i = length - 1; i >= 0; i--)
@@ -150,9 +130,7 @@ public class ByteArray : List<byte>
         }
     }
 
-    /// <summary>
-    /// writes the string as UTF-16LE bytes (no length before it: the string ends the packet)
-    /// </summary>
+    // writes the string as UTF-16LE bytes (no length before it: the string ends the packet)
     public void writeS(string value)
     {
         if (string.IsNullOrEmpty(value))

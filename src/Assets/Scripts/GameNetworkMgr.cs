@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using Communication;
 
-/// <summary>
-/// The ServiceUser of the game being played (service 5000 + game id): every body of that service goes
-/// to each delegate in OnRcvNetworkData (GameFramework, MachineSelector, the GameInstance), which switch on data[0].
-/// </summary>
+// The ServiceUser of the game being played (service 5000 + game id)
 public class GameNetworkMgr : ServiceUser
 {
     public delegate void RcvNetworkData(ref byte[] data);
@@ -19,7 +16,7 @@ public class GameNetworkMgr : ServiceUser
         m_ServiceCode = serviceCode;
     }
 
-    /// <summary>joins the game's service; the delegates registered before stay</summary>
+    // joins the game's service; the delegates registered before stay
     public static void InitData(int gameID)
     {
         GameNetworkMgr old = Current;
@@ -36,7 +33,7 @@ public class GameNetworkMgr : ServiceUser
         }
     }
 
-    /// <summary>leaves the game's service and forgets the delegates</summary>
+    // leaves the game's service and forgets the delegates
     public static void Destroy()
     {
         GameNetworkMgr current = Current;

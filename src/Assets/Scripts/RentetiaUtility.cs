@@ -8,15 +8,11 @@ using UnityEngine;
 
 namespace Utility
 {
-    /// <summary>
-    /// 共用工具: 系統訊息, 本機存檔字串, 檔案路徑與 CRC, 玩家名稱檢查, 語系與活動旗標
-    /// </summary>
+    // 共用工具: 系統訊息, 本機存檔字串, 檔案路徑與 CRC, 玩家名稱檢查, 語系與活動旗標
     public static class RentetiaUtility
     {
         #region 系統訊息
-        /// <summary>
-        /// 系統訊息檔 (Resources/SystemMsg): 一行一筆 "編號或詞句 TAB 文字", # 開頭為註解
-        /// </summary>
+        // 系統訊息檔 (Resources/SystemMsg): 一行一筆 "編號或詞句 TAB 文字", # 開頭為註解
         private const string SystemMsgFile = "SystemMsg";
 
         private static Dictionary<string, string> m_SystemMsg;
@@ -51,9 +47,7 @@ namespace Utility
             }
         }
 
-        /// <summary>
-        /// 以編號取系統訊息, 無此編號回傳空字串
-        /// </summary>
+        // 以編號取系統訊息, 無此編號回傳空字串
         public static string GetSystemMsg(int id)
         {
             string text;
@@ -62,9 +56,7 @@ namespace Utility
             return string.Empty;
         }
 
-        /// <summary>
-        /// 以詞句取系統訊息 (多國語系的對照), 無對照時回傳原詞句
-        /// </summary>
+        // 以詞句取系統訊息 (多國語系的對照), 無對照時回傳原詞句
         public static string GetSystemMsg(string key)
         {
             if (string.IsNullOrEmpty(key))
@@ -75,17 +67,13 @@ namespace Utility
             return key;
         }
 
-        /// <summary>
-        /// 遊戲名稱: 系統訊息 1GG000
-        /// </summary>
+        // 遊戲名稱: 系統訊息 1GG000
         public static string GetGameName(int gameID)
         {
             return GetSystemMsg(int.Parse("1" + gameID.ToString("00") + "000"));
         }
 
-        /// <summary>
-        /// 多國語系的頻道名稱: 訊息中有對照的詞句都換成該語系文字
-        /// </summary>
+        // 多國語系的頻道名稱: 訊息中有對照的詞句都換成該語系文字
         public static string ChannelNameMLG(string message)
         {
             if (string.IsNullOrEmpty(message))
@@ -101,9 +89,7 @@ namespace Utility
             return message;
         }
 
-        /// <summary>
-        /// 訊息中的 &lt;color=#rrggbb&gt;...&lt;/color&gt; 轉成 NGUI 色碼 [rrggbb]...[-]
-        /// </summary>
+        // 訊息中的 &lt;color=#rrggbb&gt;...&lt;/color&gt; 轉成 NGUI 色碼 [rrggbb]...[-]
         public static string ConvertToColorString(string text)
         {
             if (string.IsNullOrEmpty(text))
@@ -112,9 +98,7 @@ namespace Utility
             return text.Replace("</color>", "[-]");
         }
 
-        /// <summary>
-        /// 禁言字詞 (Resources/stop) 以 * 遮蔽
-        /// </summary>
+        // 禁言字詞 (Resources/stop) 以 * 遮蔽
         public static void CheckStopTalk(ref string text)
         {
             if (string.IsNullOrEmpty(text))
@@ -143,35 +127,25 @@ namespace Utility
         #endregion
 
         #region 語系與旗標
-        /// <summary>
-        /// 語系: 0 繁中 (預設), 其他為各國語系
-        /// </summary>
+        // 語系: 0 繁中 (預設), 其他為各國語系
         public static int languageCode = 0;
 
-        /// <summary>
-        /// 單一遊戲版本的遊戲編號, 0 為完整大廳
-        /// </summary>
+        // 單一遊戲版本的遊戲編號, 0 為完整大廳
         public static int singleGameMode = 0;
 
         public static bool m_UseStorePoint = false;
 
         public static bool m_OpenSPSS = false;
 
-        /// <summary>
-        /// 可否收發紅包訊息
-        /// </summary>
+        // 可否收發紅包訊息
         public static bool isRedEnvelope = false;
 
-        /// <summary>
-        /// 已完成新手教學的存檔名稱 (值同名)
-        /// </summary>
+        // 已完成新手教學的存檔名稱 (值同名)
         public static string 已完成新手教學名稱 = "NoviceTeachingFinished";
         #endregion
 
         #region 本機存檔
-        /// <summary>
-        /// 存檔字串 (URL 編碼後存入 PlayerPrefs), value 為 null 時刪除
-        /// </summary>
+        // 存檔字串 (URL 編碼後存入 PlayerPrefs), value 為 null 時刪除
         public static void EscapeURLSetString(string key, string value)
         {
             if (value == null)
@@ -185,9 +159,7 @@ namespace Utility
             PlayerPrefs.Save();
         }
 
-        /// <summary>
-        /// 讀存檔字串, 無此鍵回傳空字串
-        /// </summary>
+        // 讀存檔字串, 無此鍵回傳空字串
         public static string EscapeURLGetString(string key)
         {
             if (!PlayerPrefs.HasKey(key))
@@ -195,9 +167,7 @@ namespace Utility
             return Uri.UnescapeDataString(PlayerPrefs.GetString(key, string.Empty));
         }
 
-        /// <summary>
-        /// 紅包碼引導進度的存檔鍵 (1,2 引導中, 3 完成)
-        /// </summary>
+        // 紅包碼引導進度的存檔鍵 (1,2 引導中, 3 完成)
         public static string getRedCodeKey(string playerName = "")
         {
             return "RedCode" + playerName;
@@ -209,17 +179,13 @@ namespace Utility
             return step == 1 || step == 2;
         }
 
-        /// <summary>
-        /// 手機門號驗證的存檔鍵 (0 未驗證, 1 已驗證)
-        /// </summary>
+        // 手機門號驗證的存檔鍵 (0 未驗證, 1 已驗證)
         public static string getVerifiedIDKey()
         {
             return "VerifiedID";
         }
 
-        /// <summary>
-        /// sayhi 活動今日是否已領取 (每日一次)
-        /// </summary>
+        // sayhi 活動今日是否已領取 (每日一次)
         public static bool sayhi活動今日是否領取()
         {
             string key = "SayHi" + DateTime.Now.ToString("yyyyMMdd");
@@ -229,9 +195,7 @@ namespace Utility
             return false;
         }
 
-        /// <summary>
-        /// 裝置代碼: 第一次產生後存檔
-        /// </summary>
+        // 裝置代碼: 第一次產生後存檔
         public static string GetDeviceID()
         {
             string id = PlayerPrefs.GetString("DeviceID", string.Empty);
@@ -251,9 +215,7 @@ namespace Utility
         #endregion
 
         #region 檔案
-        /// <summary>
-        /// 文件目錄下的檔名, name 空白時為目錄本身
-        /// </summary>
+        // 文件目錄下的檔名, name 空白時為目錄本身
         public static string GetDocFileName(string name)
         {
             if (string.IsNullOrEmpty(name))
@@ -261,17 +223,13 @@ namespace Utility
             return Application.persistentDataPath + "/" + name;
         }
 
-        /// <summary>
-        /// 分享截圖檔名
-        /// </summary>
+        // 分享截圖檔名
         public static string GetFBShareFileName(int gameID)
         {
             return "FBShare" + gameID.ToString("00") + ".png";
         }
 
-        /// <summary>
-        /// 下載位址清單與目前使用的位址
-        /// </summary>
+        // 下載位址清單與目前使用的位址
         public static string[] baseUrl = new string[0];
 
         public static int baseUrlIndex = 0;
@@ -282,9 +240,7 @@ namespace Utility
             return url + name + ".unity3d";
         }
 
-        /// <summary>
-        /// 檔案內容的 CRC32 (8 位大寫 16 進位), 檔案不存在回傳空字串
-        /// </summary>
+        // 檔案內容的 CRC32 (8 位大寫 16 進位), 檔案不存在回傳空字串
         public static string getCRC32(string fileName)
         {
             if (string.IsNullOrEmpty(fileName) || !File.Exists(fileName))
@@ -292,9 +248,7 @@ namespace Utility
             return getCRC32(File.ReadAllBytes(fileName));
         }
 
-        /// <summary>
-        /// 資料的 CRC32 (8 位大寫 16 進位)
-        /// </summary>
+        // 資料的 CRC32 (8 位大寫 16 進位)
         public static string getCRC32(byte[] data)
         {
             uint crc = 0xFFFFFFFF;
@@ -307,9 +261,7 @@ namespace Utility
             return (crc ^ 0xFFFFFFFF).ToString("X8");
         }
 
-        /// <summary>
-        /// 版本檔 (文件目錄下 version.txt, 一行一筆 "檔名,CRC32") 記載的 CRC32, 無記載回傳空字串
-        /// </summary>
+        // 版本檔 (文件目錄下 version.txt, 一行一筆 "檔名,CRC32") 記載的 CRC32, 無記載回傳空字串
         public static string getCRC32inVer(string name)
         {
             string verFile = GetDocFileName("version.txt");
@@ -324,9 +276,7 @@ namespace Utility
             return string.Empty;
         }
 
-        /// <summary>
-        /// 下載檔的 CRC32 是否與版本檔相符
-        /// </summary>
+        // 下載檔的 CRC32 是否與版本檔相符
         public static IEnumerator isCRC32OK(string name, Action<bool> result)
         {
             yield return null;
@@ -338,9 +288,7 @@ namespace Utility
         #endregion
 
         #region 其他
-        /// <summary>
-        /// 玩家名稱: 1~12 字, 不可有空白, 控制字元與封包分隔字元 (, \t)
-        /// </summary>
+        // 玩家名稱: 1~12 字, 不可有空白, 控制字元與封包分隔字元 (, \t)
         public static bool isPlayerNameValid(string name)
         {
             if (string.IsNullOrEmpty(name) || name.Length > 12)
@@ -353,9 +301,7 @@ namespace Utility
             return true;
         }
 
-        /// <summary>
-        /// 物件在場景中的完整路徑 (a/b/c)
-        /// </summary>
+        // 物件在場景中的完整路徑 (a/b/c)
         public static string GetFullName(Transform t)
         {
             if (t == null)
@@ -369,9 +315,7 @@ namespace Utility
             return name;
         }
 
-        /// <summary>
-        /// 列表項目加上 Facebook ID 標籤 (子物件 FBID)
-        /// </summary>
+        // 列表項目加上 Facebook ID 標籤 (子物件 FBID)
         public static void AddFBUILabel(Transform item, string fbID)
         {
             if (item == null)
@@ -394,9 +338,7 @@ namespace Utility
                 label.text = fbID;
         }
 
-        /// <summary>
-        /// 回報玩家所在地 (本版不連外, 只記錄)
-        /// </summary>
+        // 回報玩家所在地 (本版不連外, 只記錄)
         public static IEnumerator sendLocationToServer(string location)
         {
             Debug.Log("RentetiaUtility.sendLocationToServer: " + location);

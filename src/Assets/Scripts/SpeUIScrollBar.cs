@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// 機台選擇的捲軸: 拉桿 (foreground) 固定 fixedBarSize 寬, 依 value 在 totalLength 長的軌道上左右移動
-/// </summary>
+// 機台選擇的捲軸: 拉桿 (foreground) 固定 fixedBarSize 寬, 依 value 在 totalLength 長的軌道上左右移動
 public class SpeUIScrollBar : UIScrollBar
 {
     public int fixedBarSize = 200;

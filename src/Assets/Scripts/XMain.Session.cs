@@ -2,10 +2,7 @@ using System;
 using Communication;
 using UnityEngine;
 
-/// <summary>
-/// XMain's login session: MainService on the main service (Login, send, logout), the login screen and the
-/// new-mobile login, the loading panel and the message boxes of the first scene.
-/// </summary>
+// XMain's login session
 public partial class XMain
 {
     public Public.Loading _loading;
@@ -21,11 +18,7 @@ public partial class XMain
         get { return m_MainService; }
     }
 
-    /// <summary>
-    /// Starts a login on the main service: MainService(account, password, key) is registered for service
-    /// 5000 and sends its login request (by MainService.loginType) once the main service is joined.
-    /// False while an earlier request has not gone out yet.
-    /// </summary>
+    // Starts a login on the main service
     public bool Login(string account, string password, string key)
     {
         if (m_bLoginPending)
@@ -54,7 +47,7 @@ public partial class XMain
         return true;
     }
 
-    /// <summary>sends a body on the main service</summary>
+    // sends a body on the main service
     public bool send(byte[] data)
     {
         if (m_MainService == null)
@@ -75,7 +68,7 @@ public partial class XMain
         BackToLogin("Logout");
     }
 
-    /// <summary>the player leaves a game: keep the machine (OK) or not (Cancel); leaveOnly skips the question</summary>
+    // the player leaves a game: keep the machine (OK) or not (Cancel); leaveOnly skips the question
     public void onPublicLeaveGame(UIMsgBox.OnClickEvent onKeep, UIMsgBox.OnClickEvent onNotKeep, bool leaveOnly)
     {
         if (leaveOnly)
@@ -89,7 +82,7 @@ public partial class XMain
         UIMsgBox.Show(Utility.RentetiaUtility.GetSystemMsg(12008), onKeep, onNotKeep, MsgBoxType.MsgBoxType_OkCancel, 0f);
     }
 
-    /// <summary>after a game round: the launch bar's mission hint is brought up to date</summary>
+    // after a game round: the launch bar's mission hint is brought up to date
     public void CheckEventStatus4MissionAchieve()
     {
         if (lobby != null && lobby.launchBar != null)
@@ -98,7 +91,7 @@ public partial class XMain
         }
     }
 
-    /// <summary>once the lobby is shown only the main camera keeps drawing</summary>
+    // once the lobby is shown only the main camera keeps drawing
     public void keepOneCamera()
     {
         if (_loading != null && _loading.cameraFirst != null && _loading.cameraFirst != mainCamera)
@@ -107,7 +100,7 @@ public partial class XMain
         }
     }
 
-    /// <summary>the share button of a game: a copy of prefab under parent/path at pos, hidden until a big win</summary>
+    // the share button of a game: a copy of prefab under parent/path at pos, hidden until a big win
     public GameObject CreateFBShowShare(GameObject parent, GameObject prefab, string path, Vector3 pos)
     {
         Transform node = parent.transform.Find(path);

@@ -4,15 +4,7 @@ using System.IO;
 using Communication;
 using UnityEngine;
 
-/// <summary>
-/// The start script of the first scene (a GameObject kept across scenes): it connects to the game server
-/// (ServiceConqueror with its MainControler, the CConnectManager behind it), serves the main service with
-/// MainService once Login is asked, ticks the link every frame, and holds what the scenes share
-/// (lobby, login, local settings, the loading panel, the scene being played).
-/// The server address is the setting GAMES_SERVER ("host:port", default 127.0.0.1:9580), read at the start.
-/// This file is the start and the link; XMain.Session.cs adds the login session (MainService, the login
-/// screen, the loading panel and message boxes) through the partial hooks below.
-/// </summary>
+// The start script of the first scene (a GameObject kept across scenes)
 public partial class XMain : MonoBehaviour
 {
     public enum MainStage
@@ -234,7 +226,7 @@ public partial class XMain : MonoBehaviour
         }
     }
 
-    /// <summary>MainControler.connectionAck: the link is up and the main service joined</summary>
+    // MainControler.connectionAck: the link is up and the main service joined
     public void onConnectionAck()
     {
         m_bJoinedMain = true;
@@ -243,7 +235,7 @@ public partial class XMain : MonoBehaviour
             + " and joined the main service " + CConnectManager.SERVICE_MAIN + ": at the login");
     }
 
-    /// <summary>MainControler.terminatedAck: the link ended (its reason comes to MainService.distroiedACK)</summary>
+    // MainControler.terminatedAck: the link ended (its reason comes to MainService.distroiedACK)
     public void onTerminatedAck()
     {
         m_bJoinedMain = false;
@@ -258,7 +250,7 @@ public partial class XMain : MonoBehaviour
         return m_bJoinedMain;
     }
 
-    /// <summary>sends a body on a joined service (RentetiaIOStream's stream of a game)</summary>
+    // sends a body on a joined service (RentetiaIOStream's stream of a game)
     public bool send(byte[] data, int serviceCode)
     {
         if (m_Conqueror == null)
@@ -287,13 +279,13 @@ public partial class XMain : MonoBehaviour
         m_Conqueror.removeService(serviceCode);
     }
 
-    /// <summary>the server forced this player out (35)</summary>
+    // the server forced this player out (35)
     public void ResetLoginStaging()
     {
         m_bForcedOut = true;
     }
 
-    /// <summary>back to the login: the session, the game and the lobby end; the link comes back for the next login</summary>
+    // back to the login: the session, the game and the lobby end; the link comes back for the next login
     public void BackToLogin(string reason)
     {
         Debug.Log("XMain.BackToLogin: " + reason);
@@ -368,7 +360,7 @@ public partial class XMain : MonoBehaviour
         return isInGame() && _currentLoadSceneName == string.Format("Game{0:D2}", gameID);
     }
 
-    /// <summary>a game received a packet it cannot read: leave the game for the lobby</summary>
+    // a game received a packet it cannot read: leave the game for the lobby
     public void onErrorPacket()
     {
         Debug.LogError("XMain.onErrorPacket in " + _currentLoadSceneName);
@@ -383,7 +375,7 @@ public partial class XMain : MonoBehaviour
         LoadSceneWithLoading("Lobby");
     }
 
-    /// <summary>a UI object failed while being closed: the lobby is loaded again</summary>
+    // a UI object failed while being closed: the lobby is loaded again
     public void onErrorNGUI()
     {
         Debug.LogError("XMain.onErrorNGUI in " + _currentLoadSceneName);
@@ -394,7 +386,7 @@ public partial class XMain : MonoBehaviour
         LoadSceneWithLoading("Lobby");
     }
 
-    /// <summary>once the lobby is shown the money is the gold coins again (a game may have used silver: BasicInfo.Money)</summary>
+    // once the lobby is shown the money is the gold coins again (a game may have used silver: BasicInfo.Money)
     public void checkPlayerMoney()
     {
         coinType = 1;
@@ -410,7 +402,7 @@ public partial class XMain : MonoBehaviour
     // loading panel and messages
     //---------------------------------------------
 
-    /// <summary>shows the loading panel; after timeout seconds (0: none) it closes, and warnOnTimeout tells the player</summary>
+    // shows the loading panel; after timeout seconds (0: none) it closes, and warnOnTimeout tells the player
     public void ShowLoading(bool show = true, float timeout = 0f, bool warnOnTimeout = false)
     {
         if (!show)
@@ -453,20 +445,20 @@ public partial class XMain : MonoBehaviour
     // novice teaching and sharing
     //---------------------------------------------
 
-    /// <summary>ends the novice teaching</summary>
+    // ends the novice teaching
     public static void NoTeaching(GameObject go)
     {
         NoviceTeaching = -1;
         bEstablishNickname = false;
     }
 
-    /// <summary>true when a win is worth the Facebook share button</summary>
+    // true when a win is worth the Facebook share button
     public bool MLGShowWinScore(int gameID, long score)
     {
         return score >= shareWinScore;
     }
 
-    /// <summary>downloads url into the program's persistent folder as fileName</summary>
+    // downloads url into the program's persistent folder as fileName
     public IEnumerator downloadFile(string fileName, string url)
     {
         using (WWW www = new WWW(url))

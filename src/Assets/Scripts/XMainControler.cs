@@ -1,8 +1,6 @@
 using Communication;
 
-/// <summary>
-/// XMain's MainControler: ServiceConqueror reports the link to it (joined the main service, link ended).
-/// </summary>
+// XMain's MainControler: ServiceConqueror reports the link to it (joined the main service, link ended).
 public class XMainControler : MainControler
 {
     private XMain m_Main;

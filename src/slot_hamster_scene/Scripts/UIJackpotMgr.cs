@@ -1,13 +1,9 @@
 using UnityEngine;
 
-/// <summary>
-/// 遊戲中的 Jackpot 看板: 四種 JP 的獎金 (0x12 同步), 中獎通知 (0x13) 記下得獎的 JP 與獎金
-/// </summary>
+// 遊戲中的 Jackpot 看板: 四種 JP 的獎金 (0x12 同步), 中獎通知 (0x13) 記下得獎的 JP 與獎金
 public class UIJackpotMgr : MonoBehaviour
 {
-    /// <summary>
-    /// 一種 JP 的顯示: 獎金文字
-    /// </summary>
+    // 一種 JP 的顯示: 獎金文字
     [System.Serializable]
     public class JackpotUI
     {
@@ -21,9 +17,7 @@ public class UIJackpotMgr : MonoBehaviour
                 m_Label.text = score.ToString("N0");
         }
 
-        /// <summary>
-        /// 得獎時看板停在目前的獎金
-        /// </summary>
+        // 得獎時看板停在目前的獎金
         public void SetJPMax()
         {
             SetScore(m_iScore);
@@ -37,9 +31,7 @@ public class UIJackpotMgr : MonoBehaviour
     [HideInInspector]
     public JackpotUI m_GetJpUI;
 
-    /// <summary>
-    /// 同步第 index 種 JP 的獎金
-    /// </summary>
+    // 同步第 index 種 JP 的獎金
     public void UpdateJP(int index, int score)
     {
         if (index < 0 || index >= m_JPUI.Length)
@@ -47,9 +39,7 @@ public class UIJackpotMgr : MonoBehaviour
         m_JPUI[index].SetScore(score);
     }
 
-    /// <summary>
-    /// 中獎通知: 遊戲, 獎金, JP 種類 (1 起算), 中獎玩家
-    /// </summary>
+    // 中獎通知: 遊戲, 獎金, JP 種類 (1 起算), 中獎玩家
     public void GetJP(int gameID, int score, int jackpotType, int userID)
     {
         m_GetJpScore = score;
@@ -57,9 +47,7 @@ public class UIJackpotMgr : MonoBehaviour
         m_GetJpUI = m_JPUI[index];
     }
 
-    /// <summary>
-    /// 中獎動畫播完: 清除這次的中獎
-    /// </summary>
+    // 中獎動畫播完: 清除這次的中獎
     public void PlayGetJpAniFinished()
     {
         m_GetJpScore = 0;

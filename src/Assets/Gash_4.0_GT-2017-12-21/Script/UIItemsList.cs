@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// GASH 商品清單 (uGUI): 以樣板複製一列, 名稱為商品代碼; 列建好後通知頁面填字, 可點的列點擊時通知頁面
-/// </summary>
+// GASH 商品清單 (uGUI): 以樣板複製一列, 名稱為商品代碼; 列建好後通知頁面填字, 可點的列點擊時通知頁面
 public class UIItemsList : MonoBehaviour
 {
 	public delegate void CallbackEvent(GameObject Sender);

@@ -2,9 +2,7 @@ namespace Lobby
 {
     using UnityEngine;
 
-    /// <summary>
-    /// 活動碼頁的一欄: 新的活動碼, 以及換過時的舊活動碼 (沒有舊碼時隱藏)
-    /// </summary>
+    // 活動碼頁的一欄: 新的活動碼, 以及換過時的舊活動碼 (沒有舊碼時隱藏)
     public class ActiveCodeField : MonoBehaviour
     {
         public UILabel m_NewCode;

@@ -4,10 +4,7 @@ namespace Utility
     using System.Collections.Generic;
     using UnityEngine;
 
-    /// <summary>
-    /// 成就檔 (Resources/Achievement): 一行一筆 "成就編號 TAB 成就名稱", # 開頭為註解.
-    /// 成就編號是 "4" + 遊戲編號 (3 位) + 細項 (2 位), 例如 400301 是遊戲 3 的第 1 項
-    /// </summary>
+    // 成就檔 (Resources/Achievement): 一行一筆 "成就編號 TAB 成就名稱", # 開頭為註解.
     public class CAchievementFileMgr
     {
         private const string AchievementFile = "Achievement";
@@ -52,15 +49,13 @@ namespace Utility
             }
         }
 
-        /// <summary>成就編號所屬的遊戲</summary>
+        // 成就編號所屬的遊戲
         public static int GetGameNo(int AchieveIndex)
         {
             return (AchieveIndex / 100) % 1000;
         }
 
-        /// <summary>
-        /// 遊戲 GameNo 的成就名稱; 沒有這項成就 (或不屬於這個遊戲) 回傳空字串
-        /// </summary>
+        // 遊戲 GameNo 的成就名稱; 沒有這項成就 (或不屬於這個遊戲) 回傳空字串
         public string GetAchieveTitle(int GameNo, int AchieveIndex)
         {
             string title;

@@ -3,9 +3,7 @@ namespace LORLAVO
     using System;
     using UnityEngine;
 
-    /// <summary>
-    /// 分享到社群 (Line, Twitter, Facebook, FB Messenger): 以各家的分享網址開啟, 之後回報 closeFunction
-    /// </summary>
+    // 分享到社群 (Line, Twitter, Facebook, FB Messenger): 以各家的分享網址開啟, 之後回報 closeFunction
     public class LorlavoShare
     {
         public string Message = string.Empty;
@@ -13,7 +11,7 @@ namespace LORLAVO
         public string Picture = string.Empty;
         public string linkName = string.Empty;
 
-        /// <summary>分享結束的回呼, 參數為是否成功</summary>
+        // 分享結束的回呼, 參數為是否成功
         public Action<bool> closeFunction;
 
         public void onClickLine()

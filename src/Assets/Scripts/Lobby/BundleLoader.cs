@@ -4,19 +4,13 @@ using UnityEngine;
 
 namespace Public
 {
-    /// <summary>
-    /// 載入面板 prefab (Resources/名稱) 並交給呼叫端; 找不到時以 null 回呼
-    /// </summary>
+    // 載入面板 prefab (Resources/名稱) 並交給呼叫端; 找不到時以 null 回呼
     public static class BundleLoader
     {
-        /// <summary>
-        /// 已下載的 bundle 面板 (名稱 → prefab); 此處不建 bundle, 由執行端 (測試) 放入
-        /// </summary>
+        // 已下載的 bundle 面板 (名稱 → prefab); 此處不建 bundle, 由執行端 (測試) 放入
         public static readonly Dictionary<string, GameObject> bundles = new Dictionary<string, GameObject>();
 
-        /// <summary>
-        /// 載入 name: bShowLoading 載入中顯示提示, bInstantiate 回呼產生的複本 (否則回呼 prefab 本身)
-        /// </summary>
+        // 載入 name: bShowLoading 載入中顯示提示, bInstantiate 回呼產生的複本 (否則回呼 prefab 本身)
         public static void Create(string name, Action<GameObject> onLoaded = null, bool bShowLoading = false, bool bInstantiate = true)
         {
             if (bShowLoading)
@@ -51,9 +45,7 @@ namespace Public
             }
         }
 
-        /// <summary>
-        /// 刪除載入的面板
-        /// </summary>
+        // 刪除載入的面板
         public static void Delete(GameObject go)
         {
             if (go != null)

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// 音效播放: 每個音效一個 AudioSource (放在常駐物件 SoundPlayer 上), 音量分音效/音樂兩類, 支援淡入淡出
-/// </summary>
+// 音效播放: 每個音效一個 AudioSource (放在常駐物件 SoundPlayer 上), 音量分音效/音樂兩類, 支援淡入淡出
 public static class SoundPlayer
 {
     public enum FadeType
@@ -19,9 +17,7 @@ public static class SoundPlayer
         Music,
     }
 
-    /// <summary>
-    /// 淡入淡出: 音量由 0 到 1 (或 1 到 0) 所需秒數
-    /// </summary>
+    // 淡入淡出: 音量由 0 到 1 (或 1 到 0) 所需秒數
     public const float FadeTime = 1f;
 
     private class PlayingSound
@@ -56,10 +52,7 @@ public static class SoundPlayer
         return Type == SoundType.Music ? m_MusicVolume : m_SoundVolume;
     }
 
-    /// <summary>
-    /// 播放音效, 回傳播放中的 AudioSource (clip 為 null 時回傳 null)
-    /// bOwnSource: 呼叫端自行管理 (可自行 Destroy) 這個 AudioSource, 之後的音量調整與淡出不再套用
-    /// </summary>
+    // 播放音效, 回傳播放中的 AudioSource (clip 為 null 時回傳 null) bOwnSource
     public static AudioSource PlaySound(AudioClip Clip, bool bLoop = false, FadeType Fade = FadeType.None, SoundType Type = SoundType.Sound, bool bOwnSource = false)
     {
         if (Clip == null)
@@ -82,9 +75,7 @@ public static class SoundPlayer
         return source;
     }
 
-    /// <summary>
-    /// 淡出後停止
-    /// </summary>
+    // 淡出後停止
     public static void PlaySoundFadeOut(AudioSource Source)
     {
         if (Source == null)
@@ -125,9 +116,7 @@ public static class SoundPlayer
         }
     }
 
-    /// <summary>
-    /// 每個 frame 更新淡入淡出; 淡出完的音效停止並移除, 已停止或已刪除的音效移出清單
-    /// </summary>
+    // 每個 frame 更新淡入淡出; 淡出完的音效停止並移除, 已停止或已刪除的音效移出清單
     public static void UpdateFadeState()
     {
         float step = Time.deltaTime / FadeTime;

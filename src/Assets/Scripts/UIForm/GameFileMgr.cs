@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// 遊戲資料檔 (.dat) 讀取: 一行一筆, 欄位以 TAB 分隔; 空行與 # 開頭的註解行略過
-/// </summary>
+// 遊戲資料檔 (.dat) 讀取: 一行一筆, 欄位以 TAB 分隔; 空行與 # 開頭的註解行略過
 public static class GameFileMgr
 {
-    /// <summary>
-    /// 取出資料檔的每一行 (不含換行字元); 無檔案時回傳空的清單
-    /// </summary>
+    // 取出資料檔的每一行 (不含換行字元); 無檔案時回傳空的清單
     public static List<string> LoadDatFile(TextAsset textAsset)
     {
         List<string> listLine = new List<string>();

@@ -1,21 +1,15 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// 直向排列子物件的列表: 依名稱或目前位置排序, 再由上而下每 itemSize 放一個
-/// </summary>
+// 直向排列子物件的列表: 依名稱或目前位置排序, 再由上而下每 itemSize 放一個
 public class UIBetterGrid : MonoBehaviour
 {
-    /// <summary>
-    /// 每個項目的高度
-    /// </summary>
+    // 每個項目的高度
     public int itemSize = 100;
 
     private List<Transform> m_Children = new List<Transform>();
 
-    /// <summary>
-    /// 依名稱排序並重新排列
-    /// </summary>
+    // 依名稱排序並重新排列
     public void SortAlphabetically()
     {
         CollectChildren();
@@ -23,9 +17,7 @@ public class UIBetterGrid : MonoBehaviour
         ResetChildPositions();
     }
 
-    /// <summary>
-    /// 依目前位置 (上到下) 排序並重新排列
-    /// </summary>
+    // 依目前位置 (上到下) 排序並重新排列
     public void SortBasedOnScrollMovement()
     {
         CollectChildren();
@@ -33,9 +25,7 @@ public class UIBetterGrid : MonoBehaviour
         ResetChildPositions();
     }
 
-    /// <summary>
-    /// 依排序結果放置顯示中的項目 (隱藏的不佔位置); 新加入的項目接在後面
-    /// </summary>
+    // 依排序結果放置顯示中的項目 (隱藏的不佔位置); 新加入的項目接在後面
     public void WrapContent()
     {
         Transform trans = transform;

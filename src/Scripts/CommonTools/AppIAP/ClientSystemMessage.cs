@@ -1,10 +1,6 @@
 namespace Public
 {
-    /// <summary>
-    /// 儲值 (Google / Apple 商店) 的系統訊息編號, 以 RentetiaUtility.GetSystemMsg((int)編號) 取文字.
-    /// 商品清單是訊息 700 (GooglePlayPage 的 Item700Msg: 以逗號分開的商品編號); 其餘是用戶端自己的訊息,
-    /// 編在 900001 起的一段 (伺服器的訊息不用這段)
-    /// </summary>
+    // 儲值 (Google / Apple 商店) 的系統訊息編號, 以 RentetiaUtility.GetSystemMsg((int)編號) 取文字.
     public enum ClientSystemMessage
     {
         IAPBeginPurchase = 900001,

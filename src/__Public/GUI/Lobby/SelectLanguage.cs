@@ -2,9 +2,7 @@ using UnityEngine;
 
 namespace Public
 {
-    /// <summary>
-    /// 選擇語系: 語系鈕的名稱是語系代碼 (0 繁中); 選定後存檔 (RentetiaLanguage), 下次自動登入時沿用
-    /// </summary>
+    // 選擇語系: 語系鈕的名稱是語系代碼 (0 繁中); 選定後存檔 (RentetiaLanguage), 下次自動登入時沿用
     public class SelectLanguage : MonoBehaviour
     {
         public static SelectLanguage instance;

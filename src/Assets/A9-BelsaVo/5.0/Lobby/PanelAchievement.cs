@@ -3,10 +3,7 @@ namespace Utility
     using System.Collections.Generic;
     using UnityEngine;
 
-    /// <summary>
-    /// 玩家資訊卡的成就頁: 玩家已達成的成就, 每項一列 (m_ItemPrefab 的複本, 名稱是成就編號, 標籤是成就名稱)
-    /// 放在 m_Grid 下, m_Count 顯示項數
-    /// </summary>
+    // 玩家資訊卡的成就頁: 玩家已達成的成就, 每項一列 (m_ItemPrefab 的複本, 名稱是成就編號, 標籤是成就名稱) 放在 m_Grid 下, m_Count 顯示項數
     public class PanelAchievement : MonoBehaviour
     {
         public UIGrid m_Grid;
@@ -15,9 +12,7 @@ namespace Utility
 
         private List<int> m_Achieved = new List<int>();
 
-        /// <summary>
-        /// 開資訊卡時: 換成這位玩家的成就
-        /// </summary>
+        // 開資訊卡時: 換成這位玩家的成就
         public void initAchieveData(List<int> Achievement)
         {
             m_Achieved.Clear();
@@ -41,9 +36,7 @@ namespace Utility
             refresh();
         }
 
-        /// <summary>
-        /// 自己剛達成一項成就
-        /// </summary>
+        // 自己剛達成一項成就
         public void updateData(int AchieveIndex)
         {
             addRow(AchieveIndex);

@@ -3,10 +3,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
-/// <summary>
-/// 聊天表情: 輸入框中的表情是 chr(27) + 表情圖名稱, 顯示時換成表情符號 (每個表情一個字);
-/// 並把長訊息依標籤寬度切成多行, 色碼延續到下一行
-/// </summary>
+// 聊天表情: 輸入框中的表情是 chr(27) + 表情圖名稱, 顯示時換成表情符號 (每個表情一個字); 並把長訊息依標籤寬度切成多行, 色碼延續到下一行
 public static class EmoticonHelper
 {
     private const char EmoticonMark = (char)27;
@@ -17,9 +14,7 @@ public static class EmoticonHelper
     private static readonly Regex m_Markup = new Regex(@"^\[(?:[0-9A-Fa-f]{6}|[0-9A-Fa-f]{8}|-|/?[bius]|/?sub|/?sup|/?url(?:=[^\]]*)?|/?c)\]");
     private static readonly Regex m_Color = new Regex(@"^\[(?:[0-9A-Fa-f]{6}|[0-9A-Fa-f]{8})\]");
 
-    /// <summary>
-    /// 表情表: 表情頁下每個表情圖 (UISprite) 的名稱各對應一個符號
-    /// </summary>
+    // 表情表: 表情頁下每個表情圖 (UISprite) 的名稱各對應一個符號
     public static void SetEmoticonTabel(Transform root)
     {
         m_Table.Clear();
@@ -43,17 +38,13 @@ public static class EmoticonHelper
         return m_Table.Count == 0;
     }
 
-    /// <summary>
-    /// 之後切行與更新文字所用的標籤
-    /// </summary>
+    // 之後切行與更新文字所用的標籤
     public static void SetLabel(UILabel label)
     {
         m_Label = label;
     }
 
-    /// <summary>
-    /// chr(27) + 表情名稱 換成表情符號; 不認得的表情去掉 chr(27)
-    /// </summary>
+    // chr(27) + 表情名稱 換成表情符號; 不認得的表情去掉 chr(27)
     public static string ConvertToEmoticonSymbol(string text)
     {
         if (string.IsNullOrEmpty(text) || text.IndexOf(EmoticonMark) == -1)
@@ -91,9 +82,7 @@ public static class EmoticonHelper
         return sb.ToString();
     }
 
-    /// <summary>
-    /// 依換行與標籤寬度 (一行 width / fontSize 個字, 色碼等標記不算) 切成多行; 每行開頭補上前一行最後的色碼
-    /// </summary>
+    // 依換行與標籤寬度 (一行 width / fontSize 個字, 色碼等標記不算) 切成多行; 每行開頭補上前一行最後的色碼
     public static List<string> SplitContentParagraph(string text)
     {
         List<string> lines = new List<string>();
@@ -155,9 +144,7 @@ public static class EmoticonHelper
         return lines;
     }
 
-    /// <summary>
-    /// 標籤文字中的表情換成表情符號
-    /// </summary>
+    // 標籤文字中的表情換成表情符號
     public static void UpdateText()
     {
         if (m_Label != null)

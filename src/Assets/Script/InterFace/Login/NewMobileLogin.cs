@@ -3,17 +3,7 @@ using Communication;
 using UnityEngine;
 using Utility;
 
-/// <summary>
-/// Login by a new mobile number (XMain.instance.theNewMobile): the login screen's "12NewMobileLogin" panel
-/// asks a verification code for a phone number and logs in with it, and an instant-play character can be
-/// bound to a number. Its main-service bodies (family 0xEF like the character login [0,239,7] of moLoSelectChar):
-///   C->S [0,239,1] + UTF16("country\tphone")                         ask a verification code
-///   C->S [0,239,2] + UTF16("country\tphone\tcode\tversion\tandroid-device")   log in
-///   C->S [0,239,3] + UTF16("country\tphone\tcode\tinstant-play key\tnickname") bind the instant-play character
-///   C->S [0,239,7] + UTF16("version,android-,nickname")               enter with a character
-///   S->C [0,239,0] + UTF16 message: refused; [0,239,1]: code sent; [0,239,2,roles]: logged in
-///   S->C [0,237,1] + UTF16 nickname: bound; [0,237,0] + UTF16 message: refused
-/// </summary>
+// Login by a new mobile number (XMain.instance.theNewMobile)
 public class NewMobileLogin
 {
     private const float CODE_INTERVAL = 60f;
@@ -21,12 +11,12 @@ public class NewMobileLogin
     public GameObject NewMobileLogin12;
     public UIButton butLogin;
 
-    /// <summary>the key under which the nickname bound to a new mobile is kept (RentetiaUtility.EscapeURLGetString)</summary>
+    // the key under which the nickname bound to a new mobile is kept (RentetiaUtility.EscapeURLGetString)
     public string 立即綁新門號成功名稱 = "NewMobileBound";
 
-    /// <summary>this instant-play player may bind the character to a new mobile (asked when the teaching ends)</summary>
+    // this instant-play player may bind the character to a new mobile (asked when the teaching ends)
     public bool 立即玩可以綁門號 = false;
-    /// <summary>the login screen opens the new-mobile panel by itself (after the player agreed to bind)</summary>
+    // the login screen opens the new-mobile panel by itself (after the player agreed to bind)
     public bool 立即玩綁門號自動進入新門號畫面 = false;
     public string 立即玩綁門號金鑰 = string.Empty;
     public string 立即玩綁門號暱稱 = string.Empty;
@@ -42,13 +32,13 @@ public class NewMobileLogin
         }
     }
 
-    /// <summary>an instant-play character is being bound to a new mobile</summary>
+    // an instant-play character is being bound to a new mobile
     public bool 立即玩要綁門號()
     {
         return !string.IsNullOrEmpty(立即玩綁門號金鑰);
     }
 
-    /// <summary>a login (from the login screen) has ended in the lobby: may this player bind a new mobile later?</summary>
+    // a login (from the login screen) has ended in the lobby: may this player bind a new mobile later?
     public void onLoginDone()
     {
         立即玩可以綁門號 = MainService.loginType == MainService.LoginType.LoginByInstantPlay
@@ -96,7 +86,7 @@ public class NewMobileLogin
         }
     }
 
-    /// <summary>asks the server to send a verification code to the phone number typed</summary>
+    // asks the server to send a verification code to the phone number typed
     public void onClickNewMobileGetCode(GameObject go)
     {
         string phone = getPhone();
@@ -113,7 +103,7 @@ public class NewMobileLogin
         requestOrLogin(phone, string.Empty);
     }
 
-    /// <summary>logs in with the phone number and the verification code typed</summary>
+    // logs in with the phone number and the verification code typed
     public void onClickNewMobileLoginBoard(GameObject go)
     {
         string phone = getPhone();
@@ -152,7 +142,7 @@ public class NewMobileLogin
         XMain.instance.Login(phone, code, string.Empty);
     }
 
-    /// <summary>MainService.loginAgain for LoginNewMobile: account is the phone number, password the code (empty: ask one)</summary>
+    // MainService.loginAgain for LoginNewMobile: account is the phone number, password the code (empty: ask one)
     public void LoginByNewMobile(string account, string password)
     {
         string country = getCountry();
@@ -175,7 +165,7 @@ public class NewMobileLogin
         XMain.instance.send(body);
     }
 
-    /// <summary>enters with a character of this new mobile (after one was created for it)</summary>
+    // enters with a character of this new mobile (after one was created for it)
     public void 傳送新門號登入(string nickName)
     {
         if (MainService.loginType != MainService.LoginType.LoginNewMobile || string.IsNullOrEmpty(nickName))

@@ -1,9 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The player's settings on this device (XMain.instance.localSetting), kept in PlayerPrefs:
-/// music and sound volume, shakes, marquees, chat bubbles, background music and the last account.
-/// </summary>
+// The player's settings on this device (XMain.instance.localSetting), kept in PlayerPrefs
 public class LocalSetting
 {
     private const string KEY = "LocalSetting.";

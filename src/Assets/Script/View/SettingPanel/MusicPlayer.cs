@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// 背景音樂: 設定頁選的第 index 首 (Resources/Music/Music{index}), 以 SoundPlayer 的音樂音量播放; 進遊戲時靜音, 回來取消靜音
-/// </summary>
+// 背景音樂: 設定頁選的第 index 首 (Resources/Music/Music{index}), 以 SoundPlayer 的音樂音量播放; 進遊戲時靜音, 回來取消靜音
 public static class MusicPlayer
 {
     private static AudioSource m_Source;
@@ -10,9 +8,7 @@ public static class MusicPlayer
     private static bool m_bLoop = true;
     private static bool m_bMute;
 
-    /// <summary>
-    /// 單曲循環
-    /// </summary>
+    // 單曲循環
     public static bool loop
     {
         get

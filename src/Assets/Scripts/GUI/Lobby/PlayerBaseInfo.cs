@@ -1,9 +1,6 @@
 namespace Lobby
 {
-    /// <summary>
-    /// 玩家資訊卡的基本資料: 名稱, 等級, 星幣 / 銀幣, 職位, 所在頻道, 平台, 性別碼 (0 男, 1 女, 2 FB, 3 iOS,
-    /// 4 Android, 5 Twitter), FB 編號, 是否關閉 FB 資訊 (1 關閉)
-    /// </summary>
+    // 玩家資訊卡的基本資料: 名稱, 等級, 星幣 / 銀幣, 職位, 所在頻道, 平台, 性別碼 (0 男, 1 女, 2 FB, 3 iOS, 4 Android, 5 Twitter), FB 編號
     public struct PlayerBaseInfo
     {
         public string PlayerName;

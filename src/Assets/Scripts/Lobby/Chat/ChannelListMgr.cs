@@ -3,10 +3,7 @@ namespace Utility
     using System.Collections.Generic;
     using UnityEngine;
 
-    /// <summary>
-    /// 聊天室的頻道列表: 每列一個頻道 (子物件 "Name" 名稱, "Num" 人數, "Hot" 推薦標記), 目前所在頻道的名稱,
-    /// 以及展開 / 收起列表的按鈕
-    /// </summary>
+    // 聊天室的頻道列表: 每列一個頻道 (子物件 "Name" 名稱, "Num" 人數, "Hot" 推薦標記), 目前所在頻道的名稱, 以及展開 / 收起列表的按鈕
     public class ChannelListMgr : MonoBehaviour, ScrolledPanelDataCenter
     {
         public UISprite m_DirBtn;
@@ -33,9 +30,7 @@ namespace Utility
             NGUITools.SetActive(m_ChannelListPage, false);
         }
 
-        /// <summary>
-        /// 列表的列物件建好了: 已收到的頻道畫上去
-        /// </summary>
+        // 列表的列物件建好了: 已收到的頻道畫上去
         public void OnNameListInitialized()
         {
             UpdateInOutPeopleCount();
@@ -66,9 +61,7 @@ namespace Utility
             }
         }
 
-        /// <summary>
-        /// 新增頻道; 已有的頻道更新人數與推薦
-        /// </summary>
+        // 新增頻道; 已有的頻道更新人數與推薦
         public void AddChannel(string ChannelName, int PeopleCount, bool bRecommend)
         {
             int Index = GetChannelIndexByName(ChannelName);
@@ -98,9 +91,7 @@ namespace Utility
             }
         }
 
-        /// <summary>
-        /// 頻道人數有變: 列表開著時重畫
-        /// </summary>
+        // 頻道人數有變: 列表開著時重畫
         public void UpdateInOutPeopleCount()
         {
             if (m_ChannelListPage != null && m_ChannelListPage.activeSelf)

@@ -1,8 +1,6 @@
 namespace Public
 {
-    /// <summary>
-    /// 押注鈕的行為: 預設 (不處理押注鈕), Game15 (押注鈕以 100 為單位加注, 上限 200)
-    /// </summary>
+    // 押注鈕的行為: 預設 (不處理押注鈕), Game15 (押注鈕以 100 為單位加注, 上限 200)
     public enum BetEventType
     {
         BetEventType_Default,

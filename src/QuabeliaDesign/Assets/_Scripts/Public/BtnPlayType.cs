@@ -1,8 +1,6 @@
 namespace Public
 {
-    /// <summary>
-    /// 遊戲開始鈕目前的圖 (btn_spin, btn_stop, btn_stopall, btn_play, btn_power, btn_deal)
-    /// </summary>
+    // 遊戲開始鈕目前的圖 (btn_spin, btn_stop, btn_stopall, btn_play, btn_power, btn_deal)
     public enum BtnPlayType
     {
         BtnPlayType_Spin,

@@ -1,8 +1,6 @@
 namespace Public
 {
-    /// <summary>
-    /// 押注欄的顯示方式: 未設定, 只顯示總押注, 線注與總押注, 遊戲自訂
-    /// </summary>
+    // 押注欄的顯示方式: 未設定, 只顯示總押注, 線注與總押注, 遊戲自訂
     public enum TextBetType
     {
         TextBetType_Undefined,

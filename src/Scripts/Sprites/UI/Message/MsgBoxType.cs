@@ -1,6 +1,4 @@
-/// <summary>
-/// UIMsgBox 的按鈕型式
-/// </summary>
+// UIMsgBox 的按鈕型式
 public enum MsgBoxType
 {
     MsgBoxType_Ok,          // 只有確定

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// 點擊文字中的 [url=...] 連結時開啟該網址 (UIMsgBox 掛在訊息上)
-/// </summary>
+// 點擊文字中的 [url=...] 連結時開啟該網址 (UIMsgBox 掛在訊息上)
 public class OpenURLOnClick : MonoBehaviour
 {
     private void OnClick()
@@ -20,9 +18,7 @@ public class OpenURLOnClick : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// 文字第 index 個字所在的 [url=網址]...[/url] 的網址, 不在連結內回傳 null
-    /// </summary>
+    // 文字第 index 個字所在的 [url=網址]...[/url] 的網址, 不在連結內回傳 null
     private static string GetUrlAt(string text, int index)
     {
         if (string.IsNullOrEmpty(text) || index < 0)

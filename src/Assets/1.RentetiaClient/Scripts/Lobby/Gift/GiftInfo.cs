@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// 禮物箱的一筆資料 (GiftMgr.m_ListData); 以值複製, 一個暫存填完即加入清單
-/// </summary>
+// 禮物箱的一筆資料 (GiftMgr.m_ListData); 以值複製, 一個暫存填完即加入清單
 public struct GiftInfo
 {
     public string m_Name;
@@ -12,9 +10,7 @@ public struct GiftInfo
     public int m_RemainDay;
 }
 
-/// <summary>
-/// 禮物箱清單一列的元件 (名稱, 剩餘天數, 按鈕與其文字, 拒絕鈕)
-/// </summary>
+// 禮物箱清單一列的元件 (名稱, 剩餘天數, 按鈕與其文字, 拒絕鈕)
 public struct GiftItemsGameObject
 {
     public UILabel lblName;

@@ -2,10 +2,7 @@ namespace Game02
 {
     using System;
 
-    /// <summary>
-    /// 一筆保險箱交易紀錄 (等待確認的交易清單): 雙方的星幣, 卡片與數量, 狀態, 交易時間;
-    /// m_UITradeSerialNo 是列表上那一列的名稱
-    /// </summary>
+    // 一筆保險箱交易紀錄 (等待確認的交易清單): 雙方的星幣, 卡片與數量, 狀態, 交易時間; m_UITradeSerialNo 是列表上那一列的名稱
     public struct TradeRecordData
     {
         public long m_RecNo;
