@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 
 namespace Games.Tests
@@ -23,6 +24,10 @@ namespace Games.Tests
         // the message box under the loading screen: its fields are set before it wakes
         public static UIMsgBox MessageBox(GameObject loading)
         {
+            // a new session in this process: no lobby is being loaded and no message waits for one (statics of the last test)
+            UIMsgBox.loadingLobby = false;
+            object queued = typeof(UIMsgBox).GetField("queue4LoadingLobby", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            queued.GetType().GetMethod("Clear").Invoke(queued, null);
             GameObject boxGo = Child(loading, "UIMsgBox");
             boxGo.SetActive(false);
             GameObject bg = Child(boxGo, "BG");
