@@ -14,8 +14,6 @@ namespace GameServer
 {
     public class GashServer
     {
-        public const int DefaultPort = 40005;
-
         // the products /Info lists: a JSON array of GASH items (Item, Name, Currency, Price, About, Count)
         public string Products = "[]";
 
@@ -23,7 +21,6 @@ namespace GameServer
         HttpListener m_Listener;
         Thread m_Thread;
         int m_Port;
-        double m_NextPinPoints = -1;
         bool m_PayNextBuy;
 
         // the requests so far, as "path body"
@@ -58,12 +55,6 @@ namespace GameServer
                 m_Listener.Close();
                 m_Listener = null;
             }
-        }
-
-        // For tests only: the next point card is paid with these points.
-        public void PayNextPinForTest(double points)
-        {
-            m_NextPinPoints = points;
         }
 
         // For tests only: the next purchase is paid.
@@ -112,11 +103,7 @@ namespace GameServer
                 case "/Info":
                     return "{\"RetID\":1,\"RetStr\":\"\",\"Get_BannerImgURL\":\"\",\"Get_Res\":" + Products + "}";
                 case "/UserPin":
-                    if (m_NextPinPoints < 0)
-                        return "{\"RetID\":0,\"RetStr\":\"unpaid\"}";
-                    string pin = "{\"RetID\":1,\"Get_CPPoint\":" + m_NextPinPoints + ",\"Get_TID\":1,\"Get_OTP\":\"OTP1\",\"ClinetIP\":\"127.0.0.1\"}";
-                    m_NextPinPoints = -1;
-                    return pin;
+                    return "{\"RetID\":0,\"RetStr\":\"unpaid\"}";
                 case "/ResBuy":
                     if (!m_PayNextBuy)
                         return "{\"RetID\":0,\"RetStr\":\"unpaid\"}";

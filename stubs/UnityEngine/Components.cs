@@ -291,17 +291,6 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1f;
 
-        public static int StringToHash(string name)
-        {
-            unchecked
-            {
-                int h = (int)2166136261;
-                foreach (char c in name)
-                    h = (h ^ c) * 16777619;
-                return h;
-            }
-        }
-
         public void SetTrigger(string name)
         {
             m_Parameters[name] = true;
@@ -478,12 +467,6 @@ namespace UnityEngine
                 return sharedMaterial;
             }
             set { sharedMaterial = value; }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])m_Materials.Clone(); }
-            set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; }
         }
     }
 
