@@ -83,8 +83,8 @@ namespace Games.Tests
             Assert.Equal(new[] { "second 5" }, got);
         }
 
-        [Fact]
-        public void J18_Paylines_SetLineShowsAndWipes_FinishAfterThePlayTicks_ResetHides()
+        // the payline manager as the scene holds it (asleep): its panel, unit and marker prefabs, an empty atlas
+        private static UILinesMgr Paylines(out GameObject dir)
         {
             GameObject go = new GameObject("Lines");
             go.SetActive(false);
@@ -93,12 +93,20 @@ namespace Games.Tests
             prefabs.SetActive(false);
             GameObject panel = Child(prefabs, "Panel");
             panel.AddComponent<UIPanel>().baseClipRegion = new Vector4(0, 0, 500, 300);
-            GameObject dir = Child(prefabs, "Dir");
+            dir = Child(prefabs, "Dir");
             dir.AddComponent<UISprite>().height = 20;
             UILinesMgr lines = go.AddComponent<UILinesMgr>();
             typeof(UILinesMgr).GetField("m_Unit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(lines, Child(prefabs, "Unit"));
             typeof(UILinesMgr).GetField("m_Panel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(lines, panel);
             lines.m_LineAtlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+            return lines;
+        }
+
+        [Fact]
+        public void J18_Paylines_SetLineShowsAndWipes_FinishAfterThePlayTicks_ResetHides()
+        {
+            UILinesMgr lines = Paylines(out GameObject dir);
+            GameObject go = lines.gameObject;
             // line 1 crosses the middle row: cells 5..9 of the 5x3 grid
             for (int i = 5; i < 10; i++)
             {
@@ -133,19 +141,8 @@ namespace Games.Tests
         [Fact]
         public void J18_RightPaylines_WipeFromTheRight_MarkerEndsAtTheLeftEdge()
         {
-            GameObject go = new GameObject("Lines");
-            go.SetActive(false);
-            Child(go, "DirPanel").AddComponent<UIPanel>();
-            GameObject prefabs = new GameObject("Prefabs");
-            prefabs.SetActive(false);
-            GameObject panel = Child(prefabs, "Panel");
-            panel.AddComponent<UIPanel>().baseClipRegion = new Vector4(0, 0, 500, 300);
-            GameObject dir = Child(prefabs, "Dir");
-            dir.AddComponent<UISprite>().height = 20;
-            UILinesMgr lines = go.AddComponent<UILinesMgr>();
-            typeof(UILinesMgr).GetField("m_Unit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(lines, Child(prefabs, "Unit"));
-            typeof(UILinesMgr).GetField("m_Panel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(lines, panel);
-            lines.m_LineAtlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+            UILinesMgr lines = Paylines(out GameObject dir);
+            GameObject go = lines.gameObject;
             TextAsset data = new TextAsset(Encoding.UTF8.GetBytes("0,1,2,1,0"));
             data.name = "LineR01";
             lines.m_LineData = new TextAsset[0];

@@ -620,8 +620,8 @@ namespace Games.Tests
             return null;
         }
 
-        [Fact]
-        public void J18_Dalnetia_DualReels_StopOnTheTargets_ThenFinish()
+        // Dalnetia's dual reel machine as the scene holds it, woken, with its finish handler
+        private static Dalnetia.CSlotBarMachine DualMachine(Dalnetia.CSlotBarMachine.FUNDEF_FinishEvent onFinish)
         {
             new GameObject("Sound").AddComponent<Dalnetia.CSoundPlayer>();
             GameObject prefabs = DalnetiaPrefabs();
@@ -630,10 +630,17 @@ namespace Games.Tests
             Dalnetia.CSlotBarMachine machine = go.AddComponent<Dalnetia.CSlotBarMachine>();
             machine.m_barMgrLeft = BarSide(go, "Left", false, prefabs);
             machine.m_barMgrRight = BarSide(go, "Right", true, prefabs);
-            int finished = 0;
-            machine.m_funFinish += delegate { finished++; };
+            machine.m_funFinish += onFinish;
             go.SetActive(true);
             SlotsAScene.Frames(1);
+            return machine;
+        }
+
+        [Fact]
+        public void J18_Dalnetia_DualReels_StopOnTheTargets_ThenFinish()
+        {
+            int finished = 0;
+            Dalnetia.CSlotBarMachine machine = DualMachine(delegate { finished++; });
 
             // 20 left cells (bar by bar, 4 each), then 60 right cells (12 each); no wild, no line picture;
             // a free icon at left cell 0, a bonus icon at right cell 5
@@ -676,17 +683,8 @@ namespace Games.Tests
         [Fact]
         public void J18_Dalnetia_AllWildLeftBar_TurnsTheMatchingRightBarWild()
         {
-            new GameObject("Sound").AddComponent<Dalnetia.CSoundPlayer>();
-            GameObject prefabs = DalnetiaPrefabs();
-            GameObject go = new GameObject("Machine");
-            go.SetActive(false);
-            Dalnetia.CSlotBarMachine machine = go.AddComponent<Dalnetia.CSlotBarMachine>();
-            machine.m_barMgrLeft = BarSide(go, "Left", false, prefabs);
-            machine.m_barMgrRight = BarSide(go, "Right", true, prefabs);
             int finished = 0;
-            machine.m_funFinish += delegate { finished++; };
-            go.SetActive(true);
-            SlotsAScene.Frames(1);
+            Dalnetia.CSlotBarMachine machine = DualMachine(delegate { finished++; });
 
             // left bar 1 is all wild (icon 2)
             int[] targets = new int[80];
