@@ -103,6 +103,21 @@ namespace Games.Tests
             return main;
         }
 
+        // a round's result [20]: JP won, end money, JP pool, the three JPs of the enter data, win, then the lamp bytes
+        private static byte[] Result(int jpWin, int money, int pool, int win, params byte[] lamps)
+        {
+            List<byte> result = new List<byte> { 20 };
+            result.AddRange(Int(jpWin, 4));
+            result.AddRange(Int(money, 4));
+            result.AddRange(Int(pool, 4));
+            result.AddRange(Int(3000, 3));
+            result.AddRange(Int(2000, 3));
+            result.AddRange(Int(1000, 3));
+            result.AddRange(Int(win, 3));
+            result.AddRange(lamps);
+            return result.ToArray();
+        }
+
         private static void Click(GameObject go)
         {
             UICamera.Notify(go, "OnClick", null);
@@ -165,16 +180,7 @@ namespace Games.Tests
             Assert.Equal(990, global::Lobby.BasicInfo.Money);
 
             // result: no JP, end money 1390, JPs, win 400, big lamp 40, small 20, kind 0, light 5 (the big red 7)
-            List<byte> result = new List<byte> { 20 };
-            result.AddRange(Int(0, 4));
-            result.AddRange(Int(1390, 4));
-            result.AddRange(Int(50100, 4));
-            result.AddRange(Int(3000, 3));
-            result.AddRange(Int(2000, 3));
-            result.AddRange(Int(1000, 3));
-            result.AddRange(Int(400, 3));
-            result.AddRange(new byte[] { 40, 20, 0, 5 });
-            byte[] data = result.ToArray();
+            byte[] data = Result(0, 1390, 50100, 400, 40, 20, 0, 5);
             main.NetworkHandle(ref data);
             Frames(1);
             Assert.True(main.m_barStageMg.isRun());
@@ -205,16 +211,7 @@ namespace Games.Tests
             Assert.True(m_Server.Expect(5004, new byte[] { 20, 1 }, 3000));
 
             // result "mm" (light 12 twice): the star JP of 60000; the second light is shot after the fate animation
-            List<byte> result = new List<byte> { 20 };
-            result.AddRange(Int(60000, 4));
-            result.AddRange(Int(60990, 4));
-            result.AddRange(Int(100, 4));
-            result.AddRange(Int(3000, 3));
-            result.AddRange(Int(2000, 3));
-            result.AddRange(Int(1000, 3));
-            result.AddRange(Int(0, 3));
-            result.AddRange(new byte[] { 30, 15, 0, 13, 13 });
-            byte[] data = result.ToArray();
+            byte[] data = Result(60000, 60990, 100, 0, 30, 15, 0, 13, 13);
             main.NetworkHandle(ref data);
             Assert.Equal(Game04Main.enuJPKind.RentetiaStar, main.m_eJPKind);
             Assert.True(FramesUntil(delegate { return main.m_FateAniObj.GetComponent<UI2DSprite>().alpha == 1; }, 600));
@@ -239,16 +236,7 @@ namespace Games.Tests
             Assert.True(m_Server.Expect(5004, new byte[] { 20, 0, 1, 0, 0, 0, 0, 0, 1 }, 3000));
 
             // kind 96 to light 8: lights 3-8 pay: big red 7 (40 x 10), W red 7 (2 x 10), the 7 of spot 7 (5 x 10)
-            List<byte> result = new List<byte> { 20 };
-            result.AddRange(Int(0, 4));
-            result.AddRange(Int(1450, 4));
-            result.AddRange(Int(50100, 4));
-            result.AddRange(Int(3000, 3));
-            result.AddRange(Int(2000, 3));
-            result.AddRange(Int(1000, 3));
-            result.AddRange(Int(470, 3));
-            result.AddRange(new byte[] { 40, 20, 96, 9 });
-            byte[] data = result.ToArray();
+            byte[] data = Result(0, 1450, 50100, 470, 40, 20, 96, 9);
             main.NetworkHandle(ref data);
             Assert.True(FramesUntil(delegate { return main.m_GameControler.scoreEndValue == 470; }, 1000));
             Assert.True(FramesUntil(delegate { return !main.m_barStageMg.isRun(); }, 200));
