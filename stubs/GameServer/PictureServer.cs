@@ -7,51 +7,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
-using System.Threading;
 
 namespace GameServer
 {
-    public class PictureServer
+    public class PictureServer : HttpServer
     {
         readonly Dictionary<string, byte[]> m_Heads = new Dictionary<string, byte[]>();
         readonly Dictionary<string, byte[]> m_Files = new Dictionary<string, byte[]>();
-        readonly List<string> m_Requests = new List<string>();
-        HttpListener m_Listener;
-
-        // the requests so far, as "METHOD path json" (a posted file adds " +file")
-        public List<string> Requests
-        {
-            get { lock (m_Requests) return new List<string>(m_Requests); }
-        }
-
-        // listens on 127.0.0.1:port (0: a free port); returns the port
-        public int Start(int port)
-        {
-            if (port == 0)
-            {
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
-            m_Listener = new HttpListener();
-            m_Listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            m_Listener.Start();
-            new Thread(Serve) { IsBackground = true, Name = "PictureServer" }.Start();
-            return port;
-        }
-
-        public void Stop()
-        {
-            if (m_Listener != null)
-            {
-                m_Listener.Close();
-                m_Listener = null;
-            }
-        }
 
         // a picture that GET path answers
         public void Put(string path, byte[] picture)
@@ -70,42 +34,14 @@ namespace GameServer
             lock (m_Heads) m_Heads[nickMD5] = picture;
         }
 
-        void Serve()
+        // requests as "METHOD path json" (a posted file adds " +file")
+        protected override byte[] Answer(HttpListenerContext context)
         {
-            HttpListener listener = m_Listener;
-            while (listener != null && listener.IsListening)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                byte[] answer;
-                try
-                {
-                    answer = Answer(context.Request);
-                }
-                catch (Exception)
-                {
-                    answer = null;
-                }
-                context.Response.StatusCode = answer != null ? 200 : 404;
-                answer = answer ?? new byte[0];
-                context.Response.OutputStream.Write(answer, 0, answer.Length);
-                context.Response.Close();
-            }
-        }
-
-        byte[] Answer(HttpListenerRequest request)
-        {
+            HttpListenerRequest request = context.Request;
             string path = request.Url.AbsolutePath;
             if (request.HttpMethod != "POST")
             {
-                lock (m_Requests) m_Requests.Add("GET " + path);
+                Log("GET " + path);
                 lock (m_Files) return m_Files.ContainsKey(path) ? m_Files[path] : null;
             }
             MemoryStream body = new MemoryStream();
@@ -113,7 +49,7 @@ namespace GameServer
             Dictionary<string, byte[]> fields = Fields(request.ContentType ?? string.Empty, body.ToArray());
             string json = fields.ContainsKey("json") ? Encoding.UTF8.GetString(fields["json"]) : "{}";
             byte[] file = fields.ContainsKey("fileUpload") ? fields["fileUpload"] : null;
-            lock (m_Requests) m_Requests.Add("POST " + path + " " + json + (file != null ? " +file" : string.Empty));
+            Log("POST " + path + " " + json + (file != null ? " +file" : string.Empty));
             if (path != "/getimg.ashx")
             {
                 return null;

@@ -96,8 +96,8 @@ namespace Games.Tests
             dir = Child(prefabs, "Dir");
             dir.AddComponent<UISprite>().height = 20;
             UILinesMgr lines = go.AddComponent<UILinesMgr>();
-            typeof(UILinesMgr).GetField("m_Unit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(lines, Child(prefabs, "Unit"));
-            typeof(UILinesMgr).GetField("m_Panel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(lines, panel);
+            G7Scene.Set(lines, "m_Unit", Child(prefabs, "Unit"));
+            G7Scene.Set(lines, "m_Panel", panel);
             lines.m_LineAtlas = new GameObject("Atlas").AddComponent<UIAtlas>();
             return lines;
         }
