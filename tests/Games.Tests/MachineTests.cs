@@ -14,37 +14,6 @@ namespace Games.Tests
     // on a game's service, with XMain talking to the server stand-in run in-process on 127.0.0.1.
     public class MachineTests : ServerTests
     {
-        // a game's machine selector as its scene holds it: the scroll bar, the grid, the seat prefab
-        // (a MachineUnit whose button calls pressed) and the random-seat button
-        private static MachineSelector Selector(GameObject parent)
-        {
-            GameObject go = Child(parent, "MachineSelector");
-            go.SetActive(false);
-            MachineSelector selector = go.AddComponent<MachineSelector>();
-            GameObject bar = Child(go, "ScrollBar");
-            selector.myScrollBar = bar.AddComponent<SpeUIScrollBar>();
-            selector.myScrollBar.foregroundWidget = Child(bar, "Foreground").AddComponent<UISprite>();
-            selector.myScrollBar.backgroundWidget = Child(bar, "Background").AddComponent<UISprite>();
-            selector.myScrollView = Child(go, "ScrollView").AddComponent<UIPanel>();
-            selector.myuiGrid = Child(selector.myScrollView.gameObject, "Grid");
-            selector.myuiGrid.AddComponent<UIWidget>();
-            selector.m_goOldMachine = Child(go, "OldMachine");
-            selector.m_goOldMachine.SetActive(false);
-            selector.gameName = Child(go, "GameName").AddComponent<UILabel>();
-            GameObject random = Child(go, "Random");
-            random.AddComponent<UISprite>();
-            selector.randomButton = random.AddComponent<UIButton>();
-
-            GameObject seat = Child(go, "Seat");
-            seat.SetActive(false);
-            MachineUnit unit = seat.AddComponent<MachineUnit>();
-            unit.icon = Child(seat, "Icon").AddComponent<UISprite>();
-            unit.number = Child(seat, "Number").AddComponent<UILabel>();
-            seat.AddComponent<UIButton>().onClick.Add(new EventDelegate(unit, "pressed"));
-            selector.subUnitPrefab = seat;
-            return selector;
-        }
-
         private static MachineUnit Seat(MachineSelector selector, int number)
         {
             foreach (MachineUnit unit in selector.myuiGrid.GetComponentsInChildren<MachineUnit>())
@@ -105,12 +74,7 @@ namespace Games.Tests
         {
             GameObject root = new GameObject("Game03");
             root.SetActive(false);
-            GameFramework frame = root.AddComponent<GameFramework>();
-            frame.gameID = 3;
-            frame.seatTexture = new GameObject("Atlas").AddComponent<UIAtlas>();
-            frame.MachineType = GameFramework.enuMachineType.OldMachine;
-            frame.machineSelector = Selector(root);
-            frame.gameInstance = Child(root, "Game").AddComponent<RecordingGame>();
+            GameFramework frame = Framework(root, 3, Child(root, "Game").AddComponent<RecordingGame>());
             root.SetActive(true);
             return frame;
         }

@@ -43,5 +43,49 @@ namespace Games.Tests
             box.m_OnlyOkBtnCaption = box.m_OnlyOkBtn.transform.Find("Caption").GetComponent<UILabel>();
             return box;
         }
+
+        // a game's machine selector as its scene holds it: the scroll bar, the grid, the seat prefab
+        // (a MachineUnit whose button calls pressed) and the random-seat button
+        public static MachineSelector Selector(GameObject parent)
+        {
+            GameObject go = Child(parent, "MachineSelector");
+            go.SetActive(false);
+            MachineSelector selector = go.AddComponent<MachineSelector>();
+            GameObject bar = Child(go, "ScrollBar");
+            selector.myScrollBar = bar.AddComponent<SpeUIScrollBar>();
+            selector.myScrollBar.foregroundWidget = Child(bar, "Foreground").AddComponent<UISprite>();
+            selector.myScrollBar.backgroundWidget = Child(bar, "Background").AddComponent<UISprite>();
+            selector.myScrollView = Child(go, "ScrollView").AddComponent<UIPanel>();
+            selector.myuiGrid = Child(selector.myScrollView.gameObject, "Grid");
+            selector.myuiGrid.AddComponent<UIWidget>();
+            selector.m_goOldMachine = Child(go, "OldMachine");
+            selector.m_goOldMachine.SetActive(false);
+            selector.gameName = Child(go, "GameName").AddComponent<UILabel>();
+            GameObject random = Child(go, "Random");
+            random.AddComponent<UISprite>();
+            selector.randomButton = random.AddComponent<UIButton>();
+
+            GameObject seat = Child(go, "Seat");
+            seat.SetActive(false);
+            MachineUnit unit = seat.AddComponent<MachineUnit>();
+            unit.icon = Child(seat, "Icon").AddComponent<UISprite>();
+            unit.number = Child(seat, "Number").AddComponent<UILabel>();
+            seat.AddComponent<UIButton>().onClick.Add(new EventDelegate(unit, "pressed"));
+            selector.subUnitPrefab = seat;
+            return selector;
+        }
+
+        // a game's scene root: the session frame (GameFramework) with its selector around the game's main;
+        // it wakes with the root, joins 5000 + gameID and hands the server's 0x0B to the game
+        public static GameFramework Framework(GameObject root, int gameID, GameInstance game)
+        {
+            GameFramework frame = root.AddComponent<GameFramework>();
+            frame.gameID = (byte)gameID;
+            frame.seatTexture = new GameObject("Atlas").AddComponent<UIAtlas>();
+            frame.MachineType = GameFramework.enuMachineType.OldMachine;
+            frame.machineSelector = Selector(root);
+            frame.gameInstance = game;
+            return frame;
+        }
     }
 }
