@@ -620,12 +620,12 @@ namespace Games.Tests
             return null;
         }
 
-        // Dalnetia's dual reel machine as the scene holds it, woken, with its finish handler
-        private static Dalnetia.CSlotBarMachine DualMachine(Dalnetia.CSlotBarMachine.FUNDEF_FinishEvent onFinish)
+        // Dalnetia's dual reel machine as the scene holds it (woken unless under a sleeping parent), with its finish handler
+        private static Dalnetia.CSlotBarMachine DualMachine(Dalnetia.CSlotBarMachine.FUNDEF_FinishEvent onFinish, GameObject parent = null)
         {
             new GameObject("Sound").AddComponent<Dalnetia.CSoundPlayer>();
             GameObject prefabs = DalnetiaPrefabs();
-            GameObject go = new GameObject("Machine");
+            GameObject go = parent == null ? new GameObject("Machine") : Child(parent, "Machine");
             go.SetActive(false);
             Dalnetia.CSlotBarMachine machine = go.AddComponent<Dalnetia.CSlotBarMachine>();
             machine.m_barMgrLeft = BarSide(go, "Left", false, prefabs);
@@ -636,48 +636,146 @@ namespace Games.Tests
             return machine;
         }
 
+        // 80 reel icons (left 5x4 bar by bar, then right 5x12) from 3..9: no line picture, no wild
+        private static byte[] DalnetiaIcons(int shift)
+        {
+            byte[] icons = new byte[80];
+            for (int i = 0; i < 80; i++)
+            {
+                icons[i] = (byte)(3 + (i + shift) % 7);
+            }
+            return icons;
+        }
+
+        private static void AssertReels(Dalnetia.CSlotBarMachine machine, byte[] icons)
+        {
+            for (int i = 0; i < 80; i++)
+            {
+                Public.CBarManager side = i < 20 ? (Public.CBarManager)machine.m_barMgrLeft : machine.m_barMgrRight;
+                int cell = i < 20 ? i : i - 20;
+                int count = i < 20 ? 4 : 12;
+                Assert.Equal("s" + icons[i], CellSprite(side.m_listBarUnit[cell / count], cell % count));
+            }
+        }
+
+        // Dalnetia's scene (game 44): the session frame around its root with the control bar (whose spin the scene
+        // also hands to the root), history, dual reels and bonus game; it joins 5044, the server's 0x0B enters seat 7
+        private Dalnetia.GameRoot DalnetiaGame(int money, byte[] icons)
+        {
+            StartXMain();
+            MessageBox();
+            G7Scene.Lobby(money);
+            GameObject scene = new GameObject("Game44");
+            scene.SetActive(false);
+            GameObject go = Child(scene, "GameRoot");
+            Dalnetia.GameRoot root = go.AddComponent<Dalnetia.GameRoot>();
+            root.m_GameControl = Control(go);
+            G5Scene.Get<UIButton>(root.m_GameControl, "m_btnPlay").onClick.Add(new EventDelegate(root, "OnClickSpin"));
+            root.m_HistoricalInfo = History(go);
+            root.m_SlotMachine = DualMachine(null, go);
+            root.m_BonusGame = DalnetiaBonus(go, root);
+            root.SlotStopTick = 10;
+            Framework(scene, 44, root);
+            scene.SetActive(true);
+            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5044); }, 3000));
+            m_Server.Send(5044, Bytes(new byte[] { 0x0B, 0, 7 }, icons));
+            Assert.True(RunUntil(delegate { return go.activeSelf; }, 3000));
+            return root;
+        }
+
+        // the bet as the control bar's bet button leaves it (its own job), then a click on its spin: [20, bet/100] is sent
+        private void DalnetiaSpin(Dalnetia.GameRoot root, int bet)
+        {
+            root.m_GameControl.totalBetValue = bet;
+            root.m_GameControl.setBtnPlayEnabled(true);
+            UICamera.Notify(G5Scene.Get<UIButton>(root.m_GameControl, "m_btnPlay").gameObject, "OnClick", null);
+            Assert.True(m_Server.Expect(5044, new byte[] { 20, (byte)(bet / 100) }, 3000));
+        }
+
+        // the round reaches the reels (their first bar stops), then frames run until the control bar is free again
+        private bool DalnetiaRound(Dalnetia.GameRoot root, int frames, System.Action eachFrame = null)
+        {
+            Assert.True(RunUntil(delegate { return !root.m_SlotMachine.m_barMgrLeft.m_listBarUnit[0].isRun(); }, 3000));
+            return SlotsAScene.FramesUntil(delegate
+            {
+                eachFrame?.Invoke();
+                return G5Scene.Get<UIButton>(root.m_GameControl, "m_btnPlay").isEnabled;
+            }, frames);
+        }
+
         [Fact]
-        public void J18_Dalnetia_DualReels_StopOnTheTargets_ThenFinish()
+        public void J18_Dalnetia_EntersOn5044_SpinSendsTheBet_TheServersRoundStopsTheReelsOnItsIcons()
+        {
+            byte[] start = DalnetiaIcons(0);
+            Dalnetia.GameRoot root = DalnetiaGame(10000, start);
+            Assert.Equal(7, root.m_GameControl.machineNo);
+            AssertReels(root.m_SlotMachine, start);
+
+            // 183: 7 no-bonus counters (2 bytes) from byte 1, then the history from byte 15
+            byte[] history = new byte[15 + 12 + 12 + 24 + 24];
+            history[0] = 183;
+            history[2] = 4;
+            m_Server.Send(5044, history);
+            Assert.True(RunUntil(delegate { return HistoryText(root.m_HistoricalInfo, "NoBonusRounds/txtNoBonusRound0") == "4"; }, 3000));
+
+            DalnetiaSpin(root, 1000);
+            Assert.Equal(9000, global::Lobby.BasicInfo.Money);
+
+            // the round: money 9050, the reels win 50, their 80 icons
+            byte[] icons = DalnetiaIcons(3);
+            m_Server.Send(5044, Bytes(new byte[] { 20 }, Int(9050, 4), Int(50, 4), icons));
+            Assert.True(DalnetiaRound(root, 600));
+            Assert.True(m_Server.Expect(5044, new byte[] { 23 }, 3000));
+            AssertReels(root.m_SlotMachine, icons);
+            Assert.Equal(9050, global::Lobby.BasicInfo.Money);
+            Assert.Equal("50", HistoryText(root.m_HistoricalInfo, "Score/txtScore0"));
+            Assert.Equal("5", HistoryText(root.m_HistoricalInfo, "NoBonusRounds/txtNoBonusRound0"));
+        }
+
+        [Fact]
+        public void J18_Dalnetia_RefusedBet_Shows390_ThenTheServerSendsThePlayerBackToTheSelector()
+        {
+            Dalnetia.GameRoot root = DalnetiaGame(10000, DalnetiaIcons(0));
+            DalnetiaSpin(root, 1000);
+
+            m_Server.Send(5044, new byte[] { 21 });
+            Assert.True(RunUntil(delegate { return UIMsgBox.IsShow(); }, 3000));
+            Assert.False(G5Scene.Get<UIButton>(root.m_GameControl, "m_btnPlay").isEnabled);
+            Assert.False(G5Scene.Get<UIButton>(root.m_GameControl, "m_btnBet").isEnabled);
+            Assert.True(global::Lobby.BasicInfo.BackEnabled);
+            Assert.True(Dalnetia.CSoundPlayer._instance.m_aryLoop[1].isPlaying);
+
+            // 0x0C: the game is left; the spin sound stops
+            m_Server.Send(5044, new byte[] { 0x0C });
+            GameFramework frame = root.transform.parent.GetComponent<GameFramework>();
+            Assert.True(RunUntil(delegate { return frame.machineSelector.gameObject.activeSelf; }, 3000));
+            Assert.False(root.gameObject.activeSelf);
+            Assert.False(Dalnetia.CSoundPlayer._instance.m_aryLoop[1].isPlaying);
+        }
+
+        [Fact]
+        public void J18_Dalnetia_FreeIcons_GetTheirEffectOverTheCell()
         {
             int finished = 0;
             Dalnetia.CSlotBarMachine machine = DualMachine(delegate { finished++; });
 
-            // 20 left cells (bar by bar, 4 each), then 60 right cells (12 each); no wild, no line picture;
-            // a free icon at left cell 0, a bonus icon at right cell 5
+            // a free icon at left cell 0
             int[] targets = new int[80];
             for (int i = 0; i < 80; i++)
             {
                 targets[i] = 3 + i % 7;
             }
             targets[0] = Dalnetia.GameRoot.FreeIconIndex;
-            targets[25] = Dalnetia.GameRoot.BonusIconIndex;
             machine.play(targets);
             machine.setAutoStopTick(10);
-            for (int f = 0; f < 600 && finished == 0; f++)
-            {
-                SlotsAScene.Frames(1);
-            }
+            Assert.True(SlotsAScene.FramesUntil(delegate { return finished == 1; }, 600));
 
-            Assert.Equal(1, finished);
-            for (int i = 0; i < 80; i++)
-            {
-                Public.CBarManager side = i < 20 ? (Public.CBarManager)machine.m_barMgrLeft : machine.m_barMgrRight;
-                int cell = i < 20 ? i : i - 20;
-                int count = i < 20 ? 4 : 12;
-                Assert.Equal("s" + targets[i], CellSprite(side.m_listBarUnit[cell / count], cell % count));
-            }
-
-            // the free and bonus icons get their effects over the cell
             machine.setFreeIcon();
-            machine.setBonusIcon();
             SlotsAScene.Frames(2);
             Transform free = machine.m_barMgrLeft.m_tmEffectPanel.GetChild(0);
             Assert.True(free.gameObject.activeSelf);
             Assert.True(free.Find("Free").gameObject.activeSelf);
             Assert.False(machine.m_barMgrLeft.m_tmEffectPanel.GetChild(1).gameObject.activeSelf);
-            Transform bonusCell = machine.m_barMgrRight.m_tmEffectPanel.GetChild(5);
-            Assert.True(bonusCell.gameObject.activeSelf);
-            Assert.True(bonusCell.Find("Bonus").GetComponent<UISprite>().alpha > 0);
         }
 
         [Fact]
@@ -867,10 +965,10 @@ namespace Games.Tests
             return go.AddComponent<Dalnetia.CSpriteAni>();
         }
 
-        [Fact]
-        public void J19_Dalnetia_BonusGame_MonstersFillAStage_NumberReelPays_ThenTheBossFightWins()
+        // Dalnetia's bonus game as the scene holds it under the root: 3 bars of 4, 8 stages with their number reels,
+        // 25 lines, 12 boss cells
+        private static Dalnetia.CBonusGame DalnetiaBonus(GameObject parent, Dalnetia.GameRoot root)
         {
-            new GameObject("Sound").AddComponent<Dalnetia.CSoundPlayer>();
             GameObject prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             GameObject slotUnit = Child(prefabs, "SlotUnit");
@@ -891,15 +989,7 @@ namespace Games.Tests
             Child(monsUnit, "Shadow");
             Child(monsUnit, "Icon").AddComponent<UISprite>();
 
-            GameObject rootGo = new GameObject("Dalnetia");
-            Dalnetia.GameRoot root = rootGo.AddComponent<Dalnetia.GameRoot>();
-            root.m_GameControl = Control(rootGo);
-            for (int l = 0; l < 25; l++)
-            {
-                root.m_GameMapData.BonusLineMapData[l] = new int[] { 1, 5, 9, 13, 17 };
-            }
-
-            GameObject go = new GameObject("BonusGame");
+            GameObject go = Child(parent, "BonusGame");
             go.SetActive(false);
             go.AddComponent<UIWidget>();
             Dalnetia.CBonusGame bonus = go.AddComponent<Dalnetia.CBonusGame>();
@@ -993,49 +1083,51 @@ namespace Games.Tests
             bonus.m_tmWoman = Child(go, "Woman").transform;
             bonus.p_prefabMonsGroup = monsGroup;
             bonus.p_prefabMonsCatchUnit = monsUnit;
+            go.SetActive(true);
+            return bonus;
+        }
+
+        [Fact]
+        public void J19_Dalnetia_ARoundCarryingTheBonus_MonstersFillAStage_NumberReelPays_ThenTheBossFightWins()
+        {
+            Dalnetia.GameRoot root = DalnetiaGame(10000, DalnetiaIcons(0));
+            Dalnetia.CBonusGame bonus = root.m_BonusGame;
             int ended = -1;
             bonus.m_funEndEvent += delegate (int money) { ended = money; };
-            go.SetActive(true);
-            SlotsAScene.Frames(1);
+            DalnetiaSpin(root, 100);
 
-            // one round: line 3 carries monsters to stage 1 (level 2: 40), a boss cell at bar cell 5, won over money 500
-            Dalnetia.GameRoot.BonusGameData round = new Dalnetia.GameRoot.BonusGameData();
+            // the reels (a bonus icon at right cell 5), then one bonus round: bar cells 8 + i % 4 with a boss at cell 5;
+            // line 3 (cells 1, 5, 9, 13, 17) carries monsters to stage 1 (level 2: 40); over money 500
+            byte[] icons = DalnetiaIcons(3);
+            icons[25] = Dalnetia.GameRoot.BonusIconIndex;
+            byte[] cells = new byte[16];
             for (int i = 0; i < 16; i++)
             {
-                round.IconsData[i] = 8 + i % 4;
+                cells[i] = (byte)(8 + i % 4);
             }
-            round.IconsData[4 + 5] = Dalnetia.GameRoot.BonusGameOverIndex;
-            Dalnetia.GameRoot.LineData line = new Dalnetia.GameRoot.LineData();
-            line.LineIndex = 3;
-            line.iLineIcon = 1;
-            line.LineIconsIndexArray = new int[] { 1, 5, 9, 13, 17 };
-            round.m_LineDataList.Add(line);
-            round.m_aryLevelNum[1] = 2;
-            Dalnetia.GameRoot.MainGameData data = new Dalnetia.GameRoot.MainGameData();
-            data.m_BonusGameList.Add(round);
-            data.BonusOverWinMoney = 500;
-            bonus.init(data);
-            bonus.start();
-
+            cells[4 + 5] = Dalnetia.GameRoot.BonusGameOverIndex;
+            byte[] levels = { 0, 2, 0, 0, 0, 0, 0, 0 };
+            m_Server.Send(5044, Bytes(new byte[] { 20 }, Int(14450, 4), Int(50, 4), icons, new byte[] { 1 }, cells, levels,
+                new byte[] { 1, 3, 1, 1, 5, 9, 13, 17 }, Int(500, 4)));
             bool lineShown = false;
-            for (int f = 0; f < 3000 && ended == -1; f++)
-            {
-                SlotsAScene.Frames(1);
-                lineShown |= lineGo.transform.Find("Line3").gameObject.activeSelf;
-            }
+            Assert.True(DalnetiaRound(root, 3000, delegate { lineShown |= bonus.m_bonusLine.transform.Find("Line3").gameObject.activeSelf; }));
+            Assert.True(m_Server.Expect(5044, new byte[] { 23 }, 3000));
 
             Assert.Equal(0, ended);
             Assert.True(lineShown);
-            // the bars stopped on the round's cells 4..15
+            Assert.True(root.m_SlotMachine.m_barMgrRight.m_tmEffectPanel.GetChild(5).Find("Bonus").GetComponent<UISprite>().alpha > 0);
+            // the bonus bars stopped on the round's cells 4..15
             for (int i = 0; i < 12; i++)
             {
-                Assert.Equal("b" + round.IconsData[4 + i], CellSprite(bonus.m_barMgr.m_listBarUnit[i / 4], i % 4, 132));
+                Assert.Equal("b" + cells[4 + i], CellSprite(bonus.m_barMgr.m_listBarUnit[i / 4], i % 4, 132));
             }
             Assert.Equal(40, bonus.m_NumSlotMgr.getScoreByIndex(1));
-            // 40 x count 1 x bet 1 x 100, then the over money
-            Assert.Equal(4500, root.TotalGameMoney);
-            Assert.Equal(4500, root.m_GameControl.scoreValue);
             Assert.True(bonus.m_spriteGameOver.gameObject.activeSelf);
+            // the reels' 50, 40 x count 1 x bet 1 x 100, then the over money
+            Assert.Equal(4550, root.TotalGameMoney);
+            Assert.Equal("4550", HistoryText(root.m_HistoricalInfo, "Score/txtScore0"));
+            Assert.Equal("1", HistoryText(root.m_HistoricalInfo, "Bonus/txtBonus0"));
+            Assert.Equal(14450, global::Lobby.BasicInfo.Money);
         }
 
         [Fact]
