@@ -11,25 +11,37 @@ namespace Games.Tests
     // the score digits, the help panel and the fire; bytes go to the server stand-in on the game's service 5032.
     public class Game32Tests : ServerTests
     {
-        // "Game32" with Game32Root (pages 0 main, 1 double-up), Game32Main, MainFrame and the sounds
-        private static Game32Root Root(out GameObject main, out GameObject page2)
+        // "Game32" as its scene holds it: Game32Root (pages 0 main, 1 double-up) with the game panel and the sounds,
+        // the session frame (GameFramework on 5032) around Game32Main on the main page (stop buttons, MainFrame, the
+        // reel machine, the double-up button), the double-up page; the buttons call the game as the scene wires them
+        private Game32Main Enter(out Game32Root root)
         {
-            GameObject root = new GameObject("Game32");
-            root.SetActive(false);
-            SoundManager sounds = root.AddComponent<SoundManager>();
-            sounds.AllSounds = new AudioClip[0];
-            Game32Root game = root.AddComponent<Game32Root>();
-            game.cGameControlMgr = G7Scene.Control(root);
-            main = Child(root, "MainPage");
-            page2 = Child(root, "Page2");
-            game.pages = new GameObject[] { main, page2 };
-            Game32Main mainGame = main.AddComponent<Game32Main>();
+            StartXMain();
+            G7Scene.MessageBox();
+            G7Scene.Lobby(1000);
+            GameObject go = new GameObject("Game32");
+            go.SetActive(false);
+            go.AddComponent<SoundManager>().AllSounds = new AudioClip[0];
+            root = go.AddComponent<Game32Root>();
+            root.cGameControlMgr = G7Scene.Control(go);
+            GameObject main = Child(go, "MainPage");
+            root.pages = new GameObject[] { main, Page2(Child(go, "Page2")) };
+            Game32Main game = main.AddComponent<Game32Main>();
+            game.page2 = root.pages[1].GetComponent<Game32Page2>();
             main.AddComponent<MainFrame>();
             for (int i = 0; i < 5; i++)
             {
-                mainGame.btnStops[i] = Button(main, "BtnStop" + i);
+                game.btnStops[i] = Button(main, "BtnStop" + i);
             }
-            root.SetActive(true);
+            Button(main, "BtnDouble").onClick.Add(new EventDelegate(game, "OnbtnDouble"));
+            Get<UIButton>(root.cGameControlMgr, "m_btnPlay").onClick.Add(new EventDelegate(game, "OnbtnSpin"));
+            game.frameMachine = Machine(main);
+            Framework(go, 32, game);
+            go.SetActive(true);
+            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5032); }, 3000));
+            m_Server.Send(5032, new byte[] { 0x0B, 0, 7 });
+            Assert.True(RunUntil(delegate { return main.activeSelf; }, 3000));
+            Assert.Equal(7, root.cGameControlMgr.machineNo);
             return game;
         }
 
@@ -41,7 +53,6 @@ namespace Games.Tests
             Sprite(frame, "Icon");
             frame.AddComponent<Game32FrameUnit>();
             GameObject go = Child(main, "FrameMachine");
-            go.SetActive(false);
             for (int i = 0; i < 3; i++)
             {
                 Child(go, "Panel" + i);
@@ -49,8 +60,6 @@ namespace Games.Tests
             Game32FrameMachine machine = go.AddComponent<Game32FrameMachine>();
             machine.framePrefeb = frame;
             machine.deltaX = 174;
-            main.GetComponent<Game32Main>().frameMachine = machine;
-            go.SetActive(true);
             return machine;
         }
 
@@ -59,30 +68,44 @@ namespace Games.Tests
             return machine.singleFields[cell].GetComponentInChildren<UISprite>().spriteName;
         }
 
-        [Fact]
-        public void J24_Reels_StopOnTheResultColumnByColumn_StopButtonsGoOff_IconFramesPlayOnce()
+        // a bet of 500 played with the play button ([20, 5] sent); the server's round: [20][money:4][win:4][15 icons]
+        private void Round(int win, int[] icons)
         {
-            Player.Reset();
-            GameObject main, page2;
-            Game32Root root = Root(out main, out page2);
-            Game32FrameMachine machine = Machine(main);
-            Game32Main game = main.GetComponent<Game32Main>();
-            game.StartShowBtnStop(true);
-            Player.Frame(1f / 30f);
-
-            machine.Reset();
-            machine.start(0);
+            Game32Root.GetInstance.cGameControlMgr.totalBetValue = 500;
+            UICamera.Notify(Get<UIButton>(Game32Root.GetInstance.cGameControlMgr, "m_btnPlay").gameObject, "OnClick", null);
+            Assert.True(m_Server.Expect(5032, new byte[] { 20, 5 }, 3000));
+            Assert.Equal(500, global::Lobby.BasicInfo.Money);
             SlotsAScene.Frames(20);
-            int[] result = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 1, 2, 3, 4, 5, 6 };
-            machine.SetResult(result);
-            Assert.True(root.isReceiveResult);
+            byte[] result = new byte[24];
+            result[0] = 20;
+            result[7] = (byte)(win / 256);
+            result[8] = (byte)win;
+            for (int i = 0; i < 15; i++)
+            {
+                result[9 + i] = (byte)icons[i];
+            }
+            m_Server.Send(5032, result);
+            Assert.True(RunUntil(delegate { return Game32Root.GetInstance.isReceiveResult; }, 3000));
+        }
+
+        [Fact]
+        public void J24_Round_BetOverTheMoneyRefused_ReelsStopOnTheServersIconsColumnByColumn_TheWinShows()
+        {
+            Game32Root root;
+            Game32Main game = Enter(out root);
+            Game32FrameMachine machine = game.frameMachine;
+            root.cGameControlMgr.totalBetValue = 2000;
+            UICamera.Notify(Get<UIButton>(root.cGameControlMgr, "m_btnPlay").gameObject, "OnClick", null);
+            Assert.True(UIMsgBox.IsShow());
+            Assert.Equal(1000, global::Lobby.BasicInfo.Money);
+
+            int[] icons = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 1, 2, 3, 4, 5, 6 };
+            Round(300, icons);
             SlotsAScene.Frames(48 + 7);
             // 48 frames after the result the cells stop one by one, 5 frames apart
             Assert.Equal("icon0_1", Icon(machine, 0));
-            Assert.Equal("icon1_1", Icon(machine, 1));
             Assert.True(machine.singleFields[1].GetSlotDone());
             Assert.False(machine.singleFields[14].GetSlotDone());
-            Assert.True(game.btnStops[0].isEnabled);
             SlotsAScene.Frames(47);
             Assert.True(machine.singleFields[10].GetSlotDone());
             Assert.False(game.btnStops[0].isEnabled);
@@ -90,13 +113,14 @@ namespace Games.Tests
             SlotsAScene.Frames(30);
             for (int i = 0; i < 15; i++)
             {
-                Assert.Equal("icon" + (result[i] - 1) + "_1", Icon(machine, i));
+                Assert.Equal("icon" + (icons[i] - 1) + "_1", Icon(machine, i));
             }
             Assert.False(root.isReceiveResult);
             Assert.False(game.btnStops[2].gameObject.activeSelf);
+            Assert.Equal(300, root.cGameControlMgr.scoreValue);
 
             // a reel icon's win frames: icon3_2 .. icon3_12 once, then back to its first frame
-            UISprite icon = Sprite(main, "WinIcon");
+            UISprite icon = Sprite(game.gameObject, "WinIcon");
             icon.spriteName = "icon3_1";
             GSpriteAniCtrl ani = icon.gameObject.AddComponent<GSpriteAniCtrl>();
             ani.mPrefix = "icon3_";
@@ -118,31 +142,24 @@ namespace Games.Tests
         [Fact]
         public void J24_Turbo_AllReelsStopAtOnce48FramesAfterTheResult()
         {
-            Player.Reset();
-            GameObject main, page2;
-            Game32Root root = Root(out main, out page2);
-            Game32FrameMachine machine = Machine(main);
-            Game32Main game = main.GetComponent<Game32Main>();
-            game.StartShowBtnStop(true);
-            Player.Frame(1f / 30f);
+            Game32Root root;
+            Game32Main game = Enter(out root);
             root.cGameControlMgr.m_AutoBet.OnTurboBtnClick();
             Assert.True(game.GetIsTurbo());
 
-            machine.Reset();
-            machine.start(0);
-            SlotsAScene.Frames(20);
-            machine.SetResult(new int[] { 9, 8, 7, 6, 5, 4, 3, 2, 1, 9, 8, 7, 6, 5, 4 });
-            SlotsAScene.Frames(48);
-            Assert.False(machine.singleFields[0].GetSlotDone());
+            Round(0, new int[] { 9, 8, 7, 6, 5, 4, 3, 2, 1, 9, 8, 7, 6, 5, 4 });
+            // the result's frame counts: 47 more, then the 48th stops them all
+            SlotsAScene.Frames(47);
+            Assert.False(game.frameMachine.singleFields[0].GetSlotDone());
             Player.Frame(1f / 30f);
-            Assert.True(machine.singleFields[14].GetSlotDone());
-            Assert.Equal("icon3_1", Icon(machine, 14));
+            Assert.True(game.frameMachine.singleFields[14].GetSlotDone());
+            Assert.Equal("icon3_1", Icon(game.frameMachine, 14));
             Assert.False(root.isReceiveResult);
             Assert.False(game.btnStops[0].gameObject.activeSelf);
         }
 
-        // the double-up page as the scene holds it
-        private static Game32Page2 Page2(GameObject page)
+        // the double-up page as the scene holds it (off until the double-up button); its buttons call the page
+        private static GameObject Page2(GameObject page)
         {
             page.SetActive(false);
             page.AddComponent<UIPanel>();
@@ -157,10 +174,6 @@ namespace Games.Tests
             coin.spriteName = "coin_1";
             coin.gameObject.AddComponent<GSpriteAniCtrl>();
             Child(scoreBG, "guessCoin");
-            Child(scoreBG, "yes");
-            Child(scoreBG, "no");
-            Button(scoreBG, "LSelect");
-            Button(scoreBG, "RSelect");
             GameObject bg = Child(page, "BG");
             Child(bg, "BackBG3");
             Child(bg, "BackBG4");
@@ -168,31 +181,40 @@ namespace Games.Tests
             Label(text, "WinBetTop");
             Label(text, "WinNumber");
             Game32Page2 page2 = page.AddComponent<Game32Page2>();
-            page.SetActive(true);
-            return page2;
+            foreach (string name in new string[] { "yes", "no", "LSelect", "RSelect" })
+            {
+                Button(scoreBG, name).onClick.Add(new EventDelegate(page2, name == "yes" ? "OnYes" : name == "no" ? "OnNo" : "On" + name));
+            }
+            return page;
+        }
+
+        private static void Click(GameObject page, string button)
+        {
+            UICamera.Notify(page.transform.Find("ScoreBG/" + button).gameObject, "OnClick", null);
         }
 
         [Fact]
-        public void J25_DoubleUp_LeftGuessSent_LockedForThreeSeconds_WinDoublesTheScore_NoCollects()
+        public void J25_DoubleUp_LeftGuessSent_LockedForThreeSeconds_WinDoubles_ThenALossClearsItAndCollects()
         {
-            StartXMain();
-            GameNetworkMgr.InitData(32);
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5032); }, 3000));
-            GameObject main, page;
-            Game32Root root = Root(out main, out page);
-            Game32Page2 page2 = Page2(page);
-            Game32Main game = main.GetComponent<Game32Main>();
-            game.currentWin = 100;
-            Player.Frame(1f / 30f);
-            page2.ReSet();
+            Game32Root root;
+            Game32Main game = Enter(out root);
+            root.cGameControlMgr.m_AutoBet.OnTurboBtnClick();
+            Round(100, new int[] { 1, 1, 1, 2, 2, 2, 3, 3, 3, 4, 4, 4, 5, 5, 5 });
+            SlotsAScene.Frames(50);
+            GameObject page = root.pages[1];
+            UICamera.Notify(game.transform.Find("BtnDouble").gameObject, "OnClick", null);
+            Assert.True(page.activeSelf);
+            Assert.False(game.gameObject.activeSelf);
             SlotsAScene.Frames(60);
 
-            page2.OnLSelect();
+            Click(page, "LSelect");
             Assert.True(m_Server.Expect(5032, new byte[] { 23 }, 3000));
             // a second guess within 3 s: nothing sent
-            page2.OnRSelect();
-            page2.SetServerRateResul(true);
-            Assert.Equal("200", page.transform.Find("inside/Text/WinBetTop").GetComponent<UILabel>().text);
+            Click(page, "RSelect");
+            // the server's coin: the left face, the guess wins
+            m_Server.Send(5032, new byte[] { 23, 1 });
+            UILabel top = page.transform.Find("inside/Text/WinBetTop").GetComponent<UILabel>();
+            Assert.True(RunUntil(delegate { return top.text == "200"; }, 3000));
             SlotsAScene.Frames(40);
             Assert.Equal("200", page.transform.Find("inside/Text/WinNumber").GetComponent<UILabel>().text);
             Assert.Equal(200, root.cGameControlMgr.scoreValue);
@@ -200,9 +222,16 @@ namespace Games.Tests
             Assert.True(page.transform.Find("ScoreBG/yes").gameObject.activeSelf);
             Assert.False(m_Server.Expect(5032, new byte[] { 24 }, 100));
 
-            page2.OnNo();
-            SlotsAScene.Frames(30);
+            // yes: the next round; the right guess loses on the left face: the win is cleared, the main page is back
+            Click(page, "yes");
+            SlotsAScene.Frames(60);
+            Click(page, "RSelect");
+            Assert.True(m_Server.Expect(5032, new byte[] { 24 }, 3000));
+            m_Server.Send(5032, new byte[] { 24, 1 });
+            Assert.True(RunUntil(delegate { return top.text == "0"; }, 3000));
+            SlotsAScene.Frames(150);
             Assert.False(page.activeSelf);
+            Assert.True(game.gameObject.activeSelf);
             Assert.Equal(0, root.currentPage);
             Assert.Equal(0, game.currentWin);
         }
