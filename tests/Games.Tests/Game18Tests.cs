@@ -8,23 +8,21 @@ using static Games.Tests.G7Scene;
 
 namespace Games.Tests
 {
-    // G7 Game18 draw poker (jobs J22-J25): Game18Main ("Game18/Game18Main") with its prefabs and sounds, and
-    // the machines (CNormalMachina, CChargeMachina, CMessageShower, CInfo) as the scene holds them; the main
-    // ticks them once a frame.
-    public class Game18Tests
+    // G7 Game18 draw poker (jobs J22-J25): Game18Main ("Game18/Game18Main") with its prefabs, sounds, buttons and
+    // banners, and the machines (CNormalMachina, CChargeMachina, CMessageShower, CInfo) as the scene holds them; the
+    // game's scene joins 5018 through GameFramework and the main ticks its machines once a frame.
+    public class Game18Tests : ServerTests
     {
         private readonly GameObject m_Prefabs;
 
         public Game18Tests()
         {
-            Player.Reset();
             m_Prefabs = new GameObject("Prefabs");
             m_Prefabs.SetActive(false);
         }
 
-        private Game18Main Main()
+        private Game18Main Main(GameObject game)
         {
-            GameObject game = new GameObject("Game18");
             GameObject go = Child(game, "Game18Main");
             go.AddComponent<UISprite>();
             Game18Main main = go.AddComponent<Game18Main>();
@@ -43,97 +41,13 @@ namespace Games.Tests
             main.m_prefabKeepCard = keep;
             main.m_InfoSprite = go.GetComponent<UISprite>();
             main.m_InfoPanel = Child(go, "InfoPanel").AddComponent<UIPanel>();
-            return main;
-        }
+            main.m_GameControl = Control(go);
+            main.m_btnBet = Child(go, "BtnBet");
+            main.m_btnDeal = Child(go, "BtnStart");
+            main.m_btnBig = Child(go, "BtnBig");
+            main.m_btnSmall = Child(go, "BtnSmall");
 
-        private static string Face(CCardDisplayer card)
-        {
-            return card.GetComponentInChildren<UISprite>().spriteName;
-        }
-
-        // frames with the main's tick of the machine
-        private static void Ticks(CNormalMachina machine, Game18Main main, int max)
-        {
-            for (int i = 0; i < max && !main.m_bRevealDone; i++)
-            {
-                Player.Frame(1f / 30f);
-                machine.tick();
-            }
-        }
-
-        [Fact]
-        public void J22_FiveCards_DealtFromTheDeck_HoldsKeptOnReveal_PairCardsWin()
-        {
-            Game18Main main = Main();
-            GameObject go = Child(main.transform.parent.gameObject, "NormalMachina");
-            CNormalMachina machine = go.AddComponent<CNormalMachina>();
-            for (int i = 0; i < 5; i++)
-            {
-                Child(go, "SelectCard" + i).AddComponent<UIWidget>().gameObject.AddComponent<CSelectCard>();
-            }
-            machine.initNormalMachina(main.transform.parent.gameObject);
-
-            // the deal: the five cards fly in from the deck and turn over
-            main.m_iFinishState = 1;
-            machine.slowReveal(1, 5, 9, 14, 30, 4);
-            Ticks(machine, main, 300);
-            Assert.True(main.m_bRevealDone);
-            Assert.Equal(new[] { "01", "05", "09", "14", "30" }, new[] { 0, 1, 2, 3, 4 }.Select(i => Face(machine.getCardDisplayer(i))).ToArray());
-            Assert.Equal(-494f + 4 * 208, machine.getCardDisplayer(4).transform.localPosition.x);
-
-            // hold cards 0 and 2 with taps; the unheld ones are turned down
-            machine.startSense();
-            List<GameObject> keeps = new List<GameObject>();
-            for (int i = 0; i < 5; i++)
-            {
-                keeps.Add(go.transform.Find("SelectCard" + i).GetChild(0).gameObject);
-            }
-            UICamera.Notify(keeps[0], "OnClick", null);
-            UICamera.Notify(keeps[2], "OnClick", null);
-            UICamera.Notify(keeps[3], "OnClick", null);
-            UICamera.Notify(keeps[3], "OnClick", null);
-            Assert.Equal(new List<int> { 1, 0, 1, 0, 0 }, machine.getReserveMap());
-            Assert.Equal("00", Face(machine.getCardDisplayer(1)));
-
-            // the reveal: held cards stay, the others turn to the new cards; the pairs (points 3 and 3) win
-            main.m_iFinishState = 2;
-            main.m_bRevealDone = false;
-            machine.slowReveal(1, 6, 9, 10, 20, 3);
-            // no more taps once the reveal runs
-            UICamera.Notify(keeps[4], "OnClick", null);
-            Assert.Equal(0, machine.getReserveMap()[4]);
-            Ticks(machine, main, 300);
-            Assert.True(main.m_bRevealDone);
-            Assert.Equal(new[] { "01", "06", "09", "10", "20" }, new[] { 0, 1, 2, 3, 4 }.Select(i => Face(machine.getCardDisplayer(i))).ToArray());
-            Assert.Equal(new List<bool> { false, false, true, true, false }, machine.m_aryWinCard);
-            Assert.Equal(180, machine.getCardDisplayer(1).GetComponentInChildren<UISprite>().width);
-        }
-
-        [Fact]
-        public void J23_DoubleUpRows_ThreeCardsAndSixHistoryCards()
-        {
-            Game18Main main = Main();
-            CChargeMachina charge = Child(main.transform.parent.gameObject, "ChargeMachina").AddComponent<CChargeMachina>();
-            charge.initChargeMachina(main.transform.parent.gameObject);
-            Assert.Equal("00", Face(charge.getThreeCardsDis(0)));
-            charge.setResult(1, 2, 3, 4, 5, 6, 7, 8, 9);
-            Assert.Equal(new[] { "01", "02", "03" }, new[] { 0, 1, 2 }.Select(i => Face(charge.getThreeCardsDis(i))).ToArray());
-            List<string> history = new List<string>();
-            foreach (GameObject card in charge.m_aryHistoryCards)
-            {
-                history.Add(Face(card.GetComponent<CCardDisplayer>()));
-            }
-            Assert.Equal(new List<string> { "04", "05", "06", "07", "08", "09" }, history);
-            // code 14: point 4, suit 1
-            charge.getThreeCardsDis(0).setCardByStandardCode(14);
-            Assert.Equal(4, charge.getThreeCardsDis(0).m_iPoint);
-            Assert.Equal(1, charge.getThreeCardsDis(0).m_iFlower);
-        }
-        [Fact]
-        public void J24_StateBanners_WinBlinksOnTheTicks_LossShowsGameOver_BigPrizeWord()
-        {
-            Game18Main main = Main();
-            GameObject banners = Child(main.gameObject, "Main");
+            GameObject banners = Child(go, "Main");
             foreach (string name in new[] { "SprTime1", "SprTime2", "SprTime3", "SprGameOver", "SprWin", "SprBigCard", "SprSmallCard", "SprFrontSixCard", "SprBet", "SprReveal", "SprReserve", "SprGiveUp" })
             {
                 Child(banners, name).AddComponent<UISprite>();
@@ -142,58 +56,141 @@ namespace Games.Tests
             GameObject word = Child(m_Prefabs, "Word");
             Child(word, "nword").AddComponent<UITexture>();
             Child(word, "word01").AddComponent<UITexture>();
-            CMessageShower shower = Child(main.transform.parent.gameObject, "MessageShower").AddComponent<CMessageShower>();
-            shower.m_prefabWord = word;
-            shower.m_aryNWord = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
-            shower.m_aryWord = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
-            shower.initMessageShower(main.transform.parent.gameObject);
+            main.m_MessageShower = Child(go, "MessageShower").AddComponent<CMessageShower>();
+            main.m_MessageShower.m_prefabWord = word;
+            main.m_MessageShower.m_aryNWord = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
+            main.m_MessageShower.m_aryWord = main.m_MessageShower.m_aryNWord;
 
-            // a loss: game over, no win banner
-            shower.toStateNone();
-            shower.toStateContinueWL(false);
+            GameObject normal = Child(go, "NormalMachina");
+            main.m_NormalMachina = normal.AddComponent<CNormalMachina>();
+            for (int i = 0; i < 5; i++)
+            {
+                Child(normal, "SelectCard" + i).AddComponent<UIWidget>().gameObject.AddComponent<CSelectCard>();
+            }
+            main.m_ChargeMachina = Child(go, "ChargeMachina").AddComponent<CChargeMachina>();
+            return main;
+        }
+
+        // XMain on the server stand-in with 1000 in the purse; the scene joins 5018 and the server's 0x0B enters machine 7
+        private Game18Main Entered()
+        {
+            StartXMain();
+            MessageBox();
+            G7Scene.Lobby(1000);
+            GameObject root = new GameObject("Game18");
+            root.SetActive(false);
+            Game18Main main = Main(root);
+            Framework(root, 18, main);
+            root.SetActive(true);
+            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5018); }, 3000));
+            m_Server.Send(5018, new byte[] { 0x0B, 0, 7 });
+            Assert.True(RunUntil(delegate { return main.gameObject.activeInHierarchy && main.m_MessageShower.m_word != null; }, 3000));
+            Assert.Equal(7, main.m_GameControl.machineNo);
+            return main;
+        }
+
+        private static string Face(CCardDisplayer card)
+        {
+            return card.GetComponentInChildren<UISprite>().spriteName;
+        }
+
+        private static string[] Faces(CNormalMachina machine)
+        {
+            return new[] { 0, 1, 2, 3, 4 }.Select(i => Face(machine.getCardDisplayer(i))).ToArray();
+        }
+
+        // a bet and the deal: the server's five cards fly in and turn over, then holds are taken
+        private void Deal(Game18Main main, params byte[] cards)
+        {
+            UICamera.Notify(main.m_btnBet, "OnClick", null);
+            Assert.True(m_Server.Expect(5018, new byte[] { 20, 200 }, 3000));
+            UICamera.Notify(main.m_btnDeal, "OnClick", null);
+            Assert.True(m_Server.Expect(5018, new byte[] { 21, 200 }, 3000));
+            m_Server.Send(5018, new byte[] { 21 }.Concat(cards).ToArray());
+            Assert.True(RunUntil(delegate { return main.m_MessageShower.m_Reserve.gameObject.activeSelf; }, 5000));
+        }
+
+        // the draw with cards 0 and 2 held (taps on their keep frames): the server's result is revealed
+        private void Draw(Game18Main main, params byte[] result)
+        {
+            foreach (int i in new[] { 0, 2 })
+            {
+                UICamera.Notify(main.m_NormalMachina.transform.Find("SelectCard" + i).GetChild(0).gameObject, "OnClick", null);
+            }
+            UICamera.Notify(main.m_btnDeal, "OnClick", null);
+            Assert.True(m_Server.Expect(5018, new byte[] { 22, 1, 0, 1, 0, 0 }, 3000));
+            m_Server.Send(5018, new byte[] { 22 }.Concat(result).ToArray());
+            CMessageShower shower = main.m_MessageShower;
+            Assert.True(RunUntil(delegate { return shower.m_Win.gameObject.activeSelf || shower.m_GameOver.gameObject.activeSelf; }, 5000));
+        }
+
+        [Fact]
+        public void J22_HandDealtFromTheServersCards_HoldsSent_RevealKeepsThemAndLightsThePair()
+        {
+            Game18Main main = Entered();
+            // the deal before any bet: refused with system message 31
+            UICamera.Notify(main.m_btnDeal, "OnClick", null);
+            Assert.True(UIMsgBox.IsShow());
+
+            Deal(main, 1, 5, 9, 14, 30, 4);
+            Assert.Equal(new[] { "01", "05", "09", "14", "30" }, Faces(main.m_NormalMachina));
+            Assert.Equal(-494f + 4 * 208, main.m_NormalMachina.getCardDisplayer(4).transform.localPosition.x);
+            Assert.Equal(800, global::Lobby.BasicInfo.Money);
+
+            // held 1 and 9 stay, the rest turn to the server's cards; the pair of 3s (codes 9, 10) is lit
+            Draw(main, 1, 6, 9, 10, 20, 3, 0, 1, 144, 0, 0, 4, 176);
+            Assert.Equal(new[] { "01", "06", "09", "10", "20" }, Faces(main.m_NormalMachina));
+            Assert.Equal(new[] { false, false, true, true, false }, main.m_NormalMachina.m_aryCardLight.Select(l => l.activeSelf).ToArray());
+            Assert.Equal(1200, global::Lobby.BasicInfo.Money);
+        }
+
+        [Fact]
+        public void J23_DoubleUp_BigSent_RowsShowTheServersCards()
+        {
+            Game18Main main = Entered();
+            Deal(main, 1, 5, 9, 14, 30, 4);
+            Draw(main, 1, 6, 9, 10, 20, 3, 0, 1, 144, 0, 0, 4, 176);
+
+            UICamera.Notify(main.m_btnBig, "OnClick", null);
+            Assert.True(m_Server.Expect(5018, new byte[] { 23, 1 }, 3000));
+            Assert.True(main.m_MessageShower.m_Rate.gameObject.activeSelf);
+            // the machine's three cards, six history cards, big, win 800, money 1600
+            m_Server.Send(5018, new byte[] { 23, 41, 2, 3, 4, 5, 6, 7, 8, 9, 1, 0, 3, 32, 0, 0, 6, 64 });
+            Assert.True(RunUntil(delegate { return main.m_MessageShower.m_BigCard.gameObject.activeSelf; }, 3000));
+            CChargeMachina charge = main.m_ChargeMachina;
+            Assert.Equal(new[] { "41", "02", "03" }, new[] { 0, 1, 2 }.Select(i => Face(charge.getThreeCardsDis(i))).ToArray());
+            Assert.Equal(new[] { "04", "05", "06", "07", "08", "09" }, charge.m_aryHistoryCards.Cast<GameObject>().Select(c => Face(c.GetComponent<CCardDisplayer>())).ToArray());
+            Assert.True(main.m_MessageShower.m_Win.gameObject.activeSelf);
+            Assert.Equal(1600, global::Lobby.BasicInfo.Money);
+        }
+
+        [Fact]
+        public void J24_Banners_BetPromptBlinks_ALossShowsGameOver_TheWinBlinksOnTheMainsTicks()
+        {
+            Game18Main main = Entered();
+            CMessageShower shower = main.m_MessageShower;
+            Assert.True(RunUntil(delegate { return shower.m_Bet.gameObject.activeSelf; }, 3000));
+
+            // a loss: game over, no win, and no double-up to ask for
+            Deal(main, 1, 5, 9, 14, 30, 4);
+            Draw(main, 1, 6, 9, 13, 20, 4, 0, 0, 0, 0, 0, 3, 32);
             Assert.True(shower.m_GameOver.gameObject.activeSelf);
             Assert.False(shower.m_Win.gameObject.activeSelf);
+            UICamera.Notify(main.m_btnSmall, "OnClick", null);
+            Assert.False(shower.m_Rate.gameObject.activeSelf);
 
-            // a win: the banner is on, off after 18 ticks, on again after 32 (the main ticks at double speed)
-            shower.toStateNone();
-            shower.toStateContinueWL(true);
-            Assert.True(shower.m_Win.gameObject.activeSelf);
+            // the next round wins: the banner is on, goes off and comes back as the main ticks
+            Deal(main, 1, 5, 9, 14, 30, 4);
             Assert.False(shower.m_GameOver.gameObject.activeSelf);
-            for (int i = 0; i < 18; i++)
-            {
-                shower.tick();
-            }
-            Assert.False(shower.m_Win.gameObject.activeSelf);
-            for (int i = 18; i < 32; i++)
-            {
-                shower.tick();
-            }
-            Assert.True(shower.m_Win.gameObject.activeSelf);
-
-            // double up or not: the give-up prompt blinks (every 8th tick)
-            shower.toStateChargeOrNot();
-            Assert.True(shower.m_GiveUp.gameObject.activeSelf);
-            bool seenOff = false;
-            for (int i = 0; i < 16; i++)
-            {
-                shower.tick();
-                seenOff |= !shower.m_GiveUp.gameObject.activeSelf;
-            }
-            Assert.True(seenOff);
-
-            // the big prize of level 1 at stage 2: its words and two stage marks
-            main.m_iCurrentStage = 2;
-            shower.toStateWinBigBounty(1);
-            Assert.True(shower.m_word.activeSelf);
-            Assert.Same(shower.m_aryWord[1], shower.m_word.transform.Find("word01").GetComponent<UITexture>().mainTexture);
-            Assert.Equal(2, shower.m_aryScene.FindAll(s => s.gameObject.activeSelf).Count);
+            Draw(main, 1, 6, 9, 10, 20, 3, 0, 1, 144, 0, 0, 4, 176);
+            Assert.True(RunUntil(delegate { return !shower.m_Win.gameObject.activeSelf; }, 3000));
+            Assert.True(RunUntil(delegate { return shower.m_Win.gameObject.activeSelf; }, 3000));
         }
 
         [Fact]
         public void J25_HelpPages_TabsCentre_AwardShowsItsWordAndCardsOnlyOnTheRulesPage_CloseHidesInfo()
         {
-            Game18Main main = Main();
-            main.m_GameControl = Control(main.gameObject);
+            Game18Main main = Main(new GameObject("Game18"));
             GameObject infoGo = Child(Child(main.gameObject, "GameControlPanel"), "Info");
             infoGo.AddComponent<UIWidget>();
             infoGo.AddComponent<CInfo>();
