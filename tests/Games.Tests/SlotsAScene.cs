@@ -84,6 +84,17 @@ namespace Games.Tests
             return done();
         }
 
+        // a body made of its parts
+        public static byte[] Bytes(params byte[][] parts)
+        {
+            System.Collections.Generic.List<byte> bytes = new System.Collections.Generic.List<byte>();
+            foreach (byte[] part in parts)
+            {
+                bytes.AddRange(part);
+            }
+            return bytes.ToArray();
+        }
+
         // big-endian bytes of an int, as ByteArray / ServiceHardSocket read them
         public static byte[] Int(int value, int length)
         {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Game29
@@ -22,8 +23,40 @@ namespace Game29
         public CBonusGame m_BonusGame;
         public CFreeGame m_FreeGame;
 
+        // the round: the reels run until the result stops them, the wins animate, then the bonus wheel and its free games
+        enum enuRound { NO_ACTION, RUN, STOP, WIN, BONUS, FREE, FREENEXT }
+        enuRound m_enuRound = enuRound.NO_ACTION;
+        int m_iTimer = 0;
+        int m_iStopped = 0;
+        byte[] m_Result;
+        int m_iFreeIndex;
+        int m_iScore;
+        int[] m_Icons = new int[15];
+        bool[] m_IsWin = new bool[15];
+        List<int> m_Award;
+        List<int> m_Choose;
+        public int PlayerMoney_Server;
+        public bool m_bHasBonus;
+        public int m_iWin;
+
         void Start()
         {
+            for (int i = 0; m_Bars != null && i < m_Bars.Length; i++)
+            {
+                m_Bars[i].Finish += BarFinish;
+            }
+            if (m_BonusGame != null)
+            {
+                m_BonusGame.BonusGameFinish += BonusFinish;
+            }
+            if (m_FreeGame != null)
+            {
+                m_FreeGame.FreeBgMoveFinish += FreeBgMoved;
+                for (int i = 0; i < m_FreeGame.m_Bar.Length; i++)
+                {
+                    m_FreeGame.m_Bar[i].Finish += BarFinish;
+                }
+            }
             // the free-game count on the free board, 2 digits centred
             if (m_FreeNum != null)
             {
@@ -58,6 +91,164 @@ namespace Game29
             {
                 m_FreeGame.tick();
             }
+
+            m_iTimer++;
+            if (m_enuRound == enuRound.RUN && m_Result != null && m_iTimer >= 30)
+            {
+                for (int i = 0; i < 15; i++)
+                {
+                    m_Bars[i % 5].SetTarget(i / 5, m_Icons[i]);
+                }
+                m_enuRound = enuRound.STOP;
+                m_iTimer = 0;
+            }
+            else if (m_enuRound == enuRound.STOP && m_iTimer % 10 == 0 && m_iTimer / 10 <= m_Bars.Length)
+            {
+                m_Bars[m_iTimer / 10 - 1].SetStop();
+            }
+            else if (m_enuRound == enuRound.WIN && m_iTimer == 60)
+            {
+                if (m_bHasBonus)
+                {
+                    m_enuRound = enuRound.BONUS;
+                    m_BonusGame.Reset();
+                    m_BonusGame.OpenBonus(m_Award, m_Choose, getSideBet(0), getSideBet(1), getTotlaBet, gameObject);
+                }
+                else
+                {
+                    RoundEnd();
+                }
+            }
+            else if (m_enuRound == enuRound.FREE && m_iTimer == 30)
+            {
+                for (int i = 0; i < m_FreeGame.m_Bar.Length; i++)
+                {
+                    m_FreeGame.m_Bar[i].SetStop();
+                }
+            }
+            else if (m_enuRound == enuRound.FREENEXT && m_iTimer == 30)
+            {
+                NextFreeGame();
+            }
+        }
+
+        // the spin: the last round's wins stop, the reels run until the result comes
+        public void StartRound()
+        {
+            m_Result = null;
+            m_enuRound = enuRound.RUN;
+            m_iTimer = 0;
+            m_iStopped = 0;
+            m_IconAni.StopAll();
+            for (int i = 0; i < m_Bars.Length; i++)
+            {
+                m_Bars[i].SetRun();
+            }
+        }
+
+        // the round's result, 20 (its layout at GameRoot.NetworkHandle)
+        public void SetResult(byte[] data)
+        {
+            PlayerMoney_Server = Communication.ServiceHardSocket.bytesToInt32(data, 1);
+            m_iScore = Communication.ServiceHardSocket.bytesToInt32(data, 5);
+            for (int i = 0; i < 15; i++)
+            {
+                m_Icons[i] = data[9 + i];
+                m_IsWin[i] = data[24 + i] != 0;
+            }
+            int index = 39;
+            m_Award = new List<int>();
+            for (int n = data[index++]; n > 0; n--)
+            {
+                m_Award.Add(data[index++]);
+            }
+            m_Choose = new List<int>();
+            for (int n = data[index++]; n > 0; n--)
+            {
+                m_Choose.Add(data[index++]);
+            }
+            m_bHasBonus = m_Award.Count > 0;
+            m_iFreeIndex = index;
+            m_Result = data;
+        }
+
+        // the light (0) or dark (1) bet of the round
+        public int getSideBet(int side)
+        {
+            return int.Parse(m_BetControl.textLabel[side].text);
+        }
+
+        // a reel (or a free board's reel) stopped; all 5 stopped: the wins animate, or the next free game comes
+        void BarFinish()
+        {
+            m_iStopped++;
+            if (m_iStopped < 5)
+            {
+                return;
+            }
+            m_iStopped = 0;
+            if (m_enuRound == enuRound.STOP)
+            {
+                m_enuRound = enuRound.WIN;
+                m_iTimer = 0;
+                m_IconAni.SetIconList(m_Icons);
+                m_IconAni.setAniPlay(m_IsWin, 0, null, null);
+                GameRoot.instance.m_GameControlMgr.scoreValue += m_iScore;
+            }
+            else if (m_enuRound == enuRound.FREE)
+            {
+                FreeBgMoved(0);
+            }
+        }
+
+        // the wheel ended: its free games (2 light, 3 dark) on the free board, or the round ends
+        void BonusFinish(int type, int freeTimes)
+        {
+            if (type == 2 || type == 3)
+            {
+                m_FreeGame.initFreeGame(type);
+                m_FreeGame.setFreeBgMove(type);
+            }
+            else
+            {
+                RoundEnd();
+            }
+        }
+
+        void FreeBgMoved(int index)
+        {
+            m_enuRound = enuRound.FREENEXT;
+            m_iTimer = 0;
+        }
+
+        // the free board's reels run to the next free game's icons; after the last, back to the reels
+        void NextFreeGame()
+        {
+            if (m_iFreeIndex + 15 > m_Result.Length)
+            {
+                m_FreeGame.LeaveFreeGame();
+                RoundEnd();
+                return;
+            }
+            for (int i = 0; i < 15; i++)
+            {
+                m_FreeGame.m_Bar[i % 5].SetTarget(i / 5, m_Result[m_iFreeIndex + i]);
+            }
+            for (int i = 0; i < m_FreeGame.m_Bar.Length; i++)
+            {
+                m_FreeGame.m_Bar[i].SetRun();
+            }
+            m_iFreeIndex += 15;
+            m_enuRound = enuRound.FREE;
+            m_iTimer = 0;
+        }
+
+        // the score runs into the purse; GameRoot ends the round when it has
+        void RoundEnd()
+        {
+            m_enuRound = enuRound.NO_ACTION;
+            m_iWin = GameRoot.instance.m_GameControlMgr.scoreValue;
+            GameRoot.instance.m_GameControlMgr.RunScoreAfterFlash(false);
         }
 
         // light + dark bet of the round
