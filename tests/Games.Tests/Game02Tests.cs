@@ -184,9 +184,9 @@ namespace Games.Tests
             LoggedIn();
             Game02.Game02 bank = Bank();
             bank.gameObject.SetActive(true);
-            byte[] state = { 2, 0, 0 };
-            bank.RcvTransactionPswState(ref state);
-            Assert.True(bank.m_SetPswPage.activeSelf);
+            // [2,70,state]: 0 = must be set
+            Reply(new byte[] { 2, 70, 0 });
+            Assert.True(RunUntil(delegate { return bank.m_SetPswPage.activeSelf; }, 3000));
             Assert.True(bank.必須設定交易密碼);
 
             bank.m_SetPswPage.transform.Find("PswInput").GetComponent<UIInput>().value = "ab";
@@ -194,12 +194,10 @@ namespace Games.Tests
             Assert.True(Sent(new byte[] { 0, 70, (byte)'a', 0, (byte)'b', 0 }));
 
             // set already (1): only a message
-            state = new byte[] { 2, 0, 1 };
-            bank.RcvTransactionPswState(ref state);
+            Reply(new byte[] { 2, 70, 1 });
             Assert.True(Shows(250006));
-            state = new byte[] { 2, 0, 2 };
-            bank.RcvTransactionPswState(ref state);
-            Assert.False(bank.m_SetPswPage.activeSelf);
+            Reply(new byte[] { 2, 70, 2 });
+            Assert.True(RunUntil(delegate { return !bank.m_SetPswPage.activeSelf; }, 3000));
             Assert.False(bank.必須設定交易密碼);
         }
 

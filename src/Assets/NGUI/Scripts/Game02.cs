@@ -261,6 +261,9 @@ namespace Game02
                 case 43:
                     m_MonthlyPaymentMgr.RcvMonthlyResult(ref data);
                     break;
+                case 70: // layout as 40/30/31/43: the answer under its request's code
+                    RcvTransactionPswState(ref data);
+                    break;
                 case 2:
                 case 102:
                     m_TransactionMgr.RcvAddAllPlayersData(ref data);
