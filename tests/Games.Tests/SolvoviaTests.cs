@@ -162,13 +162,14 @@ namespace Games.Tests
             p.m_txtTotalWin = Lbl(panelGo, "TotalWin");
             p.m_txtMoney = Lbl(panelGo, "Money");
 
-            // dealer and cards; the third-card rule banner finds "Game/GameControl/word1"
+            // dealer and cards (beside the dealer, whose children are its anims' sprites, hidden by hideAllAnims);
+            // the third-card rule banner finds "Game/GameControl/word1"
             Spr(Child(game, "GameControl"), "word1");
             GameObject dealerGo = Child(panelGo, "Dealer");
             Dealer dealer = p.dealer = dealerGo.AddComponent<Dealer>();
-            dealer.banker = Hand(dealerGo, "Banker");
-            dealer.player = Hand(dealerGo, "Player");
-            GameObject info = Child(dealerGo, "AddCardInfo");
+            dealer.banker = Hand(panelGo, "Banker");
+            dealer.player = Hand(panelGo, "Player");
+            GameObject info = Child(panelGo, "AddCardInfo");
             dealer.addCardInfo = info.AddComponent<AddCardInfo>();
             dealer.addCardInfo.info = Spr(info, "info");
             GameObject bg = Child(info, "bg");
@@ -177,9 +178,18 @@ namespace Games.Tests
             dealer.addCardInfo.alpha = info.AddComponent<TweenAlpha>();
             string[] prefixes = { "dealer_a_", "dealer_b_", "dealer_c_", "dealer_d_", "dealer_e_", "dealer_f_", "dealer_g_", "dealer_h_", "dealer_a_" };
             dealer.animators = new UISpriteAnimatorExtend[prefixes.Length];
+            GameObject anims = Child(panelGo, "DealerAnims");
             for (int i = 0; i < prefixes.Length; i++)
             {
-                dealer.animators[i] = Animator<UISpriteAnimatorExtend>(dealerGo, "anim" + i, prefixes[i]);
+                dealer.animators[i] = i < 6 ? Animator<UISpriteAnimatorExtend>(anims, "anim" + i, prefixes[i])
+                    : i < 8 ? FlipThird(anims, i == 6 ? dealer.player : dealer.banker, i == 6) : Collect(anims);
+            }
+            // the third-card deals end (their last sprite) in GamePanel's frame event
+            for (int i = 4; i < 6; i++)
+            {
+                dealer.animators[i].eventAnimationIndex = new int[] { 0 };
+                dealer.animators[i].eventSpriteName = new string[] { prefixes[i] + (i == 4 ? "18" : "26") };
+                dealer.animators[i].events = new EventDelegate[] { new EventDelegate(p, "DealerEvent_DealThirdCardOver") };
             }
             dealer.m_goInitDealer = Child(dealerGo, "InitDealer");
 
@@ -323,6 +333,28 @@ namespace Games.Tests
             center.animOpenPlayerCard = OpenCard(centerGo, "OpenPlayer", dealer.player, true);
             center.animOpenBankerCard = OpenCard(centerGo, "OpenBanker", dealer.banker, false);
             return b;
+        }
+
+        private static UISpriteAnimatorExtend FlipThird(GameObject parent, CardsInfo hand, bool isPlayer)
+        {
+            AnimFlipThirdCard flip = Animator<AnimFlipThirdCard>(parent, isPlayer ? "FlipThirdPlayer" : "FlipThirdBanker", "dealer_g_");
+            flip.card = hand.Cards[2];
+            flip.alpha = flip.card.gameObject.AddComponent<TweenAlpha>();
+            flip.isPlayer = isPlayer;
+            return flip;
+        }
+
+        // the sweep of the cards (its tweens left out: none)
+        private static UISpriteAnimatorExtend Collect(GameObject parent)
+        {
+            AnimCollectCards collect = Animator<AnimCollectCards>(parent, "CollectCards", "dealer_a_");
+            collect.alpha = new TweenAlpha[0];
+            collect.pos = new TweenPosition[0];
+            collect.w = new TweenWidth[0];
+            collect.h = new TweenHeight[0];
+            collect.card = new Card[0];
+            collect.s = new UISprite[0];
+            return collect;
         }
 
         private static AnimOpenCard OpenCard(GameObject parent, string name, CardsInfo hand, bool isPlayer)
@@ -552,6 +584,38 @@ namespace Games.Tests
             Assert.True(Frames(delegate { return dealer.banker.Cards[0].open && dealer.banker.Cards[1].open; }, 2000));
             Assert.Equal("D1", dealer.banker.Cards[1].display.spriteName);
             Assert.Equal(3, dealer.banker.point);
+        }
+
+        [Fact]
+        public void J3_J4_ThirdCards_PlayerThenBankerDraws_SqueezedAndOpened_ResultThenNextRoundsBets()
+        {
+            Baccarat b = AtTable(100000);
+            GamePanel p = b.panel;
+            // round 1: player 2, 3 (5) draws a 4: 9; banker 10, 7 stands. round 2: player 2, 4 stands; banker A, 2 (3) draws a 5: 8
+            byte[][] hands = {
+                new byte[] { 150, 4, Code(10, 1), Code(7, 2), 0, Code(2, 3), Code(3, 4), Code(4, 1) },
+                new byte[] { 150, 4, Code(1, 1), Code(2, 2), Code(5, 3), Code(2, 4), Code(4, 3), 0 } };
+            CardsInfo[] drawer = { p.dealer.player, p.dealer.banker };
+            GameObject[] winner = { p.upshot.playerWin, p.upshot.bankerWin };
+            for (int r = 0; r < 2; r++)
+            {
+                m_Server.Send(Service, hands[r]);
+                Assert.True(RunUntil(delegate { return p.isTotallyDelay; }, 3000));
+
+                // the third card is dealt, squeezed (1 player, 2 banker), opened; then the result
+                Assert.True(Frames(delegate { return b.center.animPeepThirdCard.flag1 == r + 1; }, 3000));
+                Assert.True(Frames(delegate { return drawer[r].Cards[2].open; }, 3000));
+                Assert.Equal(new[] { 9, 8 }[r], drawer[r].point);
+                Assert.True(Frames(delegate { return p.upshot.panel.activeSelf; }, 1000));
+                Assert.True(winner[r].activeSelf);
+
+                // the cards swept, 120 frames on the table says the hand is shown, and takes the next round's bets
+                Assert.True(Frames(delegate { return !p.isTotallyDelay; }, 1000));
+                Frames(delegate { return false; }, 120);
+                Assert.True(m_Server.Expect(Service, new byte[] { 150, 3 }, 3000));
+                m_Server.Send(Service, new byte[] { 81, 20 });
+                Assert.True(RunUntil(delegate { return p.m_bCanBet; }, 3000));
+            }
         }
 
         private static void Deal(CardsInfo hand, params int[] codes)

@@ -345,6 +345,12 @@ namespace Solvovia
 			GameCenter.instance.flowControl.Play(5);
 		}
 
+		// the dealer's third-card deal is done (a frame event of its DealThirdCard anim): that card's squeeze starts as startDeal starts the first two's
+		public void DealerEvent_DealThirdCardOver()
+		{
+			GameCenter.instance.voices.Play(stepFlag == (int)StepFlag.addPlayer ? (int)Flag.PlayerPeepCard : (int)Flag.BankerPeepCard);
+		}
+
 		private void onOtherChipFadeFinished(int area, int bet)
 		{
 			betArea.betChipsOthers[area].bet = betMoney[area];
