@@ -145,6 +145,7 @@ namespace Games.Tests
                 my.m_chipBetAniMags[i].m_prefabChipBetAni = ani;
             }
             my.m_aniBtnOK = Auto.Add<LightAndShadeAni>(my.gameObject, "OKLight");
+            my.m_btnOK.onClick.Add(new EventDelegate(my, "onClickOk"));
             for (int i = 0; i < 6; i++)
             {
                 my.m_aniBtnChips[i] = Auto.Add<Game27.ChipButtonAni>(my.gameObject, "btnChip" + (i + 1));
@@ -155,6 +156,8 @@ namespace Games.Tests
                 unit.m_TotalChip = Auto.Add<MyChip>(unit.gameObject, "chips");
                 unit.m_TotalChip.m_goChip = Prefab<UISprite>(unit.m_TotalChip.gameObject, "chip");
             }
+
+            s.main.m_btnConfirm.onClick.Add(new EventDelegate(s.main, "onConfirmClick"));
 
             // dealer: hands and dice, the sprite animations with their frames
             Dealer dealer = s.main.m_Dealer = Auto.Add<Dealer>(m, "Dealer");
@@ -287,7 +290,6 @@ namespace Games.Tests
             MyBetArea my = s.area.m_MyBetArea;
 
             // the "small/total" board, the 500 chip, total 15 twice
-            my.setCanSelectChip(true);
             UICamera.Notify(s.area.m_goBetAreaCollider[3], "OnClick", null);
             UICamera.Notify(my.m_aniBtnChips[1].gameObject, "OnClick", null);
             UICamera.Notify(my.m_MyBetUnits[15].gameObject, "OnClick", null);
@@ -302,9 +304,9 @@ namespace Games.Tests
             Assert.Equal("1000", s.main.m_txtSelfTotalBet.text);
 
             // the board's OK keeps the bets; the table's OK sends them: [32][1][15][01 F4]
-            my.onClickOk();
+            UICamera.Notify(my.m_btnOK.gameObject, "OnClick", null);
             Assert.Equal(1000, s.area.m_nSelfBets[15]);
-            s.main.onConfirmClick();
+            UICamera.Notify(s.main.m_btnConfirm.gameObject, "OnClick", null);
             Assert.True(m_Server.Expect(Service, new byte[] { 32, 1, 15, 0x03, 0xE8 }, 3000));
             Assert.False(s.main.m_btnConfirm.isEnabled);
 
@@ -383,6 +385,28 @@ namespace Games.Tests
             Assert.Equal(new[] { "si1", "si2", "si3" }, Array.ConvertAll(row.m_sprSi, x => x.spriteName));
             Assert.Equal("6", row.m_txtTotalPoint.text);
             Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(996), row.m_txtResult.text);
+        }
+
+        [Fact]
+        public void J14_J15_Triple_LeopardNotSmall_SmallLoses_SheetOpensWithTheAnyTripleWin()
+        {
+            SicBo s = AtTable();
+            // own bets confirmed: 1000 on small (48), 100 on any triple (6); bets close; [28][2 2 2][win 3500]
+            m_Server.Send(Service, Join(new byte[] { 33 }, Bets(48, 1000, 6, 100)));
+            m_Server.Send(Service, new byte[] { 27 });
+            m_Server.Send(Service, new byte[] { 28, 2, 2, 2, 0, 0, 0x0D, 0xAC });
+            Assert.True(RunUntil(delegate { return s.main.m_nState == GameState.showResult; }, 3000));
+            Assert.True(Frames(delegate { return s.area.m_nWinItems[6] != 0; }, 600));
+
+            // a triple of 2 is the leopard, not "small 6"; small loses on it
+            Assert.Equal(1f, s.main.m_Message.m_sprResultLeopard.alpha);
+            Assert.Equal(0f, s.main.m_Message.m_sprResultSum.alpha);
+            Assert.Equal(0, s.area.m_nWinItems[48]);
+
+            // the balance sheet opens with the round's wins: any triple pays 35 (3500)
+            Assert.True(s.area.m_BalanceResult.m_goBalanceResult.activeSelf);
+            Assert.Equal("3500", s.area.m_BalanceResult.m_txtWins[1].text);
+            Assert.Equal("3500", s.main.m_txtSelfTotalWin.text);
         }
 
         [Fact]

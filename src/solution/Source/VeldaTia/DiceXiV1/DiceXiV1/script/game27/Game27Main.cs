@@ -164,9 +164,11 @@ namespace Game27
             int total = m_nSi[0] + m_nSi[1] + m_nSi[2];
             int result = (m_nSi[0] == m_nSi[1] && m_nSi[1] == m_nSi[2]) ? 2 : (total >= 11 ? 1 : 0);
             m_BetArea.calculateWinItem(m_nSi[0], m_nSi[1], m_nSi[2], m_nWinScore);
+            m_BetArea.m_BalanceResult.show();
             m_BetArea.showWinItem();
             m_BetArea.playWinFlyChip();
-            m_Message.show(1, total);
+            // Message shows the leopard for 18: any triple is one
+            m_Message.show(1, result == 2 ? 18 : total);
             m_ResultList.add(m_nSi[0], m_nSi[1], m_nSi[2], total, result);
         }
 
@@ -232,6 +234,7 @@ namespace Game27
             m_btnConfirm.isEnabled = canBet;
             m_btnContinue.isEnabled = canBet;
             m_btnCancel.isEnabled = canBet;
+            m_BetArea.m_MyBetArea.setCanSelectChip(canBet);
             setBtnConfirmAni();
         }
     }
