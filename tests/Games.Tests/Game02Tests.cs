@@ -425,7 +425,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J4_TopUpChannels_MolOpensItsStore_ClosedChannelAndRepeatRefused()
+        public void J4_TopUpChannels_CodaPayOpensItsStore_ClosedChannelAndRepeatRefused()
         {
             XMain main = LoggedIn();
             main.lobby.basicInfo.PlayerName.text = "alice";
@@ -441,7 +441,7 @@ namespace Games.Tests
             bank.m_StorePointMgr.m_SelectStoreTypePrefab = page;
             bank.gameObject.SetActive(true);
             Player.Frame(0.03f);
-            main.threeHoursOpen = new[] { false, true, false, false };
+            main.threeHoursOpen = new[] { false, true, false, true };
 
             bank.m_StorePointMgr.OnOpenSelectStroeTypeClick();
             JSSelectStroePointsTypePage types = Object.FindObjectOfType<JSSelectStroePointsTypePage>();
@@ -452,9 +452,9 @@ namespace Games.Tests
             UICamera.Notify(types.GV.gameObject, "OnClick", null);
             Assert.Empty(Application.openedURLs);
 
-            UICamera.Notify(types.MOL.gameObject, "OnClick", null);
+            UICamera.Notify(types.CodaPay.gameObject, "OnClick", null);
             Assert.Single(Application.openedURLs);
-            Assert.Matches("^http://store.example/mol/1/alice/[0-9]+$", Application.openedURLs[0]);
+            Assert.Matches("^http://store.example/codapay/1/alice/[0-9]+$", Application.openedURLs[0]);
             // the bank is left: [0,100,2]
             Assert.True(Sent(new byte[] { 0, 100, 2 }));
 

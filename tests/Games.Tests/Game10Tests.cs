@@ -314,6 +314,7 @@ namespace Games.Tests
             game.NetworkHandle(ref failed);
             Player.Frame(0.03f);
             Assert.True(UIMsgBox.IsShow());
+            Assert.Equal("The bet was not accepted.", UnityEngine.Object.FindObjectOfType<UIMsgBox>().m_Message.text);
             Assert.False(G5Scene.Get<UIButton>(game.m_GameControl, "m_btnPlay").isEnabled);
             Assert.False(G5Scene.Get<UIButton>(game.m_GameControl, "m_btnBet").isEnabled);
         }

@@ -235,6 +235,7 @@ namespace Games.Tests
             // no box: message 125001, nothing sent
             page.OnClickBoxExchange();
             Assert.True(UIMsgBox.IsShow());
+            Assert.Equal("You have no treasure boxes.", m_Box.m_Message.text);
             Assert.False(Sent(25, 10));
             UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
 
@@ -253,6 +254,7 @@ namespace Games.Tests
             Assert.Equal(prize, page.PrizeItem.GetComponent<UISprite>().spriteName);
             int before = Lobby.ItemPanel.getItemNumber(50002);
             Assert.True(Frames(delegate { return UIMsgBox.IsShow(); }, 60));
+            Assert.Equal("You won:\nCollector card", m_Box.m_Message.text);
             UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
             Assert.Equal(before + 1, Lobby.ItemPanel.getItemNumber(50002));
         }

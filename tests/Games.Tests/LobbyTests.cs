@@ -872,6 +872,19 @@ namespace Games.Tests
             BasicInfo.Level = 5;
             create.OnCreateChannelBtnClick();
             Assert.True(create.m_CreateChannelPage.activeSelf);
+
+            // OK: a name with a refused word (25907) is refused (21104); another goes out as [0,19] "name,password"
+            UIButton sure = Scene.Button(create.m_CreateChannelPage, "Sure");
+            sure.onClick.Add(new EventDelegate(create.OnSureBtnClick));
+            PressOk();
+            create.m_ChannelName.value = "GM room";
+            Click(sure.gameObject);
+            Assert.Equal("This channel name cannot be used.", m_Box.m_Message.text);
+            PressOk();
+            create.m_ChannelName.value = "Fun";
+            Click(sure.gameObject);
+            Assert.True(Sent(Body(new byte[] { 0, 19 }, "Fun,")));
+            Assert.False(create.m_CreateChannelPage.activeSelf);
         }
     }
 

@@ -317,7 +317,7 @@ namespace Games.Tests
             // no moLo app on this phone: the store page, and the program ends
             Application.openedURLs.Clear();
             scene.login.onClickMoloLogin();
-            Assert.Equal(new[] { Sys(25499) }, Application.openedURLs);
+            Assert.Equal(new[] { "http://molo.example/app" }, Application.openedURLs);
 
             // the code login through the moLo site: the site is not reached; after its retries, message 1035
             scene.login.onClickMobileLogin();

@@ -62,7 +62,8 @@ namespace Games.Tests
 
                 // a picture that is not there: a message
                 go.SendMessage("messgae", "nothing.png");
-                Assert.True(Shows(21203) || UIMsgBox.IsShow());
+                Assert.True(Shows(21203));
+                Assert.Equal("The photo file was not found.", m_Box.m_Message.text);
                 UICamera.Notify(m_Box.m_OnlyOkBtn.gameObject, "OnClick", null);
 
                 // the photo app saved the picture: posted with the file, kept as the player's photo
