@@ -12,7 +12,7 @@ namespace Utility
     public static class RentetiaUtility
     {
         #region 系統訊息
-        // 系統訊息檔 (Resources/SystemMsg): 一行一筆 "編號或詞句 TAB 文字", # 開頭為註解
+        // 系統訊息檔 (Resources/SystemMsg): 一行一筆 "編號或詞句 TAB 文字", # 開頭為註解, 文字中的 \n 為換行
         private const string SystemMsgFile = "SystemMsg";
 
         private static Dictionary<string, string> m_SystemMsg;
@@ -35,7 +35,7 @@ namespace Utility
                             int tab = row.IndexOf('\t');
                             if (tab <= 0)
                                 continue;
-                            m_SystemMsg[row.Substring(0, tab)] = row.Substring(tab + 1);
+                            m_SystemMsg[row.Substring(0, tab)] = row.Substring(tab + 1).Replace("\\n", "\n");
                         }
                     }
                     else
