@@ -110,10 +110,10 @@ namespace Games.Tests
             return shower;
         }
 
-        // the game's root as the scene holds it
-        private static GameControler Game()
+        // the game's root as the scene holds it (under the session frame's root, if given)
+        private static GameControler Game(GameObject parent = null)
         {
-            GameObject root = new GameObject("Jaldezo");
+            GameObject root = parent == null ? new GameObject("Jaldezo") : Child(parent, "Jaldezo");
             root.SetActive(false);
             GameControler game = root.AddComponent<GameControler>();
             game.sounds = Sounds(16);
@@ -165,18 +165,20 @@ namespace Games.Tests
         private static readonly byte[] Ratios3 = { 3, 1, 1, 1, 1, 1, 1, 1 };
         private static readonly byte[] Ratios1 = { 1, 1, 1, 1, 1, 1, 1, 1 };
 
-        [Fact]
-        public void J1_CascadeRound_NoMoneyRefused_BetSent_LineScoredRefilledAndPaid()
+        // XMain on the server stand-in, the lobby, and the game entered through its session frame on 5045:
+        // machine 7, top round 3, the grid
+        private GameControler Entered(int money)
         {
             StartXMain();
             G7Scene.MessageBox();
-            G7Scene.Lobby(500);
-            GameNetworkMgr.InitData(45);
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5045); }, 3000));
-            GameControler game = Game();
+            SlotsAScene.Lobby(money, 1);
+            return EnterGame(45, Game, Packet(new byte[] { 0x0B, 0, 7, 3 }, Icons(NoLine)));
+        }
 
-            // enter: machine 7, top round 3, the grid
-            game.gameInitialData(Packet(new byte[] { 0x0B, 0, 7, 3 }, Icons(NoLine)));
+        [Fact]
+        public void J1_CascadeRound_NoMoneyRefused_BetSent_LineScoredRefilledAndPaid()
+        {
+            GameControler game = Entered(500);
             Assert.Equal(7, game.controlPanel.machineNo);
             Assert.Equal("4", game.normalGame.m_AllSlotMgr[0].frame0.spriteName);
 
@@ -193,8 +195,7 @@ namespace Games.Tests
             Assert.Equal(9000, global::Lobby.BasicInfo.Money);
 
             // the result: money 9060, score 60; step 1 with the line of icon 0 (ratio 3 on cell 0), step 2 without
-            byte[] result = Packet(new byte[] { 20 }, Int(9060, 4), Int(60, 4), Icons(LineOf0), Ratios3, Icons(NoLine), Ratios1, new byte[] { 255 });
-            game.NetworkHandle(ref result);
+            Deliver(5045, Packet(new byte[] { 20 }, Int(9060, 4), Int(60, 4), Icons(LineOf0), Ratios3, Icons(NoLine), Ratios1, new byte[] { 255 }));
             Frames(150);
             // the reels stopped on step 1, and the line's score (2 x ratio 3 x 1000/100) pops up
             Assert.Equal("0", game.normalGame.m_AllSlotMgr[2].frame1.spriteName);
@@ -216,20 +217,14 @@ namespace Games.Tests
         [Fact]
         public void J2_ResultWhoseTotalDiffersFromTheServers_IsReported_GameServiceLeft_ReelsKeepSpinning()
         {
-            StartXMain();
-            SlotsAScene.Lobby(10000, 1);
-            GameNetworkMgr.InitData(45);
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5045); }, 3000));
+            GameControler game = Entered(10000);
             XMain.instance.stage = XMain.MainStage.StageGame;
-            GameControler game = Game();
-            game.gameInitialData(Packet(new byte[] { 0x0B, 0, 7, 3 }, Icons(NoLine)));
             game.controlPanel.totalBetValue = 1000;
             game.buttonAct();
             Assert.True(m_Server.Expect(5045, new byte[] { 20, 10 }, 3000));
 
             // the line pays 60, the server says 70: the packet is an error
-            byte[] result = Packet(new byte[] { 20 }, Int(9070, 4), Int(70, 4), Icons(LineOf0), Ratios3, Icons(NoLine), Ratios1, new byte[] { 255 });
-            game.NetworkHandle(ref result);
+            m_Server.Send(5045, Packet(new byte[] { 20 }, Int(9070, 4), Int(70, 4), Icons(LineOf0), Ratios3, Icons(NoLine), Ratios1, new byte[] { 255 }));
             Assert.True(RunUntil(delegate { return !m_Server.IsJoined(5045); }, 3000));
             Assert.Equal(1, game.normalGame.m_AllSlotMgr[0].GridStatus);
         }
@@ -405,7 +400,7 @@ namespace Games.Tests
         [Fact]
         public void J25_History183And184_FillCountersAndRows_RoundEndCountsANoBonusRound()
         {
-            GameControler game = Game();
+            GameControler game = Entered(10000);
             Public.CHistoricalInfo history = game.shower.recorder;
             // 183: 7 no-bonus counters (2 bytes), then from 15: bonus, rounds (2 bytes), total bet, score (4 bytes) x 6
             List<byte> body = new List<byte> { 183 };
@@ -418,7 +413,7 @@ namespace Games.Tests
             for (int i = 0; i < 6; i++) body.AddRange(Int(1000, 4));
             for (int i = 0; i < 6; i++) body.AddRange(Int(300 + i, 4));
             byte[] data = body.ToArray();
-            game.NetworkHandle(ref data);
+            Deliver(5045, data);
             Assert.Equal("5", HistoryText(history, "NoBonusRounds/txtNoBonusRound0"));
             Assert.Equal("7", HistoryText(history, "NoBonusRounds/txtNoBonusRound1"));
             Assert.Equal("17", HistoryText(history, "NoBonusRounds/txtNoBonusRound6"));
@@ -430,7 +425,7 @@ namespace Games.Tests
             next[0] = 184;
             System.Array.Copy(data, 15, next, 1, next.Length - 1);
             next[2] = 9;
-            game.NetworkHandle(ref next);
+            Deliver(5045, next);
             Assert.Equal("9", HistoryText(history, "Bonus/txtBonus0"));
             Assert.Equal("5", HistoryText(history, "NoBonusRounds/txtNoBonusRound0"));
 
@@ -443,13 +438,7 @@ namespace Games.Tests
         [Fact]
         public void J1_BonusRound_ThreeSevensOpenThePlate_PinsSpinPerWheelEntry_ScorePaid_BackToTheReels()
         {
-            StartXMain();
-            G7Scene.MessageBox();
-            G7Scene.Lobby(10000);
-            GameNetworkMgr.InitData(45);
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5045); }, 3000));
-            GameControler game = Game();
-            game.gameInitialData(Packet(new byte[] { 0x0B, 0, 7, 3 }, Icons(NoLine)));
+            GameControler game = Entered(10000);
             game.controlPanel.totalBetValue = 1000;
             game.buttonAct();
             Assert.True(m_Server.Expect(5045, new byte[] { 20, 10 }, 3000));
@@ -457,8 +446,7 @@ namespace Games.Tests
             // step 1: 7s in columns 1, 2, 3 (cells 1, 2, 3) and no line; step 2 refills them; the wheel: outer 2 x inner 3, exit
             int[] sevens = (int[])NoLine.Clone();
             sevens[1] = sevens[2] = sevens[3] = 7;
-            byte[] result = Packet(new byte[] { 20 }, Int(18000, 4), Int(9000, 4), Icons(sevens), Ratios1, Icons(NoLine), Ratios1, new byte[] { 255, 2, 3, 9, 0 });
-            game.NetworkHandle(ref result);
+            Deliver(5045, Packet(new byte[] { 20 }, Int(18000, 4), Int(9000, 4), Icons(sevens), Ratios1, Icons(NoLine), Ratios1, new byte[] { 255, 2, 3, 9, 0 }));
 
             // the plate replaces the reels; the pins go to sector 2 (72 degrees) of the outer ring
             Assert.True(FramesUntil(delegate { return game.bonusGame.gameObject.activeSelf; }, 600));

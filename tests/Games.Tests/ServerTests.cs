@@ -42,6 +42,32 @@ namespace Games.Tests
             return false;
         }
 
+        // the server stand-in sends a body on a game's service; frames run until the program's handlers have had it
+        protected void Deliver(int service, byte[] body)
+        {
+            int got = 0;
+            GameNetworkMgr.RcvNetworkData seen = delegate (ref byte[] data) { got++; };
+            GameNetworkMgr.OnRcvNetworkData.Add(seen);
+            m_Server.Send(service, body);
+            Assert.True(RunUntil(delegate { return got > 0; }, 3000), "the body did not arrive");
+            GameNetworkMgr.OnRcvNetworkData.Remove(seen);
+        }
+
+        // a game's scene as the program joins it: the game, built by build under the root, in its session frame
+        // (Scene.Framework); the root wakes and joins 5000 + gameID, then the server's 0x0B enter body shows the game
+        protected T EnterGame<T>(int gameID, Func<GameObject, T> build, byte[] enter) where T : GameInstance
+        {
+            GameObject root = new GameObject("Game" + gameID);
+            root.SetActive(false);
+            T game = build(root);
+            Scene.Framework(root, gameID, game);
+            root.SetActive(true);
+            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5000 + gameID); }, 3000));
+            Deliver(5000 + gameID, enter);
+            Assert.True(game.gameObject.activeSelf);
+            return game;
+        }
+
         protected static XMain StartXMain()
         {
             XMain main = new GameObject("XMain").AddComponent<XMain>();
