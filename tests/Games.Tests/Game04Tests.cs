@@ -21,10 +21,10 @@ namespace Games.Tests
             return go;
         }
 
-        // the game's root as the scene holds it
-        internal static Game04Main Game()
+        // the game's root as the scene holds it, under the session frame's root
+        private static Game04Main Game(GameObject parent)
         {
-            GameObject root = new GameObject("Game04");
+            GameObject root = Child(parent, "Game04");
             root.SetActive(false);
             Game04Main main = root.AddComponent<Game04Main>();
             root.AddComponent<CSoundPlayer>();
@@ -84,14 +84,12 @@ namespace Games.Tests
             return main;
         }
 
+        // XMain on the server stand-in, the lobby, and the game entered through its session frame on 5004
         private Game04Main JoinedGame(int money, int level)
         {
             StartXMain();
             G7Scene.MessageBox();
             SlotsAScene.Lobby(money, level);
-            GameNetworkMgr.InitData(4);
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5004); }, 3000));
-            Game04Main main = Game();
             // enter: machine 9, JPs 50000, 3000, 2000, 1000
             List<byte> enter = new List<byte> { 0x0B };
             enter.AddRange(Int(9, 2));
@@ -99,8 +97,7 @@ namespace Games.Tests
             enter.AddRange(Int(3000, 3));
             enter.AddRange(Int(2000, 3));
             enter.AddRange(Int(1000, 3));
-            main.gameInitialData(enter.ToArray());
-            return main;
+            return EnterGame(4, Game, enter.ToArray());
         }
 
         // a round's result [20]: JP won, end money, JP pool, the three JPs of the enter data, win, then the lamp bytes
@@ -180,9 +177,7 @@ namespace Games.Tests
             Assert.Equal(990, global::Lobby.BasicInfo.Money);
 
             // result: no JP, end money 1390, JPs, win 400, big lamp 40, small 20, kind 0, light 5 (the big red 7)
-            byte[] data = Result(0, 1390, 50100, 400, 40, 20, 0, 5);
-            main.NetworkHandle(ref data);
-            Frames(1);
+            Deliver(5004, Result(0, 1390, 50100, 400, 40, 20, 0, 5));
             Assert.True(main.m_barStageMg.isRun());
             int frames = 0;
             while (main.m_barStageMg.isRun() && frames++ < 600)
@@ -211,8 +206,7 @@ namespace Games.Tests
             Assert.True(m_Server.Expect(5004, new byte[] { 20, 1 }, 3000));
 
             // result "mm" (light 12 twice): the star JP of 60000; the second light is shot after the fate animation
-            byte[] data = Result(60000, 60990, 100, 0, 30, 15, 0, 13, 13);
-            main.NetworkHandle(ref data);
+            Deliver(5004, Result(60000, 60990, 100, 0, 30, 15, 0, 13, 13));
             Assert.Equal(Game04Main.enuJPKind.RentetiaStar, main.m_eJPKind);
             Assert.True(FramesUntil(delegate { return main.m_FateAniObj.GetComponent<UI2DSprite>().alpha == 1; }, 600));
 
@@ -236,8 +230,7 @@ namespace Games.Tests
             Assert.True(m_Server.Expect(5004, new byte[] { 20, 0, 1, 0, 0, 0, 0, 0, 1 }, 3000));
 
             // kind 96 to light 8: lights 3-8 pay: big red 7 (40 x 10), W red 7 (2 x 10), the 7 of spot 7 (5 x 10)
-            byte[] data = Result(0, 1450, 50100, 470, 40, 20, 96, 9);
-            main.NetworkHandle(ref data);
+            Deliver(5004, Result(0, 1450, 50100, 470, 40, 20, 96, 9));
             Assert.True(FramesUntil(delegate { return main.m_GameControler.scoreEndValue == 470; }, 1000));
             Assert.True(FramesUntil(delegate { return !main.m_barStageMg.isRun(); }, 200));
             for (int i = 0; i < 24; i++)
@@ -247,6 +240,30 @@ namespace Games.Tests
             }
             Assert.True(RunUntil(delegate { return main.m_btnStart.isEnabled; }, 5000));
             Assert.Equal(1450, global::Lobby.BasicInfo.Money);
+        }
+
+        [Fact]
+        public void J25_History183HoldsTheRowsOnly_NextDayDuringARoundWaitsForItsEnd()
+        {
+            Game04Main main = JoinedGame(1000, 3);
+            List<byte> body = new List<byte> { 183 };
+            body.AddRange(Game14Tests.Rows(4));
+            Deliver(5004, body.ToArray());
+            Assert.Equal("4", HistoryText(main.m_HistoricalInfo, "Bonus/txtBonus0"));
+            Assert.Equal("20", HistoryText(main.m_HistoricalInfo, "Rounds/txtRounds0"));
+
+            // 184 (the next day) during a round is kept until the round ends, then replaces the rows
+            Click(main.m_aryBtnBet[1].gameObject);
+            main.onBtnStartClick();
+            Assert.True(m_Server.Expect(5004, new byte[] { 20 }, 3000));
+            body = new List<byte> { 184 };
+            body.AddRange(Game14Tests.Rows(0));
+            Deliver(5004, body.ToArray());
+            Assert.Equal("4", HistoryText(main.m_HistoricalInfo, "Bonus/txtBonus0"));
+            Deliver(5004, Result(0, 1390, 50100, 400, 40, 20, 0, 5));
+            Assert.True(RunUntil(delegate { return main.m_btnStart.isEnabled; }, 5000));
+            Assert.Equal("0", HistoryText(main.m_HistoricalInfo, "Bonus/txtBonus0"));
+            Assert.Equal("700", HistoryText(main.m_HistoricalInfo, "Score/txtScore0"));
         }
     }
 }

@@ -48,13 +48,12 @@ namespace Games.Tests
             return digits;
         }
 
-        // the game's root as the scene holds it
-        internal static Game14Main Game(bool testMode)
+        // the game's root as the scene holds it, under the session frame's root
+        private static Game14Main Game(GameObject parent)
         {
-            GameObject root = new GameObject("Game14");
+            GameObject root = Child(parent, "Game14");
             root.SetActive(false);
             Game14Main main = root.AddComponent<Game14Main>();
-            main.m_bTestMode = testMode;
             main.m_arySound = Sounds(18);
             main.m_GameControler = Control(root);
             main.m_HistoricalInfo = History(root);
@@ -161,19 +160,16 @@ namespace Games.Tests
             return main;
         }
 
+        // XMain on the server stand-in, the lobby, and the game entered through its session frame on 5014
         private Game14Main JoinedGame(int money)
         {
             StartXMain();
             G7Scene.MessageBox();
             G7Scene.Lobby(money);
-            GameNetworkMgr.InitData(14);
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5014); }, 3000));
-            Game14Main main = Game(false);
             // enter: machine 3, the board
             List<byte> enter = new List<byte> { 0x0B, 0, 3 };
             enter.AddRange(Nibbles(Board()));
-            main.gameInitialData(enter.ToArray());
-            return main;
+            return EnterGame(14, Game, enter.ToArray());
         }
 
         // a board without lines: cell x*7+y holds type (x + 2y) % 5 (runs go +1 down a column, +7 across)
@@ -251,8 +247,7 @@ namespace Games.Tests
                 icons.Add(plain[cell]);
             }
             // the server's purse (9200) differs from the client's (9150): the server's wins at the end
-            byte[] result = Result(9200, 150, icons);
-            main.NetworkHandle(ref result);
+            Deliver(5014, Result(9200, 150, icons));
             Assert.Single(main._CurrentData.m_listLineData);
             Assert.Equal(150, main._CurrentData.GetScore());
 
@@ -284,8 +279,7 @@ namespace Games.Tests
                     icons.Add(cell < 4 && type >= 0 ? type : plain[cell]);
                 }
             }
-            byte[] result = Result(10350, 1350, icons);
-            main.NetworkHandle(ref result);
+            Deliver(5014, Result(10350, 1350, icons));
 
             Assert.True(FramesUntil(delegate { return main.m_GameControler.scoreEndValue == 150; }, 1000));
             Assert.False(main.m_SceneMgr.m_goScene_2.activeSelf);
@@ -384,8 +378,7 @@ namespace Games.Tests
             {
                 round1[i] = 0;
             }
-            byte[] result = Result(10250, 250, icons, round1, Board());
-            main.NetworkHandle(ref result);
+            Deliver(5014, Result(10250, 250, icons, round1, Board()));
 
             // the bonus title, the bonus scene and the bonus icons
             Assert.True(FramesUntil(delegate { return main.m_goBonusTitle.activeSelf; }, 1000));
@@ -411,8 +404,13 @@ namespace Games.Tests
             Game14Main main = JoinedGame(10000);
             Play(main, 100);
 
-            // the lobby's jackpot notice (GameFramework, 0x13): 500 for this machine
-            main.m_UIJpMgr.GetJP(14, 500, 1, 77);
+            // the jackpot notice to the session frame (0x13: game, prize, player, JP type): 500 for this machine
+            main.transform.parent.GetComponent<GameFramework>().m_JPMgr = main.m_UIJpMgr;
+            List<byte> notice = new List<byte> { 0x13, 14 };
+            notice.AddRange(Int(500, 4));
+            notice.AddRange(Int(77, 4));
+            notice.AddRange(Int(1, 4));
+            Deliver(5014, notice.ToArray());
             // column 0 all type 3: a line of 7 (odds 45: 4500) and JP type 1
             List<int> icons = Board();
             for (int i = 0; i < 7; i++)
@@ -424,8 +422,7 @@ namespace Games.Tests
             {
                 icons.Add(plain[cell]);
             }
-            byte[] result = Result(14900, 5000, icons);
-            main.NetworkHandle(ref result);
+            Deliver(5014, Result(14900, 5000, icons));
             Assert.Equal(1, main._CurrentData.m_iJPType);
 
             // the jackpot: gem texture 0, the amount counts up to 500, then fades out
@@ -444,7 +441,7 @@ namespace Games.Tests
         }
 
         // history rows as packets 183/184 carry them: bonus, rounds (2 bytes), total bet, score (4 bytes) x 6
-        private static List<byte> Rows(int bonus)
+        internal static List<byte> Rows(int bonus)
         {
             List<byte> rows = new List<byte>();
             for (int i = 0; i < 6; i++) rows.AddRange(Int(bonus + i, 2));
@@ -455,41 +452,20 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J25_History_Game14ReadsCountersThenRows_Game04RowsOnly_NextDayDuringARoundWaitsForItsEnd()
+        public void J25_History183_CountersThenRows()
         {
-            Game14Main game14 = Game(false);
+            Game14Main main = JoinedGame(10000);
             List<byte> body = new List<byte> { 183 };
             for (int i = 0; i < 7; i++)
             {
                 body.AddRange(Int(3 + i, 2));
             }
             body.AddRange(Rows(1));
-            byte[] data = body.ToArray();
-            game14.NetworkHandle(ref data);
-            Assert.Equal("3", HistoryText(game14.m_HistoricalInfo, "NoBonusRounds/txtNoBonusRound0"));
-            Assert.Equal("9", HistoryText(game14.m_HistoricalInfo, "NoBonusRounds/txtNoBonusRound6"));
-            Assert.Equal("1", HistoryText(game14.m_HistoricalInfo, "Bonus/txtBonus0"));
-            Assert.Equal("705", HistoryText(game14.m_HistoricalInfo, "Score/txtScore5"));
-
-            // Game04: 183 holds the rows from byte 1
-            Game04.Game04Main game04 = Game04Tests.Game();
-            body = new List<byte> { 183 };
-            body.AddRange(Rows(4));
-            data = body.ToArray();
-            game04.NetworkHandle(ref data);
-            Assert.Equal("4", HistoryText(game04.m_HistoricalInfo, "Bonus/txtBonus0"));
-            Assert.Equal("20", HistoryText(game04.m_HistoricalInfo, "Rounds/txtRounds0"));
-
-            // 184 (the next day) during a round is kept until the round ends, then replaces the rows
-            game04.m_HistoricalInfo._bPlaying = true;
-            body = new List<byte> { 184 };
-            body.AddRange(Rows(0));
-            data = body.ToArray();
-            game04.NetworkHandle(ref data);
-            Assert.Equal("4", HistoryText(game04.m_HistoricalInfo, "Bonus/txtBonus0"));
-            game04.m_HistoricalInfo.updateHistoricalData(false, 100, 50, 1);
-            Assert.Equal("0", HistoryText(game04.m_HistoricalInfo, "Bonus/txtBonus0"));
-            Assert.Equal("700", HistoryText(game04.m_HistoricalInfo, "Score/txtScore0"));
+            Deliver(5014, body.ToArray());
+            Assert.Equal("3", HistoryText(main.m_HistoricalInfo, "NoBonusRounds/txtNoBonusRound0"));
+            Assert.Equal("9", HistoryText(main.m_HistoricalInfo, "NoBonusRounds/txtNoBonusRound6"));
+            Assert.Equal("1", HistoryText(main.m_HistoricalInfo, "Bonus/txtBonus0"));
+            Assert.Equal("705", HistoryText(main.m_HistoricalInfo, "Score/txtScore5"));
         }
     }
 }
