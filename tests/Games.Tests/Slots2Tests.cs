@@ -296,10 +296,11 @@ namespace Games.Tests
             return lines;
         }
 
-        // Evrolia's root as the scene holds it: 5 reel bars of 3 icons, control bar, win animations and counters
-        private static Evrolia.GameRoot Evrolia()
+        // Evrolia's root as the scene holds it (under the session frame's root, if given): 5 reel bars of 3 icons,
+        // control bar, win animations and counters
+        private static Evrolia.GameRoot Evrolia(GameObject parent = null)
         {
-            GameObject go = new GameObject("Evrolia");
+            GameObject go = parent == null ? new GameObject("Evrolia") : Child(parent, "Evrolia");
             go.SetActive(false);
             Evrolia.GameRoot game = go.AddComponent<Evrolia.GameRoot>();
             game.m_GameControl = Control(go);
@@ -417,21 +418,21 @@ namespace Games.Tests
             return bytes.ToArray();
         }
 
+        // XMain on the server stand-in, the lobby, and Evrolia entered through its session frame on 5017: machine 7, the icons
+        private Evrolia.GameRoot EvroliaEntered(int money, byte[] icons)
+        {
+            StartXMain();
+            MessageBox();
+            G7Scene.Lobby(money);
+            EvroliaSounds();
+            return EnterGame(17, Evrolia, Bytes(new byte[] { 0x0B, 0, 7 }, icons));
+        }
+
         [Fact]
         public void J22_Evrolia_SpinARound_NoMoneyRefused_BetSent_ReelsStopOnTheResult()
         {
-            StartXMain();
-            UIMsgBox box = MessageBox();
-            G7Scene.Lobby(500);
-            GameNetworkMgr.InitData(17);
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5017); }, 3000));
-            EvroliaSounds();
-            Evrolia.GameRoot game = Evrolia();
-            SlotsAScene.Frames(1);
-
-            // enter: machine 7; the icons come bottom row first
-            byte[] enter = Bytes(new byte[] { 0x0B, 0, 7 }, new byte[] { 0, 1, 2, 3, 4, 5, 0, 1, 2, 3, 4, 5, 0, 1, 2 });
-            game.gameInitialData(enter);
+            // enter: the icons come bottom row first
+            Evrolia.GameRoot game = EvroliaEntered(500, new byte[] { 0, 1, 2, 3, 4, 5, 0, 1, 2, 3, 4, 5, 0, 1, 2 });
             Assert.Equal(7, game.m_GameControl.machineNo);
             Assert.Equal("icon_00", ReelIcon(game.m_Slot, 0, 2));
             Assert.Equal("icon_04", ReelIcon(game.m_Slot, 0, 0));
@@ -439,7 +440,7 @@ namespace Games.Tests
             // a bet of 1000 with 500 in the purse: message 32, nothing sent
             game.m_GameControl.totalBetValue = 1000;
             game.OnClickSpin();
-            Assert.True(box.gameObject.activeSelf);
+            Assert.True(UIMsgBox.IsShow());
             Assert.Equal(500, global::Lobby.BasicInfo.Money);
 
             global::Lobby.BasicInfo.Money = 10000;
@@ -449,8 +450,7 @@ namespace Games.Tests
 
             // the result: money 9000, score 0, one board without a line
             byte[] board = { 0, 1, 2, 3, 4, 0, 1, 2, 3, 5, 0, 1, 2, 3, 4 };
-            byte[] result = Bytes(new byte[] { 20 }, Int(9000, 4), Int(0, 4), board);
-            game.NetworkHandle(ref result);
+            m_Server.Send(5017, Bytes(new byte[] { 20 }, Int(9000, 4), Int(0, 4), board));
             Assert.True(RunUntil(delegate { return m_Server.ReceivedBodies(5017).Exists(delegate (byte[] b) { return b[0] == 23; }); }, 8000));
             for (int i = 0; i < 15; i++)
             {
@@ -458,6 +458,38 @@ namespace Games.Tests
             }
             Assert.Equal(0, game.m_GameControl.scoreValue);
             Assert.Equal(9000, global::Lobby.BasicInfo.Money);
+        }
+
+        [Fact]
+        public void J25_Evrolia_History183And184_CountersAndRows_NextDayWaitsForTheRoundsEnd()
+        {
+            Evrolia.GameRoot game = EvroliaEntered(10000, new byte[15]);
+            // 183: 7 no-bonus counters (2 bytes), then from 15 the rows: bonus, rounds (2 bytes), total bet, score (4 bytes) x 6
+            List<byte> body = new List<byte> { 183 };
+            for (int i = 0; i < 7; i++)
+            {
+                body.AddRange(Int(5 + i, 2));
+            }
+            body.AddRange(Game14Tests.Rows(1));
+            Deliver(5017, body.ToArray());
+            Assert.Equal("5", HistoryText(game.m_HistoricalInfo, "NoBonusRounds/txtNoBonusRound0"));
+            Assert.Equal("11", HistoryText(game.m_HistoricalInfo, "NoBonusRounds/txtNoBonusRound6"));
+            Assert.Equal("1", HistoryText(game.m_HistoricalInfo, "Bonus/txtBonus0"));
+            Assert.Equal("705", HistoryText(game.m_HistoricalInfo, "Score/txtScore5"));
+
+            // 184 (the next day's rows) during a round waits for its end; the round, without bonus, counts up counter 0
+            game.m_GameControl.totalBetValue = 1000;
+            game.OnClickSpin();
+            Assert.True(m_Server.Expect(5017, new byte[] { 20, 10 }, 3000));
+            body = new List<byte> { 184 };
+            body.AddRange(Game14Tests.Rows(0));
+            Deliver(5017, body.ToArray());
+            Assert.Equal("1", HistoryText(game.m_HistoricalInfo, "Bonus/txtBonus0"));
+            m_Server.Send(5017, Bytes(new byte[] { 20 }, Int(9000, 4), Int(0, 4), new byte[] { 0, 1, 2, 3, 4, 0, 1, 2, 3, 5, 0, 1, 2, 3, 4 }));
+            Assert.True(RunUntil(delegate { return m_Server.ReceivedBodies(5017).Exists(delegate (byte[] b) { return b[0] == 23; }); }, 8000));
+            Assert.Equal("0", HistoryText(game.m_HistoricalInfo, "Bonus/txtBonus0"));
+            Assert.Equal("700", HistoryText(game.m_HistoricalInfo, "Score/txtScore0"));
+            Assert.Equal("6", HistoryText(game.m_HistoricalInfo, "NoBonusRounds/txtNoBonusRound0"));
         }
 
         [Fact]
@@ -1041,15 +1073,7 @@ namespace Games.Tests
         [Fact]
         public void J22_Evrolia_CascadeRound_LineScores_ExplodesDown_ThenTheNextBoardStands()
         {
-            StartXMain();
-            MessageBox();
-            G7Scene.Lobby(10000);
-            GameNetworkMgr.InitData(17);
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5017); }, 3000));
-            EvroliaSounds();
-            Evrolia.GameRoot game = Evrolia();
-            SlotsAScene.Frames(1);
-            game.gameInitialData(Bytes(new byte[] { 0x0B, 0, 7 }, new byte[15]));
+            Evrolia.GameRoot game = EvroliaEntered(10000, new byte[15]);
             game.m_GameControl.totalBetValue = 1000;
             game.OnClickSpin();
             Assert.True(m_Server.Expect(5017, new byte[] { 20, 10 }, 3000));
@@ -1057,8 +1081,7 @@ namespace Games.Tests
             // round 1: three 0s on the middle line (5 x bet 10); round 2: the refilled board, no line
             byte[] first = { 1, 2, 3, 4, 5, 0, 0, 0, 4, 5, 2, 3, 4, 5, 1 };
             byte[] second = { 1, 2, 3, 4, 5, 2, 3, 4, 4, 5, 2, 3, 4, 5, 1 };
-            byte[] result = Bytes(new byte[] { 20 }, Int(9050, 4), Int(50, 4), first, second);
-            game.NetworkHandle(ref result);
+            m_Server.Send(5017, Bytes(new byte[] { 20 }, Int(9050, 4), Int(50, 4), first, second));
             bool masked = false;
             bool combo = false;
             bool lineDrawn = false;
@@ -1172,15 +1195,7 @@ namespace Games.Tests
         [Fact]
         public void J23_Evrolia_ThreeBonusIcons_StopWithExpectation_PlayTheRespins_ThenTheRoundEnds()
         {
-            StartXMain();
-            MessageBox();
-            G7Scene.Lobby(10000);
-            GameNetworkMgr.InitData(17);
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5017); }, 3000));
-            EvroliaSounds();
-            Evrolia.GameRoot game = Evrolia();
-            SlotsAScene.Frames(1);
-            game.gameInitialData(Bytes(new byte[] { 0x0B, 0, 7 }, new byte[15]));
+            Evrolia.GameRoot game = EvroliaEntered(10000, new byte[15]);
             game.m_GameControl.totalBetValue = 1000;
             game.OnClickSpin();
             Assert.True(m_Server.Expect(5017, new byte[] { 20, 10 }, 3000));
@@ -1192,8 +1207,7 @@ namespace Games.Tests
             byte[] refill = { 1, 2, 3, 4, 5, 2, 3, 4, 4, 5, 2, 3, 4, 5, 1 };
             byte[] extra = new byte[15];
             extra[6] = 2;
-            byte[] result = Bytes(new byte[] { 20 }, Int(9100, 4), Int(100, 4), board, new byte[] { 1, 2 }, lineBoard, extra, refill, new byte[15], board);
-            game.NetworkHandle(ref result);
+            Deliver(5017, Bytes(new byte[] { 20 }, Int(9100, 4), Int(100, 4), board, new byte[] { 1, 2 }, lineBoard, extra, refill, new byte[15], board));
 
             bool expectation = false;
             bool bonusIcons = false;
