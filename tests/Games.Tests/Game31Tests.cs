@@ -88,10 +88,9 @@ namespace Games.Tests
             return go;
         }
 
-        internal static Game31Center Build(bool testMode)
+        // "Game31" (inactive, woken by the caller) with its GameRoot, sounds and panel
+        private static Game31Center Build(GameObject game, bool testMode)
         {
-            GameObject game = new GameObject("Game31");
-            game.SetActive(false);
             GameObject rootGo = Child(game, "GameRoot");
             GameObject panel = Child(rootGo, "GamePanel");
 
@@ -155,7 +154,6 @@ namespace Games.Tests
             center.RecordView = view;
 
             center.m_GameControl = G7Scene.Control(rootGo);
-            game.SetActive(true);
             return center;
         }
 
@@ -181,17 +179,20 @@ namespace Games.Tests
             return false;
         }
 
-        // XMain on the server, the game's service joined, machine 5 entered
-        private Game31Center AtMachine(int money)
+        // XMain on the server, "Game31" as the session frame's root: its service joined, machine 5 entered by the server's
+        // 0x0B, which the game's own handler reads as its record (11): [0B][machine 5][777 pool][straight-flush pool][20 records]
+        private Game31Center AtMachine(int money, byte[] enter = null)
         {
             StartXMain();
             SolvoviaTests.Money(money);
             Box();
-            Game31Center center = Build(false);
-            GameNetworkMgr.InitData(31);
-            center.setupCommunication();
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(Service); }, 3000));
-            center.gameInitialData(new byte[] { 0x0B, 0, 5 });
+            if (enter == null)
+            {
+                enter = new byte[31];
+                enter[0] = 0x0B;
+            }
+            enter[2] = 5;
+            Game31Center center = EnterGame(31, delegate (GameObject game) { return Build(game, false); }, enter);
             Frames(delegate { return center.m_PanelMove.IsAnimOver(); }, 20);
             return center;
         }
@@ -291,10 +292,7 @@ namespace Games.Tests
         [Fact]
         public void J22_Record_Packet11_PoolsAndTwentyRows_ColoursByResult_ZeroBlank()
         {
-            Game31Center center = AtMachine(100000);
-            Game31RecordView view = center.RecordView;
-
-            // [11][-][-][777 pool 551528][straight-flush pool 1123730][20 records]
+            // the enter body [11][machine][777 pool 551528][straight-flush pool 1123730][20 records]
             byte[] data = new byte[31];
             data[0] = 11;
             byte[] pools = { 0, 0x08, 0x6A, 0x68, 0, 0x11, 0x25, 0x92 };
@@ -303,8 +301,9 @@ namespace Games.Tests
             data[12] = 0x80;            // blackjack
             data[13] = (1 << 5) | 18;   // banker 18, result 1
             data[14] = 0;               // no round
-            m_Server.Send(Service, data);
-            Assert.True(RunUntil(delegate { return center.ThreeofSeven.text == "551528"; }, 3000));
+            Game31Center center = AtMachine(100000, data);
+            Game31RecordView view = center.RecordView;
+            Assert.Equal("551528", center.ThreeofSeven.text);
             Assert.Equal("1123730", center.StraightFlush.text);
 
             UILabel b1 = view.TxTArray_B.transform.Find("1").GetComponent<UILabel>();
@@ -358,7 +357,10 @@ namespace Games.Tests
         public void J23_TestMode_PickPreset3_StartsOfflineWithItsCannedHand()
         {
             Player.Reset();
-            Game31Center center = Build(true);
+            GameObject game = new GameObject("Game31");
+            game.SetActive(false);
+            Game31Center center = Build(game, true);
+            game.SetActive(true);
             GameObject test = new GameObject("TestMod");
             test.SetActive(false);
             Game31TestModData mod = Auto.Fill(test.AddComponent<Game31TestModData>());
