@@ -34,10 +34,11 @@ namespace Games.Tests
             return go.AddComponent<LightEffect>();
         }
 
-        // the game's root: NormalGameMgr, plunger, control bar, history, MainMachine with board, lamps and bar reels
-        private static NormalGameMgr Game()
+        // the game's root (under the session frame's root, if given): NormalGameMgr, plunger, control bar, history,
+        // MainMachine with board, lamps and bar reels
+        private static NormalGameMgr Game(GameObject parent = null)
         {
-            GameObject root = new GameObject("Game15");
+            GameObject root = parent == null ? new GameObject("Game15") : Child(parent, "Game15");
             root.SetActive(false);
             NormalGameMgr game = root.AddComponent<NormalGameMgr>();
             game.sounds = Sounds(15);
@@ -110,36 +111,28 @@ namespace Games.Tests
 
         private UIMsgBox m_Box;
 
-        // XMain on the server stand-in, the lobby's money, the message box and the game's service 5015
-        private NormalGameMgr JoinedGame(int money)
+        // XMain on the server stand-in, the lobby's money, the message box, and the game entered through its session
+        // frame on 5015 by the server's 0x0B: [1-2] machine 7, [3-4] running bet, [5-20] balls per hole,
+        // [21] return hole 1, [22] bar hole 2
+        private NormalGameMgr JoinedGame(int money, int bet = 0)
         {
             StartXMain();
             m_Box = G7Scene.MessageBox();
             G7Scene.Lobby(money);
-            GameNetworkMgr.InitData(15);
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5015); }, 3000));
-            NormalGameMgr game = Game();
-            game.setupCommunication();
-            return game;
-        }
-
-        private static byte[] Enter(int bet)
-        {
-            // [1-2] machine 7, [3-4] running bet, [5-20] balls per hole, [21] return hole 1, [22] bar hole 2
             byte[] data = new byte[23];
+            data[0] = 0x0B;
             data[2] = 7;
             data[3] = (byte)(bet >> 8);
             data[4] = (byte)bet;
             data[21] = 1;
             data[22] = 2;
-            return data;
+            return EnterGame(15, Game, data);
         }
 
         [Fact]
         public void J1_RoundControl_TooLittleMoneyRefused_StartSendsBet_GameStartAnswersAndSetsLamps()
         {
             NormalGameMgr game = JoinedGame(50);
-            game.gameInitialData(Enter(0));
             Assert.Equal(7, game.controler.machineNo);
 
             // a bet of 100 with 50 in the purse: message box (system message 32), no start
@@ -166,7 +159,6 @@ namespace Games.Tests
         public void RoundEnd_ServersMoneyWins_WinReported_HistoryUpdated_ReadyForTheNextRound()
         {
             NormalGameMgr game = JoinedGame(1000);
-            game.gameInitialData(Enter(0));
             game.controler.totalBetValue = 100;
             game.buttonAct();
             Assert.True(m_Server.Expect(5015, new byte[] { 20, 0, 100 }, 3000));
@@ -200,9 +192,8 @@ namespace Games.Tests
         [Fact]
         public void J2_LaunchBall_PlungerForceReachesServersHole_SecondShotWhileFlyingIgnored()
         {
-            NormalGameMgr game = JoinedGame(1000);
             // re-entering a running round (bet 100, no ball yet): ball 1 is asked for at once
-            game.gameInitialData(Enter(100));
+            NormalGameMgr game = JoinedGame(1000, 100);
             Assert.True(m_Server.Expect(5015, new byte[] { 21, 1, 6 }, 3000));
             // the server's destination for ball 1: hole 10
             m_Server.Send(5015, new byte[] { 21, 1, 0, 0, 0, 0, 10 });
