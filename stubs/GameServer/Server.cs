@@ -122,26 +122,9 @@ namespace GameServer
             }
         }
 
-        public List<int> JoinedServices
-        {
-            get
-            {
-                lock (m_Lock)
-                {
-                    return new List<int>(m_SendSeq.Keys);
-                }
-            }
-        }
-
         public bool WaitJoined(int service, int timeoutMs)
         {
             return WaitUntil(delegate { return IsJoined(service); }, timeoutMs);
-        }
-
-        /// <summary>waits for a received frame payload (any, from the first) that matches</summary>
-        public bool WaitReceived(Predicate<byte[]> match, int timeoutMs)
-        {
-            return WaitUntil(delegate { return Received.Exists(match); }, timeoutMs);
         }
 
         /// <summary>

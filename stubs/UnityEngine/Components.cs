@@ -265,29 +265,10 @@ namespace UnityEngine
         StopAll = 4
     }
 
-    public struct AnimatorStateInfo
-    {
-        internal string m_Name;
-        internal float m_NormalizedTime;
-        internal float m_Length;
-
-        public float normalizedTime
-        {
-            get { return m_NormalizedTime; }
-        }
-
-        public float length
-        {
-            get { return m_Length; }
-        }
-    }
-
-    // Records what the scripts ask of it: parameters, triggers and the state last played.
+    // Records what the scripts ask of it: its parameters and triggers (Play is taken, nothing is played).
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
-        string m_State;
-        float m_StateStart;
 
         public float speed { get; set; } = 1f;
 
@@ -324,8 +305,6 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer, float normalizedTime)
         {
-            m_State = stateName;
-            m_StateStart = Time.time;
         }
     }
 

@@ -314,11 +314,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Player.s_objects.FindAll(go => !go.m_destroyed && go.tag == tag && go.activeInHierarchy).ToArray();
-        }
-
         // SendMessage: the method by name on every script of this object (public or not, inherited),
         // with the value as its argument when it takes one.
         public void SendMessage(string methodName)

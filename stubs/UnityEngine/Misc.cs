@@ -203,27 +203,10 @@ namespace UnityEngine
         WebGLPlayer = 17
     }
 
-    public enum ScreenOrientation
-    {
-        Unknown = 0,
-        Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5
-    }
-
     public enum TextureWrapMode
     {
         Repeat = 0,
         Clamp = 1
-    }
-
-    public enum FilterMode
-    {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
     }
 
     public enum WrapMode

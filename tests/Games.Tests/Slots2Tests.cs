@@ -130,7 +130,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J15_Game29_WinCells_PlayTheirIconAndFrameAnimations()
+        public void J15_Game29_WinCells_PlayTheirIconAndFrameAnimations_AWildItsOwn()
         {
             GameObject go = new GameObject("IconAni");
             Game29.CIconAni ani = go.AddComponent<Game29.CIconAni>();
@@ -141,12 +141,15 @@ namespace Games.Tests
             }
             Frames(1);
 
+            // icons 10..14 are the wilds x1..x5 (as the reels show them): cell 3 a wild x3
             int[] icons = new int[15];
             icons[1] = 1;
+            icons[3] = 12;
             ani.SetIconList(icons);
             bool[] win = new bool[15];
             win[0] = true;
             win[1] = true;
+            win[3] = true;
             ani.setAniPlay(win, 0, null, null);
             ani.tick();
 
@@ -154,6 +157,8 @@ namespace Games.Tests
             Assert.Equal("frame_light_01", ani.aryFrame[0].spriteName);
             Assert.Equal("devil_01", ani.arySprite[1].spriteName);
             Assert.Equal("frame_dark_01", ani.aryFrame[1].spriteName);
+            Assert.Equal("wildEff_0001", ani.arySprite[3].spriteName);
+            Assert.Equal("frame_wild_01", ani.aryFrame[3].spriteName);
             // a cell without a win keeps its first frame
             Assert.Equal("angle_00", ani.arySprite[2].spriteName);
         }
@@ -1135,31 +1140,6 @@ namespace Games.Tests
             Assert.Equal(2, finishType);
             Assert.Equal(5, freeGames);
             Assert.Equal(0, root.m_GameControlMgr.scoreValue);
-        }
-
-        [Fact]
-        public void J15_Game29_WildX3Cell_PlaysTheWildAnimationAndFrame()
-        {
-            GameObject go = new GameObject("IconAni");
-            Game29.CIconAni ani = go.AddComponent<Game29.CIconAni>();
-            for (int i = 0; i < 15; i++)
-            {
-                ani.arySprite[i] = Child(go, "icon" + i).AddComponent<UISprite>();
-                ani.aryFrame[i] = Child(go, "frame" + i).AddComponent<UISprite>();
-            }
-            Frames(1);
-
-            // icons 10..14 are the wilds x1..x5 (as the reels show them)
-            int[] icons = new int[15];
-            icons[3] = 12;
-            ani.SetIconList(icons);
-            bool[] win = new bool[15];
-            win[3] = true;
-            ani.setAniPlay(win, 0, null, null);
-            ani.tick();
-
-            Assert.Equal("wildEff_0001", ani.arySprite[3].spriteName);
-            Assert.Equal("frame_wild_01", ani.aryFrame[3].spriteName);
         }
 
         [Fact]

@@ -20,15 +20,6 @@ namespace Public
         public static void AddListener<T, U>(string eventType, Action<T, U> handler) { Add(eventType, handler); }
         public static void AddListener<T, U, V>(string eventType, Action<T, U, V> handler) { Add(eventType, handler); }
 
-        public static void RemoveListener(string eventType, Delegate handler)
-        {
-            Delegate d;
-            if (m_EventTable.TryGetValue(eventType, out d))
-            {
-                m_EventTable[eventType] = Delegate.Remove(d, handler);
-            }
-        }
-
         static Delegate Get(string eventType)
         {
             Delegate d;

@@ -24,11 +24,6 @@ namespace Game09
             get { return !m_bRun[0] && !m_bRun[1] && !m_bRun[2]; }
         }
 
-        public int GetIcon(int reel)
-        {
-            return m_iIcon[reel];
-        }
-
         public void Reset()
         {
             for (int i = 0; i < 3; i++)
