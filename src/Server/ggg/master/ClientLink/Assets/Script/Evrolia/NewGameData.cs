@@ -4,9 +4,7 @@ using NewGameData;
 
 namespace Evrolia
 {
-    // Result of packet 20: [1..4] money, [5..8] score (int32), then the rounds of the cascade,
-    // each 15 icons (row by row); a round with 3 or more bonus icons is followed by its respins:
-    // [count], then per respin [sub-rounds], then per sub-round 15 icons and 15 extra bases
+    // Packet 20: money, score, the cascade's boards, each bonus board's respins
     public class NewGameData
     {
         public const int BonusIndex = 10;
@@ -45,7 +43,7 @@ namespace Evrolia
             new int[]{10,6,12,8,14},
         };
 
-        // pay of 3, 4, 5 in a line, icons 0..8
+        // pay of 3, 4, 5 in a line, icons 0..8 (the rows of icons 6..8 are assumed: the first commit has none)
         public static int[][] IconBase = new int[][]
         {
             new int[] { 5, 15, 50 },
@@ -157,9 +155,9 @@ namespace Evrolia
             public int m_iScore;
             public int m_iBonusCount;
             public bool[] m_IsLine = new bool[15];
-            public bool[] m_IsLines = new bool[15];
-            public bool[] m_IsAni = new bool[15];
-            public bool[] m_IsExplode = new bool[15];
+            public bool[] m_IsLines;
+            public bool[] m_IsAni;
+            public bool[] m_IsExplode;
             public bool[] m_IsBonus = new bool[15];
             public List<LineData> m_LineDataList = new List<LineData>();
 
