@@ -4,7 +4,7 @@ namespace Utility
     using System.Collections.Generic;
     using UnityEngine;
 
-    // 聊天顏色盤: 頁面下每個色塊 (UISprite) 是一種訊息顏色, 依序編成一個字的色碼 ("1", "2", ...); 聊天訊息的第一個字就是這個色碼. 點色塊 → ChoiceColor(顏色, 色碼)
+    // 聊天顏色盤: 點一個色塊 → ChoiceColor(顏色, 一個字的色碼)
     public class ChatColor : MonoBehaviour
     {
         private const string Codes = "123456789abcdefghijklmnopqrstuvwxyz";

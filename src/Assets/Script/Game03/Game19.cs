@@ -21,9 +21,7 @@ namespace Game19
         public int Prize;
     }
 
-    // scratch lottery, the scene's root: enters the game on the main service as the redeem hub does
-    // ({0,101,19}), sends {19,1,type} (buy a card) and {19,2,type} (exchange) and routes the replies
-    // (first byte 19) every 0.1 s to the page: 1 = the card's cells, 2 = the exchange's prize and item.
+    // scratch lottery, the scene's root: buys (19,1) and exchanges (19,2) on the main service
     public class Game19 : MonoBehaviour
     {
         public RentetiaIOStream m_NetIO;

@@ -123,9 +123,9 @@ namespace Game25
         {
             yield return new WaitForSeconds(1);
 
-            UIMsgBox.Show(RentetiaUtility.GetSystemMsg(247) + RentetiaUtility.GetSystemMsg(252) + FuDaiItem[StopIndex].GetComponent<UISprite>().spriteName.Substring(8), OnPrizeMsgOK, null);
+            UIMsgBox.Show(RentetiaUtility.GetSystemMsg(247) + RentetiaUtility.GetSystemMsg(252) + FuDaiItem[StopIndex].GetComponent<UISprite>().spriteName.Substring("rentetia".Length), OnPrizeMsgOK, null);
 
-            money = int.Parse(FuDaiItem[StopIndex].GetComponent<UISprite>().spriteName.Substring(8));
+            money = int.Parse(FuDaiItem[StopIndex].GetComponent<UISprite>().spriteName.Substring("rentetia".Length));
 
         }
 

@@ -3,7 +3,7 @@ namespace Utility
     using System.Collections.Generic;
     using UnityEngine;
 
-    // 玩家資訊卡的成就頁: 玩家已達成的成就, 每項一列 (m_ItemPrefab 的複本, 名稱是成就編號, 標籤是成就名稱) 放在 m_Grid 下, m_Count 顯示項數
+    // 玩家資訊卡的成就頁: 已達成的成就, 每項一列
     public class PanelAchievement : MonoBehaviour
     {
         public UIGrid m_Grid;

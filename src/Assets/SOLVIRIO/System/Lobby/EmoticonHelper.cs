@@ -3,7 +3,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
-// 聊天表情: 輸入框中的表情是 chr(27) + 表情圖名稱, 顯示時換成表情符號 (每個表情一個字); 並把長訊息依標籤寬度切成多行, 色碼延續到下一行
+// 聊天表情 (chr(27) + 圖名) 換成表情符號, 長訊息依標籤寬度分行
 public static class EmoticonHelper
 {
     private const char EmoticonMark = (char)27;
