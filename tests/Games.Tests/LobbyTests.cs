@@ -1146,10 +1146,9 @@ namespace Games.Tests
             Assert.False(page1.activeSelf);
             Assert.False(info.btnBack.activeSelf);
 
-            // the money button without a bank page (no store-point URL) only tells the player (21165)
+            // the money button with the store switch on (102154) goes to the bank
             Click(info.btnMoney);
-            Assert.True(UIMsgBox.IsShow());
-            Assert.NotEqual("Game02", Application.loadedLevelName);
+            Assert.True(info.gotoBank);
         }
 
         [Fact]
