@@ -77,14 +77,7 @@ namespace Games.Tests
             StartXMain();
             MessageBox();
             G7Scene.Lobby(1000);
-            GameObject root = new GameObject("Game18");
-            root.SetActive(false);
-            Game18Main main = Main(root);
-            Framework(root, 18, main);
-            root.SetActive(true);
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5018); }, 3000));
-            m_Server.Send(5018, new byte[] { 0x0B, 0, 7 });
-            Assert.True(RunUntil(delegate { return main.gameObject.activeInHierarchy && main.m_MessageShower.m_word != null; }, 3000));
+            Game18Main main = EnterGame(18, Main, new byte[] { 0x0B, 0, 7 });
             Assert.Equal(7, main.m_GameControl.machineNo);
             return main;
         }

@@ -19,10 +19,16 @@ namespace Games.Tests
             StartXMain();
             G7Scene.MessageBox();
             G7Scene.Lobby(1000);
-            GameObject go = new GameObject("Game32");
-            go.SetActive(false);
+            Game32Main game = EnterGame(32, Build, new byte[] { 0x0B, 0, 7 });
+            root = game.transform.parent.GetComponent<Game32Root>();
+            Assert.Equal(7, root.cGameControlMgr.machineNo);
+            return game;
+        }
+
+        private static Game32Main Build(GameObject go)
+        {
             go.AddComponent<SoundManager>().AllSounds = new AudioClip[0];
-            root = go.AddComponent<Game32Root>();
+            Game32Root root = go.AddComponent<Game32Root>();
             root.cGameControlMgr = G7Scene.Control(go);
             GameObject main = Child(go, "MainPage");
             root.pages = new GameObject[] { main, Page2(Child(go, "Page2")) };
@@ -36,12 +42,6 @@ namespace Games.Tests
             Button(main, "BtnDouble").onClick.Add(new EventDelegate(game, "OnbtnDouble"));
             Get<UIButton>(root.cGameControlMgr, "m_btnPlay").onClick.Add(new EventDelegate(game, "OnbtnSpin"));
             game.frameMachine = Machine(main);
-            Framework(go, 32, game);
-            go.SetActive(true);
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5032); }, 3000));
-            m_Server.Send(5032, new byte[] { 0x0B, 0, 7 });
-            Assert.True(RunUntil(delegate { return main.activeSelf; }, 3000));
-            Assert.Equal(7, root.cGameControlMgr.machineNo);
             return game;
         }
 

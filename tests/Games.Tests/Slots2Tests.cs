@@ -498,22 +498,18 @@ namespace Games.Tests
             StartXMain();
             MessageBox();
             G7Scene.Lobby(money);
-            GameObject scene = new GameObject("Game44");
-            scene.SetActive(false);
-            GameObject go = Child(scene, "GameRoot");
-            Dalnetia.GameRoot root = go.AddComponent<Dalnetia.GameRoot>();
-            root.m_GameControl = Control(go);
-            G5Scene.Get<UIButton>(root.m_GameControl, "m_btnPlay").onClick.Add(new EventDelegate(root, "OnClickSpin"));
-            root.m_HistoricalInfo = History(go);
-            root.m_SlotMachine = DualMachine(null, go);
-            root.m_BonusGame = DalnetiaBonus(go, root);
-            root.SlotStopTick = 10;
-            Framework(scene, 44, root);
-            scene.SetActive(true);
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5044); }, 3000));
-            m_Server.Send(5044, Bytes(new byte[] { 0x0B, 0, 7 }, icons));
-            Assert.True(RunUntil(delegate { return go.activeSelf; }, 3000));
-            return root;
+            return EnterGame(44, delegate (GameObject scene)
+            {
+                GameObject go = Child(scene, "GameRoot");
+                Dalnetia.GameRoot root = go.AddComponent<Dalnetia.GameRoot>();
+                root.m_GameControl = Control(go);
+                G5Scene.Get<UIButton>(root.m_GameControl, "m_btnPlay").onClick.Add(new EventDelegate(root, "OnClickSpin"));
+                root.m_HistoricalInfo = History(go);
+                root.m_SlotMachine = DualMachine(null, go);
+                root.m_BonusGame = DalnetiaBonus(go, root);
+                root.SlotStopTick = 10;
+                return root;
+            }, Bytes(new byte[] { 0x0B, 0, 7 }, icons));
         }
 
         // the bet as the control bar's bet button leaves it (its own job), then a click on its spin: [20, bet/100] is sent
