@@ -1,5 +1,7 @@
 namespace Lobby
 {
+    using System.Collections.Generic;
+    using Communication;
     using UnityEngine;
 
     // The lobby's panels made of its own scripts (wired in the bundle, or assigned by the scripts that load them)
@@ -22,6 +24,7 @@ namespace Lobby
         public Game02.Game02 m_Game02;
 
         private string m_sPlayerInfoName = string.Empty;
+        private byte[] m_PlayerInfoData;
 
         public bool IsFriendPlayer(string playerName)
         {
@@ -70,6 +73,9 @@ namespace Lobby
                 return;
             }
             m_sPlayerInfoName = playerName;
+            // the card's data comes as the answer 0F 03 (Lobby.Packets)
+            m_PlayerInfoData = null;
+            XMain.instance.send(ServiceHardSocket.mergeArray(new byte[] { 0, 15, 3 }, System.Text.Encoding.Unicode.GetBytes(playerName)));
             if (m_UIPlayerInfo != null)
             {
                 showPlayerInfo();
@@ -105,6 +111,42 @@ namespace Lobby
                 m_UIPlayerInfo.m_PlayerBaseInfo.m_PlayerName.text = m_sPlayerInfoName;
             }
             m_UIPlayerInfo.UpdateBtnStatus(m_sPlayerInfoName);
+            if (m_PlayerInfoData != null)
+            {
+                openPlayerInfo(m_PlayerInfoData);
+            }
+        }
+
+        // the card (0F 03): [gender 1][platform 1][position 1][level 3][money 4][n 1][activity 2 by game number, n times]
+        // [m 1][achievement 4, m times] + UTF-16 "name\tchannel\tFacebook id" (the follow panel's level and money, tab-separated texts)
+        private void openPlayerInfo(byte[] data)
+        {
+            PlayerBaseInfo info = new PlayerBaseInfo();
+            info.Gender = data[3];
+            info.Platform = data[4];
+            info.Pos = data[5];
+            info.Lv = ServiceHardSocket.bytetoInt(data[6], data[7], data[8]);
+            info.Money = ServiceHardSocket.bytesToInt32(data, 9);
+            int i = 13;
+            List<int> activity = new List<int>();
+            for (int n = data[i++]; n > 0; n--, i += 2)
+            {
+                activity.Add(ServiceHardSocket.bytetoInt(data[i], data[i + 1]));
+            }
+            List<int> achievements = new List<int>();
+            for (int n = data[i++]; n > 0; n--, i += 4)
+            {
+                achievements.Add(ServiceHardSocket.bytesToInt32(data, i));
+            }
+            string[] texts = Public.TextTool.safeGetUTF16String(data, i, data.Length - i).Split('\t');
+            if (texts.Length < 3 || texts[0] != m_sPlayerInfoName)
+            {
+                return;
+            }
+            info.PlayerName = texts[0];
+            info.ChannelName = texts[1];
+            info.FacebookID = texts[2];
+            m_UIPlayerInfo.Open(ref info, ref activity, ref achievements);
         }
 
 

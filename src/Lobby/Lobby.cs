@@ -55,6 +55,10 @@ namespace Lobby
         void Awake()
         {
             lobby = this;
+            // the bundle's banner pictures are in it (XUBanner): nothing to download
+            isBannerDowinload = true;
+            // each login's lobby waits for its own list of open games (4)
+            GameSelectHandler.isRecvGameEnable = false;
             if (!XMain.isDestroy)
             {
                 XMain.instance.lobby = this;

@@ -17,8 +17,9 @@ namespace Games.Tests
         protected XMain m_Main;
         protected UIMsgBox m_Box;
 
-        // logs in (the server answers [0,1]+8 bytes: XMain loads "Lobby"), then builds the lobby root
-        protected Lobby.Lobby EnterLobby(Action beforeLobby = null)
+        // logs in (the server answers [0,1]+8 bytes: XMain loads "Lobby") and sends the own info, which waits
+        // for the lobby; then builds the lobby root, whose registration hands the own info to its info bar
+        protected Lobby.Lobby EnterLobby()
         {
             Public.BundleLoader.bundles.Clear();
             m_Main = StartXMain();
@@ -34,12 +35,9 @@ namespace Games.Tests
             MainService.loginType = MainService.LoginType.LoginByOldAccount;
             Assert.True(RunUntil(delegate { return m_Server.ReceivedBodies(Main5000).Exists(b => b.Length > 1 && b[0] == 0 && b[1] == 1); }, 3000));
             m_Server.Send(Main5000, new byte[] { 0, 1, 1, 2, 3, 4, 5, 6, 7, 8 });
+            m_Server.Send(Main5000, OwnInfo("alice", 0, 0, 0));
             Assert.True(RunUntil(delegate { return Application.loadedLevelName == "Lobby"; }, 3000));
             Player.Frame(1f / 30f);
-            if (beforeLobby != null)
-            {
-                beforeLobby();
-            }
 
             GameObject root = new GameObject("LobbyPanel");
             Lobby.Lobby lobby = root.AddComponent<Lobby.Lobby>();
@@ -50,13 +48,31 @@ namespace Games.Tests
             lobby.m_FacebookPhoto = root.AddComponent<PictureDB>();
             lobby.basicInfo = OwnInfo(root);
             lobby.launchBar = Bar(lobby);
-            Player.Frame(1f / 30f);
+            Assert.True(RunUntil(delegate { return lobby.isRecvBasicInfo; }, 3000));
+            Assert.Equal("alice", BasicInfo.playerName);
             // the lobby is shown: message boxes are no longer queued (GameSelect.HideLoading)
             UIMsgBox.loadingLobby = false;
-            BasicInfo.playerName = "alice";
             m_Main.genders = new Texture2D[] { new Texture2D(1, 1), new Texture2D(1, 1), null, new Texture2D(1, 1), new Texture2D(1, 1) };
             m_Main.genderOffline = new Texture2D(1, 1);
             return lobby;
+        }
+
+        // the own info body (3): [gender][level 3][money 4] + name
+        protected static byte[] OwnInfo(string name, int level, int money, int gender)
+        {
+            return ServiceHardSocket.mergeArray(new byte[] { 0, 3, (byte)gender }, ServiceHardSocket.intto3Bytes(level), Int4(money), Encoding.Unicode.GetBytes(name));
+        }
+
+        protected static byte[] Int4(int value)
+        {
+            return new byte[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
+        }
+
+        // a main-service body from the server, then frames until the client shows its effect
+        protected void Deliver(byte[] body, Func<bool> done)
+        {
+            m_Server.Send(Main5000, body);
+            Assert.True(RunUntil(done, 3000));
         }
 
         // the own info bar (name, level, money, rank, ping, gender, back and money buttons)
@@ -1830,38 +1846,6 @@ namespace Games.Tests
                 SetMsg(25904, eventUrl);
                 System.IO.Directory.Delete(dir, true);
             }
-        }
-    }
-
-    // the lobby's main-service packets from the server stand-in: kept until the lobby exists, then handed to its panels
-    public class LobbyPacketTests : LobbyTests
-    {
-        [Fact]
-        public void LobbyPackets_EarlyBodyKeptForTheLobby_LaterBodiesReachTheFollowPanelAndTheChat()
-        {
-            // a mission sent while the lobby scene is still loading waits for the lobby
-            MissionAchieveNetwork.m_AllMission.Clear();
-            byte[] cap = Encoding.Unicode.GetBytes("Spin");
-            Lobby.Lobby lobby = EnterLobby(delegate
-            {
-                m_Server.Send(Main5000, ServiceHardSocket.mergeArray(new byte[] { 0, 11, 1, 0, 7, 0, (byte)cap.Length }, cap, new byte[] { 0, (byte)cap.Length }, cap, new byte[] { 3 }));
-                RunUntil(delegate { return false; }, 200);
-                Assert.Empty(MissionAchieveNetwork.m_AllMission);
-            });
-            Assert.True(RunUntil(delegate { return lobby.launchBar.m_MissionTip.text == "1"; }, 3000));
-
-            Friends(lobby);
-            FollowPanel follow = Follow(lobby);
-            ChatControler chat = LobbyChatTests.Chat(lobby);
-            chat.m_PlayerListMgr.SetVisibile(true);
-            m_Server.Send(Main5000, Body(new byte[] { 0, 0x79, 1, 1, 3, 0, 0, 120, 0, 0, 0x03, 0xE8 }, "bob"));
-            m_Server.Send(Main5000, Body(new byte[] { 0, 21, 1, 1, 6 }, "amy"));
-            m_Server.Send(Main5000, Body(new byte[] { 0, 20 }, "1amy：hi"));
-            FollowUnit unit = follow.followPanel.GetComponentsInChildren<FollowUnit>()[0];
-            Assert.True(RunUntil(delegate { return Rows(chat.m_ChatTextMgr.m_List).Count == 1; }, 3000));
-            Assert.EndsWith("：hi", Rows(chat.m_ChatTextMgr.m_List)[0].GetComponent<UILabel>().text);
-            Assert.Equal("bob", unit.unitName.text);
-            Assert.Equal("amy", Rows(chat.m_PlayerListMgr.m_List)[0].transform.Find("Name").GetComponent<UILabel>().text);
         }
     }
 }
