@@ -117,7 +117,7 @@ namespace Lobby
             }
         }
 
-        // the card (0F 03): [gender 1][platform 1][position 1][level 3][money 4][n 1][activity 2 by game number, n times]
+        // the card (0F 03): [gender 1][platform 1][position 1][Facebook link hidden 1][level 3][money 4][n 1][activity 2 by game number, n times]
         // [m 1][achievement 4, m times] + UTF-16 "name\tchannel\tFacebook id" (the follow panel's level and money, tab-separated texts)
         private void openPlayerInfo(byte[] data)
         {
@@ -125,9 +125,10 @@ namespace Lobby
             info.Gender = data[3];
             info.Platform = data[4];
             info.Pos = data[5];
-            info.Lv = ServiceHardSocket.bytetoInt(data[6], data[7], data[8]);
-            info.Money = ServiceHardSocket.bytesToInt32(data, 9);
-            int i = 13;
+            info.m_CloseInfo = data[6];
+            info.Lv = ServiceHardSocket.bytetoInt(data[7], data[8], data[9]);
+            info.Money = ServiceHardSocket.bytesToInt32(data, 10);
+            int i = 14;
             List<int> activity = new List<int>();
             for (int n = data[i++]; n > 0; n--, i += 2)
             {

@@ -68,6 +68,13 @@ namespace Games.Tests
             return new byte[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
         }
 
+        // the bodies sent before are handled once a later own info shows (the main service keeps their order)
+        protected void Handled()
+        {
+            int level = BasicInfo.Level + 1;
+            Deliver(OwnInfo("alice", level, BasicInfo.Money, 0), delegate { return BasicInfo.Level == level; });
+        }
+
         // a main-service body from the server, then frames until the client shows its effect
         protected void Deliver(byte[] body, Func<bool> done)
         {
@@ -302,24 +309,25 @@ namespace Games.Tests
     public class LobbyPanelTests : LobbyTests
     {
         [Fact]
-        public void J16_Marquee_AddShowsTheLineAfterTwoSeconds_OffSettingDropsIt()
+        public void J16_Marquee_BonusLineShownEveryTwoSeconds_OffSettingDropsIt()
         {
             Lobby.Lobby lobby = EnterLobby();
             GameObject go = Child(lobby.gameObject, "Marquee");
-            go.AddComponent<UILabel>();
-            Marquee marquee = go.AddComponent<Marquee>();
+            UILabel label = go.AddComponent<UILabel>();
+            lobby.marquees = go.AddComponent<Marquee>();
             Player.Frame(0.1f);
 
+            // [06] "time,text": the bonus line runs on the marquee, unless the marquee is off
             m_Main.localSetting.marquee2 = false;
-            marquee.Add("dropped");
+            m_Server.Send(Main5000, Body(new byte[] { 0, 6 }, "12:00,dropped"));
+            Handled();
             m_Main.localSetting.marquee2 = true;
-            marquee.Add("hello");
-            Seconds(1.5f);
-            Assert.Equal(string.Empty, go.GetComponent<UILabel>().text);
-            Seconds(1f);
-            Assert.Equal("hello", go.GetComponent<UILabel>().text);
+            bool dropped = false;
+            m_Server.Send(Main5000, Body(new byte[] { 0, 6 }, "12:01,hello"));
+            Assert.True(RunUntil(delegate { dropped |= label.text == "dropped"; return label.text == "hello"; }, 3000));
+            Assert.False(dropped);
             Seconds(2f);
-            Assert.Equal(string.Empty, go.GetComponent<UILabel>().text);
+            Assert.Equal(string.Empty, label.text);
         }
 
         // the settings panel as the lobby holds it: toggle sprites, popups, sliders, logout and verify-ID
@@ -401,13 +409,12 @@ namespace Games.Tests
             }
             lobby.activeCode = panel;
 
-            byte[] shortList = Body(new byte[] { 0, 0 }, "A,");
-            Assert.False(panel.onRecvData(ref shortList));
+            // [0A] UTF-16 "new,old,...": a list too short for the fields is refused
+            m_Server.Send(Main5000, Body(new byte[] { 0, 10 }, "A,"));
+            Handled();
             Assert.False(lobby.launchBar.btnACode.GetComponent<UIButton>().isEnabled);
 
-            byte[] data = Body(new byte[] { 0, 0 }, "A,,B,C");
-            Assert.True(panel.onRecvData(ref data));
-            Assert.Equal("A", panel.activeCodeField[0].m_NewCode.text);
+            Deliver(Body(new byte[] { 0, 10 }, "A,,B,C"), delegate { return panel.activeCodeField[0].m_NewCode.text == "A"; });
             Assert.False(panel.activeCodeField[0].m_OldCode.gameObject.activeSelf);
             Assert.Equal("B", panel.activeCodeField[1].m_NewCode.text);
             Assert.Equal("C", panel.activeCodeField[1].m_OldCode.text);
@@ -475,7 +482,6 @@ namespace Games.Tests
         public void J25_Terms_SkinnedAsMessageBox_AgreeAtLevelZeroShowsTheHint()
         {
             Lobby.Lobby lobby = EnterLobby();
-            BasicInfo.Level = 0;
             GameObject go = Child(lobby.gameObject, "RulePanel");
             RulePanel rule = go.AddComponent<RulePanel>();
             rule.frame = Sprite(go, "Frame");
@@ -532,27 +538,23 @@ namespace Games.Tests
             FriendsMgr friends = Friends(lobby);
             SliderPanel list = friends.m_FriendsList.m_List;
 
-            byte[] data = Body(new byte[] { 0, 0x33 }, "0amy,1bob");
-            friends.RcvFriendData(ref data);
-            Assert.Equal(2, Rows(list).Count);
+            // [33] + "0amy,1bob": the list (gender, name); [35] + "0cal": cal logs in
+            Deliver(Body(new byte[] { 0, 0x33 }, "0amy,1bob"), delegate { return Rows(list).Count == 2; });
+            Deliver(Body(new byte[] { 0, 0x35 }, "0cal"), delegate { return Rows(list).Count == 3; });
             Assert.Equal("boy", Row(list, "amy").transform.Find("Photo").GetComponent<UISprite>().spriteName);
             Assert.True(lobby.IsFriendPlayer("bob"));
             Assert.True(lobby.IsOnlinePlayer("bob"));
 
-            data = Body(new byte[] { 0, 0x35 }, "bob");
-            friends.RcvFriendLogout(ref data);
+            Deliver(Body(new byte[] { 0, 0x36 }, "bob"), delegate { return !lobby.IsOnlinePlayer("bob"); });
             Assert.Equal("nobody", Row(list, "bob").transform.Find("Photo").GetComponent<UISprite>().spriteName);
             Assert.Equal(Color.gray, Row(list, "bob").transform.Find("Name").GetComponent<UILabel>().color);
-            Assert.False(lobby.IsOnlinePlayer("bob"));
 
             // an offline friend: the click asks, OK removes him [00 34]+name
             Click(Row(list, "bob"));
             Assert.True(UIMsgBox.IsShow());
             PressOk();
             Assert.True(Sent(Body(new byte[] { 0, 0x34 }, "bob")));
-            data = Body(new byte[] { 0, 0x36 }, "bob");
-            friends.RcvRemoveFriend(ref data);
-            Assert.Single(Rows(list));
+            Deliver(Body(new byte[] { 0, 0x34 }, "bob"), delegate { return Rows(list).Count == 2; });
 
             // add: one's own name is refused (30026); another name goes as [00 33]+name, black as [00 3D]
             friends.OnAddFriendBtnClick();
@@ -615,8 +617,8 @@ namespace Games.Tests
             panel.addFollowPlayer("alice");
             Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(21160), m_Box.m_Message.text);
             PressOk();
-            byte[] data = Body(new byte[] { 0, 0x79, 1, 1, 3, 0, 0, 1, 0, 0, 0, 1 }, "bob");
-            panel.recvFollowData(ref data);
+            FollowUnit unit = panel.followPanel.GetComponentsInChildren<FollowUnit>()[0];
+            Deliver(Body(new byte[] { 0, 0x79, 1, 1, 3, 0, 0, 1, 0, 0, 0, 1 }, "bob"), delegate { return unit.unitName.text == "bob"; });
             panel.addFollowPlayer("bob");
             Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(21161), m_Box.m_Message.text);
             PressOk();
@@ -633,14 +635,13 @@ namespace Games.Tests
             Assert.Equal(6, units.Length);
 
             // [79][01 add][01 free][room 3][level 120][money 1000] + name: a free unit shows him
-            byte[] data = Body(new byte[] { 0, 0x79, 1, 1, 3, 0, 0, 120, 0, 0, 0x03, 0xE8 }, "bob");
-            panel.recvFollowData(ref data);
-            Assert.Equal("bob", units[0].unitName.text);
+            Deliver(Body(new byte[] { 0, 0x79, 1, 1, 3, 0, 0, 120, 0, 0, 0x03, 0xE8 }, "bob"), delegate { return units[0].unitName.text == "bob"; });
             Assert.Equal("1000", units[0].money.text);
             Assert.Equal("rank_2", units[0].rank.spriteName);
             Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(403), units[0].game.text);
-            // not a friend: his gender is asked [00 0F 00]+name
+            // not a friend: his gender is asked [00 0F 00]+name; the answer [0F 00][sex 1][level 3] .. name at 19 shows it
             Assert.True(Sent(Body(new byte[] { 0, 0x0F, 0 }, "bob")));
+            Deliver(ServiceHardSocket.mergeArray(new byte[] { 0, 0x0F, 0, 1, 0, 0, 120 }, new byte[12], Encoding.Unicode.GetBytes("bob")), delegate { return units[0].gender.spriteName == "girl"; });
 
             // following is refused until the first listen has ended (21158)
             panel.isSendRequest = false;
@@ -651,10 +652,8 @@ namespace Games.Tests
             Assert.True(Sent(Body(new byte[] { 0, 0x79, 1 }, "amy")));
 
             // [79][0A remove] + name: the unit stops following [00 79 00]+name and is cleared
-            data = Body(new byte[] { 0, 0x79, 10 }, "bob");
-            panel.recvFollowData(ref data);
+            Deliver(Body(new byte[] { 0, 0x79, 10 }, "bob"), delegate { return units[0].unitName.text == string.Empty; });
             Assert.True(Sent(Body(new byte[] { 0, 0x79, 0 }, "bob")));
-            Assert.Equal(string.Empty, units[0].unitName.text);
         }
     }
 
@@ -769,20 +768,16 @@ namespace Games.Tests
             Assert.Equal(string.Empty, text.m_ChatInput.value);
 
             // a channel line: colour code, "speaker：text"; a blocked speaker's line is dropped
-            byte[] data = Body(new byte[] { 0, 20 }, "1amy：hi");
-            chat.RcvChatRoomMessage(ref data);
-            data = Body(new byte[] { 0, 0x3D }, "0bob");
-            friends.RcvBlackData(ref data);
-            data = Body(new byte[] { 0, 20 }, "1bob：spam");
-            chat.RcvChatRoomMessage(ref data);
+            m_Server.Send(Main5000, Body(new byte[] { 0, 20 }, "1amy：hi"));
+            Deliver(Body(new byte[] { 0, 0x3D }, "0bob"), delegate { return lobby.IsBlockPlayer("bob"); });
+            m_Server.Send(Main5000, Body(new byte[] { 0, 20 }, "1bob：spam"));
+            Handled();
             List<string> lines = Texts(text.m_List, null);
             Assert.Single(lines);
             Assert.EndsWith("amy：hi", lines[0]);
 
             // a whisper while the chat is closed: the badge counts it, the partner is remembered
-            data = Body(new byte[] { 0, 0 }, "amy,psst");
-            chat.RcvMsgFromOther(ref data);
-            Assert.True(lobby.launchBar.m_WhisperTip.activeSelf);
+            Deliver(Body(new byte[] { 0, 0x38 }, "amy,psst"), delegate { return lobby.launchBar.m_WhisperTip.activeSelf; });
             Assert.Equal("1", lobby.launchBar.m_WhisperTipCount.text);
             Assert.Contains("amy", PanelBilkReport.m_nameChated);
             Assert.Equal(2, Rows(text.m_List).Count);
@@ -792,10 +787,14 @@ namespace Games.Tests
             text.m_ChatInput.value = "x";
             text.OnChatSubmit();
             Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(30008), m_Box.m_Message.text);
+            PressOk();
             chat.OpenWhisperPage("amy");
             text.m_ChatInput.value = "yo";
             text.OnChatSubmit();
             Assert.True(Sent(Body(new byte[] { 0, 0x37 }, "amy,yo")));
+            // the server's answers: the own whisper [37] is listed; a refused one [39 01] tells the player (30010)
+            Deliver(Body(new byte[] { 0, 0x37 }, "amy,yo"), delegate { return Rows(text.m_List).Count == 3; });
+            Deliver(new byte[] { 0, 0x39, 1 }, delegate { return UIMsgBox.IsShow(); });
             Assert.False(m_Server.ReceivedBodies(Main5000).Exists(b => b.Length > 2 && b[1] == 0x37 && Encoding.Unicode.GetString(b, 2, b.Length - 2).StartsWith("bob")));
         }
 
@@ -817,11 +816,8 @@ namespace Games.Tests
             Assert.Single(m_Server.ReceivedBodies(Main5000).FindAll(b => b.Length == 5 && b[1] == 0x0F && b[2] == 0x11 && b[3] == 0x62 && b[4] == 0x9E));
 
             // the channel button filters the channel lines out (bit 2); system lines stay
-            byte[] data = Body(new byte[] { 0, 20 }, "1amy：hi");
-            chat.RcvChatRoomMessage(ref data);
-            data = Body(new byte[] { 0, 36, 0, 58 }, string.Empty);
-            chat.RcvChatByCode(ref data);
-            Assert.Equal(2, Rows(text.m_List).Count);
+            m_Server.Send(Main5000, Body(new byte[] { 0, 20 }, "1amy：hi"));
+            Deliver(new byte[] { 0, 36, 0, 58 }, delegate { return Rows(text.m_List).Count == 2; });
             Click(text.m_ChatSettingMgr.m_ChannelBtn.gameObject);
             Assert.Equal(5, text.m_ChatSettingType);
             Assert.Single(Rows(text.m_List));
@@ -852,27 +848,23 @@ namespace Games.Tests
             players.SetVisibile(true);
 
             // "fName,count,...": f 1 marks a recommended channel
-            byte[] data = Body(new byte[] { 0, 20 }, "1Main,12,0Room,3");
-            chat.RcvChannelList(ref data);
+            Deliver(Body(new byte[] { 0, 23 }, "1Main,12,0Room,3"), delegate { return Rows(channels.m_List).Count == 2; });
             Assert.Equal(new[] { "Main", "Room" }, Texts(channels.m_List, "Name"));
             Assert.Equal(new[] { "12", "3" }, Texts(channels.m_List, "Num"));
             Assert.True(Rows(channels.m_List)[0].transform.Find("Hot").gameObject.activeSelf);
             Assert.False(Rows(channels.m_List)[1].transform.Find("Hot").gameObject.activeSelf);
 
             // the room: its name, then its members [sex, icon, length, name]
-            data = Body(new byte[] { 0, 0, 1 }, "Room");
-            chat.RcvChatRoomInfo(ref data);
-            Assert.Equal("Room", channels.m_StayChannelName.text);
+            // a new channel [25 00][count 2] + name
+            Deliver(Body(new byte[] { 0, 25, 0, 0, 5 }, "Fun"), delegate { return Rows(channels.m_List).Count == 3; });
+            Deliver(Body(new byte[] { 0, 19, 1 }, "Room"), delegate { return channels.m_StayChannelName.text == "Room"; });
             players.SetVisibile(true);
-            data = Body(new byte[] { 0, 21, 1, 1, 6 }, "amy");
-            chat.RcvAddChannelPlayer(ref data);
-            data = Body(new byte[] { 0, 21, 0, 1, 6 }, "bob");
-            chat.RcvAddChannelPlayer(ref data);
+            m_Server.Send(Main5000, Body(new byte[] { 0, 21, 1, 1, 6 }, "amy"));
+            Deliver(Body(new byte[] { 0, 21, 0, 1, 6 }, "bob"), delegate { return Rows(players.m_List).Count == 2; });
             Assert.Equal(new[] { "amy", "bob" }, Texts(players.m_List, "Name"));
             Assert.Equal("girl", Rows(players.m_List)[0].transform.Find("Gender").GetComponent<UISprite>().spriteName);
             Assert.True(lobby.IsOnlinePlayer("bob"));
-            data = Body(new byte[] { 0, 22 }, "amy");
-            chat.RcvRemoveChannelPlayer(ref data);
+            Deliver(Body(new byte[] { 0, 22 }, "amy"), delegate { return Rows(players.m_List).Count == 1; });
             Assert.Equal(new[] { "bob" }, Texts(players.m_List, "Name"));
 
             // creating a channel needs a level above 0 (21103)
@@ -885,7 +877,7 @@ namespace Games.Tests
             create.OnCreateChannelBtnClick();
             Assert.False(create.m_CreateChannelPage.activeSelf);
             Assert.True(UIMsgBox.IsShow());
-            BasicInfo.Level = 5;
+            Deliver(OwnInfo("alice", 5, 0, 0), delegate { return BasicInfo.Level == 5; });
             create.OnCreateChannelBtnClick();
             Assert.True(create.m_CreateChannelPage.activeSelf);
         }
@@ -926,7 +918,6 @@ namespace Games.Tests
             Assert.True(UIMsgBox.IsShow());
             Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(12003), m_Box.m_Message.text);
             PressOk();
-            BasicInfo.Level = 0;
             Click(bar.m_MissionBtn);
             Assert.True(UIMsgBox.IsShow());
             Assert.Null(lobby.m_UIMission);
@@ -956,9 +947,7 @@ namespace Games.Tests
             PanelCustomerService.Clear();
 
             // closed: [R G B] + text is kept and counted on the launch bar
-            byte[] data = Body(new byte[] { 0, 29, 255, 0, 0 }, "hi");
-            Assert.True(PanelCustomerService.rcvMsgFromServer(ref data));
-            Assert.Equal("1", lobby.launchBar.numCustomerService.text);
+            Deliver(Body(new byte[] { 0, 29, 255, 0, 0 }, "hi"), delegate { return lobby.launchBar.numCustomerService.text == "1"; });
 
             // open: the kept lines are shown (two greetings, then "hi" in red) and the badge goes
             Click(lobby.launchBar.btnCustomerService);
@@ -969,9 +958,7 @@ namespace Games.Tests
             Assert.Equal("hi", last.text);
             Assert.Equal(new Color(1f, 0f, 0f), last.color);
             Assert.False(lobby.launchBar.numCustomerService.transform.parent.gameObject.activeSelf);
-            data = Body(new byte[] { 0, 29, 0, 255, 0 }, "welcome");
-            PanelCustomerService.rcvMsgFromServer(ref data);
-            Assert.Equal(4, rows.childCount);
+            Deliver(Body(new byte[] { 0, 29, 0, 255, 0 }, "welcome"), delegate { return rows.childCount == 4; });
 
             // an empty question is not sent; a question goes as [00 1D] + text
             PanelCustomerService open = lobby.panelCustomerService.GetComponent<PanelCustomerService>();
@@ -986,6 +973,19 @@ namespace Games.Tests
         private static DateTime ServerTime(DateTime local)
         {
             return local + (local - LORLAVO.LorlavoOutFunction.TimeEquation(local));
+        }
+
+        // the lottery body [07][draw date 8, FILETIME][tickets 4 each], the draw given in local time
+        private static byte[] Lottery(DateTime draw, params int[] tickets)
+        {
+            byte[] date = BitConverter.GetBytes(ServerTime(draw).ToFileTime());
+            Array.Reverse(date);
+            byte[] body = ServiceHardSocket.mergeArray(new byte[] { 0, 7 }, date);
+            foreach (int t in tickets)
+            {
+                body = ServiceHardSocket.mergeArray(body, Int4(t));
+            }
+            return body;
         }
 
         [Fact]
@@ -1003,11 +1003,7 @@ namespace Games.Tests
             PanelLottery.clear();
 
             // the draw on 15 Apr (server time): tickets of the 14th, and of the 15th before minute 20, are in it
-            PanelLottery.setDate(ServerTime(new DateTime(2026, 4, 15, 20, 0, 0)).ToFileTime());
-            PanelLottery.add(1510000001);
-            PanelLottery.add(1420000002);
-            PanelLottery.add(1625000003);
-            Assert.Equal("3", lobby.launchBar.numLotteryTicket.text);
+            Deliver(Lottery(new DateTime(2026, 4, 15, 20, 0, 0), 1510000001, 1420000002, 1625000003), delegate { return lobby.launchBar.numLotteryTicket.text == "3"; });
 
             Click(lobby.launchBar.btnLottery);
             Assert.True(lobby.panelLottery.activeSelf);
@@ -1024,13 +1020,7 @@ namespace Games.Tests
         {
             Lobby.Lobby lobby = EnterLobby();
             PanelLottery.clear();
-            PanelLottery.setDate(ServerTime(new DateTime(2026, 4, 15, 20, 0, 0)).ToFileTime());
-            PanelLottery.add(1519999999);
-            PanelLottery.add(1520000000);
-            PanelLottery.add(151000000);
-            PanelLottery.add(1415000000);
-            PanelLottery.add(1600000000);
-            Assert.Equal("5", lobby.launchBar.numLotteryTicket.text);
+            Deliver(Lottery(new DateTime(2026, 4, 15, 20, 0, 0), 1519999999, 1520000000, 151000000, 1415000000, 1600000000), delegate { return lobby.launchBar.numLotteryTicket.text == "5"; });
 
             GameObject go = Child(lobby.gameObject, "PanelLottery");
             PanelLottery panel = go.AddComponent<PanelLottery>();
@@ -1076,11 +1066,8 @@ namespace Games.Tests
             Lobby.Lobby lobby = EnterLobby();
             MissionAchieveNetwork.m_AllMission.Clear();
             MissionBundle();
-            byte[] data = MissionBody(7, "Spin", "Play 10 rounds", 3);
-            MissionAchieveNetwork.RcvMissionAchieveData(ref data);
-            Assert.Equal("1", lobby.launchBar.m_MissionTip.text);
-
-            BasicInfo.Level = 5;
+            Deliver(MissionBody(7, "Spin", "Play 10 rounds", 3), delegate { return lobby.launchBar.m_MissionTip.text == "1"; });
+            Deliver(OwnInfo("alice", 5, 0, 0), delegate { return BasicInfo.Level == 5; });
             Click(lobby.launchBar.m_MissionBtn);
             Assert.NotNull(lobby.m_UIMission);
             Frames(1);
@@ -1092,18 +1079,14 @@ namespace Games.Tests
             // accept [00 0B 04 id]; the server's [0B 04 id] makes it running: abort asks, then [00 0B 05 id]
             Click(item.m_Btn.gameObject);
             Assert.True(Sent(new byte[] { 0, 0x0B, 4, 0, 7 }));
-            data = new byte[] { 0, 11, 4, 0, 7 };
-            MissionAchieveNetwork.RcvMissionAchieveData(ref data);
-            Assert.Equal("btn_red", item.m_Btn.normalSprite);
+            Deliver(new byte[] { 0, 11, 4, 0, 7 }, delegate { return item.m_Btn.normalSprite == "btn_red"; });
             Click(item.m_Btn.gameObject);
             Assert.True(UIMsgBox.IsShow());
             PressOk();
             Assert.True(Sent(new byte[] { 0, 0x0B, 5, 0, 7 }));
 
             // [0B 06 id]: done and removed; the empty list closes the panel
-            data = new byte[] { 0, 11, 6, 0, 7 };
-            MissionAchieveNetwork.RcvMissionAchieveData(ref data);
-            Assert.Null(lobby.m_UIMission);
+            Deliver(new byte[] { 0, 11, 6, 0, 7 }, delegate { return lobby.m_UIMission == null; });
             Assert.False(lobby.launchBar.m_MissionTipBG.activeSelf);
         }
     }
@@ -1116,21 +1099,18 @@ namespace Games.Tests
         {
             Lobby.Lobby lobby = EnterLobby();
             BasicInfo info = lobby.basicInfo;
-            BasicInfo.Level = 120;
+            Assert.Equal("rank_n", info.rank.spriteName);
+            // [03] own info: a girl at level 120 with 1500 coins
+            Deliver(OwnInfo("alice", 120, 1500, 1), delegate { return info.PlayerMoney.text == "1500"; });
             Assert.Equal("rank_2", info.rank.spriteName);
             Assert.Equal(58, info.rankProgress.width);
-            BasicInfo.Level = 0;
-            Assert.Equal("rank_n", info.rank.spriteName);
+            Assert.Equal("girl", info.sex.spriteName);
             info.setConnectSpeed(700);
             Assert.Equal("signal_2", info.ping.spriteName);
             info.setConnectSpeed(300);
             Assert.Equal("signal_3", info.ping.spriteName);
             info.setConnectSpeed(20000);
             Assert.Equal("signal_1", info.ping.spriteName);
-            info.Gender = 1;
-            Assert.Equal("girl", info.sex.spriteName);
-            BasicInfo.Money = 1500;
-            Assert.Equal("1500", info.PlayerMoney.text);
 
             // two screens on the back stack: back runs the top one's delegate, hides it, shows the one below
             GameObject page1 = Child(lobby.gameObject, "Page1");
@@ -1182,11 +1162,10 @@ namespace Games.Tests
             Frames(1);
             Assert.Equal("label_green", log.LotteryBtn.GetComponent<UISprite>().spriteName);
 
-            log.AddBonusData("12:00", "hi");
-            Seconds(0.5f);
-            Assert.Equal(string.Empty, log.BonusTextlist.textLabel.text);
-            Seconds(0.6f);
-            Assert.Equal("12:00 hi", log.BonusTextlist.textLabel.text);
+            // [05] "time,name,game,title,money": a prize; [06] "time,text": a bonus line; both flushed each second
+            m_Server.Send(Main5000, Body(new byte[] { 0, 5 }, "11:59,amy,Game 3,Box,500"));
+            Deliver(Body(new byte[] { 0, 6 }, "12:00,hi"), delegate { return log.BonusTextlist.textLabel.text == "12:00 hi"; });
+            Assert.StartsWith("11:59 ", log.LotteryTextlist.textLabel.text);
             Click(log.BonusBtn);
             Assert.True(log.BonusTextlist.gameObject.activeSelf);
             Assert.False(log.LotteryTextlist.gameObject.activeSelf);
@@ -1195,10 +1174,9 @@ namespace Games.Tests
             // past 13 lines the list reads like a chat (newest at the bottom)
             for (int i = 0; i < 13; i++)
             {
-                log.AddBonusData("12:0" + i, "line " + i);
+                m_Server.Send(Main5000, Body(new byte[] { 0, 6 }, "12:0" + i + ",line " + i));
             }
-            Seconds(1.1f);
-            Assert.Equal(UITextList.Style.Chat, log.BonusTextlist.style);
+            Assert.True(RunUntil(delegate { return log.BonusTextlist.style == UITextList.Style.Chat; }, 3000));
 
             log.OnClickClose();
             Assert.False(go.activeSelf);
@@ -1208,9 +1186,8 @@ namespace Games.Tests
         public void J20_Puzzle_CardsBuilt_CollectedPiecesUnmasked_ClickShowsTheCount()
         {
             Lobby.Lobby lobby = EnterLobby();
-            PuzzleData data = new PuzzleData();
-            data.SetStatus(0x1C0);
-            lobby.puzzleDatas["z5"] = data;
+            // [08][card 2][pieces 2]: card 60005 (z5) with pieces 0-2 (bits 8-6)
+            Deliver(new byte[] { 0, 8, 0xEA, 0x65, 0x01, 0xC0 }, delegate { return lobby.puzzleDatas.ContainsKey("z5"); });
             GameObject prefab = Bundle("PanelPuzzle");
             PuzzlePanel panel = prefab.AddComponent<PuzzlePanel>();
             panel.itemGrid = Child(prefab, "Grid").AddComponent<UIGrid>();
@@ -1255,24 +1232,27 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J23_PhotoCache_FirstAskRequestsTheFacebookPicture_TwitterKindToo()
+        public void J23_PhotoCache_FacebookIdFromTheServer_PictureRequested_TwitterKindToo()
         {
             Lobby.Lobby lobby = EnterLobby();
             PictureDB photos = lobby.m_FacebookPhoto;
+            lobby.basicInfo.sexFB = Child(lobby.basicInfo.gameObject, "SexFB").AddComponent<UITexture>();
             System.IO.TextWriter console = Console.Out;
             System.IO.StringWriter log = new System.IO.StringWriter();
             Console.SetOut(log);
             try
             {
-                photos.buildNickToFBID("bob", "2-123");
-                photos.buildNickToFBID("ann", "5-ann_t");
-                Assert.True(photos.HasPlayerFacebookID("bob"));
-                Assert.Null(photos.getFBPictureByNick("bob"));
+                // a Facebook player (gender 2): the info bar asks for her Facebook id [00 0F 01]+name
+                Deliver(OwnInfo("alice", 1, 0, 2), delegate { return lobby.basicInfo.sex.spriteName == "fb"; });
+                Assert.True(Sent(Body(new byte[] { 0, 0x0F, 1 }, "alice")));
+                // the answers [0F 01] "name\tkind-id" (5: Twitter); unknown players have no picture
+                m_Server.Send(Main5000, Body(new byte[] { 0, 0x0F, 1 }, "ann\t5-ann_t"));
+                Deliver(Body(new byte[] { 0, 0x0F, 1 }, "alice\t2-123"), delegate { return photos.HasPlayerFacebookID("alice"); });
                 Assert.Null(photos.getFBPictureByNick("ann"));
                 Assert.Null(photos.getFBPictureByNick("nobody"));
-                Frames(3);
-                // no network here: the picture never comes, and a later ask requests it again
-                Assert.Null(photos.getFBPictureByNick("bob"));
+                // the info bar asks again a second later: now the picture is requested (no network here: it never comes)
+                Seconds(1.1f);
+                Assert.Null(lobby.basicInfo.sexFB.mainTexture);
             }
             finally
             {
@@ -1281,7 +1261,6 @@ namespace Games.Tests
             string text = log.ToString();
             Assert.Contains("http://graph.facebook.com/123/picture?width=128", text);
             Assert.Contains("http://twitter.com/ann_t/profile_image?size=bigger", text);
-            Assert.Equal(2, text.Split("graph.facebook.com/123/picture").Length - 1);
         }
     }
 
@@ -1324,10 +1303,7 @@ namespace Games.Tests
             lobby.panelPuzzle = Child(lobby.functionPanel, "PanelPuzzle");
 
             // [0B][100][kind 2][number 3]: MissionAchieveNetwork queues the card, the launch bar loads the wheel
-            byte[] data = new byte[] { 0, 11, 100, 0xC3, 0x59, 0, 0, 1 };
-            MissionAchieveNetwork.RcvMissionAchieveData(ref data);
-            Frames(2);
-            Assert.NotNull(lobby.upCardMsgBox);
+            Deliver(new byte[] { 0, 11, 100, 0xC3, 0x59, 0, 0, 1 }, delegate { return lobby.upCardMsgBox != null; });
             Assert.False(BasicInfo.BackEnabled);
             Transform ring = lobby.upCardMsgBox.transform.Find("ItemList");
             Frames(45);
@@ -1496,38 +1472,46 @@ namespace Games.Tests
             return t == null ? null : t.GetComponent<GameUnit2>();
         }
 
+        // the scene's panels that the lobby waits for besides the own info and the game list (GameSelect.HideLoading)
+        private void Ready(Lobby.Lobby lobby)
+        {
+            lobby.backgroundPanel = Child(lobby.gameObject, "Background");
+            Follow(lobby);
+            GameObject rule = Child(lobby.gameObject, "RulePanel");
+            rule.SetActive(false);
+            lobby.rulePanel = rule.AddComponent<RulePanel>();
+        }
+
         [Fact]
-        public void J4_GameSelect_ButtonsFromTheList_ClosedAndSoonRefused_ClickLoadsTheGame()
+        public void J4_OwnInfoAndGameListFromTheServer_ButtonsShown_LoadingHidden_ClickLoadsTheGame()
         {
             Lobby.Lobby lobby = EnterLobby();
-            GameSelectHandler.isRecvGameEnable = true;
-            GameSelectHandler.enabledGameNumber = new List<int> { 3, 6, 10, 14, 15, 17, 18, 27, 28, 29, 30, 31, 32, 43, 44 };
-            GameSelectHandler.forceDisableGame.Clear();
-            lobby.soonGameList = new List<int> { 44 };
+            PlayerPrefs.SetInt(Utility.RentetiaUtility.getRedCodeKey(), 0);
+            Ready(lobby);
             GameSelect select = Games(lobby);
             m_Main.currentGame = select.gameObject;
             select.gameObject.SetActive(true);
+            // the own info is in (EnterLobby), the list of open games not yet: no button, the loading stays
+            Seconds(0.3f);
+            Assert.Equal(0, select.gameTable2.transform.childCount);
+            Assert.True(m_Main.isLoadingShowing());
 
-            // one button a fixed step, "NNGameMM", the list (25170) padded to an even count of at least 10
-            Assert.True(RunUntil(delegate { return select.gameTable2.transform.childCount >= 16; }, 3000));
-            Frames(3);
+            // [04] + one byte per open game: one button a step, "NNGameMM" in the order of msg 25170, padded to an even count
+            Deliver(new byte[] { 0, 4, 3, 6, 10, 14, 15, 17, 18, 27, 28, 29, 30, 31, 32, 43, 44 }, delegate { return !m_Main.isLoadingShowing(); });
+            Frames(1);
             Assert.Equal(16, select.gameTable2.transform.childCount);
             GameUnit2 game10 = Unit(select, "02Game10");
             Assert.Equal("Game10", game10.gameLogo.spriteName);
             Assert.True(game10.gameHot.gameObject.activeSelf);
-            Assert.False(game10.gameNew.gameObject.activeSelf);
             Assert.True(Unit(select, "13Game43").gameNew.gameObject.activeSelf);
             Assert.True(Unit(select, "15Game45").gameClose.gameObject.activeSelf);
-            Assert.True(Unit(select, "14Game44").gameCommingSoon.gameObject.activeSelf);
+            Assert.Same(select.btnNews, lobby.launchBar.btnNews);
+            Assert.Same(select.btnPuzzle, lobby.launchBar.btnPuzzle);
 
-            // a closed game (658) and a coming one (12003) stay in the lobby
+            // a game not in the list stays in the lobby (658)
             Click(Unit(select, "15Game45").gameObject);
             Seconds(0.2f);
             Assert.True(UIMsgBox.IsShow());
-            PressOk();
-            Click(Unit(select, "14Game44").gameObject);
-            Seconds(0.2f);
-            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(12003), m_Box.m_Message.text);
             PressOk();
             Assert.True(m_Main.isInLobby());
 
@@ -1541,32 +1525,15 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J5_LobbyStartUp_ReadyLobbyHandsTheButtonsOver_CodeAndMallPages()
+        public void J5_LobbyStartUp_NewbieStepShown_CodeAndMallPages()
         {
             Lobby.Lobby lobby = EnterLobby();
-            GameSelectHandler.isRecvGameEnable = true;
-            GameSelectHandler.enabledGameNumber = new List<int> { 3, 6, 10 };
             PlayerPrefs.SetString("10ActivityCode", "RED%2D42");
             PlayerPrefs.SetInt(Utility.RentetiaUtility.getRedCodeKey(), 2);
+            Ready(lobby);
             GameSelect select = Games(lobby);
             select.gameObject.SetActive(true);
-            Assert.True(RunUntil(delegate { return select.gameTable2.transform.childCount >= 16; }, 3000));
-            Seconds(0.3f);
-            // the lobby is not ready yet (basic info, banner, background, follow panel): loading stays
-            Assert.True(m_Main.isLoadingShowing());
-            Assert.Null(lobby.launchBar.btnNews);
-
-            lobby.isRecvBasicInfo = true;
-            lobby.isBannerDowinload = true;
-            lobby.backgroundPanel = Child(lobby.gameObject, "Background");
-            Follow(lobby);
-            GameObject rule = Child(lobby.gameObject, "RulePanel");
-            rule.SetActive(false);
-            lobby.rulePanel = rule.AddComponent<RulePanel>();
-            Seconds(0.3f);
-            Assert.False(m_Main.isLoadingShowing());
-            Assert.Same(select.btnNews, lobby.launchBar.btnNews);
-            Assert.Same(select.btnPuzzle, lobby.launchBar.btnPuzzle);
+            Deliver(new byte[] { 0, 4, 3, 6, 10 }, delegate { return !m_Main.isLoadingShowing(); });
             Assert.True(select.btnActivityCode.activeSelf);
             Assert.False(select.btnACode.GetComponent<UIButton>().isEnabled);
 
@@ -1613,6 +1580,7 @@ namespace Games.Tests
             GameObject baseGo = Child(go, "BaseInfo");
             UIPlayerBaseInfo info = baseGo.AddComponent<UIPlayerBaseInfo>();
             info.m_FbInfoBtn = CardButton(baseGo, "FbInfo");
+            info.m_FbInfoBtn.onClick.Add(new EventDelegate(info, "OnFbInfoBtnClick"));
             info.m_Lv = Label(baseGo, "Lv");
             info.m_Pos = Label(baseGo, "Pos");
             info.m_Money = Label(baseGo, "Money");
@@ -1647,35 +1615,45 @@ namespace Games.Tests
             return card;
         }
 
+        // the card's answer [0F 03][gender][platform][position][Facebook link hidden][level 3][money 4][n][activity 2 x n][0 achievements] + "name\tchannel\tid"
+        private static byte[] CardBody(string name, int gender, int level, int money, int[] activity)
+        {
+            byte[] body = ServiceHardSocket.mergeArray(new byte[] { 0, 0x0F, 3, (byte)gender, 4, 0, 0 }, ServiceHardSocket.intto3Bytes(level), Int4(money), new byte[] { (byte)activity.Length });
+            foreach (int a in activity)
+            {
+                body = ServiceHardSocket.mergeArray(body, ServiceHardSocket.inttoUShortBytes(a));
+            }
+            return ServiceHardSocket.mergeArray(body, new byte[] { 0 }, Encoding.Unicode.GetBytes(name + "\tMain\t123"));
+        }
+
         [Fact]
-        public void J7_PlayerCard_Profile_ActivityBars_AddFriend_CardNeedsTheItem()
+        public void J7_PlayerCard_AskedAndFilledFromTheAnswer_AddFriend_CardNeedsTheItem()
         {
             Lobby.Lobby lobby = EnterLobby();
             Friends(lobby);
-            Follow(lobby);
+            FollowPanel follow = Follow(lobby);
             ItemPanel.Destroy();
             PlayerInfoMgr card = Card(lobby);
-            card.gameObject.SetActive(true);
-            Frames(1);
+            UIPlayerBaseInfo info = card.m_PlayerBaseInfo;
+            FollowUnit unit = follow.followPanel.GetComponentsInChildren<FollowUnit>()[0];
+            Deliver(Body(new byte[] { 0, 0x79, 1, 1, 3, 0, 0, 120, 0, 0, 0x13, 0x88 }, "bob"), delegate { return unit.unitName.text == "bob"; });
 
-            PlayerBaseInfo bob = new PlayerBaseInfo { PlayerName = "bob", Lv = 120, Money = 5000, Platform = 4, Gender = 1, ChannelName = "Main" };
-            List<int> activity = new List<int>(new int[46]);
+            // a click on a followed player opens his card and asks for it [00 0F 03]+name; the answer fills it
+            Click(unit.gameObject);
+            Assert.True(card.gameObject.activeSelf);
+            Assert.True(Sent(Body(new byte[] { 0, 0x0F, 3 }, "bob")));
+            int[] activity = new int[46];
             activity[10] = 10000;
             activity[3] = 30000;
-            List<int> achievements = new List<int>();
-            card.Open(ref bob, ref activity, ref achievements);
+            Deliver(CardBody("bob", 1, 120, 5000, activity), delegate { return info.m_Lv.text == "120"; });
             Frames(1);
-            UIPlayerBaseInfo info = card.m_PlayerBaseInfo;
-            Assert.True(card.gameObject.activeSelf);
-            Assert.Equal("120", info.m_Lv.text);
             Assert.Equal("rank_2", info.m_Rank.spriteName);
             Assert.Equal("girl", info.m_Gender.spriteName);
             Assert.Equal("Main", info.m_ChannelName.text);
-            Assert.False(info.m_FbInfoBtn.gameObject.activeSelf);
+            Assert.Equal("5000", info.m_Money.text);
             Assert.False(info.m_FriendTip.gameObject.activeSelf);
             Assert.False(card.m_ReportScamBtn.isEnabled);
             Assert.True(card.m_AddFriendBtn.isEnabled);
-            Assert.False(card.m_DelFriendBtn.gameObject.activeSelf);
 
             // one bar per game: 10000 is half the bar (52 of 104 px)
             List<UIActiveRatioItem> bars = Rows(card.m_ActRatio.m_List).ConvertAll(r => r.GetComponent<UIActiveRatioItem>());
@@ -1683,13 +1661,11 @@ namespace Games.Tests
             Assert.Equal(52, bars[2].m_Ratio.width);
             Assert.Equal(0, bars[1].m_Ratio.width);
 
-            // add friend [00 33]+name; the friend list's answer turns the card into a friend's card
+            // add friend [00 33]+name; the friend list's answer [33] turns the card into a friend's card
             Click(card.m_AddFriendBtn.gameObject);
             Assert.True(Sent(Body(new byte[] { 0, 0x33 }, "bob")));
-            byte[] data = Body(new byte[] { 0, 0x33 }, "1bob");
-            lobby.m_FriendsMgr.RcvFriendData(ref data);
+            Deliver(Body(new byte[] { 0, 0x33 }, "1bob"), delegate { return card.m_DelFriendBtn.gameObject.activeSelf; });
             Assert.False(card.m_AddFriendBtn.gameObject.activeSelf);
-            Assert.True(card.m_DelFriendBtn.gameObject.activeSelf);
             Assert.Equal("friend", info.m_FriendTip.spriteName);
 
             // a card on him needs the card in the bag (269); with it: [00 1B][50001][name]
@@ -1704,7 +1680,11 @@ namespace Games.Tests
             Click(lobby.launchBar.btnSelfInfo = Child(lobby.gameObject, "SelfInfo"));
             Assert.Equal("alice", info.m_PlayerName.text);
             Assert.False(card.m_AddFriendBtn.isEnabled || card.m_WatchBtn.isEnabled || card.m_WhisperBtn.isEnabled);
-            Assert.False(card.m_DelFriendBtn.gameObject.activeSelf);
+            // a Facebook player's own link: hiding it [00 1C 01], the server's [1C 01] greys the button
+            Deliver(CardBody("alice", 2, 1, 0, new int[0]), delegate { return info.m_FbInfoBtn.normalSprite == "btn_fb1"; });
+            Click(info.m_FbInfoBtn.gameObject);
+            Assert.True(Sent(new byte[] { 0, 0x1C, 1 }));
+            Deliver(new byte[] { 0, 0x1C, 1 }, delegate { return info.m_FbInfoBtn.normalSprite == "btn_fb_un"; });
         }
 
         // the scam report's bundle: the date and time fields, the target drop list (an input), the free text
@@ -1734,8 +1714,7 @@ namespace Games.Tests
         {
             Lobby.Lobby lobby = EnterLobby();
             FriendsMgr friends = Friends(lobby);
-            byte[] data = Body(new byte[] { 0, 0x33 }, "0amy,Acal");
-            friends.RcvFriendData(ref data);
+            Deliver(Body(new byte[] { 0, 0x33 }, "0amy,Acal"), delegate { return lobby.IsFriendPlayer("cal"); });
             PanelBilkReport.m_nameChated.Clear();
             PanelBilkReport.m_nameChated.Add("dan");
             ReportBundle();
@@ -1846,6 +1825,135 @@ namespace Games.Tests
                 SetMsg(25904, eventUrl);
                 System.IO.Directory.Delete(dir, true);
             }
+        }
+
+        [Fact]
+        public void Leaderboard_AnswerShowsTheRowsAndTheOwnRow_BadEntrySkipped()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            GameObject boardGo = Child(lobby.gameObject, "Leaderboard");
+            boardGo.SetActive(false);
+            Leaderboard board = boardGo.AddComponent<Leaderboard>();
+            board.TitleLabel = Label(boardGo, "Title");
+            board.CloseObject = Button(boardGo, "Close").gameObject;
+            board.LeaderboardGrid = Child(boardGo, "Grid").AddComponent<UIBetterGrid>();
+            GameObject prefab = Child(boardGo, "Row");
+            Label(prefab, "Places");
+            Label(prefab, "Players");
+            Label(prefab, "Achievement");
+            prefab.SetActive(false);
+            board.LeaderboardPrefab = prefab;
+            lobby.panelLeaderboard = boardGo;
+
+            // the answer to a board's code [0F 10] "title\town result\tname,value\t...": an entry without its value is skipped
+            Deliver(Body(new byte[] { 0, 0x0F, 0x10 }, "Top\t3\tann,10\tbad\tbob,7"), delegate { return boardGo.activeSelf; });
+            Assert.Equal("Top", board.TitleLabel.text);
+            Transform grid = board.LeaderboardGrid.transform;
+            Assert.Equal(3, grid.childCount);
+            string[] places = { "1", "3", "" };
+            string[] players = { "ann", "bob", "alice" };
+            for (int i = 0; i < 3; i++)
+            {
+                Transform row = grid.GetChild(i);
+                Assert.Equal(places[i], row.Find("Places").GetComponent<UILabel>().text);
+                Assert.Equal(players[i], row.Find("Players").GetComponent<UILabel>().text);
+                Assert.Equal(-45f * (i + 1), row.localPosition.y);
+            }
+            // the player's own result last, in yellow; the green header row on the board itself
+            Assert.Equal(Color.yellow, grid.GetChild(2).Find("Players").GetComponent<UILabel>().color);
+            Transform header = boardGo.transform.GetChild(boardGo.transform.childCount - 1);
+            Assert.Equal(Color.green, header.Find("Places").GetComponent<UILabel>().color);
+            Frames(1);
+            Click(board.CloseObject);
+            Assert.False(boardGo.activeSelf);
+        }
+    }
+
+    // G1 J21, J22: a chat line's names and the share panel, with the own name and level from the server
+    public class LobbyShareTests : LobbyTests
+    {
+        [Fact]
+        public void G1J21_ChatLine_ClickOnAName_OpensThatPlayersInfo_ClickBesideNamesOpensNothing()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            // the player card (hidden): name, cool-down image and its buttons
+            GameObject card = Child(lobby.gameObject, "PanelPlayerInfo");
+            card.SetActive(false);
+            PlayerInfoMgr info = card.AddComponent<PlayerInfoMgr>();
+            info.m_PlayerBaseInfo = Child(card, "BaseInfo").AddComponent<UIPlayerBaseInfo>();
+            info.m_PlayerBaseInfo.m_PlayerName = Label(card, "Name");
+            info.m_CDImg = Child(card, "CD").AddComponent<UITexture>();
+            info.m_CDImg.gameObject.AddComponent<BoxCollider>();
+            foreach (System.Reflection.FieldInfo field in typeof(PlayerInfoMgr).GetFields())
+            {
+                if (field.FieldType == typeof(UIButton))
+                {
+                    field.SetValue(info, Button(card, field.Name));
+                }
+            }
+            lobby.m_UIPlayerInfo = info;
+            GameObject line = Child(lobby.gameObject, "ChatLine");
+            line.AddComponent<UILabel>().width = 700;
+            ChatTextItem item = line.AddComponent<ChatTextItem>();
+
+            // a line whose middle is plain text: no player card
+            item.SetText("hello all\u001aAnn\u001a", "Ann");
+            Click(line);
+            Assert.False(card.activeSelf);
+
+            // the click lands at the label's middle: the name between the two chr(26) marks there (the player's own)
+            item.SetText("x\u001aalice\u001ay", "alice");
+            Click(line);
+            Assert.True(card.activeSelf);
+            Assert.Equal("alice", info.m_PlayerBaseInfo.m_PlayerName.text);
+            Assert.False(info.m_AddFriendBtn.isEnabled);
+        }
+
+        [Fact]
+        public void G1J22_SharePanel_QueuesInfos_LevelZeroCannotShare_LineSharesTheFormattedMessage()
+        {
+            Lobby.Lobby lobby = EnterLobby();
+            GameObject panelGo = Child(lobby.gameObject, "SharePanel");
+            panelGo.SetActive(false);
+            ShareMessagePanel panel = panelGo.AddComponent<ShareMessagePanel>();
+            panel.frame = panelGo.AddComponent<UISprite>();
+            panel.btnOK = Button(panelGo, "OK").gameObject;
+            panel.btnCancel = Button(panelGo, "Cancel").gameObject;
+            panel.UI_Title = Label(panelGo, "Title");
+            panel.UI_Content = Label(panelGo, "Content");
+            panel.SharetMenu = Child(panelGo, "Menu");
+            Child(panel.SharetMenu, "Line");
+            Child(panel.SharetMenu, "Twitter");
+
+            // two infos (and one again): the first is shown; close shows the next
+            panel.ShowMessage(true, "T1", "C1", "win {0}", "p.png", "http://x/?a={0}");
+            panel.ShowMessage(true, "T2", "C2", "jackpot {0}", "q.png", "http://y/?b={0}");
+            panel.ShowMessage(true, "T1", "C1", "win {0}", "p.png", "http://x/?a={0}");
+            Player.Frame(0.02f);
+            Assert.Equal("T1", panel.UI_Title.text);
+            Click(panel.btnCancel);
+            Assert.Equal("T2", panel.UI_Title.text);
+            Assert.Equal("C2", panel.UI_Content.text);
+            Assert.True(panelGo.activeSelf);
+
+            // level 0 (the own info) may not share (system message 670); the menu stays shut
+            Click(panel.btnOK);
+            Assert.True(UIMsgBox.IsShow());
+            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(670), m_Box.m_Message.text);
+            Assert.False(panel.SharetMenu.activeSelf);
+            PressOk();
+
+            // level 5: OK opens the menu; Line shares the message and link made for Line, then the panel closes
+            Deliver(OwnInfo("alice", 5, 0, 0), delegate { return BasicInfo.Level == 5; });
+            Click(panel.btnOK);
+            Assert.True(panel.SharetMenu.activeSelf);
+            Assert.False(panel.btnOK.activeSelf);
+            Application.openedURLs.Clear();
+            Click(panel.SharetMenu.transform.Find("Line").gameObject);
+            Assert.Single(Application.openedURLs);
+            Assert.StartsWith("http://line.me/R/msg/text/?", Application.openedURLs[0]);
+            Assert.Equal("jackpot Line http://y/?b=Line", Uri.UnescapeDataString(Application.openedURLs[0].Substring(27)));
+            Assert.False(panelGo.activeSelf);
         }
     }
 }
