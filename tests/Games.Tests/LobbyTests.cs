@@ -1177,7 +1177,7 @@ namespace Games.Tests
             // [05] "time,name,game,title,money": a prize; [06] "time,text": a bonus line; both flushed each second
             m_Server.Send(Main5000, Body(new byte[] { 0, 5 }, "11:59,amy,Game 3,Box,500"));
             Deliver(Body(new byte[] { 0, 6 }, "12:00,hi"), delegate { return log.BonusTextlist.textLabel.text == "12:00 hi"; });
-            Assert.StartsWith("11:59 ", log.LotteryTextlist.textLabel.text);
+            Assert.Equal("11:59 [ffff46]amy[-] won [ffff46]Box[-] in [ffff46]Game 3[-]: [ffff46]500[-]!", log.LotteryTextlist.textLabel.text);
             Click(log.BonusBtn);
             Assert.True(log.BonusTextlist.gameObject.activeSelf);
             Assert.False(log.LotteryTextlist.gameObject.activeSelf);
