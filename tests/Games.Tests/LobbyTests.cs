@@ -795,6 +795,7 @@ namespace Games.Tests
             // the server's answers: the own whisper [37] is listed; a refused one [39 01] tells the player (30010)
             Deliver(Body(new byte[] { 0, 0x37 }, "amy,yo"), delegate { return Rows(text.m_List).Count == 3; });
             Deliver(new byte[] { 0, 0x39, 1 }, delegate { return UIMsgBox.IsShow(); });
+            Assert.Equal("This player is not online.", m_Box.m_Message.text);
             Assert.False(m_Server.ReceivedBodies(Main5000).Exists(b => b.Length > 2 && b[1] == 0x37 && Encoding.Unicode.GetString(b, 2, b.Length - 2).StartsWith("bob")));
         }
 
