@@ -1524,7 +1524,7 @@ namespace Games.Tests
             // a game not in the list stays in the lobby (658)
             Click(Unit(select, "15Game45").gameObject);
             Seconds(0.2f);
-            Assert.True(UIMsgBox.IsShow());
+            Assert.Equal("This game is not open now.", m_Box.m_Message.text);
             PressOk();
             Assert.True(m_Main.isInLobby());
 
