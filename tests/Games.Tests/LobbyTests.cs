@@ -1404,8 +1404,9 @@ namespace Games.Tests
             Assert.Equal(new[] { "c:2", "z5:1" }, rows);
 
             // a card that needs a target (c): Use asks for the name; no valid name, nothing sent; else [00 1B][index][name]
-            panel.showCard.show("Clone card\nUse it on a player", "c", true);
-            Assert.Equal("Clone card", panel.showCard.title.text);
+            UICamera.Notify(panel.itemGrid.transform.GetChild(0).GetChild(0).gameObject, "OnClick", null);
+            Assert.Equal("Special offer card", panel.showCard.title.text);
+            Assert.Equal("Use it on a player: enter the player's name.", panel.showCard.desc.text);
             Assert.True(panel.showCard.btnUse.GetComponent<UIButton>().isEnabled);
             panel.onClickUse();
             Assert.True(panel.showCard.inputNode.activeSelf);
@@ -1416,7 +1417,7 @@ namespace Games.Tests
             Assert.False(panel.showCard.gameObject.activeSelf);
 
             // a game card (z5, game 03): used in the bag, it rides on the next packet of game 03 only
-            panel.showCard.show("Game card\nFor game 03", "z5", false);
+            UICamera.Notify(panel.itemGrid.transform.GetChild(1).GetChild(0).gameObject, "OnClick", null);
             panel.onClickUse();
             Assert.True(panel.panelEnd.activeSelf);
             Seconds(2.1f);
