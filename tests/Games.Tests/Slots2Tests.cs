@@ -867,6 +867,13 @@ namespace Games.Tests
             Assert.Equal("4550", HistoryText(root.m_HistoricalInfo, "Score/txtScore0"));
             Assert.Equal("1", HistoryText(root.m_HistoricalInfo, "Bonus/txtBonus0"));
             Assert.Equal(14450, global::Lobby.BasicInfo.Money);
+
+            // a second bonus in the same visit plays from its first round again
+            DalnetiaSpin(root, 100);
+            m_Server.Send(5044, Bytes(new byte[] { 20 }, Int(14450, 4), Int(50, 4), icons, new byte[] { 1 }, cells, levels,
+                new byte[] { 1, 3, 1, 1, 5, 9, 13, 17 }, Int(500, 4)));
+            Assert.True(DalnetiaRound(root, 3000, null));
+            Assert.Equal(4550, root.TotalGameMoney);
         }
 
         [Fact]

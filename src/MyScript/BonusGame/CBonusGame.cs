@@ -528,6 +528,8 @@ namespace Dalnetia
         public void init(GameRoot.MainGameData mainGameData)
         {
             m_aryITarget = new int[12];
+            m_iDataIndex = 0;
+            m_listBlackIndex.Clear();
             m_iGameOverMoney = mainGameData.BonusOverWinMoney;
             m_listBonusGameData = mainGameData.m_BonusGameList;
         }
