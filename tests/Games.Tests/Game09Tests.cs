@@ -13,9 +13,10 @@ namespace Games.Tests
         // the server's round of the first commit's test data: icons 4,4,4, stop grid 20 ('T'), win 68920, credit 29369550
         private static byte[] RoundBytes() { return new byte[] { 20, 0, 1, 0, 7, 165, 109, 0, 195, 80, 0, 41, 134, 0, 1, 13, 56, 1, 192, 36, 206, 52, 0, 52, 0, 52, 0, 84, 0 }; }
 
-        private static Game09Main Game()
+        // the game's root as the scene holds it, under the session frame's root
+        private static Game09Main Game(GameObject parent)
         {
-            GameObject root = new GameObject("Game09");
+            GameObject root = Child(parent, "Game09");
             root.SetActive(false);
             root.AddComponent<Game09.SoundMgr>();
             Game09Main game = root.AddComponent<Game09Main>();
@@ -58,23 +59,15 @@ namespace Games.Tests
             return game;
         }
 
-        // XMain on the server stand-in, the lobby (money, level), the message box and the game's service 5009
-        private Game09Main JoinedGame(int money, int level)
+        // XMain on the server stand-in, the lobby (money, level), the message box, and the game entered through its
+        // session frame on 5009 by the server's 0x0B: [1-2] machine, [3-6] bonus, [7] bonus sum 2, [8] bonus sum 3,
+        // [9-11] bonus 2 (60000), [12-14] bonus 3 (10000)
+        private Game09Main JoinedGame(int money, int level, int machine = 3, int bonusSum2 = 0)
         {
-            Game09Main.m_bTestMod = false;
             StartXMain();
             G7Scene.MessageBox();
-            G7Scene.Lobby(money);
-            XMain.instance.lobby.basicInfo.PlayerLevel = Label(XMain.instance.lobby.gameObject, "PlayerLevel", level.ToString());
-            GameNetworkMgr.InitData(9);
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5009); }, 3000));
-            return Game();
-        }
-
-        // [x][machine:2][bonus:4][bonus sum 2:1][bonus sum 3:1][bonus 2:3][bonus 3:3]
-        private static byte[] Enter(int machine, int bonusSum2)
-        {
-            return new byte[] { 11, 0, (byte)machine, 0, 7, 165, 0, (byte)bonusSum2, 0, 0, 234, 96, 0, 39, 16 };
+            SlotsAScene.Lobby(money, level);
+            return EnterGame(9, Game, new byte[] { 11, 0, (byte)machine, 0, 7, 165, 0, (byte)bonusSum2, 0, 0, 234, 96, 0, 39, 16 });
         }
 
         private static string Text(Game09Main game, string path)
@@ -86,7 +79,6 @@ namespace Games.Tests
         public void J1_LineBet_CapByLevel_StartSendsBet_StopButtonsStopTheReels()
         {
             Game09Main game = JoinedGame(1000, 1);
-            game.gameInitialData(Enter(3, 0));
 
             game.DownBet();
             Assert.Equal("50", game.textLineBet.text);
@@ -100,8 +92,7 @@ namespace Games.Tests
             game.ButtonStart();
             Assert.True(m_Server.Expect(5009, new byte[] { 20, 0, 50 }, 3000));
             Assert.Equal(800, global::Lobby.BasicInfo.Money);
-            byte[] round = RoundBytes();
-            game.NetworkHandle(ref round);
+            Deliver(5009, RoundBytes());
             SlotsAScene.Frames(3);
             Assert.True(G5Scene.Get<UIButton>(game, "buStop1").isEnabled);
 
@@ -118,12 +109,12 @@ namespace Games.Tests
         [Fact]
         public void J2_RoundResult_LineAndClampedBonus_AddUpToTheWin_JackpotLabelsTakeTheServersValues()
         {
-            Game09Main.m_bTestMod = true;
-            Game09Main game = Game();
             // bonus sum 2 = 2: a line of icon 4 takes jackpot 2 (60000 on the label)
-            game.gameInitialData(Enter(3, 2));
+            Game09Main game = JoinedGame(1000, 1, 3, 2);
             game.DownBet();
             game.ButtonStart();
+            Assert.True(m_Server.Expect(5009, new byte[] { 20, 0, 50 }, 3000));
+            Deliver(5009, RoundBytes());
             UISprite bg = game.transform.Find("Bouns/bg").GetComponent<UISprite>();
             bool bonusShown = false;
             for (int i = 0; i < 400; i++)
@@ -131,7 +122,6 @@ namespace Games.Tests
                 Player.Frame(1f / 30f);
                 bonusShown |= game.transform.Find("Bouns").gameObject.activeSelf;
             }
-            Game09Main.m_bTestMod = false;
 
             // line 150 x 50 = 7500; bonus = win 68920 - 7500, clamped to the jackpot label 60000
             Assert.True(bonusShown);
@@ -150,14 +140,12 @@ namespace Games.Tests
         public void J2_CarRound_SixGridsCountDownFromTheStartGridAndWrapTo29()
         {
             Game09Main game = JoinedGame(100000, 3);
-            game.gameInitialData(Enter(3, 0));
             game.DownBet();
             game.ButtonStart();
             Assert.True(m_Server.Expect(5009, new byte[] { 20, 0, 50 }, 3000));
             // icons 1,2,3, stop grid 'W' (23: the car) starting at grid 'B' (2): grids 2, 1, 29, 28, 27, 26;
             // on the lamp board grid 2 holds icon 2 (30), grid 1 icon 1 (50), grid 26 icon 3 (20)
-            byte[] round = { 20, 0, 0, 0, 7, 165, 0, 0, 234, 96, 0, 39, 16, 0, 0, 19, 136, 0, 1, 138, 136, 49, 0, 50, 0, 51, 0, 87, 0, 66, 0 };
-            game.NetworkHandle(ref round);
+            Deliver(5009, new byte[] { 20, 0, 0, 0, 7, 165, 0, 0, 234, 96, 0, 39, 16, 0, 0, 19, 136, 0, 1, 138, 136, 49, 0, 50, 0, 51, 0, 87, 0, 66, 0 });
             Assert.True(G5Scene.FramesUntil(delegate { return global::Lobby.BasicInfo.Money == 101000; }, 600));
             Assert.Equal(100 * 50, game.m_GameControl.scoreValue);
             Assert.Equal("5000", SlotsAScene.HistoryText(game.m_HistoricalInfo, "Score/txtScore0"));
@@ -166,8 +154,7 @@ namespace Games.Tests
         [Fact]
         public void J3_Enter_History_BonusBanner()
         {
-            Game09Main game = JoinedGame(1000, 5);
-            game.gameInitialData(Enter(7, 1));
+            Game09Main game = JoinedGame(1000, 5, 7, 1);
             Assert.Equal(7, game.m_GameControl.machineNo);
             Assert.Equal("500992", game.textBonusPoint.text);
             Assert.Equal("60000", game.textBonusPoint2.text);
@@ -182,7 +169,7 @@ namespace Games.Tests
             history[14] = 9;
             history[28] = 200;
             history[51] = 4;
-            game.NetworkHandle(ref history);
+            Deliver(5009, history);
             Assert.Equal("3", SlotsAScene.HistoryText(game.m_HistoricalInfo, "Bonus/txtBonus0"));
             Assert.Equal("9", SlotsAScene.HistoryText(game.m_HistoricalInfo, "Rounds/txtRounds0"));
             Assert.Equal("200", SlotsAScene.HistoryText(game.m_HistoricalInfo, "TotalBet/txtTotalBet0"));
