@@ -72,9 +72,10 @@ namespace Games.Tests
             return lines;
         }
 
-        private static GameRoot Game()
+        // the game's root as the scene holds it, under the session frame's root
+        private static GameRoot Game(GameObject parent)
         {
-            GameObject root = new GameObject("Game10");
+            GameObject root = Child(parent, "Game10");
             root.SetActive(false);
             GameObject prefabs = Child(root, "Prefabs10");
             prefabs.SetActive(false);
@@ -135,15 +136,19 @@ namespace Games.Tests
             return game;
         }
 
-        private GameRoot JoinedGame(int money)
+        // XMain on the server stand-in, the lobby's money, the message box, and the game entered through its session
+        // frame on 5010 by the server's 0x0B: [1-2] machine, [4-18] the 15 icons on the reels
+        private GameRoot JoinedGame(int money, int machine = 3)
         {
             StartXMain();
             G7Scene.MessageBox();
-            G7Scene.Lobby(money);
-            XMain.instance.lobby.basicInfo.PlayerLevel = Label(XMain.instance.lobby.gameObject, "PlayerLevel", "10");
-            GameNetworkMgr.InitData(10);
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5010); }, 3000));
-            return Game();
+            SlotsAScene.Lobby(money, 10);
+            List<byte> enter = new List<byte> { 11, 0, (byte)machine, 0 };
+            foreach (int icon in MiddleRow)
+            {
+                enter.Add((byte)icon);
+            }
+            return EnterGame(10, Game, enter.ToArray());
         }
 
         // the icon resting in a row of a reel column (rows 150 px apart, the middle one at y 0)
@@ -159,21 +164,10 @@ namespace Games.Tests
             return null;
         }
 
-        private static byte[] Enter(int machine, int[] icons)
-        {
-            List<byte> data = new List<byte> { 11, 0, (byte)machine, 0 };
-            foreach (int icon in icons)
-            {
-                data.Add((byte)icon);
-            }
-            return data.ToArray();
-        }
-
         [Fact]
         public void J4_Spin_TooLittleMoneyRefused_SendsBet_ReelsStopOnTheResult_ScoreRunEndsTheRound()
         {
             GameRoot game = JoinedGame(1000);
-            game.gameInitialData(Enter(3, MiddleRow));
             game.m_GameControl.totalBetValue = 2000;
 
             game.OnClickSpin();
@@ -185,8 +179,7 @@ namespace Games.Tests
             game.OnClickSpin();
             Assert.True(m_Server.Expect(5010, new byte[] { 20, 20 }, 3000));
             Assert.Equal(8000, global::Lobby.BasicInfo.Money);
-            byte[] result = Result(9000, 1000, MiddleRow);
-            game.NetworkHandle(ref result);
+            Deliver(5010, Result(9000, 1000, MiddleRow));
 
             bool lineShown = false;
             Assert.True(FramesUntil(delegate
@@ -210,14 +203,12 @@ namespace Games.Tests
         public void J4_BonusRound_ThreeBonusIconsGiveFreeSpins_TheFreeRoundPlaysInTheBonusScene()
         {
             GameRoot game = JoinedGame(10000);
-            game.gameInitialData(Enter(3, MiddleRow));
             game.m_GameControl.totalBetValue = 100;
             game.OnClickSpin();
             Assert.True(m_Server.Expect(5010, new byte[] { 20, 1 }, 3000));
             // round 1: three bonus icons, no line; round 2 (the free spin): the middle row of icon 0
             int[] bonus = { 12, 1, 12, 2, 12, 3, 4, 5, 6, 7, 1, 2, 3, 4, 5 };
-            byte[] result = Result(9950, 50, bonus, MiddleRow);
-            game.NetworkHandle(ref result);
+            Deliver(5010, Result(9950, 50, bonus, MiddleRow));
 
             bool bonusScene = false;
             int freeSpins = -1;
@@ -244,13 +235,11 @@ namespace Games.Tests
         public void J4_TwoBonusIconsInTheFirstColumns_TheLastColumnsWaitBehindTheirFrames()
         {
             GameRoot game = JoinedGame(10000);
-            game.gameInitialData(Enter(3, MiddleRow));
             game.m_GameControl.totalBetValue = 100;
             game.OnClickSpin();
             // bonus icons at cells 0 and 6 (columns 0 and 1): the expect pause after column 1
             int[] expect = { 12, 1, 2, 3, 4, 5, 12, 7, 8, 1, 2, 3, 4, 5, 6 };
-            byte[] result = Result(9900, 0, expect);
-            game.NetworkHandle(ref result);
+            Deliver(5010, Result(9900, 0, expect));
 
             bool framesShown = false;
             bool stoppedBefore = false;
@@ -293,8 +282,7 @@ namespace Games.Tests
         [Fact]
         public void J6_Enter_History_FailedBet()
         {
-            GameRoot game = JoinedGame(10000);
-            game.gameInitialData(Enter(7, MiddleRow));
+            GameRoot game = JoinedGame(10000, 7);
             Assert.Equal(7, game.m_GameControl.machineNo);
             Assert.Equal("20", game.transform.Find("GameControl/Ways").GetComponent<UILabel>().text);
             Assert.Equal("icon_6", Cell(game.m_SlotBar[0], 2));
@@ -305,13 +293,12 @@ namespace Games.Tests
             history[0] = 183;
             history[2] = 4;
             history[16] = 2;
-            game.NetworkHandle(ref history);
+            Deliver(5010, history);
             Assert.Equal("4", SlotsAScene.HistoryText(game.m_HistoricalInfo, "NoBonusRounds/txtNoBonusRound0"));
             Assert.Equal("2", SlotsAScene.HistoryText(game.m_HistoricalInfo, "Bonus/txtBonus0"));
 
             // 21: the bet failed: message 390, play and bet off
-            byte[] failed = { 21 };
-            game.NetworkHandle(ref failed);
+            Deliver(5010, new byte[] { 21 });
             Player.Frame(0.03f);
             Assert.True(UIMsgBox.IsShow());
             Assert.Equal("The bet was not accepted.", UnityEngine.Object.FindObjectOfType<UIMsgBox>().m_Message.text);
