@@ -7,8 +7,9 @@ using static Games.Tests.G5Scene;
 
 namespace Games.Tests
 {
-    // G5 Game20 SpaceFantasy (jobs 13-17): Game20Main under the UI root with its 18 frame units, line, continue banner
-    // and win history as the scene holds them ("Game20Main/..."); bytes go to the server stand-in on service 5020.
+    // G5 Game20 SpaceFantasy (jobs 13-17): Game20Main in its session frame (GameFramework on 5020) with its 18 frame
+    // units, line, continue banner and win history as the scene holds them ("Game20Main/..."); bytes go to the server
+    // stand-in on service 5020.
     public class Game20Tests : ServerTests
     {
         private static UISprite AtlasSprite(GameObject prefabs, string name)
@@ -33,13 +34,12 @@ namespace Games.Tests
             return row;
         }
 
-        private static Game20Main Game()
+        // Game20Main beside its prefabs under the session frame's root; its bet and start buttons call OnBtnClick
+        private static Game20Main Game(GameObject parent)
         {
-            GameObject uiRoot = new GameObject("UI Root");
-            uiRoot.SetActive(false);
-            GameObject prefabs = Child(uiRoot, "Prefabs20");
+            GameObject prefabs = Child(parent, "Prefabs20");
             prefabs.SetActive(false);
-            GameObject root = Child(uiRoot, "Game20Main");
+            GameObject root = Child(parent, "Game20Main");
             Game20Main game = root.AddComponent<Game20Main>();
             root.AddComponent<CMissionList>();
             game.m_GameControler = G7Scene.Control(root);
@@ -47,6 +47,8 @@ namespace Games.Tests
             game.m_AllSounds = G7Scene.Sounds(16);
             game.m_betButton = Button(root, "BtnBet");
             game.m_startButton = Button(root, "BtnStart");
+            UIEventListener.Get(game.m_betButton.gameObject).onClick = game.OnBtnClick;
+            UIEventListener.Get(game.m_startButton.gameObject).onClick = game.OnBtnClick;
             game.m_txtUnforfillRounds = Label(root, "Unfilled");
             for (int i = 0; i < 6; i++)
             {
@@ -88,21 +90,24 @@ namespace Games.Tests
             Child(root, "Line").AddComponent<UIWidget>();
             game.m_FrameMachina = Child(root, "FrameMachina").AddComponent<CFrameMachina>();
             game.m_FrameMachina.m_mother = game;
-            uiRoot.SetActive(true);
-            Player.Frame(0.03f);
             return game;
         }
 
-        private Game20Main JoinedGame(int money, int level)
+        // XMain on the server stand-in, the lobby's money and level, and the game entered through its session frame
+        // on 5020 by the server's 0x0B with the frames' styles
+        private Game20Main JoinedGame(int money, int level, int[] styles = null)
         {
             Game20Main.m_bTestMod = false;
             StartXMain();
             G7Scene.MessageBox();
             G7Scene.Lobby(money);
             XMain.instance.lobby.basicInfo.PlayerLevel = Label(XMain.instance.lobby.gameObject, "PlayerLevel", level.ToString());
-            GameNetworkMgr.InitData(20);
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5020); }, 3000));
-            return Game();
+            return EnterGame(20, Game, Enter(styles ?? Styles(1)));
+        }
+
+        private static void Click(UIButton button)
+        {
+            UICamera.Notify(button.gameObject, "OnClick", null);
         }
 
         // [x][machine:2][18 styles (style / 9 frame colour, % 9 icon)][unfilled:3][6 counters:3]
@@ -139,10 +144,9 @@ namespace Games.Tests
         [Fact]
         public void J13_Enter_FramesTakeTheirStyles_RoundCounters()
         {
-            Game20Main game = JoinedGame(10000, 3);
             int[] styles = Styles(1);
             styles[4] = 12;
-            game.gameInitialData(Enter(styles));
+            Game20Main game = JoinedGame(10000, 3, styles);
             Assert.Equal(5, game.m_GameControler.machineNo);
             Assert.Equal("20", game.transform.Find("GameControl/Ways").GetComponent<UILabel>().text);
             Assert.Equal(30, game.m_iBetUpLimit);
@@ -156,8 +160,7 @@ namespace Games.Tests
             Assert.Equal(999, Unit(game, 0).m_iAnimateType);
 
             // 22: unfilled rounds and the first counters
-            byte[] renew = { 22, 0, 0, 3, 0, 0, 9 };
-            game.NetworkHandle(ref renew);
+            Deliver(5020, new byte[] { 22, 0, 0, 3, 0, 0, 9 });
             Assert.Equal("3", game.m_txtUnforfillRounds.text);
             Assert.Equal("9", game.m_aryRounds[0].text);
             Assert.Equal("257", game.m_aryRounds[1].text);
@@ -167,20 +170,18 @@ namespace Games.Tests
         public void J14_LineBet_CapByLevelAndMoney_StartSendsTheBetAndSpins()
         {
             Game20Main game = JoinedGame(500, 2);
-            game.gameInitialData(Enter(Styles(1)));
-            GameObject bet = game.m_betButton.gameObject;
-            game.OnBtnClick(bet);
+            Click(game.m_betButton);
             Assert.Equal(10, game.m_FrameMachina.m_iSingleBet);
             Assert.Equal(200, game.m_GameControler.totalBetValue);
             // 20 a line would take 400 of the 500: allowed; 30 would not be
-            game.OnBtnClick(bet);
+            Click(game.m_betButton);
             Assert.Equal(400, game.m_GameControler.totalBetValue);
-            game.OnBtnClick(bet);
+            Click(game.m_betButton);
             Player.Frame(0.03f);
             Assert.True(UIMsgBox.IsShow());
             Assert.Equal(20, game.m_FrameMachina.m_iSingleBet);
 
-            game.OnBtnClick(game.m_startButton.gameObject);
+            Click(game.m_startButton);
             Assert.True(m_Server.Expect(5020, new byte[] { 21, 20 }, 3000));
             Assert.False(game.m_startButton.isEnabled);
             Assert.Equal(2, Unit(game, 7).m_iAnimateType);
@@ -190,17 +191,15 @@ namespace Games.Tests
         public void J15_Result_FramesStopOnTheServerStyles_LineShownAndRecorded_RoundEndsWithTheCredit()
         {
             Game20Main game = JoinedGame(10000, 3);
-            game.gameInitialData(Enter(Styles(1)));
-            game.OnBtnClick(game.m_betButton.gameObject);
-            game.OnStartBtnClick();
+            Click(game.m_betButton);
+            Click(game.m_startButton);
             Assert.True(m_Server.Expect(5020, new byte[] { 21, 10 }, 3000));
 
             // [21][bet 10][win 1000][credit 10800][18 styles: all 10 (colour 1, icon 1)][line 1: row 0 icon 1, x1]
             List<byte> data = new List<byte> { 21, 10, 0, 3, 232, 0, 0, 42, 48 };
             data.AddRange(System.Array.ConvertAll(Styles(10), delegate (int s) { return (byte)s; }));
             data.AddRange(new byte[] { 201, 1, 0, 1 });
-            byte[] result = data.ToArray();
-            game.NetworkHandle(ref result);
+            Deliver(5020, data.ToArray());
             Assert.Equal(9800, global::Lobby.BasicInfo.Money);
 
             Assert.True(FramesUntil(delegate { return global::Lobby.BasicInfo.Money == 10800; }, 2000));

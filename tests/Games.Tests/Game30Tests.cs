@@ -7,8 +7,8 @@ using static Games.Tests.G5Scene;
 
 namespace Games.Tests
 {
-    // G5 Game30 Wolong (jobs 21-23): Game30Main with its labels, ball plate, lamps, line shower, messages and win score
-    // as the scene holds them; bytes go to the server stand-in on the game's service 5030.
+    // G5 Game30 Wolong (jobs 21-23): Game30Main in its session frame (GameFramework on 5030) with its labels, ball plate,
+    // lamps, line shower, messages and win score as the scene holds them; bytes go to the server stand-in on 5030.
     public class Game30Tests : ServerTests
     {
         private static readonly string[] Colours = { "Yellow", "Purple", "Red", "Blue", "Green" };
@@ -27,10 +27,10 @@ namespace Games.Tests
             return go;
         }
 
-        private static Game30Main Game()
+        // Game30Main under the session frame's root; its play and bet buttons call onClick
+        private static Game30Main Game(GameObject parent)
         {
-            GameObject root = new GameObject("Game30");
-            root.SetActive(false);
+            GameObject root = Child(parent, "Game30Main");
             GameObject prefabs = Child(root, "Prefabs30");
             prefabs.SetActive(false);
             Game30Main game = root.AddComponent<Game30Main>();
@@ -38,8 +38,8 @@ namespace Games.Tests
             game.HistoricalInfo = SlotsAScene.History(root);
             game.m_AllSounds = G7Scene.Sounds(16);
             GameObject panel = Child(root, "GameControlPanel");
-            Button(panel, "BtnPlay");
-            Button(panel, "BtnBet");
+            UIEventListener.Get(Button(panel, "BtnPlay").gameObject).onClick = game.onClick;
+            UIEventListener.Get(Button(panel, "BtnBet").gameObject).onClick = game.onClick;
             Button(panel, "BtnInfo");
             GameObject text = Child(root, "Text");
             Label(text, "txtAccumulateBonus");
@@ -82,11 +82,11 @@ namespace Games.Tests
             GameObject win = Child(root, "WinScore");
             win.AddComponent<UIWidget>();
             win.AddComponent<WinScore>().number2 = Prefab(prefabs, "Number2", true);
-            root.SetActive(true);
-            Player.Frame(0.03f);
             return game;
         }
 
+        // XMain on the server stand-in, the lobby's money and level, and the game entered through its session frame
+        // on 5030 by the server's 0x0B: [x][machine:2][accumulate:3][5 history bonuses:3]
         private Game30Main JoinedGame(int money, int level)
         {
             Game30Main.m_bTestMod = false;
@@ -94,9 +94,12 @@ namespace Games.Tests
             G7Scene.MessageBox();
             G7Scene.Lobby(money);
             XMain.instance.lobby.basicInfo.PlayerLevel = Label(XMain.instance.lobby.gameObject, "PlayerLevel", level.ToString());
-            GameNetworkMgr.InitData(30);
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5030); }, 3000));
-            return Game();
+            return EnterGame(30, Game, new byte[] { 11, 0, 7, 0, 0, 9, 0, 0, 1, 0, 0, 2, 0, 0, 3, 0, 0, 4, 0, 1, 0 });
+        }
+
+        private static void Click(Game30Main game, string button)
+        {
+            UICamera.Notify(game.transform.Find("GameControlPanel/" + button).gameObject, "OnClick", null);
         }
 
         private static string Text(Game30Main game, string name)
@@ -104,17 +107,10 @@ namespace Games.Tests
             return game.transform.Find("Text/" + name).GetComponent<UILabel>().text;
         }
 
-        // [x][machine:2][accumulate:3][5 history bonuses:3]
-        private static byte[] Enter()
-        {
-            return new byte[] { 11, 0, 7, 0, 0, 9, 0, 0, 1, 0, 0, 2, 0, 0, 3, 0, 0, 4, 0, 1, 0 };
-        }
-
         [Fact]
         public void J21_Enter_BonusCountersShift_History()
         {
             Game30Main game = JoinedGame(1000, 1);
-            game.gameInitialData(Enter());
             Assert.Equal(7, game.m_GameControl.machineNo);
             Assert.Equal("9", Text(game, "txtAccumulateBonus"));
             Assert.Equal("256", Text(game, "txtHistoryBonus5"));
@@ -122,8 +118,7 @@ namespace Games.Tests
             Assert.False(game.HistoricalInfo.gameObject.activeSelf);
 
             // 25: accumulate and four bonuses, the old fifth moves to the sixth
-            byte[] update = { 25, 0, 0, 0, 0, 0, 5, 0, 0, 6, 0, 0, 7, 0, 0, 8, 0, 0, 9 };
-            game.NetworkHandle(ref update);
+            Deliver(5030, new byte[] { 25, 0, 0, 0, 0, 0, 5, 0, 0, 6, 0, 0, 7, 0, 0, 8, 0, 0, 9 });
             Assert.Equal("0", Text(game, "txtAccumulateBonus"));
             Assert.Equal("5", Text(game, "txtHistoryBonus1"));
             Assert.Equal("9", Text(game, "txtHistoryBonus5"));
@@ -134,7 +129,7 @@ namespace Games.Tests
             history[0] = 183;
             history[3] = 11;
             history[5] = 2;
-            game.NetworkHandle(ref history);
+            Deliver(5030, history);
             Assert.Equal("11", Text(game, "txtHistoryBonus6"));
             Assert.Equal("2", SlotsAScene.HistoryText(game.HistoricalInfo, "Bonus/txtBonus0"));
         }
@@ -143,20 +138,17 @@ namespace Games.Tests
         public void J22_Bet_OddsTableFollows_LevelCapRefused_StartSendsTheBet()
         {
             Game30Main game = JoinedGame(1000, 1);
-            game.gameInitialData(Enter());
-            GameObject bet = game.transform.Find("GameControlPanel/BtnBet").gameObject;
-
-            game.onClick(bet);
+            Click(game, "BtnBet");
             Assert.Equal(200, game.m_GameControl.totalBetValue);
             Assert.Equal("300", Text(game, "txtYellowOddsx3"));
             Assert.Equal("120", Text(game, "txtGreenOddsx6"));
             // level 1 bets at most 200: message 82
-            game.onClick(bet);
+            Click(game, "BtnBet");
             Player.Frame(0.03f);
             Assert.True(UIMsgBox.IsShow());
             Assert.Equal(200, game.m_GameControl.totalBetValue);
 
-            game.onClick(game.transform.Find("GameControlPanel/BtnPlay").gameObject);
+            Click(game, "BtnPlay");
             Assert.True(m_Server.Expect(5030, new byte[] { 21, 20 }, 3000));
             Assert.False(game.transform.Find("GameControlPanel/BtnBet").GetComponent<UIButton>().isEnabled);
         }
@@ -175,13 +167,11 @@ namespace Games.Tests
         public void J23_Result_EveryRunOfThreeBlasts_ScoreByLengthColourAndBet_RoundEndsWithTheCredit()
         {
             Game30Main game = JoinedGame(10000, 1);
-            game.gameInitialData(Enter());
             // [21][bet 200/10][no bonus 5][total win 2640][credit 12440], a plate all green (1), then an empty refill
             List<byte> data = new List<byte> { 21, 20, 0, 0, 5, 0, 10, 80, 0, 0, 48, 152 };
             Plate(data, 0, 1);
             Plate(data, 1, 0);
-            byte[] result = data.ToArray();
-            game.NetworkHandle(ref result);
+            Deliver(5030, data.ToArray());
             Assert.Equal(9800, global::Lobby.BasicInfo.Money);
 
             SlotsAScene.Frames(67);
@@ -203,7 +193,6 @@ namespace Games.Tests
         public void J23_BonusRounds_BlastInTheBonus_GameOverRestoresThePlate_AccumulateStartsAgain()
         {
             Game30Main game = JoinedGame(10000, 1);
-            game.gameInitialData(Enter());
             // [21][bet 200/10][no bonus 0][total win 7920][credit 17720]: a green plate, a bonus round of
             // purple (2), an empty bonus round (game over), then the empty refill of the base game
             List<byte> data = new List<byte> { 21, 20, 0, 0, 0, 0, 30, 240, 0, 0, 69, 56 };
@@ -211,8 +200,7 @@ namespace Games.Tests
             Plate(data, 255, 2);
             Plate(data, 255, 0);
             Plate(data, 1, 0);
-            byte[] result = data.ToArray();
-            game.NetworkHandle(ref result);
+            Deliver(5030, data.ToArray());
 
             bool gameOver = false;
             Assert.True(G5Scene.FramesUntil(delegate
