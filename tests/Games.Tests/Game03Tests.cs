@@ -21,9 +21,10 @@ namespace Games.Tests
             return Child(parent, name).AddComponent<UILabel>();
         }
 
-        private static Game03Center Center(bool serverMode)
+        // the game's "Game03" (under the session frame's root, if given) with its GameRoot
+        private static Game03Center Center(bool serverMode, GameObject parent = null)
         {
-            GameObject game = new GameObject("Game03");
+            GameObject game = parent == null ? new GameObject("Game03") : Child(parent, "Game03");
             game.SetActive(false);
             GameObject root = Child(game, "GameRoot");
             Game03Center center = root.AddComponent<Game03Center>();
@@ -111,12 +112,10 @@ namespace Games.Tests
             StartXMain();
             MessageBox();
             G7Scene.Lobby(1000, 1);
-            GameNetworkMgr.InitData(3);
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5003); }, 3000));
-            Game03Center center = Center(true);
-            center.setupCommunication();
-            // machine 9, logo bounty 5000, bell 1 time, cherry 2 times, bell bounty 300, cherry bounty 200, 9 icons
-            center.gameInitialData(new byte[] { 0, 0, 9, 0, 0, 19, 136, 1, 2, 0, 1, 44, 0, 200, 1, 2, 3, 4, 5, 6, 7, 8, 1 });
+            // entered by the server's 0x0B: machine 9, logo bounty 5000, bell 1 time, cherry 2 times, bell bounty 300,
+            // cherry bounty 200, 9 icons
+            Game03Center center = EnterGame(3, delegate (GameObject root) { return Center(true, root); },
+                new byte[] { 0x0B, 0, 9, 0, 0, 19, 136, 1, 2, 0, 1, 44, 0, 200, 1, 2, 3, 4, 5, 6, 7, 8, 1 });
             Assert.Equal(9, center.GetComponentInChildren<Public.CGameControlMgr>().machineNo);
             Assert.Equal("5000", Find(center, "GameControlPanel/LabelSet/txtLogoBounty").GetComponent<UILabel>().text);
 
