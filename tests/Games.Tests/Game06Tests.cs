@@ -44,9 +44,10 @@ namespace Games.Tests
         }
 
         // Game06/GameRoot as the scene holds it
-        private static Game06Center Center(bool serverMode)
+        // the game's "Game06" (under the session frame's root, if given) with its GameRoot
+        private static Game06Center Center(bool serverMode, GameObject parent = null)
         {
-            GameObject game = new GameObject("Game06");
+            GameObject game = parent == null ? new GameObject("Game06") : Child(parent, "Game06");
             game.SetActive(false);
             GameObject root = Child(game, "GameRoot");
             Game06Center center = root.AddComponent<Game06Center>();
@@ -124,20 +125,14 @@ namespace Games.Tests
             return center;
         }
 
-        private UIMsgBox m_Box;
-
-        // XMain on the server stand-in with 1000 in the purse, the game's service 5006, entered at machine 5
+        // XMain on the server stand-in with 1000 in the purse, the game entered through its session frame on 5006
+        // by the server's 0x0B at machine 5
         private Game06Center EnteredCenter()
         {
             StartXMain();
-            m_Box = MessageBox();
+            MessageBox();
             G7Scene.Lobby(1000);
-            GameNetworkMgr.InitData(6);
-            Assert.True(RunUntil(delegate { return m_Server.IsJoined(5006); }, 3000));
-            Game06Center center = Center(true);
-            center.setupCommunication();
-            center.gameInitialData(new byte[] { 0, 0, 5 });
-            return center;
+            return EnterGame(6, delegate (GameObject root) { return Center(true, root); }, new byte[] { 0x0B, 0, 5 });
         }
 
         private static void Frames(int count)
