@@ -30,11 +30,7 @@ namespace Games.Tests
         public void J14_MachineSelector_SeatListPacket_EnterSendsItsPacket()
         {
             StartXMain();
-            MachineSelector selector = Selector(new GameObject("Game03"));
-            selector.gameObject.SetActive(true);
-            selector.setupMachineFormate(3, "Game 03", 30, 0, new GameObject("Atlas").AddComponent<UIAtlas>(), GameFramework.enuMachineType.OldMachine);
-            selector.setupCommunication();
-            GameNetworkMgr.InitData(3);
+            MachineSelector selector = Session().machineSelector;
             Assert.True(RunUntil(delegate { return m_Server.IsJoined(5003); }, 3000));
 
             // seat list [01][seat 2B]*: seat 5 is taken
