@@ -25,10 +25,12 @@ namespace Game29
             m_GameControlMgr.onRunScoreEnd.Add(new EventDelegate(ScoreRunEnd));
         }
 
-        // 0x0B: [1..2] machine no., [3..17] the 15 icons the reels start on, row by row (as Evrolia's)
+        // 0x0B: [1..2] machine no., [3..17] the 15 icons the reels start on, row by row from the top (Evrolia's starts
+        // from the bottom); a round still running (a refused bet) stops
         public override void gameInitialData(byte[] data)
         {
             m_GameControlMgr.reset();
+            m_MainGame.SetIdle();
             m_GameControlMgr.machineNo = ServiceHardSocket.bytetoInt(data[1], data[2]);
             for (int i = 0; i < 15; i++)
             {

@@ -517,6 +517,10 @@ namespace Game29
 
 		private void onSpineFinish(int index)
 		{
+			if(m_bErrorSide){	// "nobet" (light_Out): back to the wheel as the choose animation's end does, no free games
+				OnChooseAniFin(2);
+				return;
+			}
 			SetGameStep(enumIBonusStep.GOFREEGAME);
 		}
 

@@ -144,6 +144,22 @@ namespace Game29
 			{
 				m_Bars[i].SetRun();
 			}
+			for (int i = 0; m_BarFrames != null && i < m_BarFrames.Length; i++)
+			{
+				m_BarFrames[i].Stop();
+			}
+		}
+
+		// no round: the reels stand still (the game entered again, e.g. after a refused bet)
+		public void SetIdle()
+		{
+			m_enuRound = enuRound.NO_ACTION;
+			for (int i = 0; i < m_Bars.Length; i++)
+			{
+				m_Bars[i].m_enuStatus = CBar.enuStatus.NO_ACTION;
+				m_Bars[i].Init();
+			}
+			m_BetControl.ReSet();
 		}
 
 		// the round's result, 20 (its layout at GameRoot.NetworkHandle)
@@ -193,6 +209,14 @@ namespace Game29
 				m_iTimer = 0;
 				m_IconAni.SetIconList(m_Icons);
 				m_IconAni.setAniPlay(m_IsWin, 0, null, null);
+				// a reel that stopped with a wild (icons 10..14) plays its frame's wild flash until the next spin
+				for (int i = 0; m_BarFrames != null && i < m_BarFrames.Length; i++)
+				{
+					if (m_Icons[i] >= 10 || m_Icons[i + 5] >= 10 || m_Icons[i + 10] >= 10)
+					{
+						m_BarFrames[i].Play();
+					}
+				}
 				GameRoot.instance.m_GameControlMgr.scoreValue += m_iScore;
 			}
 			else if (m_enuRound == enuRound.FREE)
@@ -221,13 +245,14 @@ namespace Game29
 			m_iTimer = 0;
 		}
 
-		// the free board's reels run to the next free game's icons; after the last, back to the reels
+		// the free board's reels run to the next free game's icons; after the last, back to the wheel's next sector
 		void NextFreeGame()
 		{
 			if (m_iFreeIndex + 15 > m_Result.Length)
 			{
 				m_FreeGame.LeaveFreeGame();
-				RoundEnd();
+				m_enuRound = enuRound.BONUS;
+				m_BonusGame.backBonus(1);
 				return;
 			}
 			for (int i = 0; i < 15; i++)
