@@ -583,28 +583,20 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J18_Dalnetia_FreeIcons_GetTheirEffectOverTheCell()
+        public void J18_Dalnetia_RoundWithAFreeIcon_ItsCellGetsTheFreeEffect()
         {
-            int finished = 0;
-            Dalnetia.CSlotBarMachine machine = DualMachine(delegate { finished++; });
+            Dalnetia.GameRoot root = DalnetiaGame(10000, DalnetiaIcons(0));
+            DalnetiaSpin(root, 1000);
 
-            // a free icon at left cell 0
-            int[] targets = new int[80];
-            for (int i = 0; i < 80; i++)
-            {
-                targets[i] = 3 + i % 7;
-            }
-            targets[0] = Dalnetia.GameRoot.FreeIconIndex;
-            machine.play(targets);
-            machine.setAutoStopTick(10);
-            Assert.True(SlotsAScene.FramesUntil(delegate { return finished == 1; }, 600));
-
-            machine.setFreeIcon();
-            SlotsAScene.Frames(2);
-            Transform free = machine.m_barMgrLeft.m_tmEffectPanel.GetChild(0);
-            Assert.True(free.gameObject.activeSelf);
-            Assert.True(free.Find("Free").gameObject.activeSelf);
-            Assert.False(machine.m_barMgrLeft.m_tmEffectPanel.GetChild(1).gameObject.activeSelf);
+            // the round: a free icon at left cell 0
+            byte[] icons = DalnetiaIcons(3);
+            icons[0] = Dalnetia.GameRoot.FreeIconIndex;
+            m_Server.Send(5044, Bytes(new byte[] { 20 }, Int(9000, 4), Int(0, 4), icons));
+            Assert.True(DalnetiaRound(root, 600));
+            Transform panel = root.m_SlotMachine.m_barMgrLeft.m_tmEffectPanel;
+            Assert.True(panel.GetChild(0).gameObject.activeSelf);
+            Assert.True(panel.GetChild(0).Find("Free").gameObject.activeSelf);
+            Assert.False(panel.GetChild(1).gameObject.activeSelf);
         }
 
         [Fact]

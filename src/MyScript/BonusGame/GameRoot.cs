@@ -198,10 +198,14 @@ namespace Dalnetia
             m_SlotMachine.setAutoStopTick(SlotStopTick, m_GameControl.IsTurbo());
         }
 
-        // the reels stopped: their win, then the bonus game the round carries
+        // the reels stopped: their win, the free icons' effect, then the bonus game the round carries
         void onSlotEnd()
         {
             AddTotalGameMoney(GameScore_Server);
+            if (System.Array.IndexOf(m_aryIcons, FreeIconIndex) >= 0)
+            {
+                m_SlotMachine.setFreeIcon();
+            }
             if (m_MainGameData != null)
             {
                 m_SlotMachine.setBonusIcon();
