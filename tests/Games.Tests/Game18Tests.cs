@@ -103,18 +103,23 @@ namespace Games.Tests
             Assert.True(RunUntil(delegate { return main.m_MessageShower.m_Reserve.gameObject.activeSelf; }, 5000));
         }
 
-        // the draw with cards 0 and 2 held (taps on their keep frames): the server's result is revealed
+        // the draw with cards 0 and 2 held (taps on their keep frames; a tap on card 1 after the draw is sent holds
+        // nothing): the server's result is revealed
         private void Draw(Game18Main main, params byte[] result)
         {
-            foreach (int i in new[] { 0, 2 })
-            {
-                UICamera.Notify(main.m_NormalMachina.transform.Find("SelectCard" + i).GetChild(0).gameObject, "OnClick", null);
-            }
+            Tap(main, 0);
+            Tap(main, 2);
             UICamera.Notify(main.m_btnDeal, "OnClick", null);
             Assert.True(m_Server.Expect(5018, new byte[] { 22, 1, 0, 1, 0, 0 }, 3000));
+            Tap(main, 1);
             m_Server.Send(5018, new byte[] { 22 }.Concat(result).ToArray());
             CMessageShower shower = main.m_MessageShower;
             Assert.True(RunUntil(delegate { return shower.m_Win.gameObject.activeSelf || shower.m_GameOver.gameObject.activeSelf; }, 5000));
+        }
+
+        private static void Tap(Game18Main main, int card)
+        {
+            UICamera.Notify(main.m_NormalMachina.transform.Find("SelectCard" + card).GetChild(0).gameObject, "OnClick", null);
         }
 
         [Fact]
@@ -135,6 +140,13 @@ namespace Games.Tests
             Assert.Equal(new[] { "01", "06", "09", "10", "20" }, Faces(main.m_NormalMachina));
             Assert.Equal(new[] { false, false, true, true, false }, main.m_NormalMachina.m_aryCardLight.Select(l => l.activeSelf).ToArray());
             Assert.Equal(1200, global::Lobby.BasicInfo.Money);
+
+            // the seat is left and entered again: a fresh hand, no lights, no banner
+            Deliver(5018, new byte[] { 0x0C });
+            Deliver(5018, new byte[] { 0x0B, 0, 7 });
+            Assert.True(RunUntil(delegate { return Faces(main.m_NormalMachina).All(f => f == "00"); }, 3000));
+            Assert.DoesNotContain(main.m_NormalMachina.m_aryCardLight, l => l.activeSelf);
+            Assert.False(main.m_MessageShower.m_Win.gameObject.activeSelf);
         }
 
         [Fact]
@@ -144,9 +156,8 @@ namespace Games.Tests
             Deal(main, 1, 5, 9, 14, 30, 4);
             Draw(main, 1, 6, 9, 10, 20, 3, 0, 1, 144, 0, 0, 4, 176);
 
-            UICamera.Notify(main.m_btnBig, "OnClick", null);
+            DoubleUp(main, main.m_btnBig);
             Assert.True(m_Server.Expect(5018, new byte[] { 23, 1 }, 3000));
-            Assert.True(main.m_MessageShower.m_Rate.gameObject.activeSelf);
             // the machine's three cards, six history cards, big, win 800, money 1600
             m_Server.Send(5018, new byte[] { 23, 41, 2, 3, 4, 5, 6, 7, 8, 9, 1, 0, 3, 32, 0, 0, 6, 64 });
             Assert.True(RunUntil(delegate { return main.m_MessageShower.m_BigCard.gameObject.activeSelf; }, 3000));
@@ -157,8 +168,28 @@ namespace Games.Tests
             Assert.Equal(1600, global::Lobby.BasicInfo.Money);
         }
 
+        // the win has blinked: the give-up prompt (its stage marks are returned); Big is not taken yet, Start takes
+        // the double-up (the rate shows), then Big or Small
+        private bool[] DoubleUp(Game18Main main, GameObject bigOrSmall)
+        {
+            CMessageShower shower = main.m_MessageShower;
+            Assert.True(RunUntil(delegate { return shower.m_GiveUp.gameObject.activeSelf; }, 5000));
+            bool[] marks = Marks(shower);
+            UICamera.Notify(main.m_btnBig, "OnClick", null);
+            Assert.False(shower.m_Rate.gameObject.activeSelf);
+            UICamera.Notify(main.m_btnDeal, "OnClick", null);
+            Assert.True(shower.m_Rate.gameObject.activeSelf);
+            UICamera.Notify(bigOrSmall, "OnClick", null);
+            return marks;
+        }
+
+        private static bool[] Marks(CMessageShower shower)
+        {
+            return shower.m_aryScene.Select(s => s.gameObject.activeSelf).ToArray();
+        }
+
         [Fact]
-        public void J24_Banners_BetPromptBlinks_ALossShowsGameOver_TheWinBlinksOnTheMainsTicks()
+        public void J24_Banners_BetPromptBlinks_ALossShowsGameOver_BigPrizeWords_GiveUpPrompt_StageMarks()
         {
             Game18Main main = Entered();
             CMessageShower shower = main.m_MessageShower;
@@ -172,12 +203,33 @@ namespace Games.Tests
             UICamera.Notify(main.m_btnSmall, "OnClick", null);
             Assert.False(shower.m_Rate.gameObject.activeSelf);
 
-            // the next round wins: the banner is on, goes off and comes back as the main ticks
+            // the next round wins a big prize (kind 1, all five cards): its words, and the banner is on, goes off
+            // and comes back as the main ticks
             Deal(main, 1, 5, 9, 14, 30, 4);
             Assert.False(shower.m_GameOver.gameObject.activeSelf);
-            Draw(main, 1, 6, 9, 10, 20, 3, 0, 1, 144, 0, 0, 4, 176);
+            Draw(main, 1, 5, 9, 13, 17, 1, 0, 3, 32, 0, 0, 5, 120);
+            Assert.True(shower.m_word.activeSelf);
+            Assert.Same(shower.m_aryNWord[1], shower.nWord.mainTexture);
             Assert.True(RunUntil(delegate { return !shower.m_Win.gameObject.activeSelf; }, 3000));
             Assert.True(RunUntil(delegate { return shower.m_Win.gameObject.activeSelf; }, 3000));
+
+            // two double-ups won in a row: a stage mark each at the next prompt
+            Assert.Equal(new[] { false, false, false }, DoubleUp(main, main.m_btnBig));
+            Assert.True(m_Server.Expect(5018, new byte[] { 23, 1 }, 3000));
+            // won: 1600, money 2200; then small wins 3200, money 3800
+            Deliver(5018, new byte[] { 23, 41, 2, 3, 4, 5, 6, 7, 8, 9, 1, 0, 6, 64, 0, 0, 8, 152 });
+            Assert.Equal(new[] { true, false, false }, DoubleUp(main, main.m_btnSmall));
+            Assert.True(m_Server.Expect(5018, new byte[] { 23, 0 }, 3000));
+            Deliver(5018, new byte[] { 23, 5, 2, 3, 41, 5, 6, 7, 8, 9, 0, 0, 12, 128, 0, 0, 14, 216 });
+            Assert.True(RunUntil(delegate { return shower.m_GiveUp.gameObject.activeSelf; }, 5000));
+            Assert.Equal(new[] { true, true, false }, Marks(shower));
+            Assert.Equal(3800, global::Lobby.BasicInfo.Money);
+
+            // Bet gives up: the next bet, and the marks start again
+            UICamera.Notify(main.m_btnBet, "OnClick", null);
+            Assert.True(m_Server.Expect(5018, new byte[] { 20, 200 }, 3000));
+            Assert.Equal(new[] { false, false, false }, Marks(shower));
+            Assert.False(shower.m_GiveUp.gameObject.activeSelf);
         }
 
         [Fact]

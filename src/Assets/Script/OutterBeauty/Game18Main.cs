@@ -29,11 +29,14 @@ namespace Game18
 
         private const int BET_UNIT = 200;
         private const int MAX_BET_COUNT = 4;
-        // 0 bet, 1 deal sent, 2 holds, 3 draw sent, 4 result (a win may double up), 5 double-up sent
+        // 0 bet, 1 deal sent, 2 holds, 3 draw sent, 4 result, 5 double-up sent,
+        // 6 a win asks: double up (Start) or give up (Bet, the next bet), 7 double up: Big or Small
         private int m_iState;
         private int m_iBetCount;
         private int m_iWin;
+        private int m_iWinKind;
         private int m_iFinalMoney;
+        private bool m_bNewHand;
 
         // 1: the cards fly in from the deck, 2: the unheld cards are revealed
         public int m_iFinishState;
@@ -47,7 +50,6 @@ namespace Game18
             m_NormalMachina.initNormalMachina(gameObject);
             m_ChargeMachina.initChargeMachina(gameObject);
             m_MessageShower.initMessageShower(gameObject);
-            m_MessageShower.toStateBetFirst();
             UIEventListener.Get(m_btnBet).onClick = OnButtonClick;
             UIEventListener.Get(m_btnDeal).onClick = OnButtonClick;
             UIEventListener.Get(m_btnBig).onClick = OnButtonClick;
@@ -56,8 +58,19 @@ namespace Game18
 
         void Update()
         {
+            if (m_bNewHand)
+            {
+                m_bNewHand = false;
+                newHand();
+            }
             m_NormalMachina.tick();
             m_MessageShower.tick();
+            if (m_iState == 4 && m_iWin > 0 && m_MessageShower.m_iCurrentState == 0)
+            {
+                // the win has blinked: the give-up prompt
+                m_iState = 6;
+                m_MessageShower.toStateChargeOrNot();
+            }
             if (!m_bRevealDone)
             {
                 return;
@@ -72,6 +85,11 @@ namespace Game18
             else
             {
                 m_NormalMachina.setCardLight();
+                if (m_iWinKind < 3)
+                {
+                    // all five cards win: the big prize's words
+                    m_MessageShower.toStateWinBigBounty(m_iWinKind);
+                }
                 showResult();
             }
         }
@@ -84,6 +102,18 @@ namespace Game18
             m_MessageShower.toStateContinueWL(m_iWin > 0);
         }
 
+        // the last hand and banners go; the double-ups won in a row start again
+        void newHand()
+        {
+            m_iState = 0;
+            m_iBetCount = 0;
+            m_iCurrentStage = 0;
+            m_NormalMachina.reset();
+            m_NormalMachina.stopLight();
+            m_MessageShower.closeWord();
+            m_MessageShower.toStateBetFirst();
+        }
+
         public void OnButtonClick(GameObject obj)
         {
             if (obj == m_btnBet)
@@ -94,26 +124,20 @@ namespace Game18
             {
                 OnDealClick();
             }
-            else if (m_iState == 4 && m_iWin > 0)
+            else if (m_iState == 7)
             {
                 // double up: big or small
                 m_iState = 5;
-                m_NormalMachina.stopLight();
-                m_MessageShower.toStateCharge();
                 GameNetworkMgr.Current.send(new byte[] { 23, (byte)(obj == m_btnBig ? 1 : 0) });
             }
         }
 
         void OnBetClick()
         {
-            if (m_iState == 4)
+            if (m_iState == 4 || m_iState == 6)
             {
-                // the next round: the last hand goes
-                m_iState = 0;
-                m_iBetCount = 0;
-                m_NormalMachina.reset();
-                m_NormalMachina.stopLight();
-                m_MessageShower.toStateBetFirst();
+                // the next round (a win not doubled up is given up)
+                newHand();
             }
             if (m_iState != 0 || m_iBetCount >= MAX_BET_COUNT)
             {
@@ -147,9 +171,17 @@ namespace Game18
             {
                 // the draw: the held cards (1) stay
                 m_iState = 3;
+                m_NormalMachina.stopSense(false);
                 List<int> holds = m_NormalMachina.getReserveMap();
                 m_MessageShower.toStateOpeningCard();
                 GameNetworkMgr.Current.send(new byte[] { 22, (byte)holds[0], (byte)holds[1], (byte)holds[2], (byte)holds[3], (byte)holds[4] });
+            }
+            else if (m_iState == 6)
+            {
+                // the double-up is taken: Big or Small next
+                m_iState = 7;
+                m_NormalMachina.stopLight();
+                m_MessageShower.toStateCharge();
             }
         }
 
@@ -195,10 +227,10 @@ namespace Game18
         public override void gameInitialData(byte[] data)
         {
             m_GameControl.machineNo = ServiceHardSocket.bytetoInt(data[1], data[2]);
-            m_iCurrentStage = 0;
             m_iFinishState = 0;
+            // a fresh hand once the game is on: its cards and banners are reset only while they are active
             m_iState = 0;
-            m_iBetCount = 0;
+            m_bNewHand = true;
         }
 
         public override void backToSelector()
@@ -213,6 +245,7 @@ namespace Game18
                 case 21:
                 case 22:
                     m_iFinishState = data[0] - 20;
+                    m_iWinKind = data[6];
                     if (data[0] == 22)
                     {
                         m_iWin = ServiceHardSocket.bytetoInt(data[7], data[8], data[9]);
@@ -232,6 +265,11 @@ namespace Game18
                     }
                     m_iWin = ServiceHardSocket.bytetoInt(data[11], data[12], data[13]);
                     m_iFinalMoney = ServiceHardSocket.bytetoInt(data[14], data[15], data[16], data[17]);
+                    if (m_iWin > 0)
+                    {
+                        // a double-up won: one more stage mark (SprTime1-3)
+                        m_iCurrentStage = Mathf.Min(m_iCurrentStage + 1, 3);
+                    }
                     showResult();
                     break;
             }
