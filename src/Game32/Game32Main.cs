@@ -21,6 +21,8 @@ public class Game32Main : GameInstance
 	public UIButton[] btnStops = new UIButton[5];
 	[HideInInspector]
 	public int currentWin;
+	// the server's money after the round, the purse's once its win is collected
+	private int currentMoney;
 	[HideInInspector]
 	public SlotState currentSlotState = SlotState.uppic;
 
@@ -54,6 +56,7 @@ public class Game32Main : GameInstance
 	{
 		switch (data [0]) {
 		case 20:
+			currentMoney = ServiceHardSocket.bytesToInt32 (data, 1);
 			currentWin = ServiceHardSocket.bytesToInt32 (data, 5);
 			int[] icons = new int[frameMachine.singleFields.Length];
 			for (int i = 0; i < icons.Length; i++) {
@@ -72,6 +75,12 @@ public class Game32Main : GameInstance
 	public void OnbtnSpin ()
 	{
 		CGameControlMgr control = Game32Root.GetInstance.cGameControlMgr;
+		if (currentWin > 0) {
+			// the win not doubled up is collected: the purse is the server's money, as Game10's ScoreRunEnd sets it
+			control.scoreValue = 0;
+			currentWin = 0;
+			Lobby.BasicInfo.Money = currentMoney;
+		}
 		if (Lobby.BasicInfo.Money < control.totalBetValue) {
 			UIMsgBox.Show (Utility.RentetiaUtility.GetSystemMsg (32), null, null, MsgBoxType.MsgBoxType_Ok);
 			return;

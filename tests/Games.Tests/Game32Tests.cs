@@ -68,16 +68,25 @@ namespace Games.Tests
             return machine.singleFields[cell].GetComponentInChildren<UISprite>().spriteName;
         }
 
-        // a bet of 500 played with the play button ([20, 5] sent); the server's round: [20][money:4][win:4][15 icons]
-        private void Round(int win, int[] icons)
+        // a bet of 500 played with the play button ([20, 5] sent)
+        private void Spin()
         {
             Game32Root.GetInstance.cGameControlMgr.totalBetValue = 500;
             UICamera.Notify(Get<UIButton>(Game32Root.GetInstance.cGameControlMgr, "m_btnPlay").gameObject, "OnClick", null);
             Assert.True(m_Server.Expect(5032, new byte[] { 20, 5 }, 3000));
-            Assert.Equal(500, global::Lobby.BasicInfo.Money);
+        }
+
+        // a spin taking 500 from the purse; the server's round: [20][money:4][win:4][15 icons]
+        private void Round(int money, int win, int[] icons)
+        {
+            int purse = global::Lobby.BasicInfo.Money;
+            Spin();
+            Assert.Equal(purse - 500, global::Lobby.BasicInfo.Money);
             SlotsAScene.Frames(20);
             byte[] result = new byte[24];
             result[0] = 20;
+            result[3] = (byte)(money / 256);
+            result[4] = (byte)money;
             result[7] = (byte)(win / 256);
             result[8] = (byte)win;
             for (int i = 0; i < 15; i++)
@@ -100,7 +109,7 @@ namespace Games.Tests
             Assert.Equal(1000, global::Lobby.BasicInfo.Money);
 
             int[] icons = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 1, 2, 3, 4, 5, 6 };
-            Round(300, icons);
+            Round(800, 300, icons);
             SlotsAScene.Frames(48 + 7);
             // 48 frames after the result the cells stop one by one, 5 frames apart
             Assert.Equal("icon0_1", Icon(machine, 0));
@@ -147,7 +156,7 @@ namespace Games.Tests
             root.cGameControlMgr.m_AutoBet.OnTurboBtnClick();
             Assert.True(game.GetIsTurbo());
 
-            Round(0, new int[] { 9, 8, 7, 6, 5, 4, 3, 2, 1, 9, 8, 7, 6, 5, 4 });
+            Round(500, 0, new int[] { 9, 8, 7, 6, 5, 4, 3, 2, 1, 9, 8, 7, 6, 5, 4 });
             // the result's frame counts: 47 more, then the 48th stops them all
             SlotsAScene.Frames(47);
             Assert.False(game.frameMachine.singleFields[0].GetSlotDone());
@@ -194,12 +203,12 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J25_DoubleUp_LeftGuessSent_LockedForThreeSeconds_WinDoubles_ThenALossClearsItAndCollects()
+        public void J25_DoubleUp_LeftGuessSent_LockedForThreeSeconds_WinDoubles_ThenALossClearsItAndCollects_AWinNotDoubledIsCollectedOnTheNextSpin()
         {
             Game32Root root;
             Game32Main game = Enter(out root);
             root.cGameControlMgr.m_AutoBet.OnTurboBtnClick();
-            Round(100, new int[] { 1, 1, 1, 2, 2, 2, 3, 3, 3, 4, 4, 4, 5, 5, 5 });
+            Round(600, 100, new int[] { 1, 1, 1, 2, 2, 2, 3, 3, 3, 4, 4, 4, 5, 5, 5 });
             SlotsAScene.Frames(50);
             GameObject page = root.pages[1];
             UICamera.Notify(game.transform.Find("BtnDouble").gameObject, "OnClick", null);
@@ -234,6 +243,16 @@ namespace Games.Tests
             Assert.True(game.gameObject.activeSelf);
             Assert.Equal(0, root.currentPage);
             Assert.Equal(0, game.currentWin);
+            Assert.Equal(500, global::Lobby.BasicInfo.Money);
+
+            // a win of 300 not doubled up is collected when the player spins on: the purse takes the server's money
+            // (2000, the server's reckoning), then the bet of 500
+            Round(2000, 300, new int[] { 1, 1, 1, 2, 2, 2, 3, 3, 3, 4, 4, 4, 5, 5, 5 });
+            SlotsAScene.Frames(50);
+            Assert.Equal(300, root.cGameControlMgr.scoreValue);
+            Spin();
+            Assert.Equal(1500, global::Lobby.BasicInfo.Money);
+            Assert.Equal(0, root.cGameControlMgr.scoreValue);
         }
 
         [Fact]
