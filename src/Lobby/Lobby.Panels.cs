@@ -110,7 +110,6 @@ namespace Lobby
             {
                 m_UIPlayerInfo.m_PlayerBaseInfo.m_PlayerName.text = m_sPlayerInfoName;
             }
-            m_UIPlayerInfo.UpdateBtnStatus(m_sPlayerInfoName);
             if (m_PlayerInfoData != null)
             {
                 openPlayerInfo(m_PlayerInfoData);

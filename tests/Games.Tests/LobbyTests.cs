@@ -17,9 +17,9 @@ namespace Games.Tests
         protected XMain m_Main;
         protected UIMsgBox m_Box;
 
-        // logs in (the server answers [0,1]+8 bytes: XMain loads "Lobby") and sends the own info, which waits
+        // logs in (the server answers [0,1]+8 bytes: XMain loads "Lobby") and sends the own info at level, which waits
         // for the lobby; then builds the lobby root, whose registration hands the own info to its info bar
-        protected Lobby.Lobby EnterLobby()
+        protected Lobby.Lobby EnterLobby(int level = 0)
         {
             Public.BundleLoader.bundles.Clear();
             m_Main = StartXMain();
@@ -35,7 +35,7 @@ namespace Games.Tests
             MainService.loginType = MainService.LoginType.LoginByOldAccount;
             Assert.True(RunUntil(delegate { return m_Server.ReceivedBodies(Main5000).Exists(b => b.Length > 1 && b[0] == 0 && b[1] == 1); }, 3000));
             m_Server.Send(Main5000, new byte[] { 0, 1, 1, 2, 3, 4, 5, 6, 7, 8 });
-            m_Server.Send(Main5000, OwnInfo("alice", 0, 0, 0));
+            m_Server.Send(Main5000, OwnInfo("alice", level, 0, 0));
             Assert.True(RunUntil(delegate { return Application.loadedLevelName == "Lobby"; }, 3000));
             Player.Frame(1f / 30f);
 
@@ -1643,7 +1643,7 @@ namespace Games.Tests
         [Fact]
         public void J7_PlayerCard_AskedAndFilledFromTheAnswer_AddFriend_CardNeedsTheItem()
         {
-            Lobby.Lobby lobby = EnterLobby();
+            Lobby.Lobby lobby = EnterLobby(30);
             Friends(lobby);
             FollowPanel follow = Follow(lobby);
             ItemPanel.Destroy();
@@ -1693,9 +1693,9 @@ namespace Games.Tests
             // the own picture on the info bar opens the card on oneself: no friend, follow or whisper buttons
             Click(lobby.launchBar.btnSelfInfo = Child(lobby.gameObject, "SelfInfo"));
             Assert.Equal("alice", info.m_PlayerName.text);
-            Assert.False(card.m_AddFriendBtn.isEnabled || card.m_WatchBtn.isEnabled || card.m_WhisperBtn.isEnabled);
             // a Facebook player's own link: hiding it [00 1C 01], the server's [1C 01] greys the button
             Deliver(CardBody("alice", 2, 1, 0, new int[0]), delegate { return info.m_FbInfoBtn.normalSprite == "btn_fb1"; });
+            Assert.False(card.m_AddFriendBtn.isEnabled || card.m_WatchBtn.isEnabled || card.m_WhisperBtn.isEnabled);
             Click(info.m_FbInfoBtn.gameObject);
             Assert.True(Sent(new byte[] { 0, 0x1C, 1 }));
             Deliver(new byte[] { 0, 0x1C, 1 }, delegate { return info.m_FbInfoBtn.normalSprite == "btn_fb_un"; });
