@@ -1920,7 +1920,8 @@ namespace Games.Tests
             Click(line);
             Assert.True(card.activeSelf);
             Assert.Equal("alice", info.m_PlayerBaseInfo.m_PlayerName.text);
-            Assert.False(info.m_AddFriendBtn.isEnabled);
+            // the card asks for its data (the answer fills it and sets its buttons: J7)
+            Assert.True(Sent(Body(new byte[] { 0, 0x0F, 3 }, "alice")));
         }
 
         [Fact]
