@@ -634,11 +634,13 @@ namespace Games.Tests
             FollowUnit[] units = panel.followPanel.GetComponentsInChildren<FollowUnit>();
             Assert.Equal(6, units.Length);
 
-            // [79][01 add][01 free][room 3][level 120][money 1000] + name: a free unit shows him
-            Deliver(Body(new byte[] { 0, 0x79, 1, 1, 3, 0, 0, 120, 0, 0, 0x03, 0xE8 }, "bob"), delegate { return units[0].unitName.text == "bob"; });
+            // [79][01 add][01 free][room 7][level 120][money 1000] + name: a free unit shows him
+            Deliver(Body(new byte[] { 0, 0x79, 1, 1, 7, 0, 0, 120, 0, 0, 0x03, 0xE8 }, "bob"), delegate { return units[0].unitName.text == "bob"; });
             Assert.Equal("1000", units[0].money.text);
             Assert.Equal("rank_2", units[0].rank.spriteName);
-            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(403), units[0].game.text);
+            Assert.Equal("Game 07", units[0].game.text);
+            // [79][0D room][room 24][money 1000] + name: he moved to Game 24
+            Deliver(Body(new byte[] { 0, 0x79, 13, 24, 0, 0, 0x03, 0xE8 }, "bob"), delegate { return units[0].game.text == "Game 24"; });
             // not a friend: his gender is asked [00 0F 00]+name; the answer [0F 00][sex 1][level 3] .. name at 19 shows it
             Assert.True(Sent(Body(new byte[] { 0, 0x0F, 0 }, "bob")));
             Deliver(ServiceHardSocket.mergeArray(new byte[] { 0, 0x0F, 0, 1, 0, 0, 120 }, new byte[12], Encoding.Unicode.GetBytes("bob")), delegate { return units[0].gender.spriteName == "girl"; });

@@ -216,6 +216,8 @@ namespace Games.Tests
             Assert.True(login.btnInstantLogin.activeSelf);
             Assert.False(login.btnMoLoLogin.activeSelf);
             Assert.Equal(MainService.LoginType.LoginTypeCount, MainService.loginType);
+            // the new-mobile login's country (its login's first field): Taiwan's dial code by default
+            Assert.Equal("Taiwan +886", scene.root.transform.Find("12NewMobileLogin/InputBox_CountryNode/InputBox_Country").GetComponent<UIPopupList>().value);
 
             // normal account: the panel opens; a missing password sends nothing
             login.onClickNormalLogin();
