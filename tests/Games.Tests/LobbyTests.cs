@@ -17,9 +17,9 @@ namespace Games.Tests
         protected XMain m_Main;
         protected UIMsgBox m_Box;
 
-        // logs in (the server answers [0,1]+8 bytes: XMain loads "Lobby") and sends the own info, which waits
+        // logs in (the server answers [0,1]+8 bytes: XMain loads "Lobby") and sends the own info at level, which waits
         // for the lobby; then builds the lobby root, whose registration hands the own info to its info bar
-        protected Lobby.Lobby EnterLobby()
+        protected Lobby.Lobby EnterLobby(int level = 0)
         {
             Public.BundleLoader.bundles.Clear();
             m_Main = StartXMain();
@@ -35,7 +35,7 @@ namespace Games.Tests
             MainService.loginType = MainService.LoginType.LoginByOldAccount;
             Assert.True(RunUntil(delegate { return m_Server.ReceivedBodies(Main5000).Exists(b => b.Length > 1 && b[0] == 0 && b[1] == 1); }, 3000));
             m_Server.Send(Main5000, new byte[] { 0, 1, 1, 2, 3, 4, 5, 6, 7, 8 });
-            m_Server.Send(Main5000, OwnInfo("alice", 0, 0, 0));
+            m_Server.Send(Main5000, OwnInfo("alice", level, 0, 0));
             Assert.True(RunUntil(delegate { return Application.loadedLevelName == "Lobby"; }, 3000));
             Player.Frame(1f / 30f);
 
@@ -634,11 +634,13 @@ namespace Games.Tests
             FollowUnit[] units = panel.followPanel.GetComponentsInChildren<FollowUnit>();
             Assert.Equal(6, units.Length);
 
-            // [79][01 add][01 free][room 3][level 120][money 1000] + name: a free unit shows him
-            Deliver(Body(new byte[] { 0, 0x79, 1, 1, 3, 0, 0, 120, 0, 0, 0x03, 0xE8 }, "bob"), delegate { return units[0].unitName.text == "bob"; });
+            // [79][01 add][01 free][room 7][level 120][money 1000] + name: a free unit shows him
+            Deliver(Body(new byte[] { 0, 0x79, 1, 1, 7, 0, 0, 120, 0, 0, 0x03, 0xE8 }, "bob"), delegate { return units[0].unitName.text == "bob"; });
             Assert.Equal("1000", units[0].money.text);
             Assert.Equal("rank_2", units[0].rank.spriteName);
-            Assert.Equal(Utility.RentetiaUtility.GetSystemMsg(403), units[0].game.text);
+            Assert.Equal("Game 07", units[0].game.text);
+            // [79][0D room][room 24][money 1000] + name: he moved to Game 24
+            Deliver(Body(new byte[] { 0, 0x79, 13, 24, 0, 0, 0x03, 0xE8 }, "bob"), delegate { return units[0].game.text == "Game 24"; });
             // not a friend: his gender is asked [00 0F 00]+name; the answer [0F 00][sex 1][level 3] .. name at 19 shows it
             Assert.True(Sent(Body(new byte[] { 0, 0x0F, 0 }, "bob")));
             Deliver(ServiceHardSocket.mergeArray(new byte[] { 0, 0x0F, 0, 1, 0, 0, 120 }, new byte[12], Encoding.Unicode.GetBytes("bob")), delegate { return units[0].gender.spriteName == "girl"; });
@@ -1643,7 +1645,7 @@ namespace Games.Tests
         [Fact]
         public void J7_PlayerCard_AskedAndFilledFromTheAnswer_AddFriend_CardNeedsTheItem()
         {
-            Lobby.Lobby lobby = EnterLobby();
+            Lobby.Lobby lobby = EnterLobby(30);
             Friends(lobby);
             FollowPanel follow = Follow(lobby);
             ItemPanel.Destroy();
@@ -1693,9 +1695,9 @@ namespace Games.Tests
             // the own picture on the info bar opens the card on oneself: no friend, follow or whisper buttons
             Click(lobby.launchBar.btnSelfInfo = Child(lobby.gameObject, "SelfInfo"));
             Assert.Equal("alice", info.m_PlayerName.text);
-            Assert.False(card.m_AddFriendBtn.isEnabled || card.m_WatchBtn.isEnabled || card.m_WhisperBtn.isEnabled);
             // a Facebook player's own link: hiding it [00 1C 01], the server's [1C 01] greys the button
             Deliver(CardBody("alice", 2, 1, 0, new int[0]), delegate { return info.m_FbInfoBtn.normalSprite == "btn_fb1"; });
+            Assert.False(card.m_AddFriendBtn.isEnabled || card.m_WatchBtn.isEnabled || card.m_WhisperBtn.isEnabled);
             Click(info.m_FbInfoBtn.gameObject);
             Assert.True(Sent(new byte[] { 0, 0x1C, 1 }));
             Deliver(new byte[] { 0, 0x1C, 1 }, delegate { return info.m_FbInfoBtn.normalSprite == "btn_fb_un"; });
@@ -1920,7 +1922,8 @@ namespace Games.Tests
             Click(line);
             Assert.True(card.activeSelf);
             Assert.Equal("alice", info.m_PlayerBaseInfo.m_PlayerName.text);
-            Assert.False(info.m_AddFriendBtn.isEnabled);
+            // the card asks for its data (the answer fills it and sets its buttons: J7)
+            Assert.True(Sent(Body(new byte[] { 0, 0x0F, 3 }, "alice")));
         }
 
         [Fact]
