@@ -147,6 +147,27 @@ namespace Games.Tests
             Assert.True(RunUntil(delegate { return Faces(main.m_NormalMachina).All(f => f == "00"); }, 3000));
             Assert.DoesNotContain(main.m_NormalMachina.m_aryCardLight, l => l.activeSelf);
             Assert.False(main.m_MessageShower.m_Win.gameObject.activeSelf);
+            Assert.Equal(0, main.m_GameControl.scoreValue);
+            Assert.Equal(0, main.m_GameControl.totalBetValue);
+
+            // left while the next deal's cards fly in and entered again: the left round is not revealed, nor the last
+            // draw's win and money
+            UICamera.Notify(main.m_btnBet, "OnClick", null);
+            UICamera.Notify(main.m_btnDeal, "OnClick", null);
+            Assert.True(m_Server.Expect(5018, new byte[] { 21, 200 }, 3000));
+            Deliver(5018, new byte[] { 21, 1, 5, 9, 14, 30, 4 });
+            Deliver(5018, new byte[] { 0x0C });
+            Deliver(5018, new byte[] { 0x0B, 0, 7 });
+            Frames(150);
+            Assert.Equal(1000, global::Lobby.BasicInfo.Money);
+            Assert.False(main.m_MessageShower.m_Win.gameObject.activeSelf);
+            Assert.False(main.m_MessageShower.m_GiveUp.gameObject.activeSelf);
+            Assert.All(Faces(main.m_NormalMachina), f => Assert.Equal("00", f));
+
+            // a hold tapped before the deal holds nothing: all five of the server's cards are dealt
+            Tap(main, 0);
+            Deal(main, 2, 6, 10, 15, 31, 4);
+            Assert.Equal(new[] { "02", "06", "10", "15", "31" }, Faces(main.m_NormalMachina));
         }
 
         [Fact]

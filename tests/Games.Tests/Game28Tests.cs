@@ -29,6 +29,7 @@ namespace Games.Tests
             GameObject go = Child(root, "Game28Main");
             Game28Main game = go.AddComponent<Game28Main>();
             game.m_GameControler = G7Scene.Control(go);
+            game.m_GameControler.m_BetEventType = Public.BetEventType.BetEventType_Game15;
             Get<UIButton>(game.m_GameControler, "m_btnPlay").onClick.Add(new EventDelegate(game, "OnClickSpin"));
             GameObject units = Child(go, "Units");
             units.SetActive(false);
@@ -73,12 +74,9 @@ namespace Games.Tests
             return game;
         }
 
-        // entered on machine 7 by the server's 0x0B: the board's kinds i % 5
-        private Game28Main Enter()
+        // the server's 0x0B: machine 7, the board's kinds i % 5
+        private static byte[] EnterBody()
         {
-            StartXMain();
-            G7Scene.MessageBox();
-            G7Scene.Lobby(10000);
             byte[] enter = new byte[19];
             enter[0] = 0x0B;
             enter[2] = 7;
@@ -86,18 +84,38 @@ namespace Games.Tests
             {
                 enter[3 + i] = (byte)(i % 5);
             }
-            Game28Main game = EnterGame(28, Build, enter);
+            return enter;
+        }
+
+        // entered on machine 7 by the server's 0x0B
+        private Game28Main Enter()
+        {
+            StartXMain();
+            G7Scene.MessageBox();
+            G7Scene.Lobby(10000);
+            Game28Main game = EnterGame(28, Build, EnterBody());
             Assert.Equal(7, game.m_GameControler.machineNo);
             return game;
+        }
+
+        // the bet button clicked five times (100 each), which turns the play button on
+        private static void Bet(Game28Main game)
+        {
+            for (int i = 0; i < 5; i++)
+            {
+                UICamera.Notify(Get<UIButton>(game.m_GameControler, "m_btnBet").gameObject, "OnClick", null);
+            }
+            Assert.Equal(500, game.m_GameControler.totalBetValue);
         }
 
         // a bet of 500 with the play button ([20, 5] sent), then the server's answer
         private void Spin(Game28Main game, params byte[][] answer)
         {
-            game.m_GameControler.totalBetValue = 500;
+            int money = global::Lobby.BasicInfo.Money;
+            Bet(game);
             UICamera.Notify(Get<UIButton>(game.m_GameControler, "m_btnPlay").gameObject, "OnClick", null);
             Assert.True(m_Server.Expect(5028, new byte[] { 20, 5 }, 3000));
-            Assert.Equal(9500, global::Lobby.BasicInfo.Money);
+            Assert.Equal(money - 500, global::Lobby.BasicInfo.Money);
             Deliver(5028, SlotsAScene.Bytes(answer));
         }
 
@@ -216,9 +234,10 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void Spin_MoneyShortShowsMessage32_ARefusedBetShows390()
+        public void Spin_MoneyShortShowsMessage32_ARefusedBetShows390_TheSeatEnteredAgainPlays()
         {
             Game28Main game = Enter();
+            Bet(game);
             game.m_GameControler.totalBetValue = 20000;
             UICamera.Notify(Get<UIButton>(game.m_GameControler, "m_btnPlay").gameObject, "OnClick", null);
             Assert.Equal("Not enough money.", Object.FindObjectOfType<UIMsgBox>().m_Message.text);
@@ -228,6 +247,13 @@ namespace Games.Tests
             Assert.Equal("The bet was not accepted.", Object.FindObjectOfType<UIMsgBox>().m_Message.text);
             Assert.False(Get<UIButton>(game.m_GameControler, "m_btnPlay").isEnabled);
             Assert.True(global::Lobby.BasicInfo.BackEnabled);
+
+            // the seat left (0x0C) and entered again (0x0B): the next bet is sent and its round plays
+            Deliver(5028, new byte[] { 0x0C });
+            Deliver(5028, EnterBody());
+            Spin(game, Round(9350, 300, 0, Board("2013201420132014", "1000100010001000", 2, 4)));
+            Assert.True(FramesUntil(delegate { return Get<UIButton>(game.m_GameControler, "m_btnPlay").isEnabled; }, 600));
+            Assert.Equal(9350, global::Lobby.BasicInfo.Money);
         }
     }
 }

@@ -109,6 +109,7 @@ namespace Game18
             m_iBetCount = 0;
             m_iCurrentStage = 0;
             m_NormalMachina.reset();
+            m_NormalMachina.stopSense(false);
             m_NormalMachina.stopLight();
             m_MessageShower.closeWord();
             m_MessageShower.toStateBetFirst();
@@ -227,6 +228,8 @@ namespace Game18
         public override void gameInitialData(byte[] data)
         {
             m_GameControl.machineNo = ServiceHardSocket.bytetoInt(data[1], data[2]);
+            m_GameControl.scoreValue = 0;
+            m_GameControl.totalBetValue = 0;
             m_iFinishState = 0;
             // a fresh hand once the game is on: its cards and banners are reset only while they are active
             m_iState = 0;

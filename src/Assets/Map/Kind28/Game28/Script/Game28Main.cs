@@ -101,6 +101,8 @@ namespace Game28
         // 0x0B (assumed after Game29's): machine no. (2), the board's 16 kinds
         public override void gameInitialData(byte[] data)
         {
+            m_GameControler.reset();
+            m_iState = 0;
             m_GameControler.machineNo = ServiceHardSocket.bytetoInt(data[1], data[2]);
             for (int i = 0; i < m_Squares.Length; i++)
             {

@@ -94,6 +94,7 @@ namespace Game18
         {
             m_iRevealCounter = 0;
             m_bRevealAnimate = false;
+            m_bMoveCard = false;
             for (int i = 0; i < 5; i++)
             {
                 GameObject tmpCardObj = (GameObject)m_aryNormalCards[i];

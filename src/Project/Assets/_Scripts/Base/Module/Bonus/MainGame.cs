@@ -30,6 +30,7 @@ namespace Game29
 		int m_iStopped = 0;
 		byte[] m_Result;
 		int m_iFreeIndex;
+		int m_iFreeLeft;
 		int m_iScore;
 		int[] m_Icons = new int[15];
 		bool[] m_IsWin = new bool[15];
@@ -159,6 +160,10 @@ namespace Game29
 				m_Bars[i].m_enuStatus = CBar.enuStatus.NO_ACTION;
 				m_Bars[i].Init();
 			}
+			for (int i = 0; m_BarFrames != null && i < m_BarFrames.Length; i++)
+			{
+				m_BarFrames[i].Stop();
+			}
 			m_BetControl.ReSet();
 		}
 
@@ -225,11 +230,12 @@ namespace Game29
 			}
 		}
 
-		// the wheel ended: its free games (2 light, 3 dark) on the free board, or the round ends
+		// the wheel's sector ended: its freeTimes free games (2 light, 3 dark) on the free board, or the round ends
 		void BonusFinish(int type, int freeTimes)
 		{
 			if (type == 2 || type == 3)
 			{
+				m_iFreeLeft = freeTimes;
 				m_FreeGame.initFreeGame(type);
 				m_FreeGame.setFreeBgMove(type);
 			}
@@ -245,10 +251,10 @@ namespace Game29
 			m_iTimer = 0;
 		}
 
-		// the free board's reels run to the next free game's icons; after the last, back to the wheel's next sector
+		// the free board's reels run to the next free game's icons; after the sector's last, back to the wheel's next sector
 		void NextFreeGame()
 		{
-			if (m_iFreeIndex + 15 > m_Result.Length)
+			if (m_iFreeLeft == 0 || m_iFreeIndex + 15 > m_Result.Length)
 			{
 				m_FreeGame.LeaveFreeGame();
 				m_enuRound = enuRound.BONUS;
@@ -264,6 +270,7 @@ namespace Game29
 				m_FreeGame.m_Bar[i].SetRun();
 			}
 			m_iFreeIndex += 15;
+			m_iFreeLeft--;
 			m_enuRound = enuRound.FREE;
 			m_iTimer = 0;
 		}
