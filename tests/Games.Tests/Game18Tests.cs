@@ -142,8 +142,7 @@ namespace Games.Tests
             Assert.Equal(1200, global::Lobby.BasicInfo.Money);
 
             // the seat is left and entered again: a fresh hand, no lights, no banner
-            Deliver(5018, new byte[] { 0x0C });
-            Deliver(5018, new byte[] { 0x0B, 0, 7 });
+            EnterAgain(main, new byte[] { 0x0B, 0, 7 });
             Assert.True(RunUntil(delegate { return Faces(main.m_NormalMachina).All(f => f == "00"); }, 3000));
             Assert.DoesNotContain(main.m_NormalMachina.m_aryCardLight, l => l.activeSelf);
             Assert.False(main.m_MessageShower.m_Win.gameObject.activeSelf);
@@ -156,8 +155,7 @@ namespace Games.Tests
             UICamera.Notify(main.m_btnDeal, "OnClick", null);
             Assert.True(m_Server.Expect(5018, new byte[] { 21, 200 }, 3000));
             Deliver(5018, new byte[] { 21, 1, 5, 9, 14, 30, 4 });
-            Deliver(5018, new byte[] { 0x0C });
-            Deliver(5018, new byte[] { 0x0B, 0, 7 });
+            EnterAgain(main, new byte[] { 0x0B, 0, 7 });
             Frames(150);
             Assert.Equal(1000, global::Lobby.BasicInfo.Money);
             Assert.False(main.m_MessageShower.m_Win.gameObject.activeSelf);

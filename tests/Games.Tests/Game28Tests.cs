@@ -249,16 +249,14 @@ namespace Games.Tests
             Assert.True(global::Lobby.BasicInfo.BackEnabled);
 
             // the seat left (0x0C) and entered again (0x0B): the next bet is sent and its round plays
-            Deliver(5028, new byte[] { 0x0C });
-            Deliver(5028, EnterBody());
+            EnterAgain(game, EnterBody());
             Spin(game, Round(9350, 300, 0, Board("2013201420132014", "1000100010001000", 2, 4)));
             Assert.True(FramesUntil(delegate { return Get<UIButton>(game.m_GameControler, "m_btnPlay").isEnabled; }, 600));
             Assert.Equal(9350, global::Lobby.BasicInfo.Money);
 
             // left in the middle of the next round: the seat entered again shows the 0x0B board, the left round stops
             Spin(game, Round(9650, 800, 0, Board("2013201420132014", "1000100010001000", 2, 4)));
-            Deliver(5028, new byte[] { 0x0C });
-            Deliver(5028, EnterBody());
+            EnterAgain(game, EnterBody());
             SlotsAScene.Frames(300);
             Assert.Equal("Star0", Cell(game, 0).spriteName);
         }

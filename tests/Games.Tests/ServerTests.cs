@@ -68,6 +68,15 @@ namespace Games.Tests
             return game;
         }
 
+        // the seat is left (the server's 0x0C: the game goes off) and entered again with the server's 0x0B enter body
+        protected void EnterAgain(GameInstance game, byte[] enter)
+        {
+            int service = 5000 + game.GetComponentInParent<GameFramework>().gameID;
+            Deliver(service, new byte[] { 0x0C });
+            Assert.False(game.gameObject.activeSelf);
+            Deliver(service, enter);
+        }
+
         protected static XMain StartXMain()
         {
             XMain main = new GameObject("XMain").AddComponent<XMain>();
