@@ -227,7 +227,7 @@ namespace Lobby
         #region tools
         public static ItemInfo getItemInfo(int index)
         {
-            if (m_iLanguageCode != 0 && m_iLanguageCode != RentetiaUtility.languageCode)
+            if (m_iLanguageCode != RentetiaUtility.languageCode)
             {
                 itemInfos.Clear();
             }
