@@ -562,6 +562,12 @@ namespace Game06{
 				
 				m_State = STATE.RunScore_Under10000000;
 			}
+			else
+			{
+				Time_Count = 0;
+				RunOver = true;
+				m_State = STATE.IDLE;
+			}
 		}
 
 		public void Reset()
