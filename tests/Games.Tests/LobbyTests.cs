@@ -1668,7 +1668,7 @@ namespace Games.Tests
             Assert.Equal("Main", info.m_ChannelName.text);
             Assert.Equal("5000", info.m_Money.text);
             Assert.False(info.m_FriendTip.gameObject.activeSelf);
-            Assert.False(card.m_ReportScamBtn.isEnabled);
+            Assert.True(card.m_ReportScamBtn.isEnabled);
             Assert.True(card.m_AddFriendBtn.isEnabled);
 
             // one bar per game: 10000 is half the bar (52 of 104 px)

@@ -312,6 +312,7 @@ namespace Lobby
 
                 if (BasicInfo.Level > 0 && int.Parse(m_PlayerBaseInfo.m_Lv.text) > 0)
                 {
+                    m_ReportScamBtn.isEnabled = true;
                     string lastTime = PlayerPrefs.GetString(BasicInfo.playerName, string.Empty);
 
                     if (!string.IsNullOrEmpty(lastTime))
