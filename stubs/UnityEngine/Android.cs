@@ -59,6 +59,16 @@ namespace UnityEngine
             return s_classes.TryGetValue(name, out methods) ? NewRef(methods) : IntPtr.Zero;
         }
 
+        public static void DeleteLocalRef(IntPtr obj)
+        {
+            lock (s_refs)
+            {
+                int i = obj.ToInt32() - 1;
+                if (i >= 0 && i < s_refs.Count)
+                    s_refs[i] = null;
+            }
+        }
+
         public static IntPtr GetStaticMethodID(IntPtr clazz, string name, string sig)
         {
             Dictionary<string, Func<string[], string>> methods = GetRef(clazz) as Dictionary<string, Func<string[], string>>;

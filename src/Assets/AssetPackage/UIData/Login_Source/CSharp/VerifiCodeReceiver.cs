@@ -130,6 +130,11 @@ namespace Obravo.Sms.VerifiCode
         bool getJavaClassAndMethod()
         {
             //Find SMS_Read.
+            if (IntPtr.Zero != cls_JavaClass)
+            {
+                AndroidJNI.DeleteLocalRef(cls_JavaClass);
+                cls_JavaClass = IntPtr.Zero;
+            }
             cls_JavaClass = AndroidJNI.FindClass(JAR_CLASSPATH);
             if (IntPtr.Zero != cls_JavaClass)
             {
