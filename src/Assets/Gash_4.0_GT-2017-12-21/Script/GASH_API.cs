@@ -240,6 +240,7 @@ public class GASHAPI : MonoBehaviour
                                 m_EventSystem.SetActive(true);
                             }
 
+                            WebSrvIndex = 0;
                             m_WWW.Dispose();
                             m_WWW = null;
                             if (m_OnFail != null)
@@ -250,6 +251,10 @@ public class GASHAPI : MonoBehaviour
                     }
                     else
 				{
+					if (m_EventSystem != default(GameObject))
+					{
+						m_EventSystem.SetActive(true);
+					}
 					m_WWW.Dispose();
 					m_WWW = null;
 					if (m_OnFail != null)
@@ -569,6 +574,7 @@ public class GASHAPI : MonoBehaviour
 			}
 			if (!string.IsNullOrEmpty(SuccessMsg))
 			{
+				m_bStartTimeoutCountdown = false;
 				if (OnSuccess != null)
 				{
 					OnSuccess(SuccessMsg);
@@ -594,6 +600,11 @@ public class GASHAPI : MonoBehaviour
 					else if (m_PostType == PostType.Info)
 					{
 						FailMsg += "_I";
+						OnFail(FailMsg);
+						m_bStartTimeoutCountdown = false;
+					}
+					else if (m_PostType == PostType.BuyItem)
+					{
 						OnFail(FailMsg);
 						m_bStartTimeoutCountdown = false;
 					}
