@@ -67,7 +67,7 @@ public class MsgBox : MonoBehaviour
 					m_AllMsg[index].m_CancelClick();
 				}
 			}
-			m_AllMsg.RemoveAt(m_AllMsg.Count - 1);
+			m_AllMsg.RemoveAt(index);
 
 			if (m_AllMsg.Count == 0)
 			{
