@@ -39,8 +39,8 @@ namespace Dalnetia
 
         public void updateBezierPos(float fTime)
         {
-            m_v2BezierPos.x = (1.0f - fTime * fTime) * m_v2BasePos.x + 2 * fTime * (1.0f - fTime) * m_v2Offset.x + fTime * fTime * m_v2End.x;
-            m_v2BezierPos.y = (1.0f - fTime * fTime) * m_v2BasePos.y + 2 * fTime * (1.0f - fTime) * m_v2Offset.y + fTime * fTime * m_v2End.y;
+            m_v2BezierPos.x = (1.0f - fTime) * (1.0f - fTime) * m_v2BasePos.x + 2 * fTime * (1.0f - fTime) * m_v2Offset.x + fTime * fTime * m_v2End.x;
+            m_v2BezierPos.y = (1.0f - fTime) * (1.0f - fTime) * m_v2BasePos.y + 2 * fTime * (1.0f - fTime) * m_v2Offset.y + fTime * fTime * m_v2End.y;
             m_tm.localPosition = m_v2BezierPos;
             m_v2Scale.x = (1.0f - fTime) * 0.8f + 0.2f;
             m_v2Scale.y = m_v2Scale.x;
