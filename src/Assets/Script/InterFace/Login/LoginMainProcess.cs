@@ -555,9 +555,11 @@ namespace Login
 					} else {
 						moLoFailed();
 					}
-					moloLoginCode = null;
-					moloCode = null;
+				} else {
+					moLoFailed();
 				}
+				moloLoginCode = null;
+				moloCode = null;
 			}
 		}
 
