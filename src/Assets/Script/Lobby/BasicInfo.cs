@@ -317,7 +317,7 @@ namespace Lobby
             }
             else
             {
-                spriteExp.transform.localScale = new Vector3(1 / scale, 1, 1);
+                spriteExp.transform.localScale = new Vector3(scale, 1, 1);
             }
 
         }
