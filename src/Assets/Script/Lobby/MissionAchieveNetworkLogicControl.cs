@@ -122,7 +122,8 @@ public static class MissionAchieveNetwork
                     }
 
                     string DisplayStr = string.Format(RentetiaUtility.GetSystemMsg(21197), RentetiaUtility.GetGameName((GameNo)), CongratulationStr);
-                    XMain.instance.lobby.m_ChatController.m_ChatTextMgr.AddMessage(DisplayStr, MessageType.System, string.Empty, string.Empty, false);
+                    if (XMain.instance != null && XMain.instance.lobby != null)
+                        XMain.instance.lobby.m_ChatController.m_ChatTextMgr.AddMessage(DisplayStr, MessageType.System, string.Empty, string.Empty, false);
 					UIMsgBox.Show( DisplayStr, null, null, MsgBoxType.MsgBoxType_Ok );
 				}
 			}
@@ -180,7 +181,8 @@ public static class MissionAchieveNetwork
 		
 		if ( XMain.instance != null && XMain.instance.lobby != null )
 		{
-			XMain.instance.lobby.launchBar.UpdateMissionTip();
+			if( XMain.instance.lobby.launchBar != null )
+				XMain.instance.lobby.launchBar.UpdateMissionTip();
 			if( XMain.instance.lobby.m_UIMission != null )
 			{
 				XMain.instance.lobby.m_UIMission.UpdateMissionStatus( ref TempList, Status );
