@@ -218,7 +218,7 @@ namespace Public
 				fixListIndex();
 				changeIcon(0, true);
 
-				if(m_iEndCount >= m_aryiTarget.Length)
+				if(m_iEndCount >= (m_aryiTarget != null ? m_aryiTarget.Length : m_iUnitConut))
 					setStep(enuStep.Stop);
 			}
 			fixPositioning();
@@ -282,7 +282,7 @@ namespace Public
 			}
 			else
 			{
-				m_listSlotUnit[getIndex(iUnitIndex)].setIcon( m_aryiTarget[ m_iUnitConut-m_iEndCount-1 ] );
+				m_listSlotUnit[getIndex(iUnitIndex)].setIcon( m_aryiTarget != null ? m_aryiTarget[ m_iUnitConut-m_iEndCount-1 ] : getRandomPic() );
 				++m_iEndCount;
 			}
 		}
