@@ -716,7 +716,9 @@ namespace Solvovia
 				}
 			}else if(peepCards [flag == 1 ? 1 : 0].scenarioIndex.Count > 0){//自己沒劇本對方還有
 				if (peepCards [flag == 1 ? 1 : 0].scenarioIndex [0] == 100) {
-
+					GameCenter.instance.playOnceSound ("card_e");
+					int1 = flag == 1 ? 30 : 20;
+					int2 = 0;
 				} else {
 					GameCenter.instance.playOnceSound ("card_e");
 					int1 = flag == 1 ? 30 : 20;
