@@ -333,6 +333,10 @@ public class ShareMessagePanel : MonoBehaviour
     /// <param name="b"></param>
     public void closeFunction(bool b)
     {
-        this.gameObject.SetActive(false);
+        onClickClose(null);
+        if (m_AllMsgInfo.Count == 0)
+        {
+            this.gameObject.SetActive(false);
+        }
     }
 }
