@@ -337,6 +337,7 @@ namespace Public
 				else
 				{
 					TARGET_FILE.IDX+=offset_byte;
+					return TARGET_FILE.IDX;
 				}
 			}
 			return 0;
@@ -929,6 +930,7 @@ namespace Public
 			long data=0;
 			data=((long)data_p[idx+7]<<56)|((long)data_p[idx+6]<<48)|((long)data_p[idx+5]<<40)|((long)data_p[idx+4]<<32)|
 				((long)data_p[idx+3]<<24)|((long)data_p[idx+2]<<16)|((long)data_p[idx+1]<<8)|((long)data_p[idx+0]<<0);
+			idx+=8;
 			return data;
 		}
 
