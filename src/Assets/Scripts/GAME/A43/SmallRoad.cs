@@ -93,6 +93,7 @@ namespace Solvovia {
                 }
                 m_listSmallRoadData[m_posCurrent.column][0] = mark;
                 m_posCurrent.row = 0;
+                m_bRightExtend = m_nMaxRow <= 1 || m_listSmallRoadData[m_posCurrent.column][1] != eSmallRoadMark.eNone;
             }
         }
 
