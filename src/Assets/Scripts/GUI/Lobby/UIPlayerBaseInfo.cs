@@ -167,10 +167,7 @@ namespace Lobby
 				{
 					this.m_FbInfoBtn.normalSprite = "btn_twitter_un";
 				}
-				if (!bSelf)
-				{
-					this.m_FbInfoBtn.isEnabled = false;
-				}
+				this.m_FbInfoBtn.isEnabled = bSelf;
 			}
 		}
 
@@ -280,7 +277,10 @@ namespace Lobby
 			this.m_ChannelName.text = Info.ChannelName;
 			if (Utility.RentetiaUtility.languageCode == 18)
 			{
-				this.MLGUIInitFor18();
+				if (this.labSilveraMoney == null)
+				{
+					this.MLGUIInitFor18();
+				}
 				this.labSilveraMoney.text = Info.silverMoney.ToString();
 			}
 			this.SetRank(Info.Lv);
