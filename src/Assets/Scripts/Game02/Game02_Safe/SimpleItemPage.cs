@@ -10,7 +10,7 @@ namespace Game02
         public UIGrid itemGrid;
         public GameObject prefabItem;
         private bool initialized;
-        [HideInInspector]
+        [field: HideInInspector]
         public event Action<string, int> onClickItemHandler;
 
         private void Start()
@@ -141,6 +141,7 @@ namespace Game02
                         }
                         else
                         {
+                            component.spriteName = string.Empty;
                             UnityEngine.Object.Destroy(transform.gameObject);
                         }
                     }
