@@ -24,6 +24,7 @@ namespace Game02
         private SafeTradeNoticePage m_SafeTradeNoticePage = null;
         //------------------------------------------------------------------------密碼
         private TransactionPswInputPage m_PswPage = null;
+        private string m_OpenedRecName = null;
 
 		void Start ()
         {
@@ -75,6 +76,7 @@ namespace Game02
             }
             else
             {
+                m_TransMgr.m_TransactionType = TransactionMgr.TransactionType.SafeTrade;
                 NGUITools.SetActive(m_SafeTradeNoticePage.gameObject, true);
             }
         }
@@ -197,6 +199,7 @@ namespace Game02
             if (Result != -1 && m_TradeRecPage.gameObject.activeSelf == false)
             {
                 m_TradeRecPage.gameObject.SetActive(true);
+                m_OpenedRecName = Sender.name;
                 m_TradeRecPage.SetPageData(m_TransMgr.m_AllTradeRecordData[Result]);
             }
         }
@@ -228,7 +231,7 @@ namespace Game02
 
 
             UILabel TheLabel = ItemTrans.FindChild("Time").GetComponent<UILabel>();
-            DateTime TimeValue = DateTime.ParseExact(RecData.m_TradeTime.ToString("yyyy/MM/dd HH:mm:ss"), "yyyy/MM/dd HH:mm:ss", new System.Globalization.CultureInfo("zh-TW", true));
+            DateTime TimeValue = DateTime.ParseExact(RecData.m_TradeTime.ToString("yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture), "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 
             TheLabel.text = LORLAVO.LorlavoOutFunction.TimeEquation(TimeValue,"yyyy/MM/dd\nHH:mm:ss");
             TheLabel = ItemTrans.FindChild("Name").GetComponent<UILabel>();
@@ -255,7 +258,7 @@ namespace Game02
                 ItemTrans.GetComponent<BoxCollider>().enabled = false;
             }
 			//因為詳細說明那邊可以在事務房間打開的時候也會同步更新紀錄的資料,所以要先檢查
-			if(m_TradeRecPage !=null){
+			if(m_TradeRecPage !=null && m_TradeRecPage.gameObject.activeSelf && Name.Equals(m_OpenedRecName)){
 				m_TradeRecPage.SetPageData(RecData);
 			}
             m_TradeRecGrid.SortAlphabetically();
