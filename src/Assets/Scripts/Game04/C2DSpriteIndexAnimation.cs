@@ -64,6 +64,7 @@ namespace Game04
 						else
 						{
 							loops--;
+							nowFrame = 0;
 							if(loops <= 0)
 							{
 								stop();
