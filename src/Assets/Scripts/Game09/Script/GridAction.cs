@@ -58,6 +58,7 @@ namespace Game09
             m_eAction = ACTION.NONE;
             bActionRun = false;
             bAddCar = false;
+            bAddSend = false;
             bAddBonus = false;
             m_iWin = 0;
             m_iFrame = 0;
