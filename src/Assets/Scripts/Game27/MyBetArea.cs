@@ -145,7 +145,7 @@ namespace Game27
             }
             int nMaxBet = 0;
             //第二區:豹子
-            if (index >= 42)
+            if (index >= 42 && index < 48)
                 nMaxBet = 1000;
             //第一區:大小
             else
@@ -259,6 +259,11 @@ namespace Game27
                 {
                     m_MyBetAreaUnits[m_nState - 1].close();
                     m_chipBetAniMags[m_nState - 1].stopAll();
+                    int pending = 0;
+                    for (i = 0; i < m_nTempSelfBets.Length; ++i)
+                        pending += m_nTempSelfBets[i] - m_Mother.m_nSelfBets[i];
+                    m_nAreaTotalBet[m_nState - 1] -= pending;
+                    m_Mother.setSelfTotalBet(m_Mother.getSelfTotalBet() - pending);
                 }
 
                 System.Array.Copy(m_Mother.m_nSelfBets, m_nTempSelfBets, m_nTempSelfBets.Length);
