@@ -706,6 +706,25 @@ namespace Jaldezo
                     animateType = 7;
                 }
             }
+            else
+            if (animateType == 13)
+            {
+                animateCounter++;
+                if (animateCounter < 10)
+                {
+                    paly("baron_0" + animateCounter);
+                }
+                else
+                {
+                    paly("baron_" + animateCounter);
+                }
+
+                if (animateCounter == 58)
+                {
+                    animateCounter = 0;
+                    animateType = 8;
+                }
+            }
         }
 
         private void paly(string iname)
@@ -780,7 +799,7 @@ namespace Jaldezo
 
         public void reportBaron()
         {
-            nextAnimateType = 1;
+            nextAnimateType = 13;
             animateCounter = 0;
             animateType = 9;
         }
