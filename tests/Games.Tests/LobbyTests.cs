@@ -778,11 +778,12 @@ namespace Games.Tests
             Assert.Single(lines);
             Assert.EndsWith("amy：hi", lines[0]);
 
-            // a whisper while the chat is closed: the badge counts it, the partner is remembered
-            Deliver(Body(new byte[] { 0, 0x38 }, "amy,psst"), delegate { return lobby.launchBar.m_WhisperTip.activeSelf; });
+            // a whisper while the chat is closed: the badge counts it, the partner is remembered; a comma stays in its text
+            Deliver(Body(new byte[] { 0, 0x38 }, "amy,psst, later"), delegate { return lobby.launchBar.m_WhisperTip.activeSelf; });
             Assert.Equal("1", lobby.launchBar.m_WhisperTipCount.text);
             Assert.Contains("amy", PanelBilkReport.m_nameChated);
             Assert.Equal(2, Rows(text.m_List).Count);
+            Assert.EndsWith("psst, later", Texts(text.m_List, null)[1]);
 
             // whispering a blocked player is refused (30008); else [00 37] + "name,text"
             chat.OpenWhisperPage("bob");

@@ -81,6 +81,8 @@ namespace Lobby
 
         public string CheckDirtyWord(string Content)
         {
+            if (this.m_DirtyWords == null)
+                LoadDirtyWordsData();
             if (this.m_DirtyWords != null)
                 if (this.m_DirtyWords.Contains(Content))
                     return Content;
@@ -461,9 +463,9 @@ namespace Lobby
             /*
              * 來自對方或自己的密語
              */
-            string[] ss = TextTool.safeGetUTF16String(Data, 2, Data.Length - 2).Split(',');
+            string[] ss = TextTool.safeGetUTF16String(Data, 2, Data.Length - 2).Split(new char[] { ',' }, 2);
 
-            string ss1 = ss[1];
+            string ss1 = ss.Length > 1 ? ss[1] : string.Empty;
             if (ss1.Contains("(安全度") && ss1.Contains("%"))
             {
                 int Index3 = ss1.IndexOf("安");
