@@ -482,6 +482,7 @@ namespace Lobby
 					if(menoyQueue.Count > 2)
 					{
 						menoyQueue.Dequeue();
+						menoyQueue.Enqueue(money);
 					}
 					else
 					{
@@ -500,6 +501,7 @@ namespace Lobby
 					if(silverQueue.Count > 2)
 					{
 						silverQueue.Dequeue();
+						silverQueue.Enqueue(silver);
 					}
 					else
 					{
