@@ -630,6 +630,7 @@ public class MachineSelector : MonoBehaviour {
 	
 	void OnDestroy()
 	{
+		GameNetworkMgr.OnRcvNetworkData.Remove(NetworkHandle);
 		if ( null != myScrollBar )
 		{
 			if( null != myScrollBar.foregroundWidget )
