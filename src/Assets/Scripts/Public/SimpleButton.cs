@@ -50,7 +50,7 @@ namespace Public
                 gameObject.AddComponent<BoxCollider2D>();
             }
             // if prefix is none, assign it to the object name
-            if (EventNamePrefix == null)
+            if (string.IsNullOrEmpty(EventNamePrefix))
             {
                 EventNamePrefix = gameObject.name;
             }
