@@ -46,7 +46,7 @@ namespace Games.Tests
             // the game's sounds (8: a reel lands) and the frame animations of the 15 cells
             Evrolia.SoundMgr sounds = new GameObject("SoundMgr").AddComponent<Evrolia.SoundMgr>();
             sounds.m_Sounds = new AudioClip[9];
-            sounds.m_Sounds[8] = AudioClip.Create("land", 1, 1, 44100, false);
+            sounds.m_Sounds[8] = AudioClip.Create("land", 44100, 1, 44100, false);
             GameObject framesGo = new GameObject("FrameAni");
             framesGo.SetActive(false);
             Evrolia.FrameAni frames = framesGo.AddComponent<Evrolia.FrameAni>();

@@ -126,6 +126,10 @@ public static class SoundPlayer
             AudioSource source = sound.m_Source;
             if (source == null || !source.isPlaying)
             {
+                if (source != null)
+                {
+                    Object.Destroy(source);
+                }
                 m_Sounds.RemoveAt(i);
                 continue;
             }
