@@ -38,7 +38,8 @@ public class SliderPanel : MonoBehaviour
                 thumbBtn.defaultColor = Color.white;
         }
         UIEventListener.Get(m_SliderBar.backgroundWidget.gameObject).onPress += OnSliderbarPress;
-        UIEventListener.Get(m_SliderBar.thumb.gameObject).onPress += OnSliderbarPress;
+        if (m_SliderBar.thumb != null)
+            UIEventListener.Get(m_SliderBar.thumb.gameObject).onPress += OnSliderbarPress;
 
         if (m_UpBtn != null)
         {
@@ -60,7 +61,7 @@ public class SliderPanel : MonoBehaviour
             if (m_SliderBar.backgroundWidget && m_SliderBar.backgroundWidget.gameObject != null)
                 UIEventListener.Get(m_SliderBar.backgroundWidget.gameObject).onPress -= OnSliderbarPress;
 
-            if (m_SliderBar.thumb.gameObject != null)
+            if (m_SliderBar.thumb && m_SliderBar.thumb.gameObject != null)
                 UIEventListener.Get(m_SliderBar.thumb.gameObject).onPress -= OnSliderbarPress;
         }
     }
