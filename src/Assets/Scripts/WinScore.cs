@@ -18,6 +18,7 @@ namespace Game30
 		int m_iHeight;
 		int m_iCenterLine;
 		int m_iElevation;
+		int m_iInitElevation;
 
 		int m_iCount;
 		bool m_bTick;
@@ -30,6 +31,7 @@ namespace Game30
 		{
 			m_iCenterLine = centerLine;
 			m_iElevation = elevation;
+			m_iInitElevation = elevation;
 			
 			for (int i = 0; i < 8; ++i )
 			{
@@ -52,6 +54,7 @@ namespace Game30
 
 		public void Show(int number)
 		{
+			m_iElevation = m_iInitElevation;
 			sValue = number.ToString();
 			int count = sValue.Length;
 
