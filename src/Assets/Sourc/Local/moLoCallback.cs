@@ -23,19 +23,17 @@ namespace Login
                 }
             }
 
-            if (retryTimes == 0)
+            retryTimes = 0;
+            XMain.instance.DestroyLoading();
+
+            if (XMain.instance.login != null)
             {
-                XMain.instance.DestroyLoading();
+                XMain.instance.login.InitUI(true);
+            }
 
-                if (XMain.instance.login != null)
-                {
-                    XMain.instance.login.InitUI(true);
-                }
-
-                if (string.IsNullOrEmpty(sLog) == false)
-                {
-                    UIMsgBox.Show("moLo App Error: " + getErrorLogTW(sLog), null, null, MsgBoxType.MsgBoxType_Ok, 0f);
-                }
+            if (string.IsNullOrEmpty(sLog) == false)
+            {
+                UIMsgBox.Show("moLo App Error: " + getErrorLogTW(sLog), null, null, MsgBoxType.MsgBoxType_Ok, 0f);
             }
         }
 
@@ -50,6 +48,7 @@ namespace Login
 
         public void onFirstLoginKey(string sFlk)
         {
+            retryTimes = 0;
             XMain.instance.DestroyLoading();
 
             if (XMain.instance.login != null)
