@@ -27,7 +27,7 @@ namespace Game15
 				{
 					rollBackSound = mother.mother.playSound(11);
 				}
-				else if(!getResult)
+				else if(!getResult && animateCount > 2)
 				{
 					animateCount = 4;
 				}
