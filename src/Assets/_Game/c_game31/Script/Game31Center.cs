@@ -3018,7 +3018,7 @@ namespace Game31
 				Debug.Log("扣除分牌後 加押對子的金額m_nTotalMoney : " + m_nTotalMoney);
 			if (temp - m_nTotalPairBet != m_nTotalMoney)
 			{
-				m_nTotalPairBet = m_nTotalMoney - temp;
+				m_nTotalPairBet = temp - m_nTotalMoney;
 				PlayerState[iNowPokerGroup - 1].ShowBetChips_Pair(m_nTotalPairBet, true, 0, false, false, 1, 1);
 			}
 			iPokerGroupBet[iNowPokerGroup - 1, 1] = m_nTotalPairBet;
