@@ -64,13 +64,14 @@ public class Scratch : MonoBehaviour
 
 		CursorPos.x = Mathf.Abs( StartPos.x - m_ScreenPos.x );
 		CursorPos.y = m_ItemTexture.height - Mathf.Abs( StartPos.y - m_ScreenPos.y );
+		Vector2 Dir = ( (Vector2)( UICursor.instance.transform.localPosition - StartPos ) ).normalized;
 		int TotalWidth = Mathf.RoundToInt( LineWidth );
 		for ( int i = 0; i < TotalWidth; ++i )
 		{
 			for ( int j = -m_ScratchSize; j < m_ScratchSize; ++j )
 			{
-				CenterPos.x = CursorPos.x + i;
-				CenterPos.y = CursorPos.y + j;
+				CenterPos.x = CursorPos.x + i * Dir.x - j * Dir.y;
+				CenterPos.y = CursorPos.y + i * Dir.y + j * Dir.x;
 
 				if ( CenterPos.x >= 0 && CenterPos.x <= m_ItemTexture.width &&
 					CenterPos.y >= 0 && CenterPos.y <= m_ItemTexture.height )
