@@ -478,7 +478,35 @@ namespace Game31
                     // 設定莊家牌數
                 case "Setting_BankerCard":
 
+                    byte[] prevStopCard_ary = ToStopCardGame_ary;
                     ToStopCardGame_ary = new byte[6 + iBankerCount];
+                    System.Array.Copy(prevStopCard_ary, ToStopCardGame_ary, 7);
+
+                    int bankerStopSum = iBankerSum - 10;
+                    setValue = 1;
+                    while (setValue < iBankerCount)
+                    {
+                        if ((iBankerCount - setValue) == 1 && setValue == 1)
+                        {
+                            if (bankerStopSum == 11)
+                            {
+                                ToStopCardGame_ary[6 + setValue] = (byte)1;
+                            }
+                            else
+                            {
+                                ToStopCardGame_ary[6 + setValue] = (byte)((bankerStopSum - 1) * 4 + 1);
+                            }
+                        }
+                        else if ((iBankerCount - setValue) != 1 && setValue < iBankerCount)
+                        {
+                            ToStopCardGame_ary[6 + setValue] = (byte)1;
+                        }
+                        else if ((iBankerCount - setValue) == 1 && setValue != 1)
+                        {
+                            ToStopCardGame_ary[6 + setValue] = (byte)((bankerStopSum - setValue + 1 - 1) * 4 + 1);
+                        }
+                        setValue += 1;
+                    }
                     break;
 
                     // 設定下注加倍牌
