@@ -43,6 +43,9 @@ namespace Lobby
             onRefreshItemHandler = null;
             onAddItemHandler = null;
 
+            if (XMain.instance.lobby == null)
+                return;
+
             GameObject panelItems = XMain.instance.lobby.panelItems;
             if (panelItems == null)
                 return;
