@@ -190,6 +190,26 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void J23_LostRound_TheLastMoneyGone_RoundStillEnds()
+        {
+            Game30Main game = JoinedGame(200, 1);
+            Click(game, "BtnBet");
+            Click(game, "BtnPlay");
+            Assert.True(m_Server.Expect(5030, new byte[] { 21, 20 }, 3000));
+            // [21][bet 200/10][no bonus 5][no win][credit 0]: a plate without a run of three (ball b in row b / 6, column b % 6)
+            List<byte> data = new List<byte> { 21, 20, 0, 0, 5, 0, 0, 0, 0, 0, 0, 0, 0 };
+            System.Func<int, int> colour = delegate (int b) { return (b / 6 + 2 * (b % 6)) % 4 + 1; };
+            for (int i = 0; i < 12; i++)
+            {
+                data.Add((byte)(colour(3 * i) * 36 + colour(3 * i + 1) * 6 + colour(3 * i + 2)));
+            }
+            Deliver(5030, data.ToArray());
+            Assert.True(RunUntil(delegate { return m_Server.Expect(5030, new byte[] { 22 }, 10); }, 5000));
+            Assert.Empty(game.GetComponents<Line>());
+            Assert.True(RunUntil(delegate { return game.transform.Find("GameControlPanel/BtnBet").GetComponent<UIButton>().isEnabled; }, 3000));
+        }
+
+        [Fact]
         public void J23_BonusRounds_BlastInTheBonus_GameOverRestoresThePlate_AccumulateStartsAgain()
         {
             Game30Main game = JoinedGame(10000, 1);

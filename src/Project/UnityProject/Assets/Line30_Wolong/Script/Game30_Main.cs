@@ -1033,7 +1033,7 @@ namespace Game30
 
                 if (m_iCount == 90 || m_bScoreEnd)
                 {
-                    if (m_iWinTotalScore == 0 && m_iCount == 90 && !m_bScoreEnd && m_iFinalCredit != 0)
+                    if (m_iWinTotalScore == 0 && m_iCount == 90 && !m_bScoreEnd)
                     {
                         m_GameControl.RunScore(true);
                     }
