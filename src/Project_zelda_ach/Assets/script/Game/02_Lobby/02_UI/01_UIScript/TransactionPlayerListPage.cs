@@ -488,14 +488,14 @@ namespace Game02
                         Data = m_TradeLobbyList[foundIndex];
                         Data.FB_ID = ID;
                         m_TradeLobbyList[foundIndex] = Data;
-                        m_TradeLobbyListTemp[foundIndex] = Data;
+                        m_TradeLobbyListTemp[IndexOfName(m_TradeLobbyListTemp, PlayerName)] = Data;
                     }
                     else
                     {
                         Data = m_OfflineFriends[foundIndex];
                         Data.FB_ID = ID;
                         m_OfflineFriends[foundIndex] = Data;
-                        m_OfflineFriendsTemp[foundIndex] = Data;
+                        m_OfflineFriendsTemp[IndexOfName(m_OfflineFriendsTemp, PlayerName)] = Data;
                     }
                 }
                 else
@@ -503,7 +503,7 @@ namespace Game02
                     Data = m_OnlineFriends[foundIndex];
                     Data.FB_ID = ID;
                     m_OnlineFriends[foundIndex] = Data;
-                    m_OnlineFriendsTemp[foundIndex] = Data;
+                    m_OnlineFriendsTemp[IndexOfName(m_OnlineFriendsTemp, PlayerName)] = Data;
                 }
             }
             else
@@ -511,7 +511,7 @@ namespace Game02
                 Data = m_CanTradeList[foundIndex];
                 Data.FB_ID = ID;
                 m_CanTradeList[foundIndex] = Data;
-                m_CanTradeListTemp[foundIndex] = Data;
+                m_CanTradeListTemp[IndexOfName(m_CanTradeListTemp, PlayerName)] = Data;
             }
 
             Transform LabelsRoot = m_SliderPanel.m_ScrollView.transform;
@@ -679,7 +679,7 @@ namespace Game02
                     m_OnlineFriends.RemoveAt(foundIndex);
 
                     m_CanTradeListTemp.Add(Data);
-                    m_OnlineFriendsTemp.RemoveAt(foundIndex);
+                    m_OnlineFriendsTemp.RemoveAt(IndexOfName(m_OnlineFriendsTemp, Data.Name));
                 }
             }
             else
@@ -736,7 +736,7 @@ namespace Game02
                 {
                     PlayerData Data = m_CanTradeList[foundIndex];
                     m_CanTradeList.RemoveAt(foundIndex);
-                    m_CanTradeListTemp.RemoveAt(foundIndex);
+                    m_CanTradeListTemp.RemoveAt(IndexOfName(m_CanTradeListTemp, PlayerName));
                     if (!XMain.isDestroy && (XMain.instance.lobby != null) && (XMain.instance.lobby.IsOnlinePlayer(Data.Name)))
                     {
                         m_OnlineFriends.Add(Data);
@@ -762,7 +762,7 @@ namespace Game02
                     {
                         PlayerData Data = m_TradeLobbyList[foundIndex];
                         m_TradeLobbyList.RemoveAt(foundIndex);
-                        m_TradeLobbyListTemp.RemoveAt(foundIndex);
+                        m_TradeLobbyListTemp.RemoveAt(IndexOfName(m_TradeLobbyListTemp, PlayerName));
                         if (!XMain.isDestroy && (XMain.instance.lobby != null) && (XMain.instance.lobby.IsFriendPlayer(Data.Name)))
                         {
                             if (XMain.instance.lobby.IsOnlinePlayer(Data.Name))
@@ -800,6 +800,11 @@ namespace Game02
                 m_AllFacebookPhoto.RemoveAt(0);
             }
             m_SliderPanel.UpdateItem(); 
+        }
+
+        private static int IndexOfName(List<PlayerData> list, string name)
+        {
+            return list.FindIndex(delegate(PlayerData a) { return (a.Name.Equals(name)); });
         }
 
         public void UpdateFriendStatus(string PlayerName, string Gender, int UpdateType)
@@ -842,7 +847,7 @@ namespace Game02
                         m_SliderPanel.UpdateItem();
 
                         m_CanTradeListTemp.Add(Data);
-                        m_TradeLobbyListTemp.RemoveAt(foundIndex);
+                        m_TradeLobbyListTemp.RemoveAt(IndexOfName(m_TradeLobbyListTemp, PlayerName));
                     }
                     break;
                 case 1://离线
@@ -868,7 +873,7 @@ namespace Game02
                             if (foundIndex != -1)
                             {
                                 m_OfflineFriends.RemoveAt(foundIndex);
-                                m_OfflineFriendsTemp.RemoveAt(foundIndex);
+                                m_OfflineFriendsTemp.RemoveAt(IndexOfName(m_OfflineFriendsTemp, PlayerName));
                             }
                             else
                             {
@@ -878,7 +883,7 @@ namespace Game02
                         else
                         {
                             m_OnlineFriends.RemoveAt(foundIndex);
-                            m_OnlineFriendsTemp.RemoveAt(foundIndex);
+                            m_OnlineFriendsTemp.RemoveAt(IndexOfName(m_OnlineFriendsTemp, PlayerName));
                         }
                     }
                     else
@@ -887,6 +892,7 @@ namespace Game02
                         m_CanTradeList.RemoveAt(foundIndex);
                         m_SliderPanel.UpdateItem();
 
+                        foundIndex = IndexOfName(m_CanTradeListTemp, PlayerName);
                         m_TradeLobbyListTemp.Add(m_CanTradeListTemp[foundIndex]);
                         m_CanTradeListTemp.RemoveAt(foundIndex);
                         return;
@@ -911,13 +917,13 @@ namespace Game02
 
                         Data = m_OnlineFriends[foundIndex];
                         m_OnlineFriends.RemoveAt(foundIndex);
-                        m_OnlineFriendsTemp.RemoveAt(foundIndex);
+                        m_OnlineFriendsTemp.RemoveAt(IndexOfName(m_OnlineFriendsTemp, PlayerName));
                     }
                     else
                     {
                         Data = m_CanTradeList[foundIndex];
                         m_CanTradeList.RemoveAt(foundIndex);
-                        m_CanTradeListTemp.RemoveAt(foundIndex);
+                        m_CanTradeListTemp.RemoveAt(IndexOfName(m_CanTradeListTemp, PlayerName));
                     }
                     m_OfflineFriends.Add(Data);
                     m_SliderPanel.UpdateItem();
@@ -949,7 +955,7 @@ namespace Game02
                         m_SliderPanel.UpdateItem();
 
                         m_OnlineFriendsTemp.Add(Data);
-                        m_OfflineFriendsTemp.RemoveAt(foundIndex);
+                        m_OfflineFriendsTemp.RemoveAt(IndexOfName(m_OfflineFriendsTemp, PlayerName));
                     }
                     break;
             }
