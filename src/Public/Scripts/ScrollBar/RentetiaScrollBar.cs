@@ -158,7 +158,8 @@ namespace Public
                     break;
                 }
             }
-            Refresh(startIndex);
+            int maxIndex = grid == null ? 0 : Math.Max(0, objects.Count - grid.transform.childCount);
+            Refresh(Math.Min(startIndex, maxIndex));
         }
 
         //clear list
