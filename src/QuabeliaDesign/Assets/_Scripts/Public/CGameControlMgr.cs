@@ -204,7 +204,7 @@ namespace Public
                     m_objFreeSpin.SetActive(false);
                 }
 
-                m_btnFreeSpin = m_objFreeSpin.GetComponent<UIButton>();
+                m_btnFreeSpin = m_objFreeSpin != null ? m_objFreeSpin.GetComponent<UIButton>() : null;
                 if (null != m_btnFreeSpin)
                 {
                     EventDelegate.Add(m_btnFreeSpin.onClick, OnClickFreeSpinButton);
