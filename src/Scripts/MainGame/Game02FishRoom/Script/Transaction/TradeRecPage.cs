@@ -61,9 +61,9 @@ namespace Game02
             System.DateTime datetimeOrg =
                 new System.DateTime(
                     System.DateTime.ParseExact(
-                        RecData.m_TradeTime.ToString("yyyy/MM/dd HH:mm:ss"),
+                        RecData.m_TradeTime.ToString("yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture),
                         "yyyy/MM/dd HH:mm:ss",
-                        new System.Globalization.CultureInfo("zh-TW", true)
+                        System.Globalization.CultureInfo.InvariantCulture
                         ).Ticks
                         );
 
