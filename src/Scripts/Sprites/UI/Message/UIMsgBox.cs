@@ -99,7 +99,7 @@ public class UIMsgBox : MonoBehaviour
 					{
 						UIMsgBox.SetMessageInfo();
 					}
-					this.m_bCountdownMsg = false;
+					this.m_bCountdownMsg = this.m_AllMsgInfo.Exists((UIMsgBox.MsgBoxInfo a) => a.m_Duration > 0f && a.m_Message.Contains("%s"));
 				}
 				else
 				{
