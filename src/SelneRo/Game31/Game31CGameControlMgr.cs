@@ -140,7 +140,12 @@ namespace Game31
             if (type == TextBetType.TextBetType_TotalBet)
             {
                 if (_txtTotalBet != null)
+                {
+                    GameObject titleObj = GameObject.Find("txtTotalBetTitle");
+                    if (titleObj != null)
+                        m_txtTotalBetTitle = titleObj.GetComponent<UILabel>();
                     return;
+                }
                 
                 lb = NGUITools.AddChild(obj, m_objLabelBet).GetComponent<UILabel>();
                 lb.text = "Total Bet:";
@@ -386,7 +391,8 @@ namespace Game31
 
         public void setTotalBetEnabled(bool bEnabled)
         {
-            m_txtTotalBetTitle.enabled = bEnabled;
+            if (m_txtTotalBetTitle != null)
+                m_txtTotalBetTitle.enabled = bEnabled;
             m_txtTotalBet.enabled = bEnabled;
         }
 
