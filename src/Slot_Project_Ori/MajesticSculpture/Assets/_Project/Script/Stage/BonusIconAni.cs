@@ -28,7 +28,7 @@ namespace Evrolia
             if (m_bIsPlay)
             {
                 Timer++;
-                if (Timer == m_iTick)
+                if (Timer >= m_iTick)
                 {
                     m_iIndex++;
                     if (m_iIndex > frames.Length - 1)
