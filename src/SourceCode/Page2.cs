@@ -264,7 +264,7 @@ namespace Game32
         {
             yield return new WaitForSeconds(0.7f);
             coin.bStopAtOnce = true;
-            while (coin.bIsPlayEnd)
+            while (coin.mActive)
                 yield return new WaitForEndOfFrame();
             if (coinSound != null)
             {
