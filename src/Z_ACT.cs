@@ -534,6 +534,8 @@ namespace Public{
 #region 動作區域
 //建立動作的單一渲染區域
 		public int CREATE_ACT_DRAW(int act_num,int act_draw_code,string atlas_name,string sprite_name,float x,float y,int keep_fps){
+			int create_ret=CREATE_ACT_DRAW(act_num,act_draw_code,0);
+			if(create_ret!=0){return create_ret;}
 			ACT_STRUCT act_p=GET_ACT_STRUCT(act_num);
 			if(act_p==null){return -2;}
 			ACT_DRAW_STRUCT act_draw_p=GET_ACT_DRAW(ref act_p,act_draw_code);
@@ -1787,7 +1789,7 @@ int GET_ACT_DRAW(int sd,ref double now_timer,ref ACT_STRUCT act_p,ref ACT_DRAW_S
 						}else{t=0;}
 					}
 					int v;
-					if((OBJ_p.FL & 1)!=0 && OBJ_p.NOW_ACT_TIMER_d>=OBJ_p.ALL_MOVE_TIMER_d){
+					if((OBJ_p.FL & 1)!=0 && OBJ_p.NOW_MOVE_TIMER_d>=OBJ_p.ALL_MOVE_TIMER_d){
 						v=1;
 					}else{
 						v=0;
@@ -1844,6 +1846,8 @@ int GET_ACT_DRAW(int sd,ref double now_timer,ref ACT_STRUCT act_p,ref ACT_DRAW_S
 
 			if(Camera.current!=null){
 				CAMERA_p=Camera.current;
+			}else if(CAMERA_p==null){
+				CAMERA_p=NGUITools.FindCameraForLayer(WIDGET_p.gameObject.layer);
 			}
 			if(CAMERA_p!=null){
 				S_VECTOR3=CAMERA_p.ScreenToWorldPoint(Input.mousePosition);

@@ -611,7 +611,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J37_ActEngine_ObjectWithAnActIsDrawnAsASprite_ActNotMadeRefused()
+        public void J37_ActEngine_ObjectWithAnActIsDrawnAsASprite_AFramePastTheNextRefused()
         {
             UIAtlas atlas = new GameObject("ActAtlas").AddComponent<UIAtlas>();
             atlas.spriteList.Add(new UISpriteData { name = "frame0", width = 20, height = 20 });
@@ -622,12 +622,9 @@ namespace Games.Tests
             Frames(1);
             act.INIT(4, 16);
 
-            // the public call only fills frames that the act has
-            Assert.Equal(-2, act.CREATE_ACT_DRAW(0x10000, 0, "ActAtlas", "frame0", 0, 0, 1));
-            System.Reflection.MethodInfo make = typeof(Z_ACT).GetMethod("CREATE_ACT_DRAW", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new[] { typeof(int), typeof(int), typeof(int) }, null);
-            make.Invoke(act, new object[] { 0x10000, -1, 0 });
-            make.Invoke(act, new object[] { 0x10000, -1, 0 });
+            // the public call makes the act and its frames in order; a frame past the next one is refused
             Assert.Equal(0, act.CREATE_ACT_DRAW(0x10000, 0, "ActAtlas", "frame0", 0, 0, 1));
+            Assert.Equal(-2, act.CREATE_ACT_DRAW(0x10000, 2, "ActAtlas", "frame2", 0, 0, 1));
             Assert.Equal(0, act.CREATE_ACT_DRAW(0x10000, 1, "ActAtlas", "frame1", 0, 0, 1));
             act.CREATE_OBJ(1);
             act.SET_OBJ_SD(1, -1, 0x10000);
