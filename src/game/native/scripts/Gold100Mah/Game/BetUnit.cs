@@ -157,6 +157,7 @@ namespace Game27
 
         private void playFadeBG(bool fadeIn, float decAlpha)
         {
+            m_bPingPong = false;
             m_bFadeIn = fadeIn;
             m_bFadeOut = !fadeIn;
             m_nDecAlpha = decAlpha;
