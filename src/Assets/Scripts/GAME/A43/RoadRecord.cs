@@ -186,6 +186,7 @@ namespace Solvovia {
                 }
                 m_listBigRoadPosRecord[m_posCurrentBigRoadPosRecord.column][0] = new BigRoadMark(resultType, pairType, winPoint);
                 m_posCurrentBigRoadPosRecord.row = 0;
+                m_bRightExtend = m_nMaxRow <= 1 || m_listBigRoadPosRecord[m_posCurrentBigRoadPosRecord.column][1] != null;
                 if (m_posCurrentBigRoadData.column > m_BigEyeRoad.ReferTap) {
                     m_BigEyeRoad.add(isSameLength(m_BigEyeRoad.ReferTap));
                 }
