@@ -6,8 +6,8 @@ using static Games.Tests.Scene;
 namespace Games.Tests
 {
     /// <summary>
-    /// G1 common UI: the queued message box (J18), the card and input prompts (J19) and the virtual
-    /// scroll lists (J25), built as the scene holds them and driven by clicks and frames.
+    /// Common UI: the queued message box, the card and input prompts and the virtual
+    /// scroll lists, built as the scene holds them and driven by clicks and frames.
     /// </summary>
     public class CommonUiTests
     {
@@ -52,7 +52,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J18_MsgBox_QueuesMessages_ClickRunsCallback_EmptyMessageShowsDefaultText()
+        public void MsgBox_QueuesMessages_ClickRunsCallback_EmptyMessageShowsDefaultText()
         {
             UnityEngine.Player.Reset();
             GameObject loading = LoadingScreen();
@@ -95,7 +95,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J19_CardAndInputPrompts_OkGivesTheTypedValue_CardShowsItsSprite()
+        public void CardAndInputPrompts_OkGivesTheTypedValue_CardShowsItsSprite()
         {
             UnityEngine.Player.Reset();
             GameObject loading = LoadingScreen();
@@ -155,7 +155,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J25_SliderPanel_ShowsTheRowsUnderTheSlider_BarOnlyWhenTheListOverflows()
+        public void SliderPanel_ShowsTheRowsUnderTheSlider_BarOnlyWhenTheListOverflows()
         {
             UnityEngine.Player.Reset();
             GameObject list = new GameObject("NameList");

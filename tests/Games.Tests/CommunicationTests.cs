@@ -7,7 +7,7 @@ using Xunit;
 namespace Games.Tests
 {
     /// <summary>
-    /// G1 J2: the service multiplexer (ServiceConqueror, Service, CConnectManager, CSocket of the first commit),
+    /// The service multiplexer (ServiceConqueror, Service, CConnectManager, CSocket of the first commit),
     /// as XMain runs it, against the game-server stand-in run in-process on 127.0.0.1.
     /// </summary>
     public class CommunicationTests
@@ -50,7 +50,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J2_ServiceMultiplexer_RoutesBodies_AcksConnection_ReportsDestroyedService()
+        public void ServiceMultiplexer_RoutesBodies_AcksConnection_ReportsDestroyedService()
         {
             UnityEngine.Player.Reset();
             GameServer.Server server = new GameServer.Server();

@@ -111,11 +111,11 @@ namespace Games.Tests
 
     }
 
-    // The bank and store screen (G3 jobs 1-15) and the slot control bar (21), which reads the lobby's level and money.
+    // The bank and store screen and the slot control bar, which reads the lobby's level and money.
     public class Game02Tests : BankScene
     {
         [Fact]
-        public void J1_EnterBank_BankInfoShowsPanel_LoginOkAddsBack_BackLeaves()
+        public void EnterBank_BankInfoShowsPanel_LoginOkAddsBack_BackLeaves()
         {
             XMain main = LoggedIn();
             Game02.Game02 bank = Bank();
@@ -142,7 +142,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J1_JumpToTrade_OpensTheTradeRoomOnce_BusyStatusShowsItsMessage()
+        public void JumpToTrade_OpensTheTradeRoomOnce_BusyStatusShowsItsMessage()
         {
             XMain main = LoggedIn();
             Game02.Game02 bank = Bank();
@@ -160,7 +160,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J1_FirstBankInfo_GotoBankOpensTheTopUp_LaterInfoDoesNot()
+        public void FirstBankInfo_GotoBankOpensTheTopUp_LaterInfoDoesNot()
         {
             XMain main = LoggedIn();
             main.lobby.basicInfo.gotoBank = true;
@@ -179,7 +179,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J2_TradePassword_MustBeSetShowsPage_SendsIt_SetHidesPage()
+        public void TradePassword_MustBeSetShowsPage_SendsIt_SetHidesPage()
         {
             LoggedIn();
             Game02.Game02 bank = Bank();
@@ -211,7 +211,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J3_ExchangePoints_OverThePointsRefused_SendsCount_ReplySetsMoneyAndPoints()
+        public void ExchangePoints_OverThePointsRefused_SendsCount_ReplySetsMoneyAndPoints()
         {
             LoggedIn();
             Game02.Game02 bank = Bank();
@@ -252,7 +252,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J3_ExchangeInput_EmptyAndZeroRefused_TextIgnored_NothingSent()
+        public void ExchangeInput_EmptyAndZeroRefused_TextIgnored_NothingSent()
         {
             LoggedIn();
             Game02.Game02 bank = Bank();
@@ -277,7 +277,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J7_SafeBox_LevelTooLowRefused_DepositAndWithdrawUpdateTheBox()
+        public void SafeBox_LevelTooLowRefused_DepositAndWithdrawUpdateTheBox()
         {
             XMain main = LoggedIn();
             Game02.Game02 bank = Bank();
@@ -318,7 +318,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J7_SafeBoxWithdraw_PasswordWindowWhenAsked_EmptyPasswordRefused_PasswordSent()
+        public void SafeBoxWithdraw_PasswordWindowWhenAsked_EmptyPasswordRefused_PasswordSent()
         {
             LoggedIn();
             Game02.Game02 bank = Bank();
@@ -352,7 +352,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J8_RewardMoney_WithdrawSendsAndEmpties_NoneLeftRefused()
+        public void RewardMoney_WithdrawSendsAndEmpties_NoneLeftRefused()
         {
             LoggedIn();
             Game02.Game02 bank = Bank();
@@ -380,7 +380,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J9_MonthlyPayment_TooFewPointsRefused_PaySendsAndReplySetsMoney()
+        public void MonthlyPayment_TooFewPointsRefused_PaySendsAndReplySetsMoney()
         {
             LoggedIn();
             Game02.Game02 bank = Bank();
@@ -423,7 +423,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J4_TopUpChannels_CodaPayOpensItsStore_ClosedChannelAndRepeatRefused()
+        public void TopUpChannels_CodaPayOpensItsStore_ClosedChannelAndRepeatRefused()
         {
             XMain main = LoggedIn();
             main.lobby.basicInfo.PlayerName.text = "alice";
@@ -463,7 +463,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J5_StoreResult_PointsUpdated_YesExchangesThePoints()
+        public void StoreResult_PointsUpdated_YesExchangesThePoints()
         {
             LoggedIn();
             Game02.Game02 bank = Bank();
@@ -495,7 +495,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J6_GooglePlay_RequestOpensThePage_UnpaidFails_PaidPurchaseAsksForPoints()
+        public void GooglePlay_RequestOpensThePage_UnpaidFails_PaidPurchaseAsksForPoints()
         {
             XMain main = LoggedIn();
             main.lobby.basicInfo.PlayerName.text = "alice";
@@ -598,7 +598,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J10_BankLottery_WaitsForTheExchange_SpinsToThePrize_OkLeaves()
+        public void BankLottery_WaitsForTheExchange_SpinsToThePrize_OkLeaves()
         {
             Game02.Game02 bank = LotteryBank();
 
@@ -628,7 +628,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J10_CafeLottery_ShowsTheCafeName_WaitsForTheFirst_ThenTheBufferedOneRuns()
+        public void CafeLottery_ShowsTheCafeName_WaitsForTheFirst_ThenTheBufferedOneRuns()
         {
             Game02.Game02 bank = LotteryBank();
             bank.isExchangePointSuccess = true;
@@ -689,7 +689,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J11_TradeRoom_LevelTooLowRefused_NormalTradeAsks_WaitingRecordShownAndAgreed()
+        public void TradeRoom_LevelTooLowRefused_NormalTradeAsks_WaitingRecordShownAndAgreed()
         {
             XMain main = LoggedIn();
             Game02.Game02 bank = Bank();
@@ -739,7 +739,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J11_TradeRecords_AgreedByBothRemovedOnSure_OtherAborted_NewestFirst()
+        public void TradeRecords_AgreedByBothRemovedOnSure_OtherAborted_NewestFirst()
         {
             LoggedIn();
             Game02.Game02 bank = Bank();
@@ -809,7 +809,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J12_TradePartners_ListedFromThePacket_EmptyNameRefused_RowClickThenSureAsksToTrade()
+        public void TradePartners_ListedFromThePacket_EmptyNameRefused_RowClickThenSureAsksToTrade()
         {
             XMain main = LoggedIn();
             // alice is an online friend (the lobby's friend list)
@@ -907,7 +907,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J13_NormalTrade_KeysSendDigits_RepliesShowMoneyAndCard_OtherNameLeaves_SureConfirms()
+        public void NormalTrade_KeysSendDigits_RepliesShowMoneyAndCard_OtherNameLeaves_SureConfirms()
         {
             Game02.Game02 bank = TradeBank();
             TradePagePrefab(bank);
@@ -949,7 +949,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J13_TradeCard_FromTheBagWithItsCount_BlankCardRefused()
+        public void TradeCard_FromTheBagWithItsCount_BlankCardRefused()
         {
             Game02.Game02 bank = TradeBank();
             TradePagePrefab(bank);
@@ -1001,7 +1001,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J14_SafeTrade_TooLittleMoneyLeftRefused_LockBothThenSureCompletes()
+        public void SafeTrade_TooLittleMoneyLeftRefused_LockBothThenSureCompletes()
         {
             Game02.Game02 bank = TradeBank();
             GameObject prefab = Prefab("SafeTransactionPage");
@@ -1056,7 +1056,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J15_TabbedStore_FirstTabShown_ItemTabOpensItsPageOnce()
+        public void TabbedStore_FirstTabShown_ItemTabOpensItsPageOnce()
         {
             LoggedIn();
             Game02.Game02 bank = Bank();
@@ -1118,7 +1118,7 @@ namespace Games.Tests
             target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).SetValue(target, value);
         }
 
-        // the slot games' control bar (G3 job 21) with its prefabs and buttons; it reads the lobby's level and money
+        // the slot games' control bar with its prefabs and buttons; it reads the lobby's level and money
         private CGameControlMgr ControlBar()
         {
             GameObject go = new GameObject("ControlBar");
@@ -1153,7 +1153,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J21_SlotControlBar_BetGrowsToTheLevelCap_PlayEnabled_HistoryToggles()
+        public void SlotControlBar_BetGrowsToTheLevelCap_PlayEnabled_HistoryToggles()
         {
             XMain main = LoggedIn();
             main.lobby.basicInfo.PlayerLevel.text = "5";
@@ -1182,7 +1182,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J21_HeldBet_RepeatsAfterHalfASecond_StopsAtTheCapMessage()
+        public void HeldBet_RepeatsAfterHalfASecond_StopsAtTheCapMessage()
         {
             XMain main = LoggedIn();
             main.lobby.basicInfo.PlayerLevel.text = "5";

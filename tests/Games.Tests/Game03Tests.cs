@@ -3,11 +3,11 @@ using Game03;
 using UnityEngine;
 using Xunit;
 using static Games.Tests.Scene;
-using static Games.Tests.G7Scene;
+using static Games.Tests.TableScene;
 
 namespace Games.Tests
 {
-    // G7 Game03 fruit machine (jobs J11-J13): Game03Center at "Game03/GameRoot" with its FruitMachine, control
+    // Game03 fruit machine: Game03Center at "Game03/GameRoot" with its FruitMachine, control
     // panel, bonus panel and sounds as the scene holds them; bytes go to the server stand-in on service 5003.
     public class Game03Tests : ServerTests
     {
@@ -107,11 +107,11 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J11_BetSpinStop_OverTheLevelLimitRefused_ResultLightsLinesAndSettles()
+        public void BetSpinStop_OverTheLevelLimitRefused_ResultLightsLinesAndSettles()
         {
             StartXMain();
             MessageBox();
-            G7Scene.Lobby(1000, 1);
+            TableScene.Lobby(1000, 1);
             // entered by the server's 0x0B: machine 9, logo bounty 5000, bell 1 time, cherry 2 times, bell bounty 300,
             // cherry bounty 200, 9 icons
             Game03Center center = EnterGame(3, delegate (GameObject root) { return Center(true, root); },
@@ -154,7 +154,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J12_ReelCells_ScrollAndStopOnTheResult_ColumnByColumn()
+        public void ReelCells_ScrollAndStopOnTheResult_ColumnByColumn()
         {
             Game03Center center = Center(false);
             center.m_NowMission.m_sLineResult = string.Empty;
@@ -173,7 +173,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J13_DemoTutorial_OkMovesTheTip_BetBeforeItsStepIgnored()
+        public void DemoTutorial_OkMovesTheTip_BetBeforeItsStepIgnored()
         {
             GameObject main = new GameObject("XMain");
             main.SetActive(false);

@@ -3,12 +3,12 @@ using Game04;
 using UnityEngine;
 using Xunit;
 using static Games.Tests.Scene;
-using static Games.Tests.G7Scene;
-using static Games.Tests.SlotsAScene;
+using static Games.Tests.TableScene;
+using static Games.Tests.SlotScene;
 
 namespace Games.Tests
 {
-    // G4 Game04, the 24-light ring (jobs J7, J8, J25): Game04Main with its 8 bet spots, bet-all button, lamp and
+    // Game04, the 24-light ring: Game04Main with its 8 bet spots, bet-all button, lamp and
     // light managers as the scene holds them; bytes go to the server stand-in on service 5004.
     public class Game04Tests : ServerTests
     {
@@ -88,8 +88,8 @@ namespace Games.Tests
         private Game04Main JoinedGame(int money, int level)
         {
             StartXMain();
-            G7Scene.MessageBox();
-            SlotsAScene.Lobby(money, level);
+            TableScene.MessageBox();
+            SlotScene.Lobby(money, level);
             // enter: machine 9, JPs 50000, 3000, 2000, 1000
             List<byte> enter = new List<byte> { 0x0B };
             enter.AddRange(Int(9, 2));
@@ -121,7 +121,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J7_BetSpots_ClickAddsOne_MoneyAndLevelCapsRefuse_HoldRepeats_BetAllAddsToEach()
+        public void BetSpots_ClickAddsOne_MoneyAndLevelCapsRefuse_HoldRepeats_BetAllAddsToEach()
         {
             Game04Main main = JoinedGame(15, 3);
             GameObject spot3 = main.m_aryBtnBet[3].gameObject;
@@ -162,7 +162,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J8_Round_NoBetNoStart_BetSent_ResultLightsTheTargetAndPaysIt()
+        public void Round_NoBetNoStart_BetSent_ResultLightsTheTargetAndPaysIt()
         {
             Game04Main main = JoinedGame(1000, 3);
             Assert.Equal(9, main.m_GameControler.machineNo);
@@ -198,7 +198,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J8_StarJackpot_TwoStarLightsShootThenTheJPFlashes_PaidAnd45Sent()
+        public void StarJackpot_TwoStarLightsShootThenTheJPFlashes_PaidAnd45Sent()
         {
             Game04Main main = JoinedGame(1000, 3);
             Click(main.m_aryBtnBet[0].gameObject);
@@ -221,7 +221,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J8_Train_RunsToTheTarget_ScoresItAndTheFiveLightsBehindIt()
+        public void Train_RunsToTheTarget_ScoresItAndTheFiveLightsBehindIt()
         {
             Game04Main main = JoinedGame(1000, 3);
             Click(main.m_aryBtnBet[1].gameObject);
@@ -243,7 +243,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J25_History183HoldsTheRowsOnly_NextDayDuringARoundWaitsForItsEnd()
+        public void History183HoldsTheRowsOnly_NextDayDuringARoundWaitsForItsEnd()
         {
             Game04Main main = JoinedGame(1000, 3);
             List<byte> body = new List<byte> { 183 };

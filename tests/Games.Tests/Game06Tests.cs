@@ -2,11 +2,11 @@ using Game06;
 using UnityEngine;
 using Xunit;
 using static Games.Tests.Scene;
-using static Games.Tests.G7Scene;
+using static Games.Tests.TableScene;
 
 namespace Games.Tests
 {
-    // G7 Game06 Black Pine (jobs J6-J10): Game06Center at "Game06/GameRoot" with its cards, preview, frames,
+    // Game06 Black Pine: Game06Center at "Game06/GameRoot" with its cards, preview, frames,
     // award banners and score digits as the scene holds them; bytes go to the server stand-in on service 5006.
     public class Game06Tests : ServerTests
     {
@@ -131,7 +131,7 @@ namespace Games.Tests
         {
             StartXMain();
             MessageBox();
-            G7Scene.Lobby(1000);
+            TableScene.Lobby(1000);
             return EnterGame(6, delegate (GameObject root) { return Center(true, root); }, new byte[] { 0x0B, 0, 5 });
         }
 
@@ -144,7 +144,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J6_BetAndDeal_DealBeforeBetRefused_BetSendsAndDeducts_FirstTwoCardsFlip()
+        public void BetAndDeal_DealBeforeBetRefused_BetSendsAndDeducts_FirstTwoCardsFlip()
         {
             Game06Center center = EnteredCenter();
             Assert.Equal(5, center.m_GameControl.machineNo);
@@ -172,7 +172,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J7_AwardShow_FullHouseBlinksItsCardsRunsScore_SettlesOnServersMoney()
+        public void AwardShow_FullHouseBlinksItsCardsRunsScore_SettlesOnServersMoney()
         {
             Game06Center center = EnteredCenter();
             center.OnButtonClick(center.m_btnBet.gameObject);
@@ -205,7 +205,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J8_Preview_FirstCardShowsWhatCompletes_UnknownCodeShowsNothing_PanelSwaps()
+        public void Preview_FirstCardShowsWhatCompletes_UnknownCodeShowsNothing_PanelSwaps()
         {
             Game06Center center = Center(false);
             Game06PreView preview = center.m_CardPreview;
@@ -234,7 +234,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J9_Help_TabsCentreTheirPage_AwardButtonShowsItsHand_CloseDestroys()
+        public void Help_TabsCentreTheirPage_AwardButtonShowsItsHand_CloseDestroys()
         {
             GameObject go = new GameObject("Game06Help");
             go.SetActive(false);
@@ -298,7 +298,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J10_TestAwardPanel_FullHouseDealsThenShowsAward_RestartResetsCards()
+        public void TestAwardPanel_FullHouseDealsThenShowsAward_RestartResetsCards()
         {
             Game06Center center = Center(false);
             GameObject go = Child(center.gameObject, "BtnTestAward");

@@ -2,11 +2,11 @@ using Game09;
 using UnityEngine;
 using Xunit;
 using static Games.Tests.Scene;
-using static Games.Tests.G5Scene;
+using static Games.Tests.SlotGameScene;
 
 namespace Games.Tests
 {
-    // G5 Game09 (jobs 1-3): Game09Main with its lamp board, reels, labels, stop buttons and fingers as the scene holds them;
+    // Game09: Game09Main with its lamp board, reels, labels, stop buttons and fingers as the scene holds them;
     // bytes go to the server stand-in on the game's service 5009.
     public class Game09Tests : ServerTests
     {
@@ -20,8 +20,8 @@ namespace Games.Tests
             root.SetActive(false);
             root.AddComponent<Game09.SoundMgr>();
             Game09Main game = root.AddComponent<Game09Main>();
-            game.m_GameControl = G7Scene.Control(root);
-            game.m_HistoricalInfo = SlotsAScene.History(root);
+            game.m_GameControl = TableScene.Control(root);
+            game.m_HistoricalInfo = SlotScene.History(root);
             game.gridAction = Child(root, "Grid").AddComponent<GridAction>();
             game.gridAction.bmpGame1 = Sprite(root, "bmpGame1");
             game.iconScroll = Child(root, "Reels").AddComponent<IconScroll>();
@@ -46,13 +46,13 @@ namespace Games.Tests
             layer.word3 = Sprite(bouns, "word3");
             layer.word4 = Sprite(bouns, "word4");
             bouns.SetActive(false);
-            G7Scene.Set(game, "bounsPanel", bouns);
+            TableScene.Set(game, "bounsPanel", bouns);
             for (int i = 1; i <= 3; i++)
             {
-                G7Scene.Set(game, "buStop" + i, Button(root, "Stop" + i));
+                TableScene.Set(game, "buStop" + i, Button(root, "Stop" + i));
                 Finger finger = Sprite(root, "Finger" + i).gameObject.AddComponent<Finger>();
                 finger.m_sSprName = new string[] { "finger1", "finger2", "finger3", "finger4" };
-                G7Scene.Set(game, "m_Finger" + i, finger);
+                TableScene.Set(game, "m_Finger" + i, finger);
             }
             root.SetActive(true);
             Player.Frame(0.03f);
@@ -65,8 +65,8 @@ namespace Games.Tests
         private Game09Main JoinedGame(int money, int level, int machine = 3, int bonusSum2 = 0)
         {
             StartXMain();
-            G7Scene.MessageBox();
-            SlotsAScene.Lobby(money, level);
+            TableScene.MessageBox();
+            SlotScene.Lobby(money, level);
             return EnterGame(9, Game, new byte[] { 11, 0, (byte)machine, 0, 7, 165, 0, (byte)bonusSum2, 0, 0, 234, 96, 0, 39, 16 });
         }
 
@@ -76,7 +76,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J1_LineBet_CapByLevel_StartSendsBet_StopButtonsStopTheReels()
+        public void LineBet_CapByLevel_StartSendsBet_StopButtonsStopTheReels()
         {
             Game09Main game = JoinedGame(1000, 1);
 
@@ -93,8 +93,8 @@ namespace Games.Tests
             Assert.True(m_Server.Expect(5009, new byte[] { 20, 0, 50 }, 3000));
             Assert.Equal(800, global::Lobby.BasicInfo.Money);
             Deliver(5009, RoundBytes());
-            SlotsAScene.Frames(3);
-            Assert.True(G5Scene.Get<UIButton>(game, "buStop1").isEnabled);
+            SlotScene.Frames(3);
+            Assert.True(SlotGameScene.Get<UIButton>(game, "buStop1").isEnabled);
 
             game.ButtonStop1();
             game.ButtonStop2();
@@ -102,12 +102,12 @@ namespace Games.Tests
             Player.Frame(0.03f);
             Assert.Equal("icon4", game.iconScroll.m_Reels[0].spriteName);
             Assert.Equal("icon4", game.iconScroll.m_Reels[2].spriteName);
-            Assert.False(G5Scene.Get<UIButton>(game, "buStop2").isEnabled);
-            Assert.Equal(0f, G5Scene.Get<Finger>(game, "m_Finger3").GetComponent<UISprite>().alpha);
+            Assert.False(SlotGameScene.Get<UIButton>(game, "buStop2").isEnabled);
+            Assert.Equal(0f, SlotGameScene.Get<Finger>(game, "m_Finger3").GetComponent<UISprite>().alpha);
         }
 
         [Fact]
-        public void J2_RoundResult_LineAndClampedBonus_AddUpToTheWin_JackpotLabelsTakeTheServersValues()
+        public void RoundResult_LineAndClampedBonus_AddUpToTheWin_JackpotLabelsTakeTheServersValues()
         {
             // bonus sum 2 = 2: a line of icon 4 takes jackpot 2 (60000 on the label)
             Game09Main game = JoinedGame(1000, 1, 3, 2);
@@ -132,12 +132,12 @@ namespace Games.Tests
             Assert.Equal("50000", game.textBonusPoint2.text);
             Assert.Equal("10630", game.textBonusPoint3.text);
             Assert.True(game.textBonusPoint2.enabled);
-            Assert.Equal("68920", SlotsAScene.HistoryText(game.m_HistoricalInfo, "Score/txtScore0"));
-            Assert.Equal("1", SlotsAScene.HistoryText(game.m_HistoricalInfo, "Bonus/txtBonus0"));
+            Assert.Equal("68920", SlotScene.HistoryText(game.m_HistoricalInfo, "Score/txtScore0"));
+            Assert.Equal("1", SlotScene.HistoryText(game.m_HistoricalInfo, "Bonus/txtBonus0"));
         }
 
         [Fact]
-        public void J2_CarRound_SixGridsCountDownFromTheStartGridAndWrapTo29()
+        public void CarRound_SixGridsCountDownFromTheStartGridAndWrapTo29()
         {
             Game09Main game = JoinedGame(100000, 3);
             game.DownBet();
@@ -146,13 +146,13 @@ namespace Games.Tests
             // icons 1,2,3, stop grid 'W' (23: the car) starting at grid 'B' (2): grids 2, 1, 29, 28, 27, 26;
             // on the lamp board grid 2 holds icon 2 (30), grid 1 icon 1 (50), grid 26 icon 3 (20)
             Deliver(5009, new byte[] { 20, 0, 0, 0, 7, 165, 0, 0, 234, 96, 0, 39, 16, 0, 0, 19, 136, 0, 1, 138, 136, 49, 0, 50, 0, 51, 0, 87, 0, 66, 0 });
-            Assert.True(G5Scene.FramesUntil(delegate { return global::Lobby.BasicInfo.Money == 101000; }, 600));
+            Assert.True(SlotGameScene.FramesUntil(delegate { return global::Lobby.BasicInfo.Money == 101000; }, 600));
             Assert.Equal(100 * 50, game.m_GameControl.scoreValue);
-            Assert.Equal("5000", SlotsAScene.HistoryText(game.m_HistoricalInfo, "Score/txtScore0"));
+            Assert.Equal("5000", SlotScene.HistoryText(game.m_HistoricalInfo, "Score/txtScore0"));
         }
 
         [Fact]
-        public void J3_Enter_History_BonusBanner()
+        public void Enter_History_BonusBanner()
         {
             Game09Main game = JoinedGame(1000, 5, 7, 1);
             Assert.Equal(7, game.m_GameControl.machineNo);
@@ -170,10 +170,10 @@ namespace Games.Tests
             history[28] = 200;
             history[51] = 4;
             Deliver(5009, history);
-            Assert.Equal("3", SlotsAScene.HistoryText(game.m_HistoricalInfo, "Bonus/txtBonus0"));
-            Assert.Equal("9", SlotsAScene.HistoryText(game.m_HistoricalInfo, "Rounds/txtRounds0"));
-            Assert.Equal("200", SlotsAScene.HistoryText(game.m_HistoricalInfo, "TotalBet/txtTotalBet0"));
-            Assert.Equal("1024", SlotsAScene.HistoryText(game.m_HistoricalInfo, "Score/txtScore0"));
+            Assert.Equal("3", SlotScene.HistoryText(game.m_HistoricalInfo, "Bonus/txtBonus0"));
+            Assert.Equal("9", SlotScene.HistoryText(game.m_HistoricalInfo, "Rounds/txtRounds0"));
+            Assert.Equal("200", SlotScene.HistoryText(game.m_HistoricalInfo, "TotalBet/txtTotalBet0"));
+            Assert.Equal("1024", SlotScene.HistoryText(game.m_HistoricalInfo, "Score/txtScore0"));
 
             game.showBouns(3);
             Assert.True(game.transform.Find("Bouns").gameObject.activeSelf);

@@ -6,11 +6,11 @@ using UnityEngine;
 using Utility;
 using Xunit;
 using static Games.Tests.Scene;
-using static Games.Tests.G5Scene;
+using static Games.Tests.SlotGameScene;
 
 namespace Games.Tests
 {
-    // G5 Game10 Fruit Monster (jobs 4-8): GameRoot with its five reel columns, win animations, score run, particles,
+    // Game10 Fruit Monster: GameRoot with its five reel columns, win animations, score run, particles,
     // free-spin banner and paylines as the scene holds them; bytes go to the server stand-in on the game's service 5010.
     public class Game10Tests : ServerTests
     {
@@ -18,8 +18,8 @@ namespace Games.Tests
         private static byte[] Result(int money, int score, params int[][] rounds)
         {
             List<byte> data = new List<byte> { 20 };
-            data.AddRange(SlotsAScene.Int(money, 4));
-            data.AddRange(SlotsAScene.Int(score, 4));
+            data.AddRange(SlotScene.Int(money, 4));
+            data.AddRange(SlotScene.Int(score, 4));
             foreach (int[] icons in rounds)
             {
                 foreach (int icon in icons)
@@ -56,8 +56,8 @@ namespace Games.Tests
             panel.AddComponent<UIPanel>().baseClipRegion = new Vector4(0, 0, 500, 300);
             GameObject dir = Sprite(prefabs, "Dir").gameObject;
             UILinesMgr lines = go.AddComponent<UILinesMgr>();
-            G7Scene.Set(lines, "m_Unit", Child(prefabs, "Unit"));
-            G7Scene.Set(lines, "m_Panel", panel);
+            TableScene.Set(lines, "m_Unit", Child(prefabs, "Unit"));
+            TableScene.Set(lines, "m_Panel", panel);
             lines.m_LineAtlas = new GameObject("Atlas").AddComponent<UIAtlas>();
             for (int i = 5; i < 10; i++)
             {
@@ -81,9 +81,9 @@ namespace Games.Tests
             prefabs.SetActive(false);
             root.AddComponent<Game10.SoundMgr>();
             GameRoot game = root.AddComponent<GameRoot>();
-            game.m_GameControl = G7Scene.Control(root);
-            game.m_HistoricalInfo = SlotsAScene.History(root);
-            game.m_WinShow = SlotsAScene.WinShow(root);
+            game.m_GameControl = TableScene.Control(root);
+            game.m_HistoricalInfo = SlotScene.History(root);
+            game.m_WinShow = SlotScene.WinShow(root);
 
             UISprite icon = Sprite(prefabs, "Icon");
             Sprite(icon.gameObject, "Mask");
@@ -141,8 +141,8 @@ namespace Games.Tests
         private GameRoot JoinedGame(int money, int machine = 3)
         {
             StartXMain();
-            G7Scene.MessageBox();
-            SlotsAScene.Lobby(money, 10);
+            TableScene.MessageBox();
+            SlotScene.Lobby(money, 10);
             List<byte> enter = new List<byte> { 11, 0, (byte)machine, 0 };
             foreach (int icon in MiddleRow)
             {
@@ -165,7 +165,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J4_Spin_TooLittleMoneyRefused_SendsBet_ReelsStopOnTheResult_ScoreRunEndsTheRound()
+        public void Spin_TooLittleMoneyRefused_SendsBet_ReelsStopOnTheResult_ScoreRunEndsTheRound()
         {
             GameRoot game = JoinedGame(1000);
             game.m_GameControl.totalBetValue = 2000;
@@ -195,12 +195,12 @@ namespace Games.Tests
             Assert.Equal("icon_1", Cell(game.m_SlotBar[0], 0));
             Assert.True(lineShown);
             Assert.Equal(9000, global::Lobby.BasicInfo.Money);
-            Assert.Equal("1000", SlotsAScene.HistoryText(game.m_HistoricalInfo, "Score/txtScore0"));
-            Assert.Equal("2000", SlotsAScene.HistoryText(game.m_HistoricalInfo, "TotalBet/txtTotalBet0"));
+            Assert.Equal("1000", SlotScene.HistoryText(game.m_HistoricalInfo, "Score/txtScore0"));
+            Assert.Equal("2000", SlotScene.HistoryText(game.m_HistoricalInfo, "TotalBet/txtTotalBet0"));
         }
 
         [Fact]
-        public void J4_BonusRound_ThreeBonusIconsGiveFreeSpins_TheFreeRoundPlaysInTheBonusScene()
+        public void BonusRound_ThreeBonusIconsGiveFreeSpins_TheFreeRoundPlaysInTheBonusScene()
         {
             GameRoot game = JoinedGame(10000);
             game.m_GameControl.totalBetValue = 100;
@@ -227,12 +227,12 @@ namespace Games.Tests
             // back in the base scene, the free-spin banner gone
             Assert.Equal(1f, game.m_BG1.alpha);
             Assert.False(game.m_NewFreeSpin.gameObject.activeSelf);
-            Assert.Equal("1", SlotsAScene.HistoryText(game.m_HistoricalInfo, "Bonus/txtBonus0"));
+            Assert.Equal("1", SlotScene.HistoryText(game.m_HistoricalInfo, "Bonus/txtBonus0"));
             Assert.Equal(9950, global::Lobby.BasicInfo.Money);
         }
 
         [Fact]
-        public void J4_TwoBonusIconsInTheFirstColumns_TheLastColumnsWaitBehindTheirFrames()
+        public void TwoBonusIconsInTheFirstColumns_TheLastColumnsWaitBehindTheirFrames()
         {
             GameRoot game = JoinedGame(10000);
             game.m_GameControl.totalBetValue = 100;
@@ -259,7 +259,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J5_GameData_LinesFromTheLeft_WildMultiplies_BonusIconsGiveFreeSpins()
+        public void GameData_LinesFromTheLeft_WildMultiplies_BonusIconsGiveFreeSpins()
         {
             // round 1: line 1 of icon 0 (50) and three bonus icons on the top row (10 free spins);
             // round 2: a x2 wild leads the middle row of icon 0 (50 x 2)
@@ -280,7 +280,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J6_Enter_History_FailedBet()
+        public void Enter_History_FailedBet()
         {
             GameRoot game = JoinedGame(10000, 7);
             Assert.Equal(7, game.m_GameControl.machineNo);
@@ -294,20 +294,20 @@ namespace Games.Tests
             history[2] = 4;
             history[16] = 2;
             Deliver(5010, history);
-            Assert.Equal("4", SlotsAScene.HistoryText(game.m_HistoricalInfo, "NoBonusRounds/txtNoBonusRound0"));
-            Assert.Equal("2", SlotsAScene.HistoryText(game.m_HistoricalInfo, "Bonus/txtBonus0"));
+            Assert.Equal("4", SlotScene.HistoryText(game.m_HistoricalInfo, "NoBonusRounds/txtNoBonusRound0"));
+            Assert.Equal("2", SlotScene.HistoryText(game.m_HistoricalInfo, "Bonus/txtBonus0"));
 
             // 21: the bet failed: message 390, play and bet off
             Deliver(5010, new byte[] { 21 });
             Player.Frame(0.03f);
             Assert.True(UIMsgBox.IsShow());
             Assert.Equal("The bet was not accepted.", UnityEngine.Object.FindObjectOfType<UIMsgBox>().m_Message.text);
-            Assert.False(G5Scene.Get<UIButton>(game.m_GameControl, "m_btnPlay").isEnabled);
-            Assert.False(G5Scene.Get<UIButton>(game.m_GameControl, "m_btnBet").isEnabled);
+            Assert.False(SlotGameScene.Get<UIButton>(game.m_GameControl, "m_btnPlay").isEnabled);
+            Assert.False(SlotGameScene.Get<UIButton>(game.m_GameControl, "m_btnBet").isEnabled);
         }
 
         [Fact]
-        public void J7_FreeSpinBanner_FillsThenCentresTheDigits_MovesDownAndHides()
+        public void FreeSpinBanner_FillsThenCentresTheDigits_MovesDownAndHides()
         {
             Player.Reset();
             GameObject prefabs = new GameObject("Prefabs");
@@ -316,9 +316,9 @@ namespace Games.Tests
             Player.Frame(0.03f);
 
             spin.SetStart(12, true);
-            SlotsAScene.Frames(5);
+            SlotScene.Frames(5);
             Assert.Equal(0.5f, spin.m_BG.alpha, 2);
-            SlotsAScene.Frames(17);
+            SlotScene.Frames(17);
             Assert.True(spin.m_Shine.activeSelf);
             List<UISprite> digits = new List<UISprite>();
             foreach (UISprite sprite in spin.GetComponentsInChildren<UISprite>())
@@ -335,14 +335,14 @@ namespace Games.Tests
             Assert.Equal(1f, digits[1].alpha);
 
             spin.SetMoveDown();
-            SlotsAScene.Frames(10);
+            SlotScene.Frames(10);
             Assert.Equal(-1, spin.m_iType);
             Assert.Equal(0f, digits[0].alpha);
             Assert.Equal(0f, spin.m_FreeSpin.fillAmount);
         }
 
         [Fact]
-        public void J8_CoinParticlesByScoreTier_BonusIconFliesToTheCentreAndBack_SecondFlightEndsTheShow()
+        public void CoinParticlesByScoreTier_BonusIconFliesToTheCentreAndBack_SecondFlightEndsTheShow()
         {
             Player.Reset();
             GameObject root = new GameObject("Game10");
@@ -383,13 +383,13 @@ namespace Games.Tests
             Player.Frame(0.03f);
 
             anim.StartRunShow(new bool[] { true }, false);
-            SlotsAScene.Frames(20);
+            SlotScene.Frames(20);
             Assert.Equal(GameBonusUnit.STATE.StartAnim_State1, unit.m_State);
             Assert.True(unitGo.transform.localPosition.x > -300f);
-            SlotsAScene.Frames(12);
+            SlotScene.Frames(12);
             Assert.Equal(new Vector3(-300, 150, 0), unitGo.transform.localPosition);
             Assert.Equal(0, ended);
-            SlotsAScene.Frames(40);
+            SlotScene.Frames(40);
             Assert.Equal(1, ended);
             Assert.Equal(0f, unitGo.GetComponent<UISprite>().alpha);
         }

@@ -3,11 +3,11 @@ using Game13;
 using UnityEngine;
 using Xunit;
 using static Games.Tests.Scene;
-using static Games.Tests.G5Scene;
+using static Games.Tests.SlotGameScene;
 
 namespace Games.Tests
 {
-    // G5 Game13 poke game (jobs 9-12): the Game13 root, Game13Main, PokeBox, GiftBox as the scene holds them
+    // Game13 poke game: the Game13 root, Game13Main, PokeBox, GiftBox as the scene holds them
     // ("Game13/GameRoot/..."); its Game13Server talks to the server stand-in on service 5013.
     public class Game13Tests : ServerTests
     {
@@ -62,8 +62,8 @@ namespace Games.Tests
         {
             Game13.Game13.bTestMode = false;
             StartXMain();
-            G7Scene.MessageBox();
-            G7Scene.Lobby(1000);
+            TableScene.MessageBox();
+            TableScene.Lobby(1000);
             XMain.instance.lobby.basicInfo.PlayerLevel = Label(XMain.instance.lobby.gameObject, "PlayerLevel", level.ToString());
             Game13Main main = Game();
             Assert.True(RunUntil(delegate { return m_Server.IsJoined(5013); }, 3000));
@@ -81,7 +81,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J9_Bet_LevelZeroRefused_ServerAnswerFillsTheGifts_PlayStartsTheRun()
+        public void Bet_LevelZeroRefused_ServerAnswerFillsTheGifts_PlayStartsTheRun()
         {
             Game13Main main = JoinedGame(0);
             // enter: feedback 2180
@@ -115,7 +115,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J10_PokeThreeBoxes_APokedBoxIgnored_ThirdPokeSendsForTheOutcome()
+        public void PokeThreeBoxes_APokedBoxIgnored_ThirdPokeSendsForTheOutcome()
         {
             Game13Main main = JoinedGame(3);
             main.startRun(new int[] { 3, 4, 5, 6, 7, 8, 9, 1, 2 });
@@ -125,7 +125,7 @@ namespace Games.Tests
             // no poke while the box breaks
             UICamera.Notify(Find(main, "PokeBox/Item5"), "OnClick", null);
             Assert.False(PokeBox.GetInstance.m_PokeBoxUnits[5].m_bIsPoke);
-            SlotsAScene.Frames(15);
+            SlotScene.Frames(15);
             Assert.True(Find(main, "GiftBox/Numbers/Item2/LightNumber").activeSelf);
             Assert.True(Find(main, "PokeBox/Item2/Result").activeSelf);
             Assert.Equal("broken3_2", Find(main, "PokeBox/Item2/Result/Broken").GetComponent<UISprite>().spriteName);
@@ -133,20 +133,20 @@ namespace Games.Tests
 
             // the same box again: nothing
             UICamera.Notify(Find(main, "PokeBox/Item2"), "OnClick", null);
-            SlotsAScene.Frames(15);
+            SlotScene.Frames(15);
             Assert.Equal(1, PokeBox.GetInstance.m_nPokeTime);
 
             UICamera.Notify(Find(main, "PokeBox/Item0"), "OnClick", null);
-            SlotsAScene.Frames(15);
+            SlotScene.Frames(15);
             UICamera.Notify(Find(main, "PokeBox/Item8"), "OnClick", null);
-            SlotsAScene.Frames(15);
+            SlotScene.Frames(15);
             Assert.Equal("l_n05", Find(main, "PokeBox/Item8/Result").GetComponent<UISprite>().spriteName);
             Assert.True(m_Server.Expect(5013, new byte[] { 3 }, 3000));
             Assert.False(PokeBox.GetInstance.m_bCanPoke);
         }
 
         [Fact]
-        public void J11_Outcome_MoneyLineBlinks_ThenTheNextRunResets_NoWinRevealsTheOtherBoxes()
+        public void Outcome_MoneyLineBlinks_ThenTheNextRunResets_NoWinRevealsTheOtherBoxes()
         {
             Game13Main main = JoinedGame(3);
             main.recvFromServerBet(200, new int[] { 3, 1, 8, 20, 2, 31, 6 }, 1000);
@@ -155,14 +155,14 @@ namespace Games.Tests
             // [3][get money][line 3: the diagonal 0,4,8]
             m_Server.Send(5013, new byte[] { 3, 1, 3 });
             Assert.True(RunUntil(delegate { return UIMsgBox.IsShow(); }, 3000));
-            SlotsAScene.Frames(37);
+            SlotScene.Frames(37);
             Assert.True(Find(main, "GiftBox/Numbers/Item0/LightNumber").activeSelf);
             Assert.True(Find(main, "GiftBox/Numbers/Item4/LightNumber").activeSelf);
             Assert.True(Find(main, "GiftBox/Numbers/Item8/LightNumber").activeSelf);
             Assert.False(Find(main, "GiftBox/Numbers/Item1/LightNumber").activeSelf);
             Assert.True(Find(main, "GiftBox/Gift/Item3/Money").activeSelf);
             Assert.Equal("4000", Text(main, "GiftBox/Gift/Item3/Money"));
-            SlotsAScene.Frames(120);
+            SlotScene.Frames(120);
             Assert.True(Find(main, "Paper").activeSelf);
             Assert.True(main.m_btnBet.isEnabled);
             Assert.Equal("0", Text(main, "Texts/txtTotalBet"));
@@ -171,17 +171,17 @@ namespace Games.Tests
             // no win: the boxes not poked show their numbers, one every other frame
             main.startRun(new int[] { 3, 4, 5, 6, 7, 8, 9, 1, 2 });
             main.recvFromServerIsBingo(Game13Main.eBingoType.eNoWin, 0);
-            SlotsAScene.Frames(68);
+            SlotScene.Frames(68);
             Assert.True(Find(main, "PokeBox/Item0/Result").activeSelf);
             Assert.Equal("l_n06", Find(main, "PokeBox/Item0/Result").GetComponent<UISprite>().spriteName);
             Assert.Equal("l_n02", Find(main, "PokeBox/Item5/Result").GetComponent<UISprite>().spriteName);
         }
 
         [Fact]
-        public void J12_Game13Server_RoutesByTheFirstByte_EndOfServiceLoadsTheLobby()
+        public void Game13Server_RoutesByTheFirstByte_EndOfServiceLoadsTheLobby()
         {
             StartXMain();
-            G7Scene.MessageBox();
+            TableScene.MessageBox();
             Game13Server server = new Game13Server(13);
             Assert.True(RunUntil(delegate { return m_Server.IsJoined(5013); }, 3000));
             int got = -1;
@@ -193,7 +193,7 @@ namespace Games.Tests
             Assert.Equal(42, got);
             server.UnRegisterHandle(7);
             m_Server.Send(5013, new byte[] { 7, 5 });
-            SlotsAScene.Frames(10);
+            SlotScene.Frames(10);
             Assert.Equal(42, got);
 
             server.distroiedACK("closed");

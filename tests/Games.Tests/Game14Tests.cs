@@ -3,12 +3,12 @@ using Game14;
 using UnityEngine;
 using Xunit;
 using static Games.Tests.Scene;
-using static Games.Tests.G7Scene;
-using static Games.Tests.SlotsAScene;
+using static Games.Tests.TableScene;
+using static Games.Tests.SlotScene;
 
 namespace Games.Tests
 {
-    // G4 Game14, the 7x7 gem cascade (jobs J9-J12): Game14Main with its slot manager (slot and run-slot prefabs,
+    // Game14, the 7x7 gem cascade: Game14Main with its slot manager (slot and run-slot prefabs,
     // 7 panels), scenes, combo, round and JP managers as the scene holds them; bytes go to service 5014.
     public class Game14Tests : ServerTests
     {
@@ -164,8 +164,8 @@ namespace Games.Tests
         private Game14Main JoinedGame(int money)
         {
             StartXMain();
-            G7Scene.MessageBox();
-            G7Scene.Lobby(money);
+            TableScene.MessageBox();
+            TableScene.Lobby(money);
             // enter: machine 3, the board
             List<byte> enter = new List<byte> { 0x0B, 0, 3 };
             enter.AddRange(Nibbles(Board()));
@@ -220,7 +220,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J9_CascadeRound_NoMoneyRefused_LineBoomsWithNeighbours_RefillScored_MoneyFromServer()
+        public void CascadeRound_NoMoneyRefused_LineBoomsWithNeighbours_RefillScored_MoneyFromServer()
         {
             Game14Main main = JoinedGame(500);
             Assert.Equal(3, main.m_GameControler.machineNo);
@@ -260,7 +260,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J9_ThreeCombos_EachRefillMakesTheNextLine_ThirdComboTurnsTheScene()
+        public void ThreeCombos_EachRefillMakesTheNextLine_ThirdComboTurnsTheScene()
         {
             Game14Main main = JoinedGame(10000);
             Play(main, 1000);
@@ -307,7 +307,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J10_Lines_SevenOfAKindIsAJackpot_WildJoinsARun_BonusGemStartsTheBonus_RefillClearsTheLines()
+        public void Lines_SevenOfAKindIsAJackpot_WildJoinsARun_BonusGemStartsTheBonus_RefillClearsTheLines()
         {
             List<int> icons = Board();
             // column 0 all type 1: a line of 7 (odds 27) and JP type 4 - 1 = 3
@@ -355,7 +355,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J11_BonusGem_TurnsToTheBonusScene_RoundsScoredUntilABoardWithoutLines_ThenBackAndEndSent()
+        public void BonusGem_TurnsToTheBonusScene_RoundsScoredUntilABoardWithoutLines_ThenBackAndEndSent()
         {
             Game14Main main = JoinedGame(10000);
             Play(main, 1000);
@@ -399,7 +399,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J12_SevenOfAKind_JackpotCountsUpTheAnnouncedPrize_AddedToTheScore_EndSent()
+        public void SevenOfAKind_JackpotCountsUpTheAnnouncedPrize_AddedToTheScore_EndSent()
         {
             Game14Main main = JoinedGame(10000);
             Play(main, 100);
@@ -452,7 +452,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J25_History183_CountersThenRows()
+        public void History183_CountersThenRows()
         {
             Game14Main main = JoinedGame(10000);
             List<byte> body = new List<byte> { 183 };

@@ -3,11 +3,11 @@ using Game15;
 using UnityEngine;
 using Xunit;
 using static Games.Tests.Scene;
-using static Games.Tests.G7Scene;
+using static Games.Tests.TableScene;
 
 namespace Games.Tests
 {
-    // G7 Game15 pin ball (jobs J1-J5): NormalGameMgr with its MainMachine, OrthWorld, hole lamps and bar
+    // Game15 pin ball: NormalGameMgr with its MainMachine, OrthWorld, hole lamps and bar
     // reels as the scene holds them; bytes go to the server stand-in on the game's service 5015.
     public class Game15Tests : ServerTests
     {
@@ -117,8 +117,8 @@ namespace Games.Tests
         private NormalGameMgr JoinedGame(int money, int bet = 0)
         {
             StartXMain();
-            m_Box = G7Scene.MessageBox();
-            G7Scene.Lobby(money);
+            m_Box = TableScene.MessageBox();
+            TableScene.Lobby(money);
             byte[] data = new byte[23];
             data[0] = 0x0B;
             data[2] = 7;
@@ -130,7 +130,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J1_RoundControl_TooLittleMoneyRefused_StartSendsBet_GameStartAnswersAndSetsLamps()
+        public void RoundControl_TooLittleMoneyRefused_StartSendsBet_GameStartAnswersAndSetsLamps()
         {
             NormalGameMgr game = JoinedGame(50);
             Assert.Equal(7, game.controler.machineNo);
@@ -190,7 +190,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J2_LaunchBall_PlungerForceReachesServersHole_SecondShotWhileFlyingIgnored()
+        public void LaunchBall_PlungerForceReachesServersHole_SecondShotWhileFlyingIgnored()
         {
             // re-entering a running round (bet 100, no ball yet): ball 1 is asked for at once
             NormalGameMgr game = JoinedGame(1000, 100);
@@ -218,7 +218,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J3_HoleLamps_TwoLines_Suggestion_ShowsTwoLineAndPaysTwiceTheBet()
+        public void HoleLamps_TwoLines_Suggestion_ShowsTwoLineAndPaysTwiceTheBet()
         {
             NormalGameMgr game = Game();
             game.controler.totalBetValue = 10;
@@ -286,7 +286,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J4_BarReels_ThreeEqualIcons_ReelsSettleAnimationPlays_PaysRateTimesBet()
+        public void BarReels_ThreeEqualIcons_ReelsSettleAnimationPlays_PaysRateTimesBet()
         {
             NormalGameMgr game = Game();
             game.controler.totalBetValue = 10;
@@ -313,7 +313,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J5_ForceCalibration_CountsHolesUpToTheLimit_ThenEnds()
+        public void ForceCalibration_CountsHolesUpToTheLimit_ThenEnds()
         {
             GameObject go = new GameObject("PureCounter");
             go.SetActive(false);

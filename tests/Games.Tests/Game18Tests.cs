@@ -4,11 +4,11 @@ using Game18;
 using UnityEngine;
 using Xunit;
 using static Games.Tests.Scene;
-using static Games.Tests.G7Scene;
+using static Games.Tests.TableScene;
 
 namespace Games.Tests
 {
-    // G7 Game18 draw poker (jobs J22-J25): Game18Main ("Game18/Game18Main") with its prefabs, sounds, buttons and
+    // Game18 draw poker: Game18Main ("Game18/Game18Main") with its prefabs, sounds, buttons and
     // banners, and the machines (CNormalMachina, CChargeMachina, CMessageShower, CInfo) as the scene holds them; the
     // game's scene joins 5018 through GameFramework and the main ticks its machines once a frame.
     public class Game18Tests : ServerTests
@@ -76,7 +76,7 @@ namespace Games.Tests
         {
             StartXMain();
             MessageBox();
-            G7Scene.Lobby(1000);
+            TableScene.Lobby(1000);
             Game18Main main = EnterGame(18, Main, new byte[] { 0x0B, 0, 7 });
             Assert.Equal(7, main.m_GameControl.machineNo);
             return main;
@@ -123,7 +123,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J22_HandDealtFromTheServersCards_HoldsSent_RevealKeepsThemAndLightsThePair()
+        public void HandDealtFromTheServersCards_HoldsSent_RevealKeepsThemAndLightsThePair()
         {
             Game18Main main = Entered();
             // the deal before any bet: refused with system message 31
@@ -169,7 +169,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J23_DoubleUp_BigSent_RowsShowTheServersCards()
+        public void DoubleUp_BigSent_RowsShowTheServersCards()
         {
             Game18Main main = Entered();
             Deal(main, 1, 5, 9, 14, 30, 4);
@@ -208,7 +208,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J24_Banners_BetPromptBlinks_ALossShowsGameOver_BigPrizeWords_GiveUpPrompt_StageMarks()
+        public void Banners_BetPromptBlinks_ALossShowsGameOver_BigPrizeWords_GiveUpPrompt_StageMarks()
         {
             Game18Main main = Entered();
             CMessageShower shower = main.m_MessageShower;
@@ -252,7 +252,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J25_HelpPages_TabsCentre_AwardShowsItsWordAndCardsOnlyOnTheRulesPage_CloseHidesInfo()
+        public void HelpPages_TabsCentre_AwardShowsItsWordAndCardsOnlyOnTheRulesPage_CloseHidesInfo()
         {
             Game18Main main = Main(new GameObject("Game18"));
             GameObject infoGo = Child(Child(main.gameObject, "GameControlPanel"), "Info");

@@ -3,11 +3,11 @@ using Public;
 using UnityEngine;
 using Xunit;
 using static Games.Tests.Scene;
-using static Games.Tests.G7Scene;
+using static Games.Tests.TableScene;
 
 namespace Games.Tests
 {
-    // G7 Game19 scratch lottery (job J14): Game19 with its page (GamePageMgr), cells (GameItemMgr + Scratch on a
+    // Game19 scratch lottery: Game19 with its page (GamePageMgr), cells (GameItemMgr + Scratch on a
     // UI2DSprite) and the cursor as the scene holds them; packets go over the main service of the server stand-in.
     public class Game19Tests : ServerTests
     {
@@ -60,7 +60,7 @@ namespace Games.Tests
             MessageBox();
             // a login session: the main service carries the lottery's packets
             main.Login("player", "password", string.Empty);
-            G7Scene.Lobby(1000);
+            TableScene.Lobby(1000);
             UIAtlas atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
 
             GameObject cursorGo = new GameObject("Cursor");
@@ -103,7 +103,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J14_ScratchAndExchange_CursorClearsOnlyItsCell_ExchangeShowsPrizeThenRestores()
+        public void ScratchAndExchange_CursorClearsOnlyItsCell_ExchangeShowsPrizeThenRestores()
         {
             GamePageMgr page = Enter();
             Game19.Game19 game = page.m_Game19;

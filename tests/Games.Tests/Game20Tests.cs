@@ -3,11 +3,11 @@ using Game20;
 using UnityEngine;
 using Xunit;
 using static Games.Tests.Scene;
-using static Games.Tests.G5Scene;
+using static Games.Tests.SlotGameScene;
 
 namespace Games.Tests
 {
-    // G5 Game20 SpaceFantasy (jobs 13-17): Game20Main in its session frame (GameFramework on 5020) with its 18 frame
+    // Game20 SpaceFantasy: Game20Main in its session frame (GameFramework on 5020) with its 18 frame
     // units, line, continue banner and win history as the scene holds them ("Game20Main/..."); bytes go to the server
     // stand-in on service 5020.
     public class Game20Tests : ServerTests
@@ -42,9 +42,9 @@ namespace Games.Tests
             GameObject root = Child(parent, "Game20Main");
             Game20Main game = root.AddComponent<Game20Main>();
             root.AddComponent<CMissionList>();
-            game.m_GameControler = G7Scene.Control(root);
-            game.m_HistoricalInfo = SlotsAScene.History(root);
-            game.m_AllSounds = G7Scene.Sounds(16);
+            game.m_GameControler = TableScene.Control(root);
+            game.m_HistoricalInfo = SlotScene.History(root);
+            game.m_AllSounds = TableScene.Sounds(16);
             game.m_betButton = Button(root, "BtnBet");
             game.m_startButton = Button(root, "BtnStart");
             UIEventListener.Get(game.m_betButton.gameObject).onClick = game.OnBtnClick;
@@ -99,8 +99,8 @@ namespace Games.Tests
         {
             Game20Main.m_bTestMod = false;
             StartXMain();
-            G7Scene.MessageBox();
-            G7Scene.Lobby(money);
+            TableScene.MessageBox();
+            TableScene.Lobby(money);
             XMain.instance.lobby.basicInfo.PlayerLevel = Label(XMain.instance.lobby.gameObject, "PlayerLevel", level.ToString());
             return EnterGame(20, Game, Enter(styles ?? Styles(1)));
         }
@@ -142,7 +142,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J13_Enter_FramesTakeTheirStyles_RoundCounters()
+        public void Enter_FramesTakeTheirStyles_RoundCounters()
         {
             int[] styles = Styles(1);
             styles[4] = 12;
@@ -167,7 +167,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J14_LineBet_CapByLevelAndMoney_StartSendsTheBetAndSpins()
+        public void LineBet_CapByLevelAndMoney_StartSendsTheBetAndSpins()
         {
             Game20Main game = JoinedGame(500, 2);
             Click(game.m_betButton);
@@ -188,7 +188,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J15_Result_FramesStopOnTheServerStyles_LineShownAndRecorded_RoundEndsWithTheCredit()
+        public void Result_FramesStopOnTheServerStyles_LineShownAndRecorded_RoundEndsWithTheCredit()
         {
             Game20Main game = JoinedGame(10000, 3);
             Click(game.m_betButton);
@@ -213,7 +213,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J16_WinHistory_RowShowsIconsMoneyAndRate_AddsToTheScore()
+        public void WinHistory_RowShowsIconsMoneyAndRate_AddsToTheScore()
         {
             Game20Main game = JoinedGame(10000, 3);
             CHistoryMachina history = game.GetComponentInChildren<CHistoryMachina>();
@@ -238,7 +238,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J17_ClientWinTotal_LinesAndFrameColours()
+        public void ClientWinTotal_LinesAndFrameColours()
         {
             Game20Main game = JoinedGame(10000, 3);
             CMissionList missions = game.GetComponent<CMissionList>();

@@ -5,11 +5,11 @@ using Public;
 using UnityEngine;
 using Xunit;
 using static Games.Tests.Scene;
-using static Games.Tests.G7Scene;
+using static Games.Tests.TableScene;
 
 namespace Games.Tests
 {
-    // G7 Game25 redeem hub (jobs J15-J21): the hub with its managers, page prefabs and sounds as the scene holds
+    // Game25 redeem hub: the hub with its managers, page prefabs and sounds as the scene holds
     // them; its packets (first byte 25) go over the main service of the server stand-in, in a login session.
     public class Game25Tests : ServerTests
     {
@@ -23,7 +23,7 @@ namespace Games.Tests
             XMain main = StartXMain();
             m_Box = MessageBox();
             main.Login("player", "password", string.Empty);
-            G7Scene.Lobby(money);
+            TableScene.Lobby(money);
             main.blackTexture = new Texture2D(2, 2);
             // the bag (static, as after a login) holds none of the hub's tickets and prizes
             foreach (int item in new[] { 50002, 50005, 50006, 50019, 50021 })
@@ -205,7 +205,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J15_Hub_InfoPacketRouted_BackClosesTheOpenPageFirst_ThenLeavesForTheLobby()
+        public void Hub_InfoPacketRouted_BackClosesTheOpenPageFirst_ThenLeavesForTheLobby()
         {
             Enter(1000);
             Receive(25, 1, 0, 3, 0, 5);
@@ -226,7 +226,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J16_TreasureBox_NoBoxRefused_ExchangeSpinsToThePrizeAndAddsIt()
+        public void TreasureBox_NoBoxRefused_ExchangeSpinsToThePrizeAndAddsIt()
         {
             Enter(1000);
             m_Hub.m_BoxMgr.OnClickBoxBtn();
@@ -274,7 +274,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J17_LuckyBag_NoBagRefused_WheelStopsOnTheStarCoinsAndPaysThem()
+        public void LuckyBag_NoBagRefused_WheelStopsOnTheStarCoinsAndPaysThem()
         {
             Enter(1000);
             m_Hub.m_FuDaiMgr.OnClickFuDaiBtn();
@@ -300,7 +300,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J18_PokerCards_NoCardRefused_WheelOfTwentyCardsStopsOnThePrizeCard()
+        public void PokerCards_NoCardRefused_WheelOfTwentyCardsStopsOnThePrizeCard()
         {
             Enter(1000);
             Player.Frame(0.03f);
@@ -325,7 +325,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J20_FlipCard_NoTicketRefused_PickedCardShowsThePrize_RestFlipToTheAwards()
+        public void FlipCard_NoTicketRefused_PickedCardShowsThePrize_RestFlipToTheAwards()
         {
             Enter(1000);
             Player.Frame(0.03f);
@@ -372,7 +372,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J21_BatchFlip_CountOverTheTicketsRefused_ListRowsFadeInThenClose()
+        public void BatchFlip_CountOverTheTicketsRefused_ListRowsFadeInThenClose()
         {
             Enter(1000);
             XMain._currentLoadSceneName = "Game25";
@@ -421,7 +421,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J19_SerialNumber_EmptyAndShortRefused_SixteenCharsSentAsUtf16_ReplyShown()
+        public void SerialNumber_EmptyAndShortRefused_SixteenCharsSentAsUtf16_ReplyShown()
         {
             Enter(1000);
             m_Hub.m_SerialNoMgr.OnClickSerialNoBtn();

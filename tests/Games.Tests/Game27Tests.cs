@@ -65,7 +65,7 @@ namespace Games.Tests
         }
     }
 
-    // Game27 sic bo (G6 jobs 11-18): Game27 with its hall (TablePanel) and table (Game27Main) as the scene holds them,
+    // Game27 sic bo: Game27 with its hall (TablePanel) and table (Game27Main) as the scene holds them,
     // the packets on service 5027 from the server stand-in.
     public class Game27Tests : ServerTests
     {
@@ -240,7 +240,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J11_Hall_TableCounts_FullTableRefused_EnterShowsTable_LeaveBackToHall()
+        public void Hall_TableCounts_FullTableRefused_EnterShowsTable_LeaveBackToHall()
         {
             SicBo s = InHall();
             Assert.True(s.hall.gameObject.activeSelf);
@@ -281,7 +281,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J12_J13_Bets_SubBoardChips_OverLimitRefused_OKSends32_ConfirmedAndOthersBetsShown()
+        public void Bets_SubBoardChips_OverLimitRefused_OKSends32_ConfirmedAndOthersBetsShown()
         {
             SicBo s = InHall();
             s.hall.m_Tables[0].click();
@@ -342,7 +342,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J14_J15_J16_Result_DiceShaken_SmallSix_WinsSettled_HistoryRow()
+        public void Result_DiceShaken_SmallSix_WinsSettled_HistoryRow()
         {
             SicBo s = AtTable();
             // own bets confirmed: 1000 on small (48), 500 on the single 2 (43)
@@ -388,7 +388,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J14_J15_Triple_LeopardNotSmall_SmallLoses_SheetOpensWithTheAnyTripleWin()
+        public void Triple_LeopardNotSmall_SmallLoses_SheetOpensWithTheAnyTripleWin()
         {
             SicBo s = AtTable();
             // own bets confirmed: 1000 on small (48), 100 on any triple (6); bets close; [28][2 2 2][win 3500]
@@ -410,7 +410,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J17_Players_Packets30And31_OneRowEach_NoDoubles()
+        public void Players_Packets30And31_OneRowEach_NoDoubles()
         {
             SicBo s = AtTable();
             PlayerList list = s.main.m_PlayerList;
@@ -430,7 +430,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J18_Help_TabsCenterPages_LeftWraps_BetAreaHelpShowsOnePage_CloseRemoves()
+        public void Help_TabsCenterPages_LeftWraps_BetAreaHelpShowsOnePage_CloseRemoves()
         {
             Player.Reset();
             // the help prefab: "Scroll View/Grid/00..02" pages ("02" with title, contents, buttons), "bg", tabs, arrows

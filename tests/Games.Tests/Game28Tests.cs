@@ -3,11 +3,11 @@ using Game28;
 using UnityEngine;
 using Xunit;
 using static Games.Tests.Scene;
-using static Games.Tests.G5Scene;
+using static Games.Tests.SlotGameScene;
 
 namespace Games.Tests
 {
-    // G5 Game28 (jobs 18-20): Game28Main in its session frame (GameFramework on 5028) with the cube board, the lines,
+    // Game28: Game28Main in its session frame (GameFramework on 5028) with the cube board, the lines,
     // the LED frame, the banners, the score digits and the bonus animations as the scene holds them; the play button
     // sends the bet to the server stand-in, whose rounds the parts play.
     public class Game28Tests : ServerTests
@@ -28,7 +28,7 @@ namespace Games.Tests
         {
             GameObject go = Child(root, "Game28Main");
             Game28Main game = go.AddComponent<Game28Main>();
-            game.m_GameControler = G7Scene.Control(go);
+            game.m_GameControler = TableScene.Control(go);
             game.m_GameControler.m_BetEventType = Public.BetEventType.BetEventType_Game15;
             Get<UIButton>(game.m_GameControler, "m_btnPlay").onClick.Add(new EventDelegate(game, "OnClickSpin"));
             GameObject units = Child(go, "Units");
@@ -91,8 +91,8 @@ namespace Games.Tests
         private Game28Main Enter()
         {
             StartXMain();
-            G7Scene.MessageBox();
-            G7Scene.Lobby(10000);
+            TableScene.MessageBox();
+            TableScene.Lobby(10000);
             Game28Main game = EnterGame(28, Build, EnterBody());
             Assert.Equal(7, game.m_GameControler.machineNo);
             return game;
@@ -116,15 +116,15 @@ namespace Games.Tests
             UICamera.Notify(Get<UIButton>(game.m_GameControler, "m_btnPlay").gameObject, "OnClick", null);
             Assert.True(m_Server.Expect(5028, new byte[] { 20, 5 }, 3000));
             Assert.Equal(money - 500, global::Lobby.BasicInfo.Money);
-            Deliver(5028, SlotsAScene.Bytes(answer));
+            Deliver(5028, SlotScene.Bytes(answer));
         }
 
         // 20: money, win, bonus rounds, then each board: 16 cells at level i / 4 + 1, with their kinds and flags (a digit
         // each; flags 1 wins, 2 bursts, 4 locks), and the lines (kind, line)
         private static byte[] Round(int money, int win, int rounds, params byte[][] boards)
         {
-            byte[] head = SlotsAScene.Bytes(new byte[] { 20 }, SlotsAScene.Int(money, 4), SlotsAScene.Int(win, 4), new byte[] { (byte)rounds });
-            return SlotsAScene.Bytes(head, SlotsAScene.Bytes(boards));
+            byte[] head = SlotScene.Bytes(new byte[] { 20 }, SlotScene.Int(money, 4), SlotScene.Int(win, 4), new byte[] { (byte)rounds });
+            return SlotScene.Bytes(head, SlotScene.Bytes(boards));
         }
 
         private static byte[] Board(string kinds, string flags, params byte[] lines)
@@ -137,7 +137,7 @@ namespace Games.Tests
                 cells[32 + i] = (byte)(flags[i] - '0');
             }
             cells[48] = (byte)(lines.Length / 2);
-            return SlotsAScene.Bytes(cells, lines);
+            return SlotScene.Bytes(cells, lines);
         }
 
         private static UISprite Cell(Game28Main game, int i, string part = "Cube(Clone)")
@@ -146,7 +146,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J18_Round_CellsDropAndReboundToTheirLevels_TheWinAnimates_BurstAndLockPlay()
+        public void Round_CellsDropAndReboundToTheirLevels_TheWinAnimates_BurstAndLockPlay()
         {
             Game28Main game = Enter();
             Assert.Equal("Heart0", Cell(game, 2).spriteName);
@@ -178,7 +178,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J19_Round_WinningLinesLightInTheirKindsColours_TheirLedsPlay()
+        public void Round_WinningLinesLightInTheirKindsColours_TheirLedsPlay()
         {
             Game28Main game = Enter();
             // hearts (red) down column 0 and on the diagonal 9
@@ -203,7 +203,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J20_BonusRound_BannersBurstBonusGameRoundGameOver_ThenTheScoreAndTheMoney()
+        public void BonusRound_BannersBurstBonusGameRoundGameOver_ThenTheScoreAndTheMoney()
         {
             Game28Main game = Enter();
             // the spin's board bursts its row 1 of clubs; a bonus round bursts the diagonal 8 of diamonds; the win 250
@@ -257,7 +257,7 @@ namespace Games.Tests
             // left in the middle of the next round: the seat entered again shows the 0x0B board, the left round stops
             Spin(game, Round(9650, 800, 0, Board("2013201420132014", "1000100010001000", 2, 4)));
             EnterAgain(game, EnterBody());
-            SlotsAScene.Frames(300);
+            SlotScene.Frames(300);
             Assert.Equal("Star0", Cell(game, 0).spriteName);
         }
     }

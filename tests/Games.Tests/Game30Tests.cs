@@ -3,11 +3,11 @@ using Game30;
 using UnityEngine;
 using Xunit;
 using static Games.Tests.Scene;
-using static Games.Tests.G5Scene;
+using static Games.Tests.SlotGameScene;
 
 namespace Games.Tests
 {
-    // G5 Game30 Wolong (jobs 21-23): Game30Main in its session frame (GameFramework on 5030) with its labels, ball plate,
+    // Game30 Wolong: Game30Main in its session frame (GameFramework on 5030) with its labels, ball plate,
     // lamps, line shower, messages and win score as the scene holds them; bytes go to the server stand-in on 5030.
     public class Game30Tests : ServerTests
     {
@@ -34,9 +34,9 @@ namespace Games.Tests
             GameObject prefabs = Child(root, "Prefabs30");
             prefabs.SetActive(false);
             Game30Main game = root.AddComponent<Game30Main>();
-            game.m_GameControl = G7Scene.Control(root);
-            game.HistoricalInfo = SlotsAScene.History(root);
-            game.m_AllSounds = G7Scene.Sounds(16);
+            game.m_GameControl = TableScene.Control(root);
+            game.HistoricalInfo = SlotScene.History(root);
+            game.m_AllSounds = TableScene.Sounds(16);
             GameObject panel = Child(root, "GameControlPanel");
             UIEventListener.Get(Button(panel, "BtnPlay").gameObject).onClick = game.onClick;
             UIEventListener.Get(Button(panel, "BtnBet").gameObject).onClick = game.onClick;
@@ -91,8 +91,8 @@ namespace Games.Tests
         {
             Game30Main.m_bTestMod = false;
             StartXMain();
-            G7Scene.MessageBox();
-            G7Scene.Lobby(money);
+            TableScene.MessageBox();
+            TableScene.Lobby(money);
             XMain.instance.lobby.basicInfo.PlayerLevel = Label(XMain.instance.lobby.gameObject, "PlayerLevel", level.ToString());
             return EnterGame(30, Game, new byte[] { 11, 0, 7, 0, 0, 9, 0, 0, 1, 0, 0, 2, 0, 0, 3, 0, 0, 4, 0, 1, 0 });
         }
@@ -108,7 +108,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J21_Enter_BonusCountersShift_History()
+        public void Enter_BonusCountersShift_History()
         {
             Game30Main game = JoinedGame(1000, 1);
             Assert.Equal(7, game.m_GameControl.machineNo);
@@ -131,11 +131,11 @@ namespace Games.Tests
             history[5] = 2;
             Deliver(5030, history);
             Assert.Equal("11", Text(game, "txtHistoryBonus6"));
-            Assert.Equal("2", SlotsAScene.HistoryText(game.HistoricalInfo, "Bonus/txtBonus0"));
+            Assert.Equal("2", SlotScene.HistoryText(game.HistoricalInfo, "Bonus/txtBonus0"));
         }
 
         [Fact]
-        public void J22_Bet_OddsTableFollows_LevelCapRefused_StartSendsTheBet()
+        public void Bet_OddsTableFollows_LevelCapRefused_StartSendsTheBet()
         {
             Game30Main game = JoinedGame(1000, 1);
             Click(game, "BtnBet");
@@ -164,7 +164,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J23_Result_EveryRunOfThreeBlasts_ScoreByLengthColourAndBet_RoundEndsWithTheCredit()
+        public void Result_EveryRunOfThreeBlasts_ScoreByLengthColourAndBet_RoundEndsWithTheCredit()
         {
             Game30Main game = JoinedGame(10000, 1);
             // [21][bet 200/10][no bonus 5][total win 2640][credit 12440], a plate all green (1), then an empty refill
@@ -174,23 +174,23 @@ namespace Games.Tests
             Deliver(5030, data.ToArray());
             Assert.Equal(9800, global::Lobby.BasicInfo.Money);
 
-            SlotsAScene.Frames(67);
+            SlotScene.Frames(67);
             Line[] lines = game.GetComponents<Line>();
             Assert.Equal(26, lines.Length);
             Assert.Equal(120, System.Array.Find(lines, delegate (Line l) { return l.m_iLinePos == 0; }).m_iScore);
             Assert.Equal(60, System.Array.Find(lines, delegate (Line l) { return l.m_iLinePos == 12; }).m_iScore);
             Assert.True(game.transform.Find("LineShower").childCount >= 26);
             // the blast, its message, the refill without a line, then the flash and run of the score
-            SlotsAScene.Frames(260);
+            SlotScene.Frames(260);
             Assert.Equal(12440, global::Lobby.BasicInfo.Money);
             Assert.True(m_Server.Expect(5030, new byte[] { 22 }, 3000));
             Assert.Equal("10", Text(game, "txtAccumulateBonus"));
-            Assert.Equal("2640", SlotsAScene.HistoryText(game.HistoricalInfo, "Score/txtScore0"));
+            Assert.Equal("2640", SlotScene.HistoryText(game.HistoricalInfo, "Score/txtScore0"));
             Assert.Equal(0, game.transform.Find("LineShower").childCount);
         }
 
         [Fact]
-        public void J23_LostRound_TheLastMoneyGone_RoundStillEnds()
+        public void LostRound_TheLastMoneyGone_RoundStillEnds()
         {
             Game30Main game = JoinedGame(200, 1);
             Click(game, "BtnBet");
@@ -210,7 +210,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J23_BonusRounds_BlastInTheBonus_GameOverRestoresThePlate_AccumulateStartsAgain()
+        public void BonusRounds_BlastInTheBonus_GameOverRestoresThePlate_AccumulateStartsAgain()
         {
             Game30Main game = JoinedGame(10000, 1);
             // [21][bet 200/10][no bonus 0][total win 7920][credit 17720]: a green plate, a bonus round of
@@ -223,7 +223,7 @@ namespace Games.Tests
             Deliver(5030, data.ToArray());
 
             bool gameOver = false;
-            Assert.True(G5Scene.FramesUntil(delegate
+            Assert.True(SlotGameScene.FramesUntil(delegate
             {
                 gameOver |= game.transform.Find("Message/aText").gameObject.activeSelf
                     && game.transform.Find("Message/aText").GetComponent<UISprite>().spriteName == "GameOver";
@@ -232,8 +232,8 @@ namespace Games.Tests
             Assert.True(gameOver);
             Assert.True(RunUntil(delegate { return m_Server.Expect(5030, new byte[] { 22 }, 10); }, 3000));
             Assert.Equal("0", Text(game, "txtAccumulateBonus"));
-            Assert.Equal("1", SlotsAScene.HistoryText(game.HistoricalInfo, "Bonus/txtBonus0"));
-            Assert.Equal("7920", SlotsAScene.HistoryText(game.HistoricalInfo, "Score/txtScore0"));
+            Assert.Equal("1", SlotScene.HistoryText(game.HistoricalInfo, "Bonus/txtBonus0"));
+            Assert.Equal("7920", SlotScene.HistoryText(game.HistoricalInfo, "Score/txtScore0"));
         }
     }
 }

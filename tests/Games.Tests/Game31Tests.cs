@@ -7,7 +7,7 @@ using static Games.Tests.Scene;
 
 namespace Games.Tests
 {
-    // Game31 blackjack (G6 jobs 19-25): "Game31/GameRoot" with Game31Center, the banker, the four seats,
+    // Game31 blackjack: "Game31/GameRoot" with Game31Center, the banker, the four seats,
     // the chip flights and the control bar as the scene holds them; the packets on service 5031.
     public class Game31Tests : ServerTests
     {
@@ -153,7 +153,7 @@ namespace Games.Tests
             view.m_SpeUIScrollBar = Child(record, "ScrollBar").AddComponent<UIScrollBar>();
             center.RecordView = view;
 
-            center.m_GameControl = G7Scene.Control(rootGo);
+            center.m_GameControl = TableScene.Control(rootGo);
             return center;
         }
 
@@ -203,7 +203,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J19_Enter_Chip1000OnNormal_SecondOverMoneyRefused_StartSends20()
+        public void Enter_Chip1000OnNormal_SecondOverMoneyRefused_StartSends20()
         {
             Game31Center center = AtMachine(1500);
             Assert.Equal(5, center.m_GameControl.machineNo);
@@ -245,7 +245,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J20_Hand_Packet31_CardsFlyAndOpen_Total10_ChoicesOffered_HitSends21()
+        public void Hand_Packet31_CardsFlyAndOpen_Total10_ChoicesOffered_HitSends21()
         {
             Game31Center center = Started();
 
@@ -272,7 +272,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J21_Settle_StandOn10_BankerDrawsAndBusts_Pays2x()
+        public void Settle_StandOn10_BankerDrawsAndBusts_Pays2x()
         {
             Game31Center center = Started();
             m_Server.Send(Service, new byte[] { 31, 17, 18, 41, 1, 0, 0, 1, 0x82, 0xB8 });
@@ -290,7 +290,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J22_Record_Packet11_PoolsAndTwentyRows_ColoursByResult_ZeroBlank()
+        public void Record_Packet11_PoolsAndTwentyRows_ColoursByResult_ZeroBlank()
         {
             // the enter body [11][machine][777 pool 551528][straight-flush pool 1123730][20 records]
             byte[] data = new byte[31];
@@ -321,7 +321,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J25_ResultList_NewestFirst_ColouredByCode_TwentyKept()
+        public void ResultList_NewestFirst_ColouredByCode_TwentyKept()
         {
             Player.Reset();
             GameObject root = new GameObject("Game31");
@@ -354,7 +354,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J23_TestMode_PickPreset3_StartsOfflineWithItsCannedHand()
+        public void TestMode_PickPreset3_StartsOfflineWithItsCannedHand()
         {
             Player.Reset();
             GameObject game = new GameObject("Game31");
@@ -397,7 +397,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J24_ControlBar_TestMode_BetStepsToTheMax_ScoreRunsDownToZero()
+        public void ControlBar_TestMode_BetStepsToTheMax_ScoreRunsDownToZero()
         {
             Player.Reset();
             // the bar: "LabelSet" labels, "AutoBet", "BtnStart", "BtnBet", the bet label prefab

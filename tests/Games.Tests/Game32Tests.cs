@@ -3,11 +3,11 @@ using Public;
 using UnityEngine;
 using Xunit;
 using static Games.Tests.Scene;
-using static Games.Tests.G5Scene;
+using static Games.Tests.SlotGameScene;
 
 namespace Games.Tests
 {
-    // G5 Game32 (jobs 24-28): the Game32 root with its game panel, the main page's reel machine, the double-up page,
+    // Game32: the Game32 root with its game panel, the main page's reel machine, the double-up page,
     // the score digits, the help panel and the fire; bytes go to the server stand-in on the game's service 5032.
     public class Game32Tests : ServerTests
     {
@@ -17,8 +17,8 @@ namespace Games.Tests
         private Game32Main Enter(out Game32Root root)
         {
             StartXMain();
-            G7Scene.MessageBox();
-            G7Scene.Lobby(1000);
+            TableScene.MessageBox();
+            TableScene.Lobby(1000);
             Game32Main game = EnterGame(32, Build, new byte[] { 0x0B, 0, 7 });
             root = game.transform.parent.GetComponent<Game32Root>();
             Assert.Equal(7, root.cGameControlMgr.machineNo);
@@ -29,7 +29,7 @@ namespace Games.Tests
         {
             go.AddComponent<SoundManager>().AllSounds = new AudioClip[0];
             Game32Root root = go.AddComponent<Game32Root>();
-            root.cGameControlMgr = G7Scene.Control(go);
+            root.cGameControlMgr = TableScene.Control(go);
             GameObject main = Child(go, "MainPage");
             root.pages = new GameObject[] { main, Page2(Child(go, "Page2")) };
             Game32Main game = main.AddComponent<Game32Main>();
@@ -82,7 +82,7 @@ namespace Games.Tests
             int purse = global::Lobby.BasicInfo.Money;
             Spin();
             Assert.Equal(purse - 500, global::Lobby.BasicInfo.Money);
-            SlotsAScene.Frames(20);
+            SlotScene.Frames(20);
             byte[] result = new byte[24];
             result[0] = 20;
             result[3] = (byte)(money / 256);
@@ -98,7 +98,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J24_Round_BetOverTheMoneyRefused_ReelsStopOnTheServersIconsColumnByColumn_TheWinShows()
+        public void Round_BetOverTheMoneyRefused_ReelsStopOnTheServersIconsColumnByColumn_TheWinShows()
         {
             Game32Root root;
             Game32Main game = Enter(out root);
@@ -110,16 +110,16 @@ namespace Games.Tests
 
             int[] icons = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 1, 2, 3, 4, 5, 6 };
             Round(800, 300, icons);
-            SlotsAScene.Frames(48 + 7);
+            SlotScene.Frames(48 + 7);
             // 48 frames after the result the cells stop one by one, 5 frames apart
             Assert.Equal("icon0_1", Icon(machine, 0));
             Assert.True(machine.singleFields[1].GetSlotDone());
             Assert.False(machine.singleFields[14].GetSlotDone());
-            SlotsAScene.Frames(47);
+            SlotScene.Frames(47);
             Assert.True(machine.singleFields[10].GetSlotDone());
             Assert.False(game.btnStops[0].isEnabled);
             Assert.True(game.btnStops[4].isEnabled);
-            SlotsAScene.Frames(30);
+            SlotScene.Frames(30);
             for (int i = 0; i < 15; i++)
             {
                 Assert.Equal("icon" + (icons[i] - 1) + "_1", Icon(machine, i));
@@ -149,7 +149,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J24_Turbo_AllReelsStopAtOnce48FramesAfterTheResult()
+        public void Turbo_AllReelsStopAtOnce48FramesAfterTheResult()
         {
             Game32Root root;
             Game32Main game = Enter(out root);
@@ -158,7 +158,7 @@ namespace Games.Tests
 
             Round(500, 0, new int[] { 9, 8, 7, 6, 5, 4, 3, 2, 1, 9, 8, 7, 6, 5, 4 });
             // the result's frame counts: 47 more, then the 48th stops them all
-            SlotsAScene.Frames(47);
+            SlotScene.Frames(47);
             Assert.False(game.frameMachine.singleFields[0].GetSlotDone());
             Player.Frame(1f / 30f);
             Assert.True(game.frameMachine.singleFields[14].GetSlotDone());
@@ -203,18 +203,18 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J25_DoubleUp_LeftGuessSent_LockedForThreeSeconds_WinDoubles_ThenALossClearsItAndCollects_AWinNotDoubledIsCollectedOnTheNextSpin()
+        public void DoubleUp_LeftGuessSent_LockedForThreeSeconds_WinDoubles_ThenALossClearsItAndCollects_AWinNotDoubledIsCollectedOnTheNextSpin()
         {
             Game32Root root;
             Game32Main game = Enter(out root);
             root.cGameControlMgr.m_AutoBet.OnTurboBtnClick();
             Round(600, 100, new int[] { 1, 1, 1, 2, 2, 2, 3, 3, 3, 4, 4, 4, 5, 5, 5 });
-            SlotsAScene.Frames(50);
+            SlotScene.Frames(50);
             GameObject page = root.pages[1];
             UICamera.Notify(game.transform.Find("BtnDouble").gameObject, "OnClick", null);
             Assert.True(page.activeSelf);
             Assert.False(game.gameObject.activeSelf);
-            SlotsAScene.Frames(60);
+            SlotScene.Frames(60);
 
             Click(page, "LSelect");
             Assert.True(m_Server.Expect(5032, new byte[] { 23 }, 3000));
@@ -224,21 +224,21 @@ namespace Games.Tests
             m_Server.Send(5032, new byte[] { 23, 1 });
             UILabel top = page.transform.Find("inside/Text/WinBetTop").GetComponent<UILabel>();
             Assert.True(RunUntil(delegate { return top.text == "200"; }, 3000));
-            SlotsAScene.Frames(40);
+            SlotScene.Frames(40);
             Assert.Equal("200", page.transform.Find("inside/Text/WinNumber").GetComponent<UILabel>().text);
             Assert.Equal(200, root.cGameControlMgr.scoreValue);
-            SlotsAScene.Frames(40);
+            SlotScene.Frames(40);
             Assert.True(page.transform.Find("ScoreBG/yes").gameObject.activeSelf);
             Assert.False(m_Server.Expect(5032, new byte[] { 24 }, 100));
 
             // yes: the next round; the right guess loses on the left face: the win is cleared, the main page is back
             Click(page, "yes");
-            SlotsAScene.Frames(60);
+            SlotScene.Frames(60);
             Click(page, "RSelect");
             Assert.True(m_Server.Expect(5032, new byte[] { 24 }, 3000));
             m_Server.Send(5032, new byte[] { 24, 1 });
             Assert.True(RunUntil(delegate { return top.text == "0"; }, 3000));
-            SlotsAScene.Frames(150);
+            SlotScene.Frames(150);
             Assert.False(page.activeSelf);
             Assert.True(game.gameObject.activeSelf);
             Assert.Equal(0, root.currentPage);
@@ -248,7 +248,7 @@ namespace Games.Tests
             // a win of 300 not doubled up is collected when the player spins on: the purse takes the server's money
             // (2000, the server's reckoning), then the bet of 500
             Round(2000, 300, new int[] { 1, 1, 1, 2, 2, 2, 3, 3, 3, 4, 4, 4, 5, 5, 5 });
-            SlotsAScene.Frames(50);
+            SlotScene.Frames(50);
             Assert.Equal(300, root.cGameControlMgr.scoreValue);
             Spin();
             Assert.Equal(1500, global::Lobby.BasicInfo.Money);
@@ -256,7 +256,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J26_ScoreDigits_SpreadAHundredApart_HideAfterTwoAndAHalfSeconds()
+        public void ScoreDigits_SpreadAHundredApart_HideAfterTwoAndAHalfSeconds()
         {
             Player.Reset();
             GameObject go = new GameObject("Game32");
@@ -269,7 +269,7 @@ namespace Games.Tests
             Player.Frame(1f / 30f);
 
             score.ShowNum(305);
-            SlotsAScene.Frames(8);
+            SlotScene.Frames(8);
             UISprite[] shown = System.Array.FindAll(go.GetComponentsInChildren<UISprite>(), delegate (UISprite s) { return s.gameObject != digit; });
             Assert.Equal(3, shown.Length);
             Assert.Equal("win_3", shown[0].spriteName);
@@ -280,13 +280,13 @@ namespace Games.Tests
             // a number while the digits show: ignored
             score.ShowNum(7);
             Assert.Equal("win_5", shown[2].spriteName);
-            SlotsAScene.Frames(90);
+            SlotScene.Frames(90);
             Assert.All(go.GetComponentsInChildren<UISprite>(true), delegate (UISprite s) { Assert.False(s.gameObject.activeSelf); });
             Assert.True(score.CheckAllEnd());
         }
 
         [Fact]
-        public void J27_DetailButton_OpensTheHelp_CloseHidesThePanel()
+        public void DetailButton_OpensTheHelp_CloseHidesThePanel()
         {
             Player.Reset();
             GameObject root = new GameObject("Game32");
@@ -315,7 +315,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J28_Fire_TakesItsNextFrameEveryOtherUpdate()
+        public void Fire_TakesItsNextFrameEveryOtherUpdate()
         {
             Player.Reset();
             UISprite sprite = new GameObject("Fire").AddComponent<UISprite>();

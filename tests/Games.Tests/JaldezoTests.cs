@@ -3,12 +3,12 @@ using Jaldezo;
 using UnityEngine;
 using Xunit;
 using static Games.Tests.Scene;
-using static Games.Tests.G7Scene;
-using static Games.Tests.SlotsAScene;
+using static Games.Tests.TableScene;
+using static Games.Tests.SlotScene;
 
 namespace Games.Tests
 {
-    // G4 Jaldezo, the Robin Hood cascade slot (jobs J1-J6, J25): GameControler with its reel grid, bonus plate,
+    // Jaldezo, the Robin Hood cascade slot: GameControler with its reel grid, bonus plate,
     // ratio cells and message shower as the scene holds them; bytes go to the server stand-in on service 5045.
     public class JaldezoTests : ServerTests
     {
@@ -170,13 +170,13 @@ namespace Games.Tests
         private GameControler Entered(int money)
         {
             StartXMain();
-            G7Scene.MessageBox();
-            SlotsAScene.Lobby(money, 1);
+            TableScene.MessageBox();
+            SlotScene.Lobby(money, 1);
             return EnterGame(45, Game, Packet(new byte[] { 0x0B, 0, 7, 3 }, Icons(NoLine)));
         }
 
         [Fact]
-        public void J1_CascadeRound_NoMoneyRefused_BetSent_LineScoredRefilledAndPaid()
+        public void CascadeRound_NoMoneyRefused_BetSent_LineScoredRefilledAndPaid()
         {
             GameControler game = Entered(500);
             Assert.Equal(7, game.controlPanel.machineNo);
@@ -215,7 +215,7 @@ namespace Games.Tests
             Assert.Equal(9060, global::Lobby.BasicInfo.Money);
         }
         [Fact]
-        public void J2_ResultWhoseTotalDiffersFromTheServers_IsReported_GameServiceLeft_ReelsKeepSpinning()
+        public void ResultWhoseTotalDiffersFromTheServers_IsReported_GameServiceLeft_ReelsKeepSpinning()
         {
             GameControler game = Entered(10000);
             XMain.instance.stage = XMain.MainStage.StageGame;
@@ -230,7 +230,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J2_ResultPacket_RightToLeftLineWithCellRatios_BonusWheelScoresUntilExit()
+        public void ResultPacket_RightToLeftLineWithCellRatios_BonusWheelScoresUntilExit()
         {
             // icon 1 in columns 4 (cells 4, 9), 3 and 2: a right-to-left line of 3; three 7s in columns 1-3
             int[] grid = { 0, 7, 1, 7, 1, 2, 5, 7, 1, 1, 3, 0, 3, 4, 6, 4, 2, 5, 6 };
@@ -264,7 +264,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J3_ReelGrid_StartsInWaves_StopsOnServerIcons_WinningCellPlaysItsMovie()
+        public void ReelGrid_StartsInWaves_StopsOnServerIcons_WinningCellPlaysItsMovie()
         {
             GameObject root = new GameObject("Reels");
             root.SetActive(false);
@@ -306,7 +306,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J4_Shower_GameOverBannerAndIris_ScorePopUpPaysTheControlBar_NoPopUpForZero()
+        public void Shower_GameOverBannerAndIris_ScorePopUpPaysTheControlBar_NoPopUpForZero()
         {
             GameControler game = Game();
             MessageShower shower = game.shower;
@@ -340,7 +340,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J5_RobinHood_FailSteps_SwitchAtlasByFrameName()
+        public void RobinHood_FailSteps_SwitchAtlasByFrameName()
         {
             GameObject go = new GameObject("RobinHood");
             go.SetActive(false);
@@ -365,7 +365,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J6_BonusPlatePin_SpinsAndSettlesOnTheSector_RingBlinksTheFrameItStopsOn()
+        public void BonusPlatePin_SpinsAndSettlesOnTheSector_RingBlinksTheFrameItStopsOn()
         {
             GameObject root = new GameObject("Bonus");
             root.SetActive(false);
@@ -398,7 +398,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J25_History183And184_FillCountersAndRows_RoundEndCountsANoBonusRound()
+        public void History183And184_FillCountersAndRows_RoundEndCountsANoBonusRound()
         {
             GameControler game = Entered(10000);
             Public.CHistoricalInfo history = game.shower.recorder;
@@ -436,7 +436,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J1_BonusRound_ThreeSevensOpenThePlate_PinsSpinPerWheelEntry_ScorePaid_BackToTheReels()
+        public void BonusRound_ThreeSevensOpenThePlate_PinsSpinPerWheelEntry_ScorePaid_BackToTheReels()
         {
             GameControler game = Entered(10000);
             game.controlPanel.totalBetValue = 1000;

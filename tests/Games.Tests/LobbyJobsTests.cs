@@ -6,7 +6,7 @@ using static Games.Tests.Scene;
 namespace Games.Tests
 {
     /// <summary>
-    /// G1 lobby jobs (J20, J24, J34 and the GASH store J17; J21-J23 log in: LobbyTests): each panel built as the lobby scene holds it,
+    /// Lobby jobs (and the GASH store; those that log in: LobbyTests): each panel built as the lobby scene holds it,
     /// with XMain and the lobby root (its object inactive: no link to a game server is made).
     /// </summary>
     public class LobbyJobsTests
@@ -57,7 +57,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J24_GiftBox_TabShowsDemoGifts_CloseHidesTheBox()
+        public void GiftBox_TabShowsDemoGifts_CloseHidesTheBox()
         {
             Lobby.Lobby lobby = LobbyRoot();
             GameObject boxGo = Child(lobby.gameObject, "GiftBox");
@@ -114,7 +114,7 @@ namespace Games.Tests
     
 
         [Fact]
-        public void J20_NewsTicker_MessageRisesToItsLine_ClearAllEmptiesIt_OptionZeroHidesTheTicker()
+        public void NewsTicker_MessageRisesToItsLine_ClearAllEmptiesIt_OptionZeroHidesTheTicker()
         {
             Lobby.Lobby lobby = LobbyRoot();
             XMain.instance.localSetting = new LocalSetting();
@@ -182,7 +182,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J34_ClickOutside_HidesThePopup_InsideAndSkippedWidgetsKeepIt_EventReplacesHiding()
+        public void ClickOutside_HidesThePopup_InsideAndSkippedWidgetsKeepIt_EventReplacesHiding()
         {
             UnityEngine.Player.Reset();
             // the UI camera: one world unit a pixel, the screen's centre at the origin
@@ -221,7 +221,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J17_GashStore_ProductsListed_PurchaseOpensThePaymentPageOnlyWhenPaid_CardUnpaid()
+        public void GashStore_ProductsListed_PurchaseOpensThePaymentPageOnlyWhenPaid_CardUnpaid()
         {
             UnityEngine.Player.Reset();
             GameServer.GashServer gash = new GameServer.GashServer();

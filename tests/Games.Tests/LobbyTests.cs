@@ -9,7 +9,7 @@ using static Games.Tests.Scene;
 
 namespace Games.Tests
 {
-    // The lobby (G2): after a login OK from the server stand-in, the "Lobby" scene's root holds Lobby.Lobby
+    // The lobby: after a login OK from the server stand-in, the "Lobby" scene's root holds Lobby.Lobby
     // with the panels each job reads; clicks and main-service bodies go in, widgets and sent bytes come out.
     public class LobbyTests : ServerTests
     {
@@ -305,11 +305,11 @@ namespace Games.Tests
         }
     }
 
-    // J16, J18, J21, J22, J24, J25, J26: the lobby's small panels
+    // The lobby's small panels
     public class LobbyPanelTests : LobbyTests
     {
         [Fact]
-        public void J16_Marquee_BonusLineShownEveryTwoSeconds_OffSettingDropsIt()
+        public void Marquee_BonusLineShownEveryTwoSeconds_OffSettingDropsIt()
         {
             Lobby.Lobby lobby = EnterLobby();
             GameObject go = Child(lobby.gameObject, "Marquee");
@@ -359,7 +359,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J18_Settings_TogglesAreKept_MarqueeHidden_VerifyIdNeedsInput()
+        public void Settings_TogglesAreKept_MarqueeHidden_VerifyIdNeedsInput()
         {
             Lobby.Lobby lobby = EnterLobby();
             lobby.marquees = Child(lobby.gameObject, "Marquees").AddComponent<Marquee>();
@@ -390,7 +390,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J21_SecurityCode_FieldsGetNewAndOldCodes_ShortListRefused()
+        public void SecurityCode_FieldsGetNewAndOldCodes_ShortListRefused()
         {
             Lobby.Lobby lobby = EnterLobby();
             lobby.launchBar = Child(lobby.gameObject, "LaunchBar").AddComponent<LaunchBar>();
@@ -422,7 +422,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J22_Guide_TabShowsItsPage_TabSixHidden()
+        public void Guide_TabShowsItsPage_TabSixHidden()
         {
             Lobby.Lobby lobby = EnterLobby();
             GameObject go = Child(lobby.functionPanel, "PanelGuide");
@@ -457,7 +457,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J24_CardAnimation_ShowsTheText_ThenDestroysItselfAndCallsBack()
+        public void CardAnimation_ShowsTheText_ThenDestroysItselfAndCallsBack()
         {
             Lobby.Lobby lobby = EnterLobby();
             GameObject go = Child(lobby.cardAnimPanel, "CardAni");
@@ -479,7 +479,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J25_Terms_SkinnedAsMessageBox_AgreeAtLevelZeroShowsTheHint()
+        public void Terms_SkinnedAsMessageBox_AgreeAtLevelZeroShowsTheHint()
         {
             Lobby.Lobby lobby = EnterLobby();
             GameObject go = Child(lobby.gameObject, "RulePanel");
@@ -499,7 +499,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J26_WebLinks_NoBrowserShowsTheMessage_ToggleShowsTheObjects()
+        public void WebLinks_NoBrowserShowsTheMessage_ToggleShowsTheObjects()
         {
             Lobby.Lobby lobby = EnterLobby();
             GameObject links = Child(lobby.gameObject, "WebSite");
@@ -523,7 +523,7 @@ namespace Games.Tests
         }
     }
 
-    // J8, J9: friends, blacklist and the follow panel
+    // Friends, blacklist and the follow panel
     public class LobbyFriendsTests : LobbyTests
     {
         private static GameObject Row(SliderPanel list, string name)
@@ -532,7 +532,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J8_Friends_ListLoginLogout_OfflineClickRemoves_AddSendsTheName()
+        public void Friends_ListLoginLogout_OfflineClickRemoves_AddSendsTheName()
         {
             Lobby.Lobby lobby = EnterLobby();
             FriendsMgr friends = Friends(lobby);
@@ -574,7 +574,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J8_FacebookFriends_SignedInAnswerListsThem_RefusedAnswerAddsNone()
+        public void FacebookFriends_SignedInAnswerListsThem_RefusedAnswerAddsNone()
         {
             Lobby.Lobby lobby = EnterLobby();
             GameObject go = Child(lobby.gameObject, "FBFriends");
@@ -626,7 +626,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J9_Follow_AddedPlayerShown_FollowAndStopSendTheirPackets()
+        public void Follow_AddedPlayerShown_FollowAndStopSendTheirPackets()
         {
             Lobby.Lobby lobby = EnterLobby();
             Friends(lobby);
@@ -659,7 +659,7 @@ namespace Games.Tests
         }
     }
 
-    // J10, J11: the lobby chat: lines, whispers, channels and their members
+    // The lobby chat: lines, whispers, channels and their members
     public class LobbyChatTests : LobbyTests
     {
         private static UIButton ChatButton(GameObject parent, string name)
@@ -756,7 +756,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J10_Chat_LineSentAndShown_BlockedSpeakerDropped_WhisperRemembered()
+        public void Chat_LineSentAndShown_BlockedSpeakerDropped_WhisperRemembered()
         {
             Lobby.Lobby lobby = EnterLobby();
             FriendsMgr friends = Friends(lobby);
@@ -841,7 +841,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J11_Channels_ListAndMembers_CreateNeedsALevel()
+        public void Channels_ListAndMembers_CreateNeedsALevel()
         {
             Lobby.Lobby lobby = EnterLobby();
             ChatControler chat = Chat(lobby);
@@ -900,11 +900,11 @@ namespace Games.Tests
         }
     }
 
-    // J1, J13, J17, J19: the launch bar and the panels it opens
+    // The launch bar and the panels it opens
     public class LobbyLaunchBarTests : LobbyTests
     {
         [Fact]
-        public void J1_LaunchBar_TogglesPanels_LoadsBundles_ClosesTheOthers_Refusals()
+        public void LaunchBar_TogglesPanels_LoadsBundles_ClosesTheOthers_Refusals()
         {
             Lobby.Lobby lobby = EnterLobby();
             LaunchBar bar = lobby.launchBar;
@@ -947,7 +947,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J13_CustomerService_ClosedCountsOnTheBadge_OpenShowsColouredRows_QuestionSent()
+        public void CustomerService_ClosedCountsOnTheBadge_OpenShowsColouredRows_QuestionSent()
         {
             Lobby.Lobby lobby = EnterLobby();
             GameObject prefab = Bundle("PanelCustomerService");
@@ -1006,7 +1006,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J17_Lottery_TicketsSortedIntoDraws_BadgeCounts_DeletedTicketGoes()
+        public void Lottery_TicketsSortedIntoDraws_BadgeCounts_DeletedTicketGoes()
         {
             Lobby.Lobby lobby = EnterLobby();
             lobby.launchBar.openLottery = true;
@@ -1078,7 +1078,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J19_Missions_AcceptThenAbort_FinishedListClosesThePanel()
+        public void Missions_AcceptThenAbort_FinishedListClosesThePanel()
         {
             Lobby.Lobby lobby = EnterLobby();
             MissionAchieveNetwork.m_AllMission.Clear();
@@ -1108,11 +1108,11 @@ namespace Games.Tests
         }
     }
 
-    // J6, J15, J20, J23: the own info bar, the event log, the puzzle cards and the photo cache
+    // The own info bar, the event log, the puzzle cards and the photo cache
     public class LobbyInfoTests : LobbyTests
     {
         [Fact]
-        public void J6_OwnInfo_RankPingGender_BackStack_MoneyWithoutBankRefused()
+        public void OwnInfo_RankPingGender_BackStack_MoneyWithoutBankRefused()
         {
             Lobby.Lobby lobby = EnterLobby();
             BasicInfo info = lobby.basicInfo;
@@ -1152,7 +1152,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J15_EventLog_BonusLinesFlushedEachSecond_TabsSwitchTheLists()
+        public void EventLog_BonusLinesFlushedEachSecond_TabsSwitchTheLists()
         {
             Lobby.Lobby lobby = EnterLobby();
             GameObject go = Child(lobby.gameObject, "Announcement");
@@ -1199,7 +1199,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J20_Puzzle_CardsBuilt_CollectedPiecesUnmasked_ClickShowsTheCount()
+        public void Puzzle_CardsBuilt_CollectedPiecesUnmasked_ClickShowsTheCount()
         {
             Lobby.Lobby lobby = EnterLobby();
             // [08][card 2][pieces 2]: card 60005 (z5) with pieces 0-2 (bits 8-6)
@@ -1248,7 +1248,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J23_PhotoCache_FacebookIdFromTheServer_PictureRequested_TwitterKindToo()
+        public void PhotoCache_FacebookIdFromTheServer_PictureRequested_TwitterKindToo()
         {
             Lobby.Lobby lobby = EnterLobby();
             PictureDB photos = lobby.m_FacebookPhoto;
@@ -1280,7 +1280,7 @@ namespace Games.Tests
         }
     }
 
-    // J2, J3: the up-card prize wheel and the item bag
+    // The up-card prize wheel and the item bag
     public class LobbyItemTests : LobbyTests
     {
         // the up-card wheel's bundle: the wheel with its 20 lights, the card ring, the needle and the card box
@@ -1309,7 +1309,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J2_UpCard_WheelStopsOnThePrize_OkPutsTheCardInTheBag()
+        public void UpCard_WheelStopsOnThePrize_OkPutsTheCardInTheBag()
         {
             Lobby.Lobby lobby = EnterLobby();
             ItemPanel.Destroy();
@@ -1386,7 +1386,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J3_ItemBag_RowsShowTheCards_TargetCardSentWithTheName_DockCardJoinsTheGamePacket()
+        public void ItemBag_RowsShowTheCards_TargetCardSentWithTheName_DockCardJoinsTheGamePacket()
         {
             Lobby.Lobby lobby = EnterLobby();
             ItemPanel.Destroy();
@@ -1437,7 +1437,7 @@ namespace Games.Tests
         }
     }
 
-    // J4, J5: the lobby scene's game list (GameSelect): start-up, the buttons, launching a game, the code and mall pages
+    // The lobby scene's game list (GameSelect): start-up, the buttons, launching a game, the code and mall pages
     public class LobbyGameSelectTests : LobbyTests
     {
         private static GameSelect Games(Lobby.Lobby lobby)
@@ -1500,7 +1500,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J4_OwnInfoAndGameListFromTheServer_ButtonsShown_LoadingHidden_ClickLoadsTheGame()
+        public void OwnInfoAndGameListFromTheServer_ButtonsShown_LoadingHidden_ClickLoadsTheGame()
         {
             Lobby.Lobby lobby = EnterLobby();
             PlayerPrefs.SetInt(Utility.RentetiaUtility.getRedCodeKey(), 0);
@@ -1542,7 +1542,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J5_LobbyStartUp_NewbieStepShown_CodeAndMallPages()
+        public void LobbyStartUp_NewbieStepShown_CodeAndMallPages()
         {
             Lobby.Lobby lobby = EnterLobby();
             PlayerPrefs.SetString("10ActivityCode", "RED%2D42");
@@ -1578,7 +1578,7 @@ namespace Games.Tests
         }
     }
 
-    // J7, J12: the player card and the scam report
+    // The player card and the scam report
     public class LobbyPlayerCardTests : LobbyTests
     {
         private static UIButton CardButton(GameObject parent, string name)
@@ -1644,7 +1644,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J7_PlayerCard_AskedAndFilledFromTheAnswer_AddFriend_CardNeedsTheItem()
+        public void PlayerCard_AskedAndFilledFromTheAnswer_AddFriend_CardNeedsTheItem()
         {
             Lobby.Lobby lobby = EnterLobby(30);
             Friends(lobby);
@@ -1727,7 +1727,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J12_ScamReport_TargetsListed_EmptyTextRefused_ReportSentAndPanelClosed()
+        public void ScamReport_TargetsListed_EmptyTextRefused_ReportSentAndPanelClosed()
         {
             Lobby.Lobby lobby = EnterLobby();
             FriendsMgr friends = Friends(lobby);
@@ -1771,7 +1771,7 @@ namespace Games.Tests
         }
     }
 
-    // J14: the news bulletin (pages from the portal, here files)
+    // The news bulletin (pages from the portal, here files)
     public class LobbyBulletinTests : LobbyTests
     {
         // a system message as the client holds it (the bulletin's page addresses)
@@ -1783,7 +1783,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J14_Bulletin_TitlesFromTheNewsPages_UnreachablePageTellsThePlayer()
+        public void Bulletin_TitlesFromTheNewsPages_UnreachablePageTellsThePlayer()
         {
             Lobby.Lobby lobby = EnterLobby();
             GameObject go = Child(lobby.gameObject, "PanelBulletin");
@@ -1886,7 +1886,7 @@ namespace Games.Tests
         }
     }
 
-    // G1 J21, J22: a chat line's names and the share panel, with the own name and level from the server
+    // A chat line's names and the share panel, with the own name and level from the server
     public class LobbyShareTests : LobbyTests
     {
         [Fact]
@@ -1923,7 +1923,7 @@ namespace Games.Tests
             Click(line);
             Assert.True(card.activeSelf);
             Assert.Equal("alice", info.m_PlayerBaseInfo.m_PlayerName.text);
-            // the card asks for its data (the answer fills it and sets its buttons: J7)
+            // the card asks for its data (the answer fills it and sets its buttons)
             Assert.True(Sent(Body(new byte[] { 0, 0x0F, 3 }, "alice")));
         }
 

@@ -9,7 +9,7 @@ using static Games.Tests.Scene;
 namespace Games.Tests
 {
     /// <summary>
-    /// G1 login jobs (J6-J13, and the missions J16 after a login): the login screen (Login.LoginMainProcess) as XMain brings it up, its buttons
+    /// Login jobs (and the missions after a login): the login screen (Login.LoginMainProcess) as XMain brings it up, its buttons
     /// clicked, its requests reaching the server stand-in and its answers coming back as main-service bodies.
     /// </summary>
     public class LoginJobsTests : ServerTests
@@ -207,7 +207,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J6_LoginScreen_NormalAccountNeedsBothInputs_InstantPlayAndGuestLogins()
+        public void LoginScreen_NormalAccountNeedsBothInputs_InstantPlayAndGuestLogins()
         {
             LoginScene scene = StartLogin();
             LoginMainProcess login = scene.login;
@@ -312,7 +312,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J7_MoloLogin_NoAppOpensTheStore_SiteUnreachableRefused_KeyLogsIn_ServerAnswer3LogsInTheCharacter()
+        public void MoloLogin_NoAppOpensTheStore_SiteUnreachableRefused_KeyLogsIn_ServerAnswer3LogsInTheCharacter()
         {
             LoginScene scene = StartLogin();
 
@@ -343,7 +343,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J8_MoloCharacters_IdThenListThenLogin_BadIdRefused()
+        public void MoloCharacters_IdThenListThenLogin_BadIdRefused()
         {
             LoginScene scene = StartLogin();
             MoloLogin(scene);
@@ -390,7 +390,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J8_MoloRedCode_CharacterSentOnlyWithTheServersOkAndTheSmsCode()
+        public void MoloRedCode_CharacterSentOnlyWithTheServersOkAndTheSmsCode()
         {
             LoginScene scene = StartLogin();
             MoloLogin(scene);
@@ -422,7 +422,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J9_MoloTreasurePassword_SmsSentThenSet_MismatchRefused()
+        public void MoloTreasurePassword_SmsSentThenSet_MismatchRefused()
         {
             LoginScene scene = StartLogin();
             MoloLogin(scene);
@@ -461,7 +461,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J10_InstantPlayRoster_CreateKeepsTheCharacterInItsFile_RowLogsIn_UncheckedTermsRefused()
+        public void InstantPlayRoster_CreateKeepsTheCharacterInItsFile_RowLogsIn_UncheckedTermsRefused()
         {
             System.IO.File.Delete(Utility.RentetiaUtility.GetDocFileName("instantPlaySetting.xml"));
             LoginScene scene = StartLogin();
@@ -517,7 +517,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J11_FacebookLogin_RefusedUnlessSignedIn_CreatePageSendsTheNewAccount()
+        public void FacebookLogin_RefusedUnlessSignedIn_CreatePageSendsTheNewAccount()
         {
             LoginScene scene = StartLogin();
             // the create page prefab (inactive): its texts, inputs and buttons
@@ -573,7 +573,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J12_TwitterLogin_RefusedUnlessSignedIn_CreatePageSendsNameAndId()
+        public void TwitterLogin_RefusedUnlessSignedIn_CreatePageSendsNameAndId()
         {
             LoginScene scene = StartLogin();
             TwitterLoginMgr twitter = scene.root.AddComponent<TwitterLoginMgr>();
@@ -634,7 +634,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J16_Missions_ListedAcceptedAndSettled_UnknownMissionIgnored()
+        public void Missions_ListedAcceptedAndSettled_UnknownMissionIgnored()
         {
             XMain main = StartXMain();
             BuildLogin(main);
@@ -678,7 +678,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J13_SmsVerifyCode_ReadWhenTheMessageArrives_OtherMessagesIgnored()
+        public void SmsVerifyCode_ReadWhenTheMessageArrives_OtherMessagesIgnored()
         {
             Phone.SmsInbox.Clear();
             Obravo.Sms.VerifiCode.VerifiCodeReceiver receiver = new GameObject("Sms").AddComponent<Obravo.Sms.VerifiCode.VerifiCodeReceiver>();

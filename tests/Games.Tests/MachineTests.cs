@@ -10,7 +10,7 @@ using static Games.Tests.Scene;
 
 namespace Games.Tests
 {
-    // The machine selector and the game session frame (G1 jobs J14, J15): MachineSelector and GameFramework
+    // The machine selector and the game session frame: MachineSelector and GameFramework
     // on a game's service, with XMain talking to the server stand-in run in-process on 127.0.0.1.
     public class MachineTests : ServerTests
     {
@@ -27,7 +27,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J14_MachineSelector_SeatListPacket_EnterSendsItsPacket()
+        public void MachineSelector_SeatListPacket_EnterSendsItsPacket()
         {
             StartXMain();
             MachineSelector selector = Session().machineSelector;
@@ -76,7 +76,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J15_GameSession_0BEntersTheGame_0CLeavesIt()
+        public void GameSession_0BEntersTheGame_0CLeavesIt()
         {
             StartXMain();
             GameFramework frame = Session();
@@ -99,7 +99,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J15_MachineKeptPrompt_CountsDown_ThenEntersTheKeptSeat()
+        public void MachineKeptPrompt_CountsDown_ThenEntersTheKeptSeat()
         {
             StartXMain();
             GameFramework frame = Session();

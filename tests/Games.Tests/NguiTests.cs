@@ -6,8 +6,8 @@ using static Games.Tests.Scene;
 namespace Games.Tests
 {
     /// <summary>
-    /// Jobs that run on the NGUI widgets alone: the win score pop-up with sprite digits (G1 J27) and
-    /// the reel strips (G3 job 19), built as their scenes hold them and driven frame by frame.
+    /// Jobs that run on the NGUI widgets alone: the win score pop-up with sprite digits and
+    /// the reel strips, built as their scenes hold them and driven frame by frame.
     /// </summary>
     public class NguiTests
     {

@@ -8,7 +8,7 @@ using static Games.Tests.Scene;
 
 namespace Games.Tests
 {
-    // The pictures (G3 jobs 26-29): head photos through the game's picture service, Facebook pictures and
+    // The pictures: head photos through the game's picture service, Facebook pictures and
     // picture ads, all read from the picture stand-in on 127.0.0.1 that GAMES_HOSTS points their hosts at.
     public class PictureTests : BankScene
     {
@@ -41,7 +41,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J26_OwnPhoto_PickedPhotoUploaded_DeleteRemovesItThere()
+        public void OwnPhoto_PickedPhotoUploaded_DeleteRemovesItThere()
         {
             try
             {
@@ -96,7 +96,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J27_PlayerPhoto_DownloadedFromTheService_KnownGenderFromCache_UnknownNotPreloaded()
+        public void PlayerPhoto_DownloadedFromTheService_KnownGenderFromCache_UnknownNotPreloaded()
         {
             try
             {
@@ -130,7 +130,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J28_FacebookPictures_FirstAskStartsTheDownload_LaterAskHasIt_UnknownNickNone()
+        public void FacebookPictures_FirstAskStartsTheDownload_LaterAskHasIt_UnknownNickNone()
         {
             try
             {
@@ -152,7 +152,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J29_PictureAd_DownloadedAndShownWhenItsCrcIsListed_OtherwiseClosed()
+        public void PictureAd_DownloadedAndShownWhenItsCrcIsListed_OtherwiseClosed()
         {
             string version = Utility.RentetiaUtility.GetDocFileName("version.txt");
             string kept = File.Exists(version) ? File.ReadAllText(version) : null;

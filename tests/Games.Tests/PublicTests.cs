@@ -7,7 +7,7 @@ using static Games.Tests.Scene;
 
 namespace Games.Tests
 {
-    // The shared parts (G3 jobs 16-37): the packet streams, the slot parts and the public widgets,
+    // The shared parts: the packet streams, the slot parts and the public widgets,
     // on GameObjects under the engine stand-in.
     public class PublicTests : System.IDisposable
     {
@@ -30,7 +30,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J16_PacketRouting_OnlyItsServiceAndFirstByteAreQueued()
+        public void PacketRouting_OnlyItsServiceAndFirstByteAreQueued()
         {
             RentetiaIOStream io = new GameObject("Game02").AddComponent<RentetiaIOStream>();
             io.firstByte = 2;
@@ -45,7 +45,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J17_OfflineDispatcher_CannedPacketGoesToItsHandlerOnce()
+        public void OfflineDispatcher_CannedPacketGoesToItsHandlerOnce()
         {
             GameObject go = new GameObject("Offline");
             go.AddComponent<RentetiaIOStream>();
@@ -64,7 +64,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J17_RemovedHandler_NotCalled_OtherHandlerOfTheTypeStays()
+        public void RemovedHandler_NotCalled_OtherHandlerOfTheTypeStays()
         {
             GameObject go = new GameObject("Offline");
             go.AddComponent<RentetiaIOStream>();
@@ -96,14 +96,14 @@ namespace Games.Tests
             dir = Child(prefabs, "Dir");
             dir.AddComponent<UISprite>().height = 20;
             UILinesMgr lines = go.AddComponent<UILinesMgr>();
-            G7Scene.Set(lines, "m_Unit", Child(prefabs, "Unit"));
-            G7Scene.Set(lines, "m_Panel", panel);
+            TableScene.Set(lines, "m_Unit", Child(prefabs, "Unit"));
+            TableScene.Set(lines, "m_Panel", panel);
             lines.m_LineAtlas = new GameObject("Atlas").AddComponent<UIAtlas>();
             return lines;
         }
 
         [Fact]
-        public void J18_Paylines_SetLineShowsAndWipes_FinishAfterThePlayTicks_ResetHides()
+        public void Paylines_SetLineShowsAndWipes_FinishAfterThePlayTicks_ResetHides()
         {
             UILinesMgr lines = Paylines(out GameObject dir);
             GameObject go = lines.gameObject;
@@ -139,7 +139,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J18_RightPaylines_WipeFromTheRight_MarkerEndsAtTheLeftEdge()
+        public void RightPaylines_WipeFromTheRight_MarkerEndsAtTheLeftEdge()
         {
             UILinesMgr lines = Paylines(out GameObject dir);
             GameObject go = lines.gameObject;
@@ -168,7 +168,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J30_SystemLabel_ShowsItsMessage_UnknownCodeShowsError()
+        public void SystemLabel_ShowsItsMessage_UnknownCodeShowsError()
         {
             UILabel label = new GameObject("Caption").AddComponent<UILabel>();
             SystemLabel sys = label.gameObject.AddComponent<SystemLabel>();
@@ -181,7 +181,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J31_Loading_ProgressInPercent_ZeroLeavesTheText()
+        public void Loading_ProgressInPercent_ZeroLeavesTheText()
         {
             GameObject go = new GameObject("_loading");
             Loading loading = go.AddComponent<Loading>();
@@ -200,7 +200,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J32_SimpleButton_ClickBroadcasts_HeldPressBroadcastsKeepAndStop()
+        public void SimpleButton_ClickBroadcasts_HeldPressBroadcastsKeepAndStop()
         {
             GameObject go = new GameObject("Spin");
             go.SetActive(false);
@@ -230,7 +230,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J33_SoundsLoader_PlaysByName_SkipsARepeatStillPlaying()
+        public void SoundsLoader_PlaysByName_SkipsARepeatStillPlaying()
         {
             GameObject go = new GameObject("Sounds");
             go.SetActive(false);
@@ -259,7 +259,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J20_FrameReels_StartAllStopOnTheirDestination_FinishedOnce()
+        public void FrameReels_StartAllStopOnTheirDestination_FinishedOnce()
         {
             GameObject prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
@@ -315,7 +315,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J22_AutoSpin_CountsAndCountsDown_HoldingAddsFaster_Turbo()
+        public void AutoSpin_CountsAndCountsDown_HoldingAddsFaster_Turbo()
         {
             AutoBet auto;
             GameObject go = AutoBetScene(out auto);
@@ -350,7 +350,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J24_ScoreHistory_PacketFillsTheTable_HeldWhilePlaying_RoundAddsToRow0()
+        public void ScoreHistory_PacketFillsTheTable_HeldWhilePlaying_RoundAddsToRow0()
         {
             GameObject go = new GameObject("History");
             go.SetActive(false);
@@ -390,7 +390,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J23_ScoreRoll_RunsDownToZeroThenEnds_AddScoreRollsUp()
+        public void ScoreRoll_RunsDownToZeroThenEnds_AddScoreRollsUp()
         {
             GameObject go = new GameObject("Score");
             go.SetActive(false);
@@ -432,7 +432,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J34_PagedList_ButtonsAndBarMoveTheShownRows()
+        public void PagedList_ButtonsAndBarMoveTheShownRows()
         {
             GameObject go = new GameObject("List");
             go.SetActive(false);
@@ -486,7 +486,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J35_DigitCounter_RollsToTheNumber_DigitsShownInOrder()
+        public void DigitCounter_RollsToTheNumber_DigitsShownInOrder()
         {
             GameObject go = new GameObject("Number");
             go.SetActive(false);
@@ -515,7 +515,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J36_Carousel_RotatesToTheOption_FinishAndOnlyItBright()
+        public void Carousel_RotatesToTheOption_FinishAndOnlyItBright()
         {
             GameObject go = new GameObject("Menu");
             go.SetActive(false);
@@ -544,7 +544,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J25_HelpBook_OnePagePerTab_RightShowsTheNextPageFromItsListedFile_CloseLeaves()
+        public void HelpBook_OnePagePerTab_RightShowsTheNextPageFromItsListedFile_CloseLeaves()
         {
             string doc = Utility.RentetiaUtility.GetDocFileName(string.Empty);
             string version = Utility.RentetiaUtility.GetDocFileName("version.txt");
@@ -611,7 +611,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J37_ActEngine_ObjectWithAnActIsDrawnAsASprite_AFramePastTheNextRefused()
+        public void ActEngine_ObjectWithAnActIsDrawnAsASprite_AFramePastTheNextRefused()
         {
             UIAtlas atlas = new GameObject("ActAtlas").AddComponent<UIAtlas>();
             atlas.spriteList.Add(new UISpriteData { name = "frame0", width = 20, height = 20 });

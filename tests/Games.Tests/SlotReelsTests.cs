@@ -5,7 +5,7 @@ using static Games.Tests.Scene;
 namespace Games.Tests
 {
     /// <summary>
-    /// G1 J26: the slot reels (SlotMgr with its Bar per reel), as a slot game's scene holds them.
+    /// The slot reels (SlotMgr with its Bar per reel), as a slot game's scene holds them.
     /// </summary>
     public class SlotReelsTests
     {
@@ -40,7 +40,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J26_SlotReels_SpinStopOnTheTargets_CascadeRefillsTheExplodedReels()
+        public void SlotReels_SpinStopOnTheTargets_CascadeRefillsTheExplodedReels()
         {
             Player.Reset();
             // the game's sounds (8: a reel lands) and the frame animations of the 15 cells

@@ -6,7 +6,7 @@ using static Games.Tests.Scene;
 
 namespace Games.Tests
 {
-    // The Solvovia baccarat (G6 jobs 1-10): GameCenter with its hall (TablePanel) and table (GamePanel)
+    // The Solvovia baccarat: GameCenter with its hall (TablePanel) and table (GamePanel)
     // as the scene holds them, the table packets on service 5043 from the server stand-in.
     public class SolvoviaTests : ServerTests
     {
@@ -466,7 +466,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J1_Hall_TableListAndCounts_EnterSends11_BackInsideAsksThenSends12()
+        public void Hall_TableListAndCounts_EnterSends11_BackInsideAsksThenSends12()
         {
             StartXMain();
             Baccarat b = Build(true);
@@ -507,7 +507,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J2_Bets_ChipOnAreas_TieOverLimitRefused_BetSends21()
+        public void Bets_ChipOnAreas_TieOverLimitRefused_BetSends21()
         {
             Baccarat b = AtTable(100000);
             BetArea area = b.panel.betArea;
@@ -559,7 +559,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J3_J4_Hand_Packet150_DealsHidden_SqueezeThenOpensPlayerThenBanker()
+        public void Hand_Packet150_DealsHidden_SqueezeThenOpensPlayerThenBanker()
         {
             Baccarat b = AtTable(100000);
             Dealer dealer = b.panel.dealer;
@@ -587,7 +587,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J3_J4_ThirdCards_PlayerThenBankerDraws_SqueezedAndOpened_ResultThenNextRoundsBets()
+        public void ThirdCards_PlayerThenBankerDraws_SqueezedAndOpened_ResultThenNextRoundsBets()
         {
             Baccarat b = AtTable(100000);
             GamePanel p = b.panel;
@@ -629,7 +629,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J5_Result_PlayerDrewBankerStood_RuleBanner_TieReturnsStakes_SumPanel()
+        public void Result_PlayerDrewBankerStood_RuleBanner_TieReturnsStakes_SumPanel()
         {
             Baccarat b = AtTable(100000);
             GamePanel p = b.panel;
@@ -685,7 +685,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J4_PeepStages_MayPoints_AceStopsAtItsLastStage()
+        public void PeepStages_MayPoints_AceStopsAtItsLastStage()
         {
             // a 7 of code 25: three-sided, four stages; at stage 2 it may still be 6, 7 or 8
             AnimPeepCardData.cardData seven = AnimPeepCardData.createCard(1, 25);
@@ -709,7 +709,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J6_Roads_Packet160_CountsBigRoadDerivedRoadsAndAskRoad()
+        public void Roads_Packet160_CountsBigRoadDerivedRoadsAndAskRoad()
         {
             Baccarat b = AtTable(100000);
             RoadPanel road = b.panel.roadPanel;
@@ -744,7 +744,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J7_J8_OthersBets_Packet21_ChipsFlyWithName_BetList_PlayerOutRemovesRow()
+        public void OthersBets_Packet21_ChipsFlyWithName_BetList_PlayerOutRemovesRow()
         {
             Baccarat b = AtTable(100000);
             GamePanel p = b.panel;
@@ -798,7 +798,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J9_TestPanel_BuildsTheHandByTheDrawRules_DealsIt()
+        public void TestPanel_BuildsTheHandByTheDrawRules_DealsIt()
         {
             Baccarat b = AtTable(100000);
             GameObject go = Child(b.panel.gameObject, "TestPeepCard");
@@ -835,7 +835,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J10_TestPanel_ChipAnimTicks_NextPlayerFliesAFrameLater()
+        public void TestPanel_ChipAnimTicks_NextPlayerFliesAFrameLater()
         {
             Player.Reset();
             GameObject root = new GameObject("Game");
@@ -886,7 +886,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J2_AutoBet_NextRoundRepeatsLastBetsByItself_CancelWithNothingBetSendsNothing()
+        public void AutoBet_NextRoundRepeatsLastBetsByItself_CancelWithNothingBetSendsNothing()
         {
             Baccarat b = AtTable(100000);
             BetArea area = b.panel.betArea;

@@ -11,7 +11,7 @@ using static Games.Tests.Scene;
 
 namespace Games.Tests
 {
-    // The start (G1 jobs J1, J4, J5): XMain with its ServiceConqueror, CConnectManager and CSocket,
+    // The start: XMain with its ServiceConqueror, CConnectManager and CSocket,
     // talking to the server stand-in run in-process on 127.0.0.1.
     public class StartTests : ServerTests
     {
@@ -27,7 +27,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J1_ConnectHandshakeKeepAlive_BodyReachesMainServiceUser()
+        public void ConnectHandshakeKeepAlive_BodyReachesMainServiceUser()
         {
             XMain main = StartXMain();
 
@@ -75,7 +75,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J4_LoginRequest_NormalAccountAndInstantPlay()
+        public void LoginRequest_NormalAccountAndInstantPlay()
         {
             XMain main = StartXMain();
             int main5000 = CConnectManager.SERVICE_MAIN;
@@ -106,7 +106,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J5_MainServiceDispatch_LoginFailedShowsMessage_LoginOkLoadsLobby()
+        public void MainServiceDispatch_LoginFailedShowsMessage_LoginOkLoadsLobby()
         {
             XMain main = StartXMain();
             UIMsgBox box = MessageBox(main);

@@ -4,7 +4,7 @@ using static Games.Tests.Scene;
 namespace Games.Tests
 {
     // Scene parts that the slot tests of Jaldezo, Game04 and Game14 share.
-    internal static class SlotsAScene
+    internal static class SlotScene
     {
         // the score history with its 6 rows (bonus, rounds, total bet, score) and 7 no-bonus counters
         public static Public.CHistoricalInfo History(GameObject parent)
@@ -31,10 +31,10 @@ namespace Games.Tests
             return history;
         }
 
-        // the lobby (G7Scene) with the player's name and level labels
+        // the lobby (TableScene) with the player's name and level labels
         public static void Lobby(int money, int level)
         {
-            G7Scene.Lobby(money);
+            TableScene.Lobby(money);
             global::Lobby.BasicInfo info = XMain.instance.lobby.basicInfo;
             info.PlayerName = Child(info.gameObject, "PlayerName").AddComponent<UILabel>();
             info.PlayerName.text = "robin";

@@ -4,8 +4,8 @@ using static Games.Tests.Scene;
 
 namespace Games.Tests
 {
-    // Scene parts that the G7 tables' tests share: the lobby's money label, the game control bar, sounds.
-    internal static class G7Scene
+    // Scene parts that the table games' tests share: the lobby's money label, the game control bar, sounds.
+    internal static class TableScene
     {
         public static void Set(object target, string field, object value)
         {

@@ -2,13 +2,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using static Games.Tests.Scene;
-using static Games.Tests.G7Scene;
-using static Games.Tests.SlotsAScene;
+using static Games.Tests.TableScene;
+using static Games.Tests.SlotScene;
 
 namespace Games.Tests
 {
-    // G4 slots part 2 (jobs J18-J24): Dalnetia and Evrolia parts as their scenes hold them (Game29: Game29Tests).
-    public class Slots2Tests : ServerTests
+    // Dalnetia and Evrolia parts as their scenes hold them (Game29: Game29Tests).
+    public class DalnetiaEvroliaTests : ServerTests
     {
         // the score counter: digits Num1..7 under NumberShow/Nums, flying to EndPoint
         private static Evrolia.ScoreMgr ScoreCounter(GameObject parent)
@@ -37,7 +37,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J24_Evrolia_ScoreCounter_CountsUpUnitsFirst_ThenFliesToTheEndPoint()
+        public void Evrolia_ScoreCounter_CountsUpUnitsFirst_ThenFliesToTheEndPoint()
         {
             EvroliaSounds();
             Evrolia.ScoreMgr score = ScoreCounter(new GameObject("Root"));
@@ -224,13 +224,13 @@ namespace Games.Tests
         {
             StartXMain();
             MessageBox();
-            G7Scene.Lobby(money);
+            TableScene.Lobby(money);
             EvroliaSounds();
             return EnterGame(17, Evrolia, Bytes(new byte[] { 0x0B, 0, 7 }, icons));
         }
 
         [Fact]
-        public void J22_Evrolia_SpinARound_NoMoneyRefused_BetSent_ReelsStopOnTheResult()
+        public void Evrolia_SpinARound_NoMoneyRefused_BetSent_ReelsStopOnTheResult()
         {
             // enter: the icons come bottom row first
             Evrolia.GameRoot game = EvroliaEntered(500, new byte[] { 0, 1, 2, 3, 4, 5, 0, 1, 2, 3, 4, 5, 0, 1, 2 });
@@ -262,7 +262,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J25_Evrolia_History183And184_CountersAndRows_NextDayWaitsForTheRoundsEnd()
+        public void Evrolia_History183And184_CountersAndRows_NextDayWaitsForTheRoundsEnd()
         {
             Evrolia.GameRoot game = EvroliaEntered(10000, new byte[15]);
             // 183: 7 no-bonus counters (2 bytes), then from 15 the rows: bonus, rounds (2 bytes), total bet, score (4 bytes) x 6
@@ -294,7 +294,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J20_Dalnetia_AttackEvents_FlySwords_ThenTheFinalBlowEnds()
+        public void Dalnetia_AttackEvents_FlySwords_ThenTheFinalBlowEnds()
         {
             GameObject go = new GameObject("Animators");
             go.SetActive(false);
@@ -319,14 +319,14 @@ namespace Games.Tests
             int ended = 0;
             mgr.m_funEndEvent += delegate { ended++; };
             go.SetActive(true);
-            SlotsAScene.Frames(1);
+            SlotScene.Frames(1);
 
             // the animation's "fire3" event: each sword flies out after 10-50 ticks, and hides at x 25
             man.onAniEvent("fire3");
             bool[] seen = new bool[3];
             for (int f = 0; f < 80; f++)
             {
-                SlotsAScene.Frames(1);
+                SlotScene.Frames(1);
                 for (int i = 0; i < 3; i++)
                 {
                     seen[i] |= mgr.m_aryGoSwordOut[i].activeSelf;
@@ -348,7 +348,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J21_Dalnetia_HelpPages_OneVisible_CyclingBothWays()
+        public void Dalnetia_HelpPages_OneVisible_CyclingBothWays()
         {
             GameObject go = new GameObject("Help");
             go.SetActive(false);
@@ -465,7 +465,7 @@ namespace Games.Tests
             machine.m_barMgrRight = BarSide(go, "Right", true, prefabs);
             machine.m_funFinish += onFinish;
             go.SetActive(true);
-            SlotsAScene.Frames(1);
+            SlotScene.Frames(1);
             return machine;
         }
 
@@ -497,13 +497,13 @@ namespace Games.Tests
         {
             StartXMain();
             MessageBox();
-            G7Scene.Lobby(money);
+            TableScene.Lobby(money);
             return EnterGame(44, delegate (GameObject scene)
             {
                 GameObject go = Child(scene, "GameRoot");
                 Dalnetia.GameRoot root = go.AddComponent<Dalnetia.GameRoot>();
                 root.m_GameControl = Control(go);
-                G5Scene.Get<UIButton>(root.m_GameControl, "m_btnPlay").onClick.Add(new EventDelegate(root, "OnClickSpin"));
+                SlotGameScene.Get<UIButton>(root.m_GameControl, "m_btnPlay").onClick.Add(new EventDelegate(root, "OnClickSpin"));
                 root.m_HistoricalInfo = History(go);
                 root.m_SlotMachine = DualMachine(null, go);
                 root.m_BonusGame = DalnetiaBonus(go, root);
@@ -517,7 +517,7 @@ namespace Games.Tests
         {
             root.m_GameControl.totalBetValue = bet;
             root.m_GameControl.setBtnPlayEnabled(true);
-            UICamera.Notify(G5Scene.Get<UIButton>(root.m_GameControl, "m_btnPlay").gameObject, "OnClick", null);
+            UICamera.Notify(SlotGameScene.Get<UIButton>(root.m_GameControl, "m_btnPlay").gameObject, "OnClick", null);
             Assert.True(m_Server.Expect(5044, new byte[] { 20, (byte)(bet / 100) }, 3000));
         }
 
@@ -525,15 +525,15 @@ namespace Games.Tests
         private bool DalnetiaRound(Dalnetia.GameRoot root, int frames, System.Action eachFrame = null)
         {
             Assert.True(RunUntil(delegate { return !root.m_SlotMachine.m_barMgrLeft.m_listBarUnit[0].isRun(); }, 3000));
-            return SlotsAScene.FramesUntil(delegate
+            return SlotScene.FramesUntil(delegate
             {
                 eachFrame?.Invoke();
-                return G5Scene.Get<UIButton>(root.m_GameControl, "m_btnPlay").isEnabled;
+                return SlotGameScene.Get<UIButton>(root.m_GameControl, "m_btnPlay").isEnabled;
             }, frames);
         }
 
         [Fact]
-        public void J18_Dalnetia_EntersOn5044_SpinSendsTheBet_TheServersRoundStopsTheReelsOnItsIcons()
+        public void Dalnetia_EntersOn5044_SpinSendsTheBet_TheServersRoundStopsTheReelsOnItsIcons()
         {
             byte[] start = DalnetiaIcons(0);
             Dalnetia.GameRoot root = DalnetiaGame(10000, start);
@@ -562,15 +562,15 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J18_Dalnetia_RefusedBet_Shows390_ThenTheServerSendsThePlayerBackToTheSelector()
+        public void Dalnetia_RefusedBet_Shows390_ThenTheServerSendsThePlayerBackToTheSelector()
         {
             Dalnetia.GameRoot root = DalnetiaGame(10000, DalnetiaIcons(0));
             DalnetiaSpin(root, 1000);
 
             m_Server.Send(5044, new byte[] { 21 });
             Assert.True(RunUntil(delegate { return UIMsgBox.IsShow(); }, 3000));
-            Assert.False(G5Scene.Get<UIButton>(root.m_GameControl, "m_btnPlay").isEnabled);
-            Assert.False(G5Scene.Get<UIButton>(root.m_GameControl, "m_btnBet").isEnabled);
+            Assert.False(SlotGameScene.Get<UIButton>(root.m_GameControl, "m_btnPlay").isEnabled);
+            Assert.False(SlotGameScene.Get<UIButton>(root.m_GameControl, "m_btnBet").isEnabled);
             Assert.True(global::Lobby.BasicInfo.BackEnabled);
             Assert.True(Dalnetia.CSoundPlayer._instance.m_aryLoop[1].isPlaying);
 
@@ -583,7 +583,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J18_Dalnetia_RoundWithAFreeIcon_ItsCellGetsTheFreeEffect()
+        public void Dalnetia_RoundWithAFreeIcon_ItsCellGetsTheFreeEffect()
         {
             Dalnetia.GameRoot root = DalnetiaGame(10000, DalnetiaIcons(0));
             DalnetiaSpin(root, 1000);
@@ -600,7 +600,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J18_Dalnetia_AllWildLeftBar_TurnsTheMatchingRightBarWild()
+        public void Dalnetia_AllWildLeftBar_TurnsTheMatchingRightBarWild()
         {
             int finished = 0;
             Dalnetia.CSlotBarMachine machine = DualMachine(delegate { finished++; });
@@ -615,7 +615,7 @@ namespace Games.Tests
             machine.setAutoStopTick(10);
             for (int f = 0; f < 900 && finished == 0; f++)
             {
-                SlotsAScene.Frames(1);
+                SlotScene.Frames(1);
             }
 
             Assert.Equal(1, finished);
@@ -640,14 +640,14 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J23_Evrolia_BonusRespin_ScoresTheLine_ExplodesDown_ThenEnds()
+        public void Evrolia_BonusRespin_ScoresTheLine_ExplodesDown_ThenEnds()
         {
             EvroliaSounds();
             Evrolia.GameRoot game = Evrolia();
             Evrolia.BonusGame bonus = game.m_BonusGame;
             int ended = 0;
             int iconsBack = 0;
-            SlotsAScene.Frames(1);
+            SlotScene.Frames(1);
             bonus.onBonusEnd = delegate { ended++; };
             bonus.onIconsBack = delegate { iconsBack++; };
 
@@ -668,7 +668,7 @@ namespace Games.Tests
             bool badge = false;
             while (ended == 0 && frames < 2000)
             {
-                SlotsAScene.Frames(1);
+                SlotScene.Frames(1);
                 frames++;
                 UISprite b = ReelBase(bonus.m_Slot, 1, 1);
                 badge |= b != null && b.spriteName == "BaseX2" && b.alpha == 1f;
@@ -819,7 +819,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J19_Dalnetia_ARoundCarryingTheBonus_MonstersFillAStage_NumberReelPays_ThenTheBossFightWins()
+        public void Dalnetia_ARoundCarryingTheBonus_MonstersFillAStage_NumberReelPays_ThenTheBossFightWins()
         {
             Dalnetia.GameRoot root = DalnetiaGame(10000, DalnetiaIcons(0));
             Dalnetia.CBonusGame bonus = root.m_BonusGame;
@@ -869,7 +869,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J22_Evrolia_CascadeRound_LineScores_ExplodesDown_ThenTheNextBoardStands()
+        public void Evrolia_CascadeRound_LineScores_ExplodesDown_ThenTheNextBoardStands()
         {
             Evrolia.GameRoot game = EvroliaEntered(10000, new byte[15]);
             game.m_GameControl.totalBetValue = 1000;
@@ -906,7 +906,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J23_Evrolia_ThreeBonusIcons_StopWithExpectation_PlayTheRespins_ThenTheRoundEnds()
+        public void Evrolia_ThreeBonusIcons_StopWithExpectation_PlayTheRespins_ThenTheRoundEnds()
         {
             Evrolia.GameRoot game = EvroliaEntered(10000, new byte[15]);
             game.m_GameControl.totalBetValue = 1000;
@@ -929,7 +929,7 @@ namespace Games.Tests
             game.m_BonusGame.onBonusEnd += delegate { ended++; };
             for (int f = 0; f < 3000 && ended == 0; f++)
             {
-                SlotsAScene.Frames(1);
+                SlotScene.Frames(1);
                 expectation |= game.m_SlotBarFrame[2].activeSelf && game.m_SlotBarFrame[4].activeSelf && !game.m_SlotBarFrame[1].activeSelf;
                 bonusIcons |= ReelIcon(game.m_Slot, 0, 0) == "icon_99";
                 scored |= game.m_GameControl.scoreValue == 100;
@@ -949,7 +949,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void J24_Evrolia_CoinParticles_ScaleWithTheWin_ThenFlyToTheTarget()
+        public void Evrolia_CoinParticles_ScaleWithTheWin_ThenFlyToTheTarget()
         {
             EvroliaSounds();
             GameObject go = new GameObject("Particle");

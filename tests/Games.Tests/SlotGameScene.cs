@@ -4,8 +4,8 @@ using static Games.Tests.Scene;
 
 namespace Games.Tests
 {
-    // Small scene helpers of the G5 slot tests (the game panel, history and lobby come from G7Scene/SlotsAScene).
-    internal static class G5Scene
+    // Small scene helpers of the slot game tests (the game panel, history and lobby come from TableScene/SlotScene).
+    internal static class SlotGameScene
     {
         public static T Get<T>(object target, string field)
         {
