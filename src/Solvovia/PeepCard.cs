@@ -81,7 +81,7 @@ namespace Solvovia
 			setResult(point, flower, stage, flipFlag, openType, false);
 		}
 
-		// the card's face (code 1..52) drawn on the given side
+		// the card's face (code 1..52) drawn on the side that flipFlag holds (the caller sets it first); index: the card's place in the record
 		public void setResult(int card, int index)
 		{
 			setFace(1 + (card - 1) / 4, card % 4, flipFlag);
