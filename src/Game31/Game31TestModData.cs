@@ -482,31 +482,7 @@ namespace Game31
                     ToStopCardGame_ary = new byte[6 + iBankerCount];
                     System.Array.Copy(prevStopCard_ary, ToStopCardGame_ary, 7);
 
-                    int bankerStopSum = iBankerSum - 10;
-                    setValue = 1;
-                    while (setValue < iBankerCount)
-                    {
-                        if ((iBankerCount - setValue) == 1 && setValue == 1)
-                        {
-                            if (bankerStopSum == 11)
-                            {
-                                ToStopCardGame_ary[6 + setValue] = (byte)1;
-                            }
-                            else
-                            {
-                                ToStopCardGame_ary[6 + setValue] = (byte)((bankerStopSum - 1) * 4 + 1);
-                            }
-                        }
-                        else if ((iBankerCount - setValue) != 1 && setValue < iBankerCount)
-                        {
-                            ToStopCardGame_ary[6 + setValue] = (byte)1;
-                        }
-                        else if ((iBankerCount - setValue) == 1 && setValue != 1)
-                        {
-                            ToStopCardGame_ary[6 + setValue] = (byte)((bankerStopSum - setValue + 1 - 1) * 4 + 1);
-                        }
-                        setValue += 1;
-                    }
+                    SetBankerStopCards();
                     break;
 
                     // 設定下注加倍牌
@@ -528,6 +504,36 @@ namespace Game31
                     break;
             }
 
+        }
+
+        // the banker's stop cards after the first one: iBankerCount cards that sum to iBankerSum
+        private void SetBankerStopCards()
+        {
+            int stopcard_18 = iBankerSum - 10;
+            setValue = 1;
+            while (setValue < iBankerCount)
+            {
+                if ((iBankerCount - setValue) == 1 && setValue == 1)
+                {
+                    if (stopcard_18 == 11)
+                    {
+                        ToStopCardGame_ary[6 + setValue] = (byte)1;
+                    }
+                    else
+                    {
+                        ToStopCardGame_ary[6 + setValue] = (byte)((stopcard_18 - 1) * 4 + 1);
+                    }
+                }
+                else if ((iBankerCount - setValue) != 1 && setValue < iBankerCount)
+                {
+                    ToStopCardGame_ary[6 + setValue] = (byte)1;
+                }
+                else if ((iBankerCount - setValue) == 1 && setValue != 1)
+                {
+                    ToStopCardGame_ary[6 + setValue] = (byte)((stopcard_18 - setValue + 1 - 1) * 4 + 1);
+                }
+                setValue += 1;
+            }
         }
 
         private void State_1()
@@ -555,31 +561,7 @@ namespace Game31
             ToStopCardGame_ary[5] = 131;
             ToStopCardGame_ary[6] = 37;
 
-            int stopcard_18 = iBankerSum - 10;
-            setValue = 1;
-            while (setValue < iBankerCount)
-            {
-                if ((iBankerCount - setValue) == 1 && setValue == 1)
-                {
-                    if (stopcard_18 == 11)
-                    {
-                        ToStopCardGame_ary[6 + setValue] = (byte)1;
-                    }
-                    else
-                    {
-                        ToStopCardGame_ary[6 + setValue] = (byte)((stopcard_18 - 1) * 4 + 1);
-                    }
-                }
-                else if ((iBankerCount - setValue) != 1 && setValue < iBankerCount)
-                {
-                    ToStopCardGame_ary[6 + setValue] = (byte)1;
-                }
-                else if ((iBankerCount - setValue) == 1 && setValue != 1)
-                {
-                    ToStopCardGame_ary[6 + setValue] = (byte)((stopcard_18 - setValue + 1 - 1) * 4 + 1);
-                }
-                setValue += 1;
-            }
+            SetBankerStopCards();
 
             GetNewOneGame_ary[0] = 33;
             GetNewOneGame_ary[1] = 1;
@@ -643,31 +625,7 @@ namespace Game31
             ToStopCardGame_ary[5] = 131;
             ToStopCardGame_ary[6] = 37;
  
-            int stopcard_18 = iBankerSum - 10;
-            setValue = 1;
-            while (setValue < iBankerCount)
-            {
-                if ((iBankerCount - setValue) == 1 && setValue == 1)
-                {
-                    if (stopcard_18 == 11)
-                    {
-                        ToStopCardGame_ary[6 + setValue] = (byte)1;
-                    }
-                    else
-                    {
-                        ToStopCardGame_ary[6 + setValue] = (byte)((stopcard_18 - 1) * 4 + 1);
-                    }
-                }
-                else if ((iBankerCount - setValue) != 1 && setValue < iBankerCount)
-                {
-                    ToStopCardGame_ary[6 + setValue] = (byte)1;
-                }
-                else if ((iBankerCount - setValue) == 1 && setValue != 1)
-                {
-                    ToStopCardGame_ary[6 + setValue] = (byte)((stopcard_18 - setValue + 1 - 1) * 4 + 1);
-                }
-                setValue += 1;
-            }
+            SetBankerStopCards();
 
             GetNewOneGame_ary[0] = 33;
             GetNewOneGame_ary[1] = 1;
@@ -857,31 +815,7 @@ namespace Game31
             ToStopCardGame_ary[5] = 131;
             ToStopCardGame_ary[6] = 44;
 
-            int stopcard_18 = iBankerSum - 10;
-            setValue = 1;
-            while (setValue < iBankerCount)
-            {
-                if ((iBankerCount - setValue) == 1 && setValue == 1)
-                {
-                    if (stopcard_18 == 11)
-                    {
-                        ToStopCardGame_ary[6 + setValue] = (byte)1;
-                    }
-                    else
-                    {
-                        ToStopCardGame_ary[6 + setValue] = (byte)((stopcard_18 - 1) * 4 + 1);
-                    }
-                }
-                else if ((iBankerCount - setValue) != 1 && setValue < iBankerCount)
-                {
-                    ToStopCardGame_ary[6 + setValue] = (byte)1;
-                }
-                else if ((iBankerCount - setValue) == 1 && setValue != 1)
-                {
-                    ToStopCardGame_ary[6 + setValue] = (byte)((stopcard_18 - setValue + 1 - 1) * 4 + 1);
-                }
-                setValue += 1;
-            }
+            SetBankerStopCards();
 
             GetNewOneGame_ary[0] = 33;
             GetNewOneGame_ary[1] = 1;
@@ -945,31 +879,7 @@ namespace Game31
             ToStopCardGame_ary[5] = 131;
             ToStopCardGame_ary[6] = 44;
 
-            int stopcard_18 = iBankerSum - 10;
-            setValue = 1;
-            while (setValue < iBankerCount)
-            {
-                if ((iBankerCount - setValue) == 1 && setValue == 1)
-                {
-                    if (stopcard_18 == 11)
-                    {
-                        ToStopCardGame_ary[6 + setValue] = (byte)1;
-                    }
-                    else
-                    {
-                        ToStopCardGame_ary[6 + setValue] = (byte)((stopcard_18 - 1) * 4 + 1);
-                    }
-                }
-                else if ((iBankerCount - setValue) != 1 && setValue < iBankerCount)
-                {
-                    ToStopCardGame_ary[6 + setValue] = (byte)1;
-                }
-                else if ((iBankerCount - setValue) == 1 && setValue != 1)
-                {
-                    ToStopCardGame_ary[6 + setValue] = (byte)((stopcard_18 - setValue + 1 - 1) * 4 + 1);
-                }
-                setValue += 1;
-            }
+            SetBankerStopCards();
 
             GetNewOneGame_ary[0] = 33;
             GetNewOneGame_ary[1] = 1;
