@@ -321,13 +321,13 @@ namespace Game28
 					showPos.y = bNumber1_1.transform.localPosition.y;
 					bNumber1_1.transform.localPosition = showPos;
 					
-					showPos.x = 415;
+					showPos.x = 262;
 					showPos.y = cNumber1_3.transform.localPosition.y;
 					cNumber1_3.transform.localPosition = showPos;
 					showPos.x = 338;
 					showPos.y = cNumber1_2.transform.localPosition.y;
 					cNumber1_2.transform.localPosition = showPos;				
-					showPos.x = 262;
+					showPos.x = 415;
 					showPos.y = cNumber1_1.transform.localPosition.y;
 					cNumber1_1.transform.localPosition = showPos;
 
@@ -382,12 +382,12 @@ namespace Game28
 					bNumber1_1.transform.localPosition = showPos;
 
 
-					showPos.x = 390;
+					showPos.x = 313;
 					showPos.y = cNumber1_2.transform.localPosition.y;
 					cNumber1_2.transform.localPosition = showPos;
 					
 					
-					showPos.x = 3;
+					showPos.x = 390;
 					showPos.y = cNumber1_1.transform.localPosition.y;
 					cNumber1_1.transform.localPosition = showPos;
 

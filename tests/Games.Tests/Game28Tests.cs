@@ -234,6 +234,24 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void Burst_TwelveCells_TheBannersHighlightDigitsStandOnItsMovingDigits()
+        {
+            Game28Main game = Enter();
+            Spin(game, Round(10000, 0, 0, Board("0123012301230123", "2222222222220000")));
+            Transform message = game.m_Message.transform;
+            Transform ones = message.Find("aNumber1_1"), tens = message.Find("aNumber1_2");
+            // the moving ones digit and its twin from the right meet where the digits end
+            Assert.True(FramesUntil(delegate
+            {
+                return ones.gameObject.activeSelf && ones.localPosition.x == message.Find("bNumber1_1").localPosition.x;
+            }, 600));
+            Assert.Equal("a_2", ones.GetComponent<UISprite>().spriteName);
+            Assert.Equal("c_2", message.Find("cNumber1_1").GetComponent<UISprite>().spriteName);
+            Assert.Equal(ones.localPosition.x, message.Find("cNumber1_1").localPosition.x);
+            Assert.InRange(message.Find("cNumber1_2").localPosition.x, tens.localPosition.x - 5f, tens.localPosition.x + 5f);
+        }
+
+        [Fact]
         public void Spin_MoneyShortShowsMessage32_ARefusedBetShows390_TheSeatEnteredAgainPlays()
         {
             Game28Main game = Enter();
