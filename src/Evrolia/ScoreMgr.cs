@@ -53,8 +53,8 @@ namespace Evrolia
 			
 			SpriteWidth = ScoreNums[0].width;
 			
-			Reset ();
 			OriginalVec = Nums.transform.localPosition;
+			Reset ();
 		}
 		// *--------------------------------------------------------*
 		//    Ｃａｌｌｅｒ...

@@ -10,12 +10,13 @@ namespace Games.Tests
     // Dalnetia and Evrolia parts as their scenes hold them (Game29: Game29Tests).
     public class DalnetiaEvroliaTests : ServerTests
     {
-        // the score counter: digits Num1..7 under NumberShow/Nums, flying to EndPoint
+        // the score counter: digits Num1..7 under NumberShow/Nums (placed 60 up), flying to EndPoint
         private static Evrolia.ScoreMgr ScoreCounter(GameObject parent)
         {
             GameObject go = Child(parent, "Score");
             go.SetActive(false);
             GameObject nums = Child(Child(go, "NumberShow"), "Nums");
+            nums.transform.localPosition = new Vector3(0, 60, 0);
             for (int i = 1; i <= 7; i++)
             {
                 Child(nums, "Num" + i).AddComponent<UISprite>().width = 40;
@@ -896,8 +897,9 @@ namespace Games.Tests
             Assert.True(masked);
             Assert.True(combo);
             Assert.True(lineDrawn);
-            // the round's score went to the score box, then ran into the purse
+            // the round's score went to the score box, then ran into the purse; the score's digits are back where the scene put them
             Assert.True(scored);
+            Assert.Equal(new Vector3(0, 60, 0), game.m_Score.Nums.transform.localPosition);
             for (int i = 0; i < 15; i++)
             {
                 Assert.Equal("icon_" + second[i].ToString("00"), ReelIcon(game.m_Slot, i % 5, i / 5));
