@@ -80,7 +80,7 @@ namespace Game15
             }
         }
 
-        public void forceSyncBall(int sequence, Vector2 ballLocations){
+        public void forceSyncBall(int sequence, ref Vector2 ballLocations){
             ballLocations.x = balls[sequence].x / PhysicsCounter.ratial;
             ballLocations.y = balls[sequence].y / PhysicsCounter.ratial;
         }
