@@ -31,14 +31,14 @@ namespace Game29
 
                 if (Timer == 1) {
                     for (i = 0; i < m_Ani.Length; i++) {
-                        m_Ani[i].Play();
                         m_Ani[i].gameObject.SetActive(true);
+                        m_Ani[i].Play();
                     }
                 }
                 else if (Timer == 2) {
                     for (i = 0; i < m_ParticleSystem.Length; i++) {
-                        m_ParticleSystem[i].Play();
                         m_ParticleSystem[i].gameObject.SetActive(true);
+                        m_ParticleSystem[i].Play();
                     }
                 }
             }

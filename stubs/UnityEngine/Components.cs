@@ -2,7 +2,8 @@
 // played or drawn: AudioSource, Animation (with AnimationState/AnimationClip), Animator, ParticleSystem,
 // Renderer/SpriteRenderer, Camera, Collider/BoxCollider, Collider2D/BoxCollider2D and Canvas.
 // Playing sound or animation lasts until Stop, or, when the clip's length is known (> 0) and it does not
-// loop, until that much game time (Time.time) has gone by.
+// loop, until that much game time (Time.time) has gone by. An animation or particle system on an inactive object
+// does not play, as in Unity.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -223,6 +224,8 @@ namespace UnityEngine
 
         public bool Play(string animation)
         {
+            if (!isActiveAndEnabled)
+                return false;
             AnimationState state = State(animation, true);
             foreach (AnimationState s in m_States)
                 s.m_Playing = false;
@@ -352,7 +355,8 @@ namespace UnityEngine
 
         public void Play()
         {
-            m_Playing = true;
+            if (gameObject.activeInHierarchy)
+                m_Playing = true;
         }
 
         public void Play(bool withChildren)
