@@ -277,21 +277,18 @@ namespace Games.Tests
                 Assert.Equal("A", api.GetResItemData()[0].Item);
                 Assert.Contains(gash.Requests, r => r.StartsWith("/Info ") && r.Contains("\"Set_CPID\":\"C1\""));
 
-                // a click on the row buys it (/ResBuy): unpaid, nothing opens
+                // a click on the row buys it (/ResBuy): unpaid, nothing opens, the box tells the failure and the screen closes
                 Application.openedURLs.Clear();
                 row.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                Assert.True(RunFrames(delegate { return gash.Requests.Exists(r => r.StartsWith("/ResBuy ")); }));
-                for (int i = 0; i < 10; i++)
-                {
-                    UnityEngine.Player.Frame(0.02f);
-                }
+                Assert.True(RunFrames(delegate { return closed == 1; }));
+                Assert.Contains(gash.Requests, r => r.StartsWith("/ResBuy "));
                 Assert.Empty(Application.openedURLs);
-                Assert.Equal(0, closed);
+                Assert.StartsWith("Buy Item Fail = ", MsgBox.Instance.m_Content.text);
 
                 // paid: the payment page opens, the box tells the success and the screen closes
                 gash.PayNextBuyForTest();
                 row.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                Assert.True(RunFrames(delegate { return closed == 1; }));
+                Assert.True(RunFrames(delegate { return closed == 2; }));
                 Assert.Equal(new[] { "http://127.0.0.1:" + port + "/Paid" }, Application.openedURLs);
                 Assert.StartsWith("Buy Item Success = ", MsgBox.Instance.m_Content.text);
 
